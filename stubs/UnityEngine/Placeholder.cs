@@ -1,0 +1,4 @@
+// Unity engine stand-in (being written).
+namespace UnityEngine
+{
+}

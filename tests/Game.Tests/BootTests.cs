@@ -1,0 +1,10 @@
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void Builds()
+	{
+		Assert.NotNull(typeof(Program));
+	}
+}
