@@ -223,7 +223,7 @@ public class BattleCommon : MonoBehaviour {
 	/// プレイヤーオブジェクトの情報を配列で返します。
 	/// </summary>
 	/// <returns>最大2体のプレイヤーオブジェクト</returns>
-	public static GameObject[] GetPlayerObjects(int damageType, bool isAbility, int atkWait = 0, bool isMafukenTarget = false)
+	public static GameObject[] GetPlayerObjects(int damageType, bool isAbility = false, int atkWait = 0, bool isMafukenTarget = false)
 	{
 		//戦技や詠唱など対象が指定されている行動で
 		//ターゲット専用かつ行動中の詠唱キャラが存在する場合
@@ -263,7 +263,7 @@ public class BattleCommon : MonoBehaviour {
 	/// プレイヤーオブジェクトの情報を返します。
 	/// </summary>
 	/// <returns>プレイヤーオブジェクト</returns>
-	public static GameObject GetPlayerObject(int damageType, bool isAbility, int atkWait, bool isMafukenTarget = false, int targetNo = -1)
+	public static GameObject GetPlayerObject(int damageType, bool isAbility = false, int atkWait = 0, bool isMafukenTarget = false, int targetNo = -1)
 	{
 		//プレイヤーがいない場合はnullで返す
 		int childCount = s_player.transform.childCount;

@@ -418,7 +418,7 @@ public class BodyCommonDraggableSetting : MonoBehaviour {
 	/// <param name="wait_frame">Wait frame.</param>
 	public void loadScrollLater(int wait_frame = 5)
 	{
-		loadScrollLater (scrollSaveKeyword, 2);
+		loadScrollLater (scrollSaveKeyword, wait_frame);
 	}
 
 	/// <summary>

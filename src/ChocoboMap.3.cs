@@ -9,7 +9,6 @@ using UnityEngine;
 public partial class ChocoboMap : ChocoboBase {
 
 	//コールバック
-	public delegate void Callback(string nextSceneName);	//コールバック
 
 	/**
 		チップを削除
@@ -175,7 +174,7 @@ public partial class ChocoboMap : ChocoboBase {
 			}
 
 			//タイプがwarp型だったら警戒エリアにいるか確認しそうでなければinitpos型にする
-			if (enemy.Kind == (int)eEnemyKind.Warp) {
+			if (enemy.Kind == 3) { // monster-house enemy (enemy_h)
 				// A warp enemy outside the alarm block heads back to its initial tile instead.
 				if (mapData.alarm_block_x != next_block_x || mapData.alarm_block_y != next_block_y) {
 					enemy.movTypeBuf = eEnemyMoveType.initpos;

@@ -871,7 +871,7 @@ public partial class ChocoboMap : ChocoboBase
 		// loaded.
 		chocoDir = 1;
 
-		chocoboSsAM.ChangeAnim((int)MapAnimType.StayF, 0);
+		chocoboSsAM.ChangeAnim((int)eChocoboAnim.StayF, 0);
 		mapData.chipTheme = ctd;
 		debugMessage = ("chocoboSsAM StayF");
 		yield return 1;

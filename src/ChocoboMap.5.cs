@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MapFormat;
-using MenuCommon;
+using static MenuCommon;
 using Library_SpriteStudio.Data;
 using JsonFx.Json;
 
@@ -29,7 +29,7 @@ public partial class ChocoboMap : ChocoboBase
 			// ani_count splits the floors into three bands, clamped to 3. Example: maxFloor 30
 			// gives div 10, so floors 1-10 give 1, 11-20 give 2 and 21-30 give 3. maxFloor must be
 			// at least 3 or div is zero.
-			int div = maxFloor/3;
+			int div = Mathf.Max(1, maxFloor/3); // fewer than 3 floors: one band per floor
 			int ani_count = (mapData.floor-1)/div+1;
 			if(ani_count > 3)
 			{
@@ -861,7 +861,7 @@ public partial class ChocoboMap : ChocoboBase
 		}
 		// With no targets the item finishes here. Otherwise it finishes in DesionDamageAnimEnd
 		// through the animation callbacks.
-		if(lisTargetEnemy.Count <= 0){
+		if(first){ // no visible target took the end callback
 			SoundDrv.PlaySe("se2621");
 			yield return 0;
 			while(mapFrontSsAM.IsPlay()){yield return 0;}

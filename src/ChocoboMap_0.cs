@@ -111,7 +111,7 @@ public partial class ChocoboMap : ChocoboBase
 	/// returned. Destroy is deferred to the end of the frame, so old children still count in
 	/// childCount until then, and the new effect is added after them.
 	/// </summary>
-	private bool ChocoboEffectStart(string effectName, int animID, int playTimes = 1, ChoSsAnimMng.callbackUserDataFunc callback = null)
+	private bool ChocoboEffectStart(string effectName, int animID = 0, int playTimes = 1, ChoSsAnimMng.callbackUserDataFunc callback = null)
 	{
 		this.ChocoboEffectDestroy();
 		if (!this.dicEffectAsset.ContainsKey(effectName))
@@ -410,7 +410,7 @@ public partial class ChocoboMap : ChocoboBase
 			{
 				return;
 			}
-			ab = this.assetCommon;
+			ab = assetCommon;
 			filename = "chocobomon_common_00.prefab";
 			objPos = this.GetEnemyPos(enemyX, enemyY, -1f);
 			break;
@@ -419,28 +419,28 @@ public partial class ChocoboMap : ChocoboBase
 			{
 				return;
 			}
-			ab = this.assetCommon;
+			ab = assetCommon;
 			filename = "chocobomon_common_00.prefab";
 			objPos = this.GetEnemyPos(enemyX, enemyY, -1f);
 			break;
 		case MapFormat.MapObjectType.item:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			filename = this.GetItemAnimName(x, y);
 			break;
 		case MapFormat.MapObjectType.item_d:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			filename = this.GetItemAnimName(x, y);
 			break;
 		case MapFormat.MapObjectType.treasure:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			filename = "chocoboobj_basic_003_00.prefab";
 			break;
 		case MapFormat.MapObjectType.transfer:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			filename = "chocoboobj_basic_001_00.prefab";
 			break;
 		case MapFormat.MapObjectType.stairway:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			if (this.mapData.isBoss)
 			{
 				filename = "chocoboobj_basic_002_01.prefab";
@@ -451,7 +451,7 @@ public partial class ChocoboMap : ChocoboBase
 			}
 			break;
 		case MapFormat.MapObjectType.trap:
-			ab = this.assetTheme;
+			ab = assetTheme;
 			filename = this.GetTrapAnimName(x, y);
 			break;
 		}
@@ -509,7 +509,7 @@ public partial class ChocoboMap : ChocoboBase
 		switch (mapObjectType)
 		{
 		case MapFormat.MapObjectType.boss:
-			ab = this.assetCommon;
+			ab = assetCommon;
 			// The boss material differs only on the last floor (disp_floor == disp_max_floor).
 			if (this.mapData.disp_floor == this.mapData.disp_max_floor)
 			{
@@ -525,7 +525,7 @@ public partial class ChocoboMap : ChocoboBase
 			// May be empty when checkQuestLv returns 0 and Kind is not 2. The material then stays
 			// null and Initialize(null) is called.
 			filename = this.GetMonsterMaterial(x, y);
-			ab = this.assetCommon;
+			ab = assetCommon;
 			initAnimID = 1;
 			break;
 		case MapFormat.MapObjectType.treasure:
@@ -739,7 +739,7 @@ public partial class ChocoboMap : ChocoboBase
 							}
 							else
 							{
-								mat = this.assetCommon.LoadAsset<Material>(filename);
+								mat = assetCommon.LoadAsset<Material>(filename);
 								this.dicMapObjectMat.Add(filename, mat);
 								Utility.Log("LoadAsset :" + filename);
 							}
@@ -928,7 +928,7 @@ public partial class ChocoboMap : ChocoboBase
 				// The battle starts only when no item animation, upload, API access or pickup is
 				// running and the enemy is in warp_standby. Otherwise the method returns without
 				// logging.
-				if (this.isItemGetAnim || this.isUpload || API_Access.AccessSemaphore || this.isItemPickUp || mapEnemy.WarpStat != MapFormat.eWarpStatMode.warp_standby)
+				if (this.isItemGetAnim || this.isUpload || API_Access.AccessSemaphore || this.isItemPickUp || mapEnemy.WarpStat != MapFormat.eEnemyWarpState.Non)
 				{
 					return;
 				}

@@ -400,7 +400,7 @@ public class ChocoboMiniMap : MonoBehaviour
 
 			if (mapData.chipTheme.dicMapChip.ContainsKey (ky)) {
 				ChipData cd = mapData.chipTheme.dicMapChip [ky];
-				if (cd.form == ChipType.chip_road) {
+				if (cd.form == eChipForm.blank) {
 					ret = colorBG;
 				} else {
 					ret = colorWall;

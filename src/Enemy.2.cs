@@ -8,7 +8,7 @@ public partial class Enemy : MonoBehaviour {
 	/// <param name="stat">ステータス</param>
 	/// <param name="id">敵のID？</param>
 	/// <param name="num">通常攻撃での回復力</param>
-	public void AnimCallBack(CharaMgr.eStatus stat, int id, int num)
+	public void AnimCallBack(CharaMgr.eStatus stat, int id, int num = 0)
 	{
 		// The damage case runs at most once per callback. The heal case is reached either from a
 		// heal message, or from the damage case through goto when an attack addition heals. The id

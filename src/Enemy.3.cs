@@ -405,7 +405,7 @@ public partial class Enemy : MonoBehaviour {
 	/// Runs the same guards as SetWeakElementParam but refuses silently, so the protect effect is
 	/// not shown twice.
 	/// </summary>
-	public void SetWeakElement(Define.eCharaAttr attr, int downNum, int limit, int turn, bool isResume)
+	public void SetWeakElement(Define.eCharaAttr attr, int downNum, int limit, int turn, bool isResume = false)
 	{
 		if( !mIsLiveFast || !mIsLive || mIsDeadReq ){
 			return;

@@ -764,7 +764,7 @@ public partial class Enemy : MonoBehaviour
 	}
 
 	/** ＨＰの指定割合以上、未満を確認 */
-	public bool CheckOpIn_Hp(GameResData.OpInHp.Timing timingId, GameResData.CharaOperation opData, GameObject[] enemies)
+	public bool CheckOpIn_Hp(GameResData.OpInHp.Timing timingId, GameResData.CharaOperation opData, GameObject[] enemies = null)
 	{
 		if (opData.inId != Define.eCharaOpIn.hp && opData.inId != Define.eCharaOpIn.hpNum)
 		{

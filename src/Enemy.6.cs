@@ -47,7 +47,7 @@ public partial class Enemy : MonoBehaviour
 	};
 
 	public enum eCounterType {
-		NormalAttack,
+		NormalAttack, Normal = NormalAttack,
 		Ability,
 		Element,
 		Weapon,		// max=4

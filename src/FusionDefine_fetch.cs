@@ -36,9 +36,9 @@ public class FusionDefine_fetch : MasterFetchBase {
 			// The server key is "dev_accum_exp" while the field is DivAccumExp; renaming either
 			// side breaks the mapping.
 			MasterData.FusionDefineData = new m_fusion_define{
-				DivAccumExp = Convert.ToSingle(data["dev_accum_exp"]),
-				MulSameCharacter = Convert.ToSingle(data["mul_same_character"]),
-				MulGilLevel = Convert.ToSingle(data["mul_gil_level"]),
+				DivAccumExp = Convert.ToDecimal(data["dev_accum_exp"]),
+				MulSameCharacter = Convert.ToDecimal(data["mul_same_character"]),
+				MulGilLevel = Convert.ToDecimal(data["mul_gil_level"]),
 			};
 		}
 

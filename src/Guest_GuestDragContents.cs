@@ -168,7 +168,7 @@ public class Guest_GuestDragContents : MonoBehaviour
 			{
 				foreach (u_item item in info.items)
 				{
-					if(item != null && item.Kind == (int)Item.ItemKindType.ABILITY && item.Iid == data.ChangeAbiId)
+					if(item != null && item.Kind == (int)MasterData.SlotItemKind.Ability && item.Iid == data.ChangeAbiId)
 					{
 						if( MasterData.UnitJobSkillData.ContainsKey( data.ChangeSkillId ) )
 						{
@@ -302,9 +302,9 @@ public class Guest_GuestDragContents : MonoBehaviour
 				// The cast requires getEquipData to return an m_unit_ability for every non-zero
 				// slot.
 				m_unit_ability ability = (m_unit_ability)item.getEquipData();
-				specialy = MenuCommon.GetCharaSpecialyData(ch.Cid, (int)Item.ItemKindType.ABILITY, ability.Id);
+				specialy = MenuCommon.GetCharaSpecialyData(ch.Cid, (int)MasterData.SlotItemKind.Ability, ability.Id);
 				
-				MenuCommon.UnitQuestBonus bonus = MenuCommon.GetUnitQuestBonus(-1,(int)Item.ItemKindType.ABILITY, ability.Id, -1);
+				MenuCommon.UnitQuestBonus bonus = MenuCommon.GetUnitQuestBonus(-1,(int)MasterData.SlotItemKind.Ability, ability.Id, -1);
 				updown = bonus.updown;
 				//HP表示は指輪のボーナスを反映するようにしたので、ここではそれらを差し引いた素のHP値を足す。
 				if(item.isGearEquip()){
@@ -455,7 +455,7 @@ public class Guest_GuestDragContents : MonoBehaviour
 			}
 			int kind = item.Kind;
 			if(item.EquipSlot != 0){
-				kind = (int)Item.ItemKindType.ABILITY;
+				kind = (int)MasterData.SlotItemKind.Ability;
 			}
 			MenuCommon.UnitQuestBonus ItemQuestBonus = MenuCommon.GetUnitQuestBonus(-1,kind,item.Iid, -1);
 			if(ItemQuestBonus.updown != 0){

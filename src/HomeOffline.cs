@@ -15,6 +15,9 @@ public class HomeOffline : BodyMenuBase {
 		// Awake overwrites both statics, so they point at the most recently awakened home screen.
 		HomeOfflineObj = gameObject;
 		HomeTarget = this;
+		// Scene files are not written: the root takes its scene's name (the menu finds it so) and an anchor.
+		gameObject.name = "Offline_Home";
+		new GameObject("Anchor", typeof(UIAnchor)).transform.parent = transform;
 	}
 
 	/// <summary>

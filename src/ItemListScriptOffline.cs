@@ -71,6 +71,9 @@ public class ItemListScriptOffline : BodyMenuBase
         itemListOffline = this;
         itemListOfflineObj = gameObject;
         mainMenuOffline = MainMenuScriptOffline.mainMenuOffline;
+        // Scene files are not written: the root takes its scene's name (the menu finds it so) and an anchor.
+        gameObject.name = "Offline_ItemList";
+        new GameObject("Anchor", typeof(UIAnchor)).transform.parent = transform;
 
         // MainMenuScriptOffline.mainMenuOffline must already be set when this runs; its scroll bar
         // and tab objects are dereferenced here.

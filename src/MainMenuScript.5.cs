@@ -364,7 +364,7 @@ public partial class MainMenuScript : MonoBehaviour {
 
         // Any category other than the enum's default value counts as a challenge.
         bool isChallenge = false;
-        if ( MenuCommon.nowQuestCategorie != default(MenuCommon.QuestCategorie) )
+        if ( MenuCommon.nowQuestCategorie != default(MenuCommon.QuestType) )
         {
             isChallenge = true;
         }

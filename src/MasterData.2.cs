@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MenuCommon;
+using static MenuCommon;
 
 /// <summary>
 /// Process-wide store of master tables held in static properties. Every table starts null and stays
 /// null until something assigns it, so readers must run after loading. Setters swap a whole table
 /// at once, and only updateBattleMaster merges rows into tables already stored.
 /// </summary>
-public class MasterData
+public partial class MasterData
 {
 	static Dictionary<int, m_asset> assetData = null; public static Dictionary<int, m_asset> AssetData { get { return assetData; } set { assetData = value; } }
 	/// <summary>
@@ -125,7 +125,7 @@ public class MasterData
 	static Dictionary<int, m_gilgamesh_mastery> gilgameshMasteryData = null; public static Dictionary<int, m_gilgamesh_mastery> GilgameshMasteryData { get { return gilgameshMasteryData; } set { gilgameshMasteryData = value; } }
 	static Dictionary<int, m_unit_character_slot> unitCharacterSlotData = null; public static Dictionary<int, m_unit_character_slot> UnitCharacterSlotData { get { return unitCharacterSlotData; } set { unitCharacterSlotData = value; } }
 	static Dictionary<int, m_mystic_rare> mysticRareData = null; public static Dictionary<int, m_mystic_rare> MysticRareData { get { return mysticRareData; } set { mysticRareData = value; } }
-	static Dictionary<string, List<ItemData>> unitTagData = null; public static Dictionary<string, List<ItemData>> UnitTagData { get { return unitTagData; } set { unitTagData = value; } }
+	static Dictionary<string, List<MenuCommon.ItemData>> unitTagData = null; public static Dictionary<string, List<MenuCommon.ItemData>> UnitTagData { get { return unitTagData; } set { unitTagData = value; } }
 	static Dictionary<int, decimal> unitSellOfBonus = null; public static Dictionary<int, decimal> UnitSellOfBonus { get { return unitSellOfBonus; } set { unitSellOfBonus = value; } }
 	static Dictionary<int, m_unit_support_memoria> unitSupportMemoria = null; public static Dictionary<int, m_unit_support_memoria> UnitSupportMemoria { get { return unitSupportMemoria; } set { unitSupportMemoria = value; } }
 	static Dictionary<int, m_unit_support_memoria_exp> unitSupportMemoriaExp = null; public static Dictionary<int, m_unit_support_memoria_exp> UnitSupportMemoriaExp { get { return unitSupportMemoriaExp; } set { unitSupportMemoriaExp = value; } }
@@ -230,6 +230,13 @@ public class MasterData
 		Magic	= 0,
 		Summon	= 1,
 		Support	= 2,
+		// アイテムのアビリティ種別 (m_unit_ability.Kind)
+		Premium	= 3,
+		Gear	= 4,
+		BoostGear	= 5,
+		WeaponAbility	= 6,
+		GilgameshWeapon16	= 16,
+		GilgameshWeapon20	= 20,
 	};
 
 	// 合成レシピ固有のとき

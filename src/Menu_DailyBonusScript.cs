@@ -80,6 +80,7 @@ public class Menu_DailyBonusScript : BodyMenuBase
 
     /// 累計ログイン日数
     public static int LoginNum { get; set; }
+    public static string LabelText { get; set; }
     /// 月間ログインフレンド人数
     public static int FriendNum { get; set; }
     /// 月間ログインイーピー数

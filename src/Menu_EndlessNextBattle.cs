@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UserPoint = MenuCommon.UserPoint;
+using static MenuCommon;
 using WindowType = MenuCommon.WindowType;
 using JsonFx.Json;
 

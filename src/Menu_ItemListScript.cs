@@ -268,8 +268,8 @@ public partial class Menu_ItemListScript : BodyMenuBase {
 			// Support mode depends on enum order. Every filter from Support_Help up to, but not
 			// including, Max counts as a support filter, so new support filters must go inside
 			// that range.
-			if(MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter >= Sort.Filter.Support_Help
-			 && MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter < Sort.Filter.Max)
+			if(MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter >= FilterType.Support_Help
+			 && MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter < FilterType.Max)
 			{
 				isSupportMode = true;
 			}

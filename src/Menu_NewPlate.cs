@@ -1260,7 +1260,7 @@ public class Menu_NewPlate : BodyMenuBase
 			break;
 		case eResult.eventStart:
 			MainMenuScript.closeMenuWindow();
-			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[20], Vector2.zero, base.gameObject, "backTitle", "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[20], Vector2.zero, base.gameObject, "gotoTitle", "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
 			MainMenuScript.closeMenuInputMask();
 			break;
 		case eResult.notEnoughGil:

@@ -39,6 +39,7 @@ public partial class Menu_PartyScript : BodyMenuBase
         PremiumSkill,   // プレミアムスキル
         Support,        // サポートスキル
 		SupportBook,    // サポートブック
+		AllParam,       // 全パラメータ(2ページ)
     }
 	
 	// カタログの各アイテムタイプのソートタイプ

@@ -428,7 +428,7 @@ Menu_PartyScript : BodyMenuBase
 					}
 				}
 				else
-				if( MaterialBox[i].ItemData.Id == id )
+				if( !is_character && MaterialBox[i].IsItem && MaterialBox[i].ItemData.Id == id )
 				{
 					materialBoxIndex = i ;
 					break ;
@@ -459,7 +459,7 @@ Menu_PartyScript : BodyMenuBase
 					}
 				}
 				else
-				if( TempMaterialBox[i].ItemData.Id == id )
+				if( !is_character && TempMaterialBox[i].IsItem && TempMaterialBox[i].ItemData.Id == id )
 				{
 					materialBoxIndex = i ;
 					break ;

@@ -92,7 +92,7 @@ Utility.Log("TL:"+MainMenuScript.MenuBodyTL.transform.localPosition.y
 		//初回用説明
 		if(!MainMenuScript.IsTutorial)
 		{
-			MenuCommon.SetMenuTutorial(UserData.eMenuTuto.shop);
+			MenuCommon.SetMenuTutorial(TutorialCommon.eMenuTuto.shop);
 		}
 		
 	}

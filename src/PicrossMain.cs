@@ -4,7 +4,6 @@ using PrsDefine;
 using PrsEditor;
 using System.Collections;
 using System.Collections.Generic;
-using sprColor = SpriteColor;
 
 
 public class PicrossMain : MonoBehaviour
@@ -54,7 +53,7 @@ public class PicrossMain : MonoBehaviour
     {
         Application.targetFrameRate = 60;
         
-        PicrossResData.mainGame = null;
+        PictResData.mainGame = null;
 
         gobjFps.SetActive(false);
         gobjDebugBtn.SetActive(false);
@@ -149,7 +148,7 @@ public class PicrossMain : MonoBehaviour
         {
             obj = picross15x15;
         }
-        PicrossResData.fieldChipNum = size;
+        PictResData.fieldChipNum = size;
 
         obj.SetActive(true);
         obj.GetComponent<PrsSizeDataInit>().Initialize();
@@ -304,7 +303,7 @@ public class PicrossMain : MonoBehaviour
             gobjQuestionController.GetComponent<PrsQuestionController>().SetHintLine(x, y);
 
             playRoulette = false;
-            GameStart(y, x);
+            GameStart(x, y);
             gobjInputBtn.GetComponent<PrsInputBtn>().Initialize();
             SetMenuBtnEnable(true);
             gobjQuestionController.GetComponent<PrsQuestionController>().OnUpdateUndo();

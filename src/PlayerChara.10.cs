@@ -1,5 +1,5 @@
 using UnityEngine;
-using Define;
+using static Define;
 
 /// <summary>
 /// プレイヤー表示.
@@ -501,7 +501,7 @@ public partial class PlayerChara : MonoBehaviour {
 	/// <param name="counterType">Counter type.</param>
 	/// <param name="attackData"> Attack data</param>
 	/// <param name="damageData">Damage data.</param>
-	private bool CounterCheck(GameObject tagObj, Enemy.eCounterType counterType, DamageController.PlayerAttackData attackData, DamageController.DamageData damageData){
+	private bool CounterCheck(GameObject tagObj, Enemy.eCounterType counterType, DamageController.PlayerAttackData attackData, DamageController.DamageData damageData = null){
 		// The damage element, when given, replaces the element on attackData before the enemy
 		// check.
 		if (damageData != null)

@@ -76,7 +76,7 @@ public partial class PlayerChara : MonoBehaviour {
 			// If the slot-1 ability is not magical, the first pass breaks and mMagicSwordId stays
 			// -1. Otherwise it takes the first of attributes 0–7 with a positive value.
 			for (int i = 0; i < 8; i++) {
-				if ( GameResData.player[mId].abilityData[slot].data.attackType != Define.eAttack.magical ) break;
+				if ( (int)GameResData.player[mId].abilityData[slot].data.attackType != (int)Define.eAttack.magical ) break;
 				int powerUp = GameResData.player[mId].abilityData[slot].data.attr[i];
 				if (powerUp > 0) {
 					mMagicSwordId = i;

@@ -72,7 +72,7 @@ public partial class PlayerChara : MonoBehaviour
     /// method returns before any move, bonus or effect. The count is cut by two with a floor of 1:
     /// 5 gives 3, while 2 or 1 give 1.
     /// </summary>
-    public void SetGuardSkill( int tId, int count )
+    public void SetGuardSkill( int tId, int count = 0 )
     {
         mGuardPlayCnt = count;
         mGuardTargetId = tId;

@@ -14,7 +14,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// <param name="turn">Turn.</param>
 	/// <param name="count">Count.</param>
 	///-------------------------------------------------------------------- */
-	private void SetTargetParamDown( EnemyDebuffIcon.eType type, int param, int turn, int count = 0, int param1 = 0 )
+	private void SetTargetParamDown( EnemyDebuffIcon.eType type, int param, int turn = 1, int count = 0, int param1 = 0 )
 	{
 		// ワニヤーロックオン対策
 		if (gobjSkillTarget.Length <= mTagDebuffId)
@@ -482,7 +482,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// <param name="targetTrans">Target trans.</param>
 	/// <param name="frame">Frame.</param>
 	///-------------------------------------------------------------------- */
-	private void SetCharaMove( Vector3 targetTrans, int frame )
+	private void SetCharaMove( Vector3 targetTrans, float frame )
 	{
 		mMoveData.isActive = true;
 		mMoveData.moveCnt = frame;

@@ -169,10 +169,10 @@ public partial class PlayerChara : MonoBehaviour
 						{
 							num3 = 1;
 						}
-						GameResData.player[this.mId].skillBonus.skillQuest += (long)num3;
+						GameResData.player[this.mId].skillBonus.skillQuest += num3;
 						if (GameResData.player[this.mId].skillBonus.skillQuest > (long)GameResData.player[this.mId].skillData.param1)
 						{
-							GameResData.player[this.mId].skillBonus.skillQuest = (long)GameResData.player[this.mId].skillData.param1;
+							GameResData.player[this.mId].skillBonus.skillQuest = GameResData.player[this.mId].skillData.param1;
 						}
 					}
 					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s049_Encouraged)
@@ -222,7 +222,7 @@ public partial class PlayerChara : MonoBehaviour
 						}
 						if (GameResData.player[this.mId].skillBonus.skillQuest / (long)num5 % 2L == 0L)
 						{
-							GameResData.player[this.mId].skillBonus.skillQuest += (long)num5;
+							GameResData.player[this.mId].skillBonus.skillQuest += num5;
 							GameResData.player[this.mId].abilityData[num].invocSet /= 2;
 						}
 					}

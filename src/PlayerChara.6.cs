@@ -588,7 +588,7 @@ public partial class PlayerChara : MonoBehaviour {
 		mIsNextDamageAbility = isAbility;
 	}
 
-	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject,int abiId)
+	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject,int abiId = -1)
 	{
 		mGuardTargetId = -1;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Define;
+using static Define;
 
 /// <summary>
 /// プレイヤーキャラクター情報
@@ -437,7 +437,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// スキルアビリティ情報</param>
 	/// <param name="sumBreak">If set to <c>true</c> sum break.
 	/// 重破する場合はTrue</param>
-	private void SetSkillDamageAll( GameResData.CharaAbilityData abiData, bool sumBreak, bool isPremium=false ) {
+	private void SetSkillDamageAll( GameResData.CharaAbilityData abiData, bool sumBreak = false, bool isPremium=false ) {
 		// Damage is worked out and applied for every enemy in turn. mDamageParam is indexed by
 		// enemy order, so it must hold at least as many entries as there are enemies.
 		eSkill skill = GameResData.player[mId].skillData.id;

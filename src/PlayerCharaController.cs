@@ -269,7 +269,7 @@ public class PlayerCharaController : MonoBehaviour
         gobjHpController.GetComponent<HpController>().UpdateTotalHpIntMax( currenthp, hp, intAll );
     }
     
-    public void UpdateChocoboStatus( int state )
+    public void UpdateChocoboStatus( int state = 0 )
     {
         // Party update state 2 changes nothing here.
         if( state == 2 ) return;
@@ -2193,7 +2193,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int i = 0; i < playerNum; i++ )
         {
             if( !GameResData.player[ i ].enable ) continue;
-            gobjChara[ i ].GetComponent<PlayerChara>().GetAbilityRateCharge( rate, false, isSkill : false, isStart : true );
+            gobjChara[ i ].GetComponent<PlayerChara>().GetAbilityRateCharge( rate, false, false, true );
         }
         
         SetCommandAbilityPoint( 0, isSkill : true );
@@ -2617,7 +2617,7 @@ public class PlayerCharaController : MonoBehaviour
         gobjAttrCharaController.GetComponent<AttrCharaController>().SetCharaDownSkill( id );
     }
     
-    public void LowCharacterUpdate( int id, bool isOut )
+    public void LowCharacterUpdate( int id, bool isOut = false )
     {
         if( isOut )
         {
@@ -4245,7 +4245,7 @@ public class PlayerCharaController : MonoBehaviour
     /// <param name="damage">ダメージ量</param>
     /// <param name="isDeadCheck">戦闘不能判定を行うかどうかのフラグ</param>
     //---------------------------------
-    public void SetDamageOne( int damage, bool isDeadCheck )
+    public void SetDamageOne( int damage, bool isDeadCheck = true )
     {
         gobjHpController.GetComponent<HpController>().SetDamage( damage, isDeadCheck );
     }
@@ -5605,7 +5605,7 @@ public class PlayerCharaController : MonoBehaviour
     /// <summary>
     /// 他キャラのノクターンが発動中か
     /// </summary>
-    public bool IsPlayNocturne( int id )
+    public bool IsPlayNocturne( int id = -1 )
     {
         for( int i = 0; i < 5; i++ )
         {
@@ -6063,7 +6063,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int i = 0; i < 5; i++ )
         {
             if( !GameResData.player[ i ].enable ) continue;
-            bool set = gobjChara[ i ].GetComponent<PlayerChara>().SetDeath( counterObject, isFast : false );
+            bool set = gobjChara[ i ].GetComponent<PlayerChara>().SetDeath( counterObject, false );
         
             if( set ) setDeath = true;
         }
@@ -6377,7 +6377,8 @@ public class PlayerCharaController : MonoBehaviour
         gobjSupportController.GetComponent<SupportCharaController>().SetJobSkill( sId, trans );
     }
     
-    public int GetSupportMemoriaparam( Define.eSkill sId, int paramId )
+    public int GetSupportMemoriaparam( Define.eSkill sId, Define.eMementoSupportParamData paramId ) { return GetSupportMemoriaparam( sId, (int)paramId ); }
+    public int GetSupportMemoriaparam( Define.eSkill sId, int paramId = 0 )
     {
         return gobjSupportController.GetComponent<SupportCharaController>().GetJobSkillParam( sId, paramId );
     }
@@ -6465,7 +6466,7 @@ public class PlayerCharaController : MonoBehaviour
     }
     
     //パーティー全体のデバフ数
-    public int GetDebuffNum( Define.eStateEffectId stateId )
+    public int GetDebuffNum( Define.eStateEffectId stateId = Define.eStateEffectId.debuff )
     {
         int debuffNum = 0;
         for( int i = 0; i < 5; i++ )

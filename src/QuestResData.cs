@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using JsonFx.Json;
-using ExabUtility;
+using static ExabUtility;
 
 /// <summary>
 /// Static quest state shared across scenes. dropData and battleDropTmp start null until
 /// InitializeWork runs, so it must come before anything reads them.
 /// </summary>
-public class QuestResData : MonoBehaviour
+public partial class QuestResData : MonoBehaviour
 {
     #region クラス宣言
     public class DropItem

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using UserData;
+using static UserData;
 
 /// <summary>
 /// クエスト開始

@@ -69,7 +69,7 @@ public class UnitWeapon_fetch : MasterFetchBase
 			data.LimitLv = System.Convert.ToInt32(json["limit_lv"]);
 			data.ExpId = System.Convert.ToInt32(json["exp_id"]);
 			data.BaseExp = System.Convert.ToInt32(json["base_exp"]);
-			data.Limits = Convert.ToString(json["limits"]);
+			data.Limits = System.Convert.ToInt32(json["limits"]);
 			data.ActGrp = System.Convert.ToInt32(json["act_grp"]);
 			data.SellPrice = System.Convert.ToInt32(json["sell_price"]);
 			// Alchemy elements are numbered from 0 and read until any one of the three keys for an

@@ -98,7 +98,7 @@ public class m_premium_inheritance {
 
 		Id = Convert.ToInt32(record["id"]);
 		// Named columns are read from skill1 upward until a skillN_id column is missing.
-		for(int i = 1;record.ContainsKey(string.Format("skill{0}_id" , i)) == true;++i) {
+		for(int i = 1;record.Table.Columns.Contains(string.Format("skill{0}_id" , i)) == true;++i) {
 			skill_set set;
 			// スキルセットの生成
 			set = new skill_set();
@@ -116,7 +116,7 @@ public class m_premium_inheritance {
 			}
 		}
 		// rare is optional and defaults to 0; the three skill column pairs are required.
-		rare = (record.ContainsKey("rare") == true ? Convert.ToInt32(record["rare"]) : 0);
+		rare = (record.Table.Columns.Contains("rare") == true ? Convert.ToInt32(record["rare"]) : 0);
 		skill1_id = Convert.ToString(record["skill1_id"]);
 		skill1_rate = Convert.ToSingle(record["skill1_rate"]);
 		skill2_id = Convert.ToString(record["skill2_id"]);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MenuCommon;
+using static MenuCommon;
 using PffMultiPlay;
 
 namespace MultiPlayMenu

@@ -1,0 +1,11 @@
+namespace Analize
+{
+	/// <summary>
+	/// The two rows of a combined line.
+	/// </summary>
+	public enum eLine
+	{
+		A,
+		B,
+	}
+}

@@ -1,0 +1,3 @@
+// Namespaces that first-commit files of the party part name in a using line but take no member from.
+
+namespace SimpleJson { }	// CatalogItemOption

@@ -1,0 +1,32 @@
+using System;
+
+/// <summary>
+/// m_unit_leader_skill_replace_text table row.
+/// </summary>
+public class m_unit_leader_skill_replace_text
+{
+	public m_unit_leader_skill_replace_text()
+	{
+	}
+
+	public int Min { get; set; }
+	public int Max { get; set; }
+	public string Text { get; set; }
+
+	public string genInsertQuery_Leader(int no)
+	{
+		return genInsertQuery("m_unit_leader_skill_replace_text", no);
+	}
+
+	public string genInsertQuery_Premium(int no)
+	{
+		return genInsertQuery("m_unit_premium_skill_replace_text", no);
+	}
+
+	// インサートクエリを作る (no: row number, the list has no id of its own)
+	string genInsertQuery(string table, int no)
+	{
+		return string.Format("INSERT INTO `{0}` ( `no`,`min`,`max`,`text` ) VALUES ( '{1}', '{2}', '{3}', '{4}' )",
+			table, no, Min, Max, (Text ?? string.Empty).Replace("'", "''"));
+	}
+}

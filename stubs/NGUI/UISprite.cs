@@ -1,0 +1,47 @@
+// Part of the NGUI stand-in: a sprite widget; keeps its atlas, sprite name and fill, draws nothing.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	public enum Type
+	{
+		Simple,
+		Sliced,
+		Tiled,
+		Filled,
+	}
+
+	public enum FillDirection
+	{
+		Horizontal,
+		Vertical,
+		Radial90,
+		Radial180,
+		Radial360,
+	}
+
+	protected UIAtlas mAtlas;
+	protected string mSpriteName = "";
+	protected Type mType = Type.Simple;
+	protected FillDirection mFillDirection = FillDirection.Radial360;
+	protected float mFillAmount = 1.0f;
+	protected bool mInvert = false;
+
+	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
+
+	public virtual Type type { get { return mType; } set { mType = value; } }
+
+	public FillDirection fillDirection { get { return mFillDirection; } set { mFillDirection = value; } }
+
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+
+	public bool invert { get { return mInvert; } set { mInvert = value; } }
+
+	// The atlas entry of the current sprite name, or null when the atlas has none by that name.
+	public UIAtlas.Sprite GetAtlasSprite()
+	{
+		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+	}
+}

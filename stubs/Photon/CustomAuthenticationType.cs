@@ -1,0 +1,5 @@
+// Stands in for Photon PUN's CustomAuthenticationType.
+public enum CustomAuthenticationType : byte
+{
+	Custom = 0
+}

@@ -1,0 +1,5 @@
+// Stands in for Photon PUN's LobbyType.
+public enum LobbyType : byte
+{
+	Default = 0
+}

@@ -1,0 +1,60 @@
+// Part of the Unity engine stand-in: logging to the console, with an event the host can hook.
+using System;
+
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error,
+		Assert,
+		Warning,
+		Log,
+		Exception
+	}
+
+	public static class Debug
+	{
+		// Raised for every message (type, text, stack or exception text).
+		public static event Action<LogType, string> MessageLogged;
+
+		// Set false to keep the console quiet (the event is still raised).
+		public static bool ToConsole = true;
+
+		public static bool isDebugBuild { get { return true; } }
+
+		static void Write(LogType type, object message)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			if (ToConsole)
+			{
+				string prefix = type == LogType.Log ? "" : "[" + type + "] ";
+				Console.WriteLine(prefix + text);
+			}
+			Action<LogType, string> h = MessageLogged;
+			if (h != null) h(type, text);
+		}
+
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void Log(object message, Object context) { Write(LogType.Log, message); }
+		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
+		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
+
+		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+		public static void Break() { }
+	}
+}

@@ -1,4 +1,0 @@
-// Unity engine stand-in (being written).
-namespace UnityEngine
-{
-}
