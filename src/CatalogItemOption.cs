@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 //カタログアイテムに設定してあるプロパティ
 public class CatalogItemOption : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CharaMgr : MonoBehaviour {
+public partial class CharaMgr : MonoBehaviour {
 	//キャラクターのステータス
 	public enum eCharaStat
 	{

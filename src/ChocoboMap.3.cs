@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using WebAPIRequest;
-using DataCenterDef;
 using MapFormat;
 using UnityEngine;
 

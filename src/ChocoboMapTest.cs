@@ -11,7 +11,7 @@ using System.IO;
 /// Test screen: loads the save, asks WebApiTest to build the map, then drives the character with
 /// pad buttons.
 /// </summary>
-public class ChocoboMapTest : MonoBehaviour
+public partial class ChocoboMapTest : MonoBehaviour
 {
 	public UIRoot uiRoot;
 	public GameObject goScroll;

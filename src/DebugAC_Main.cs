@@ -4,7 +4,7 @@ using UnityEngine;
 /// Entry point of the ability preview scene; sets up shared battle data and defers ability loading
 /// so the loading screen can show first.
 /// </summary>
-public class DebugAC_Main : MonoBehaviour {
+public partial class DebugAC_Main : MonoBehaviour {
 	public GameObject gobjCharacterController;
 	public GameObject gobjEnemyController;
 
@@ -26,6 +26,7 @@ public class DebugAC_Main : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
+		BuildScene();
 		Application.targetFrameRate = 60;
 		MenuCommon.Option = new UserData.Option();
 
@@ -93,7 +94,7 @@ public class DebugAC_Main : MonoBehaviour {
 
 	void OnCommandBtn(){
 		SetLoading(true);
-		mLoadRequest	= Define.eAbilityType.command;
+		mLoadRequest	= Define.eAbilityType.magic;	// コマンドアビリティ (Ability_ の演出)
 		// 2 frames of delay; see the countdown in Update.
 		mLoadReqestCnt	= 2;
 	}

@@ -78,7 +78,7 @@ public class DebugCC_CharaController : MonoBehaviour {
 
 	// キャラ削除
 	public void DestroyCharacter() {
-		gobjChara[0].GetComponentInChildren<SsAnimMgr>().SubAnim();
+		gobjChara[0].GetComponentInChildren<CharaMgr>().SubAnim();
 
 		// アビリティ削除
 		gobjAttackEffect.GetComponent<AttackEffectController>().DestroyChild();

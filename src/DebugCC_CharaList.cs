@@ -28,9 +28,9 @@ public class DebugCC_CharaList : MonoBehaviour {
 
 	void Start () {
 		// キャラ情報をコピーする
-		mIdTbl	= new int[c_charaMax];
+		mIdTbl	= new int[c_charaMax + 1];
 		// Scans ids 220 down to 0 (221 tries), so the table is in descending id order; mIdTbl
-		// holds 220 slots.
+		// holds all 221.
 		for(int i=c_charaMax;i>=0;i--){
 			Material t_mat	= Resources.Load("Character/BasicMaterial/job_" + i.ToString("000")) as Material;
 			if(t_mat != null){
@@ -81,8 +81,8 @@ public class DebugCC_CharaList : MonoBehaviour {
 		gobjCharacters[id].transform.localScale = gobjCopyObject.transform.localScale;
 		gobjCharacters[id].transform.localPosition = trans;
 
-		// -1, -1 loads each list entry with no weapon.
-		gobjCharacters[id].GetComponent<CharaMgr>().InitCharacter(mIdTbl[id], -1, -1);
+		// Each list entry loads the body only, with no weapon.
+		gobjCharacters[id].GetComponent<CharaMgr>().DebugInitCharacter(mIdTbl[id]);
 
 		gobjCharacters[id].GetComponent<DebugCC_ListChara>().mId = id;
 	}

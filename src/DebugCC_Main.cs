@@ -4,7 +4,7 @@ using UnityEngine;
 /// Entry point of the character test screen: shared battle setup, weapon table and the buttons for
 /// animation, attack, position and weapons.
 /// </summary>
-public class DebugCC_Main : MonoBehaviour {
+public partial class DebugCC_Main : MonoBehaviour {
 	public GameObject gobjCharacterController;
 	public GameObject gobjEnemyController;
 
@@ -26,6 +26,7 @@ public class DebugCC_Main : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
+		BuildScene();
 		GameResData.isBasicAttack = false;
 
 		Application.targetFrameRate = 60;

@@ -93,8 +93,8 @@ public class DebugAC_AbilityList : MonoBehaviour {
 
 	void OnDown(){
 		// With abilityNum 25, max is 2 and pages 0 to 2 are reachable. The last page reads entries
-		// 20 to 29, past abilityNum.
-		int max = DebugResData.abilityNum / c_createNum;
+		// 20 to 29, past abilityNum (empty slots); a full 100 stops at page 9.
+		int max = (DebugResData.abilityNum - 1) / c_createNum;
 		if (mPageNum >= max) {
 			return;
 		}

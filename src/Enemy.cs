@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEnum;
 
 // 敵共通
 public partial class Enemy : MonoBehaviour

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// FFPrsデバッグ設定
 /// このクラスは変数の集合体です
 /// </summary>
-public class FFPrsDebug : MonoBehaviour {
+public partial class FFPrsDebug : MonoBehaviour {
 
     /*
     為替などの各チェックを表示

@@ -33,6 +33,7 @@ public class FF_FpsScirpt : MonoBehaviour {
         {
             //FPS 계산
             frameRate = frame / time;
+            gameObject.GetComponent<UILabel>().text = frameRate.ToString("F1");
 
             //이전 시간 갱신
             oldTime = Time.realtimeSinceStartup;

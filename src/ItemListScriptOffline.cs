@@ -71,9 +71,12 @@ public class ItemListScriptOffline : BodyMenuBase
         itemListOffline = this;
         itemListOfflineObj = gameObject;
         mainMenuOffline = MainMenuScriptOffline.mainMenuOffline;
-        // Scene files are not written: the root takes its scene's name (the menu finds it so) and an anchor.
+        // Scene files are not written: the root takes its scene's name (the menu finds it so) and an
+        // anchor, and the list's scroll setting (for the offline menu) sits on the list parent.
         gameObject.name = "Offline_ItemList";
         new GameObject("Anchor", typeof(UIAnchor)).transform.parent = transform;
+        dragSetting.isOffline = true;
+        itemListParent = dragSetting.gameObject;
 
         // MainMenuScriptOffline.mainMenuOffline must already be set when this runs; its scroll bar
         // and tab objects are dereferenced here.
@@ -680,7 +683,7 @@ public class ItemListScriptOffline : BodyMenuBase
                     , Agi = char_data.Agi
                     , Luk = char_data.Luk
                     , Grade = unitData.Grade
-                    , Kind = unitData.Kind
+                    , Kind = (Enum.CharaKind)unitData.Kind
                     , RegDate = char_data.RegDate
                     , Favorite = char_data.Favorite
                     , OverFusion = char_data.OverFusionNum

@@ -1,9 +1,5 @@
 using UnityEngine;
 using Master;
-using CounterSkill;
-using CutScene;
-using UniLinq;
-using ObjectPromote;
 
 /// <summary>
 /// Builds the leader skill bonus table shared through GameResData.leaderSkill. It does so from the

@@ -1,75 +1,178 @@
 using UnityEngine;
 
 /// <summary>
-/// The party members standing on the exa opening and success screens with their lines: the
-/// lines are shown over TEXT_FRAMES (SetAll shows them at once), IsWait tells that they are all
-/// shown, SetOut sends the members off and IsAllEnd tells that they have left.
+/// Runs the party (GameResData.player, the guest in slot 4) onto the exa opening and success
+/// screens, as MenuQuestSupportCharacterController does for the support memoria: each member
+/// runs in once loaded (SetAll puts them all in place at once), waits (IsWait), and runs out
+/// (SetOut, IsAllEnd). Slots that are not enabled stay null.
 /// </summary>
 public class MenuQuestPartyCharacterController : MonoBehaviour
 {
-	public enum eState
+	public const float START_POS_X = -150f;
+	public const float POS_X_STEP = 72f;
+
+	GameObject ptPartyBase;
+	GameObject[] ptPartyObjects;
+	float[] mPosX;
+
+	bool mIsInitialize = false;
+	bool mIsRun = false;
+	bool mIsOut = false;
+
+	private void Start()
 	{
-		In,
-		Wait,
-		Out,
-		End,
+		Init();
 	}
 
-	public const int TEXT_FRAMES = 60;
-	public const int OUT_FRAMES = 20;
-
-	private eState mState = eState.In;
-	private int mFrame = 0;
-
-	void Update()
+	public void Init()
 	{
-		switch (mState)
+		// The hidden base object is only a template for the members.
+		ptPartyBase = transform.Find("PartyMember_Base").gameObject;
+		ptPartyObjects = new GameObject[5];
+		mPosX = new float[5];
+
+		float PosX = START_POS_X;
+		int _LoadOrder = 0;
+		for (int i = 0; i < 5; i++)
 		{
-			case eState.In:
-				mFrame++;
-				if (mFrame >= TEXT_FRAMES)
+			if (GameResData.player[i] == null || !GameResData.player[i].enable)
+			{
+				continue;
+			}
+			GameObject go = Instantiate(ptPartyBase) as GameObject;
+			go.transform.parent = ptPartyBase.transform.parent;
+			go.transform.localScale = ptPartyBase.transform.localScale;
+			go.transform.localPosition = ptPartyBase.transform.localPosition;
+			go.name = "PartyMember" + i;
+
+			// Members start off screen on the left and stop side by side.
+			MenuQuestPartyCharacter chara = go.GetComponent<MenuQuestPartyCharacter>();
+			chara.Initialize(i, GameResData.player[i].jobId, _LoadOrder, -(int)MenuQuestPartyCharacter.OUT_X, false);
+			chara.SetPos(PosX);
+
+			ptPartyObjects[i] = go;
+			mPosX[i] = PosX;
+			PosX += POS_X_STEP;
+			_LoadOrder++;
+		}
+		ptPartyBase.SetActive(false);
+
+		mIsInitialize = true;
+	}
+
+	private void Update()
+	{
+		// 読み込みが終わったら走って入る
+		if (mIsInitialize && !mIsRun && !mIsOut && IsLoadFinish())
+		{
+			mIsRun = true;
+			for (int i = 0; i < 5; i++)
+			{
+				if (ptPartyObjects[i] == null)
 				{
-					SetAll();
+					continue;
 				}
-				break;
-			case eState.Out:
-				mFrame++;
-				if (mFrame >= OUT_FRAMES)
-				{
-					gameObject.SetActive(false);
-					mState = eState.End;
-				}
-				break;
+				ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().SetRun();
+			}
 		}
 	}
 
-	// セリフを全て表示
+	public bool IsLoadFinish()
+	{
+		if (!mIsInitialize)
+		{
+			return false;
+		}
+		for (int i = 0; i < 5; i++)
+		{
+			if (ptPartyObjects[i] == null)
+			{
+				continue;
+			}
+			if (!ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().IsLoadFinish())
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	// 全員を立ち位置に (走り出した後の退場中は何もしない)
 	public void SetAll()
 	{
-		if (mState == eState.In)
+		if (!mIsInitialize || mIsOut)
 		{
-			mState = eState.Wait;
-			mFrame = 0;
+			return;
+		}
+		mIsRun = true;
+		for (int i = 0; i < 5; i++)
+		{
+			if (ptPartyObjects[i] == null)
+			{
+				continue;
+			}
+			Vector3 pos = ptPartyObjects[i].transform.localPosition;
+			pos.x = mPosX[i];
+			ptPartyObjects[i].transform.localPosition = pos;
+			ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().SetRun();
 		}
 	}
 
 	public bool IsWait()
 	{
-		return mState == eState.Wait;
+		if (!mIsInitialize)
+		{
+			return false;
+		}
+		for (int i = 0; i < 5; i++)
+		{
+			if (ptPartyObjects[i] == null)
+			{
+				continue;
+			}
+			if (!ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().IsWait())
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 
 	// 退場開始
 	public void SetOut()
 	{
-		if (mState == eState.In || mState == eState.Wait)
+		if (!mIsInitialize)
 		{
-			mState = eState.Out;
-			mFrame = 0;
+			return;
+		}
+		mIsOut = true;
+		for (int i = 0; i < 5; i++)
+		{
+			if (ptPartyObjects[i] == null)
+			{
+				continue;
+			}
+			ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().SetOut();
 		}
 	}
 
 	public bool IsAllEnd()
 	{
-		return mState == eState.End;
+		if (!mIsInitialize)
+		{
+			return false;
+		}
+		for (int i = 0; i < 5; i++)
+		{
+			if (ptPartyObjects[i] == null)
+			{
+				continue;
+			}
+			if (!ptPartyObjects[i].GetComponent<MenuQuestPartyCharacter>().IsEnd())
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A checkpoint (every 10th floor) on the endless floor map: the floor number, a star when the
-/// floor has achievements, and the number of friends standing there. A tap sends
+/// floor has rewards to win, and the number of friends standing there. A tap sends
 /// ClickCheckPoint(floor) up to Menu_EndlessScrollFloorMap.
 /// </summary>
 public class Menu_EndlessFloorMapCheckPoint : MonoBehaviour

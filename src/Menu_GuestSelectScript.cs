@@ -347,8 +347,8 @@ public class Menu_GuestSelectScript : BodyMenuBase
 		}
 
 		//チュートリアルのゲスト配置確認なら、5番目で巻き戻し
-		if (MainMenuScript.IsTutorial && MenuCommon.Tutorial2.Progress == 6 ||
-		   								  MenuCommon.Tutorial2.Progress == 7) {
+		if (MainMenuScript.IsTutorial && (MenuCommon.Tutorial2.Progress == 6 ||
+		   								  MenuCommon.Tutorial2.Progress == 7)) {
 			TutorialCommon.SetContinue(5);
 		}
 

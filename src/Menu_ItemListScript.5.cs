@@ -1,6 +1,3 @@
-using GlobalDefine;
-using ModelData;
-using PlayerData;
 
 public partial class Menu_ItemListScript : BodyMenuBase
 {

@@ -268,8 +268,8 @@ public partial class Menu_ItemListScript : BodyMenuBase {
 			// Support mode depends on enum order. Every filter from Support_Help up to, but not
 			// including, Max counts as a support filter, so new support filters must go inside
 			// that range.
-			if(MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter >= FilterType.Support_Help
-			 && MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter < FilterType.Max)
+			if(MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter >= FilterType.Memoria_Max
+			 && MenuCommon.Sort.FilterSortSetting[(int)cat.Category].filter <= FilterType.Support_Other)
 			{
 				isSupportMode = true;
 			}

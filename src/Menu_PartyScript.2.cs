@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Text;
 using UnityEngine;
 
 public partial class Menu_PartyScript : BodyMenuBase

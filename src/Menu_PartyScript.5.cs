@@ -387,7 +387,7 @@ public partial class Menu_PartyScript : BodyMenuBase
     private void setSkillFusionRecipeList()
     {
         //キャラクターの表示
-        MainMenuScript.setSelectThumbnail(FusionTarget);
+        MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
 
         //表示設定
         MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
@@ -648,7 +648,7 @@ public partial class Menu_PartyScript : BodyMenuBase
         MainMenuScript.setSubCategoryName("スキルフュージョン");
 
         //キャラクターの表示
-        MainMenuScript.setSelectThumbnail(FusionTarget);
+        MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
 
         //表示設定
         MainMenuScript.changeCategory(MenuCommon.MenuType.Party);

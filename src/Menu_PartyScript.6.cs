@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DwPartyUtility;
 
 public partial class Menu_PartyScript : BodyMenuBase
 {

@@ -23,9 +23,13 @@ public class Menu_Root : MonoBehaviour
 			go.transform.parent = transform;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = Vector3.one;
+			// Prefabs are blank here: the panel gets its script by name ("Exa_Top" -> Menu_ExaTop).
+			System.Type panel = System.Type.GetType(name == "Endless_Entrance" ? "Menu_EndlessTop" : "Menu_" + name.Replace("_", ""));
+			if (panel != null && go.GetComponent(panel) == null) go.AddComponent(panel);
 			mPrefabs[name] = go;
 		}
 		go.SetActive(true);
+		go.SendMessage("OnStart", SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>

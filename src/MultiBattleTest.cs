@@ -11,6 +11,12 @@ using PffMultiPlay;
 /// </summary>
 public class MultiBattleTest : MonoBehaviour
 {
+    static MultiBattleTest()
+    {
+        // The matching test scene the battle returns to.
+        SeqList.Entry("Seq_MultiMatcingTest", "MultiMatchingTest");
+    }
+
 	public GUISkin Skin;
 	public GUISkin SkinLog;
 
@@ -105,18 +111,21 @@ public class MultiBattleTest : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+        // The scene's other parts (set in the editor): the web API test and the skin.
+        if (GetComponent<WebApiTest>() == null) gameObject.AddComponent<WebApiTest>();
+        if (Skin == null) Skin = GUI.skin;
         // AllBuffered keeps the call in the Photon room buffer, so players who join later also
         // receive it.
         multiManage.InitBattleStart(PhotonTargets.AllBuffered);
         multiManage.SetParty(multiManage.myPlayerID, 1000, "user01", new int[] { 1, 2, 3, 4 }, PhotonTargets.All);
-        // Hate weights per action key, added once per Start. They live on the shared manager, not
+        // Hate weights per action key, set once per Start. They live on the shared manager, not
         // on this screen.
-        multiManage.hateManager.hateAtPlayerAction.Add("ps", 50);
-        multiManage.hateManager.hateAtPlayerAction.Add("ab", 30);
-        multiManage.hateManager.hateAtPlayerAction.Add("js", 10);
-        multiManage.hateManager.hateAtPlayerAction.Add("dm", 30);
-        multiManage.hateManager.hateAtPlayerAction.Add("dmc", 2);
-        multiManage.hateManager.hateAtPlayerAction.Add("rc", 50);
+        multiManage.hateManager.hateAtPlayerAction["ps"] = 50;
+        multiManage.hateManager.hateAtPlayerAction["ab"] = 30;
+        multiManage.hateManager.hateAtPlayerAction["js"] = 10;
+        multiManage.hateManager.hateAtPlayerAction["dm"] = 30;
+        multiManage.hateManager.hateAtPlayerAction["dmc"] = 2;
+        multiManage.hateManager.hateAtPlayerAction["rc"] = 50;
         
         // Copy of the skin's label with 3 px left padding, used for every headline.
         m_Headline = new GUIStyle(Skin.label);

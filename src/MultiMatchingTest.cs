@@ -13,6 +13,12 @@ using PffMultiPlay;
 /// </summary>
 public class MultiMatchingTest : Photon.MonoBehaviour
 {
+	static MultiMatchingTest()
+	{
+		// The battle test scene this one goes on to.
+		SeqList.Entry("Seq_MultiBattleTest", "MultiBattleTest");
+	}
+
 	/// <summary> スキン.</summary>
 	public GUISkin Skin;
 
@@ -33,6 +39,11 @@ public class MultiMatchingTest : Photon.MonoBehaviour
 	/// </summary>
 	void Start()
 	{
+		// The scene's other parts (set in the editor): the web API test, the photon view and the skin.
+		if(GetComponent<WebApiTest>() == null) gameObject.AddComponent<WebApiTest>();
+		if(photonView == null) gameObject.AddComponent<PhotonView>();
+		if(Skin == null) Skin = GUI.skin;
+
 		// ユーザーデータロード
 		if(File.Exists(UserData.SaveDataFileName))
 		{

@@ -54,6 +54,9 @@ public class PhotonTest : Photon.MonoBehaviour
 	/// </summary>
 	void Start()
 	{
+		// The scene's other parts (set in the editor): the web API test and the photon view.
+		if(GetComponent<WebApiTest>() == null) gameObject.AddComponent<WebApiTest>();
+		if(photonView == null) gameObject.AddComponent<PhotonView>();
 
 		// ユーザーデータロード
 		if(File.Exists(UserData.SaveDataFileName))

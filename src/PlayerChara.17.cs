@@ -1,9 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEditor;
-using GameData;
-using MessageData;
-using PartyEditData;
 
 
 public partial class PlayerChara : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using JsonFx.Json;
-using Utage;
 
 /// <summary>
 /// プレイヤーキャラ.

@@ -149,7 +149,7 @@ public partial class PlayerChara : MonoBehaviour
                     GameResData.player[mId].abilityData[changeIndex].data.attr[7] = unitAbility.Attr8;
                     GameResData.player[mId].abilityData[changeIndex].data.counter = unitAbility.Counter;
                     GameResData.player[mId].abilityData[changeIndex].data.effectTurn = (int)unitAbility.EffectParam2;
-                    GameResData.player[mId].abilityData[changeIndex].data.effectValue2 = unitAbility.EffectParam3;
+                    GameResData.player[mId].abilityData[changeIndex].data.effectValue2 = (int)unitAbility.EffectParam3;
                     GameResData.player[mId].abilityData[changeIndex].data.effectRate = unitAbility.EffectRate;
 
                     // マナフォント

@@ -169,7 +169,7 @@ public partial class PlayerChara : MonoBehaviour {
 	private PlayerCharaController.eEndPhaseStat mEndPhaseState;
 	static Material mAttackMat = null;
 	private bool mIsChocoboChangeWeapon;
-	private bool mIsInitialize;
+	public bool mIsInitialize;
 	private int mInitializeStep;
 	private bool mIsLoadingPremium;
 	private bool mIsFinishLoadPrmeium;
@@ -831,7 +831,7 @@ public partial class PlayerChara : MonoBehaviour {
 		exAbiData.data.effectValue 		= data.EffectParam0;
 		exAbiData.data.effectArea 		= (int)data.EffectParam1;
 		exAbiData.data.effectTurn 		= (int)data.EffectParam2;
-		exAbiData.data.effectValue2 	= data.EffectParam3;
+		exAbiData.data.effectValue2 	= (int)data.EffectParam3;
 		exAbiData.data.effectRate		= data.EffectRate;
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One premium skill page of the memoria status window: memento icon, name, charge speed and
-/// text; a cosmos page hides the speed and memento rows.
+/// text (memento -1: none); a cosmos page hides the speed and memento rows.
 /// </summary>
 public class PremiumSkillSet : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class PremiumSkillSet : MonoBehaviour
 		textLabel.text = text;
 		speedLabel.text = charge_speed;
 		speedLabel.gameObject.SetActive(!is_cosmos);
-		mementoIcon.gameObject.SetActive(!is_cosmos && memento > 0);
+		mementoIcon.gameObject.SetActive(!is_cosmos && memento != -1);
 		mementoIcon.spriteName = string.Format("Menu_MeIcon_{0}", memento);
 	}
 }

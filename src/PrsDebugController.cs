@@ -21,6 +21,7 @@ public class PrsDebugController : MonoBehaviour
 	public void Initialize( Prs_Play resource )
 	{
 		mPrs = resource;
+		mResData = resource.resData;
 	}
 
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Battle debug panel. Start stores this object in thisObj, and the static log helpers near the end
 /// reach the panel only through it.
 /// </summary>
-public class QuestDebugWindow : MonoBehaviour
+public partial class QuestDebugWindow : MonoBehaviour
 {
 	// Picrossメインオブジェクト.
 	GameObject gobjPicrossMain = null;

@@ -214,7 +214,7 @@ public class QuestionCreater : MonoBehaviour
 
 			// 温泉効果 ( 通過数增加で難易度増日 )
 			long	breakGauge		= 0;
-			breakGauge	= BreakGauge.GetBreakGaugeNum();
+			breakGauge	= (long)BreakGauge.GetBreakGaugeNum();
 			// arithmeticNum is capped at 5 in shared data, so num is 5..25. This applies only when
 			// scoreMin starts at 60 or less, and scoreMin ends no higher than 60. For example,
 			// arithmeticNum 2 with gauge 700 turns 30..75 into 55..120.
@@ -531,7 +531,7 @@ public class QuestionCreater : MonoBehaviour
 			batuLine		= MasterData.BattlePictlogicaData[mDifficulty].BatuLineRate;
 		}
 
-		long	breakGauge		= BreakGauge.GetBreakGaugeNum();		
+		long	breakGauge		= (long)BreakGauge.GetBreakGaugeNum();		
 		if (breakGauge > 600) {
 			return;
 		}

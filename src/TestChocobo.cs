@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// Test wiring for ChocoboUI and the long-tap callbacks.

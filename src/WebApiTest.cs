@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using PfiService;
+// using PfiService; (an outside library none of this file's code reads)
 
 /// <summary>
 /// Web通信のテスト.

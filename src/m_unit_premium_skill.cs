@@ -39,9 +39,14 @@ public class m_unit_premium_skill
 	}
 
 	// 付与効果 (4 flags).
-	public int[] getMemento()
+	// The memento the skill is set to (the first one flagged in Memento), or -1.
+	public int getMemento()
 	{
-		return Memento;
+		for (int i = 0; i < Memento.Length; i++)
+		{
+			if (Memento[i] == 1) return i;
+		}
+		return -1;
 	}
 
 	/// <summary>

@@ -42,6 +42,8 @@ namespace MultiPlayMenu
 
 		void Awake()
 		{
+			// The body scene's root object carries the scene's name.
+			gameObject.name = "Menu_Multi";
 			gobjMyself = this.gameObject;
 			Utility.Log("Menu_Multi Awake");
 		}
@@ -66,7 +68,7 @@ namespace MultiPlayMenu
 			MainMenuScript.setUI (MenuCommon.UI.Categorie, MenuCommon.UI2.None);
 			MainMenuScript.setSubCategoryName (MasterData.QuestSData [mDatSet.quest_id].QTitle);
 			MainMenuScript.dispFooterInputMask ();
-			menuRoot.setActive();
+			menuRoot.setActive(menuRoot.gameObject, true);
 			Utility.Log ("Menu_Multi Matching Start");
 			// The prefab is loaded before getPrefab reads it. The matching screen then receives
 			// this menu's API access and the matching data.

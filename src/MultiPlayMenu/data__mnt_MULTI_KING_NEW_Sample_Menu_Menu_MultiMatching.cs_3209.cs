@@ -814,8 +814,8 @@ namespace MultiPlayMenu
 			if(isOn)
 			{
 				MainMenuScript.addUI( UI.None, UI2.MultiQuestBackButton);
-				MainMenuScript.MultiBackButton.target = this.gameObject;
-				MainMenuScript.MultiBackButton.functionName = "ClickBack";
+				MainMenuScript.MultiBackButton.GetComponent<UIButtonMessage>().target = this.gameObject;
+				MainMenuScript.MultiBackButton.GetComponent<UIButtonMessage>().functionName = "ClickBack";
 			}
 			else
 			{
@@ -829,8 +829,8 @@ namespace MultiPlayMenu
 			if(isOn)
 			{
 				MainMenuScript.addUI( UI.None, UI2.MultiQuestReadyButton);
-				MainMenuScript.MultiReadyButton.target = this.gameObject;
-				MainMenuScript.MultiReadyButton.functionName = "ClickOK";
+				MainMenuScript.MultiReadyButton.GetComponent<UIButtonMessage>().target = this.gameObject;
+				MainMenuScript.MultiReadyButton.GetComponent<UIButtonMessage>().functionName = "ClickOK";
 			}
 			else
 			{
@@ -1073,6 +1073,8 @@ namespace MultiPlayMenu
 
 			// その他情報準備
 			PhotonNetwork.isMessageQueueRunning = false;
+			// The battle's sync manager, kept through the change to the quest scene.
+			DontDestroyOnLoad(PffmpManager.GetInstance());
 
 			MainMenuScript.QuestStageInitialize();
 			GameResData.questData.isMulti  = true;

@@ -108,7 +108,7 @@ namespace MultiPlayMenu
 		public void setMessage(int playerID, int stat)
 		{
 			// Matches the sender against this row's party, so only that row changes.
-			if(playerID == partyData.playerID)
+			if(partyData != null && playerID == partyData.playerID)
 			{
 				setMessage(stat);
 			}

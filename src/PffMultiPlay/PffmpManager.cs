@@ -2035,7 +2035,7 @@ namespace PffMultiPlay
         /// <summary>
         /// MPスキル発動（演出用）
         /// </summary>
-        public void SetActionStart( int memoria, ePffmpAction actionType, int actionID, PhotonTargets PT = PhotonTargets.All )
+        public void SetActionStart( int memoria, ePffmpAction actionType, int actionID = 0, PhotonTargets PT = PhotonTargets.All )
         {
             this.SetActionStart( MyPlayerID,
                                  memoria,

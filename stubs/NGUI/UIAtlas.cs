@@ -24,6 +24,9 @@ public class UIAtlas : MonoBehaviour
 		set { mReplacement = (value == this) ? null : value; }
 	}
 
+	// The atlas texture: its material's main texture.
+	public Texture texture { get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; } }
+
 	public Material spriteMaterial
 	{
 		get { return mReplacement != null ? mReplacement.spriteMaterial : mMaterial; }

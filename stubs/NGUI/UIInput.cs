@@ -28,6 +28,12 @@ public class UIInput : MonoBehaviour
 
 	public bool selected { get; set; }
 
+	// Typed characters, as the input camera sends them.
+	void OnInput(string input)
+	{
+		text = mText + input;
+	}
+
 	// Called when the player confirms the text.
 	public void Submit()
 	{

@@ -31,6 +31,9 @@ public class UISprite : UIWidget
 
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
 
+	// True when the atlas holds the named sprite.
+	public bool isValid { get { return GetAtlasSprite() != null; } }
+
 	public virtual Type type { get { return mType; } set { mType = value; } }
 
 	public FillDirection fillDirection { get { return mFillDirection; } set { mFillDirection = value; } }

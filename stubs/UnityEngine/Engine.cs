@@ -294,7 +294,7 @@ namespace UnityEngine
 		static void FillWiredFields(MonoBehaviour mb)
 		{
 			GameObject owner = mb.mGameObject;
-			if (owner.mPlaceholderDepth >= 1) return;
+			if (owner.mPlaceholderDepth >= 2) return;
 			foreach (FieldInfo f in WiredFields(mb.GetType()))
 			{
 				if (mb.mDestroyed) return;

@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Root of the "Others" screen (scene "Menu_Others"): the menu list, news, options, name change,
+/// serial code and gem balance panels.
+/// </summary>
+public class Menu_OthersScript : BodyMenuBase
+{
+	static string SERIAL_INPUT { get { return DefineURL.ServerURL + "serial/input"; } }
+
+	public static GameObject MenuOtherScriptObject { get; private set; }
+	// The news shown when the menu starts; its button goes on to the quest map.
+	public static bool IsFirstInformation = false;
+	// Set when a web page closes with a news popup pending.
+	public static bool isWaitingNewsPopup = false;
+
+	public GameObject topPanel;
+	public GameObject informationPanel;
+	public GameObject optionPanel;
+	public GameObject nameChangePanel;
+	public GameObject serialCodePanel;
+	public GameObject gemRemainPanel;
+	public UILabel seLabel;
+	public UILabel bgmLabel;
+	public UILabel staminaLabel;
+	public UIInput nameInput;
+	public UIInput serialInput;
+	public UILabel gemLabel;
+
+	Info_setname mNameSetter;
+
+	void Awake()
+	{
+		MenuOtherScriptObject = gameObject;
+		gameObject.name = "Menu_Others";
+	}
+
+	public override GameObject Initialize()
+	{
+		return gameObject;
+	}
+
+	void Update()
+	{
+		// The name change ends when the server has answered.
+		if (mNameSetter != null && Info_setname.IsFinish)
+		{
+			Info_setname.Initialize();
+			mNameSetter = null;
+			MainMenuScript.closeMenuInputMask();
+			MainMenuScript.mainMenuScript.pushBackButtonNoSE();
+		}
+	}
+
+	void showPanel(GameObject panel)
+	{
+		topPanel.SetActive(panel == topPanel);
+		informationPanel.SetActive(panel == informationPanel);
+		optionPanel.SetActive(panel == optionPanel);
+		nameChangePanel.SetActive(panel == nameChangePanel);
+		serialCodePanel.SetActive(panel == serialCodePanel);
+		gemRemainPanel.SetActive(panel == gemRemainPanel);
+	}
+
+	void setOtherTopMenu()
+	{
+		IsFirstInformation = false;
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Other);
+		MainMenuScript.setSubCategoryName(string.Empty);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie, MenuCommon.UI2.None);
+		showPanel(topPanel);
+	}
+
+	// News of the plates, first page.
+	void setOtherInformation(object arg)
+	{
+		MainMenuScript.setUI(IsFirstInformation ? MenuCommon.UI.None : MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		showPanel(informationPanel);
+		MainMenuScript.setActiveWebView(true, string.Format(DefineURL.PlateNews, MenuCommon.UserCore.SessionID, 1));
+	}
+
+	//== オプション ==
+	void setOption()
+	{
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		showPanel(optionPanel);
+		dispOption();
+	}
+
+	void dispOption()
+	{
+		seLabel.text = MenuCommon.Option.SeOn ? "ON" : "OFF";
+		bgmLabel.text = MenuCommon.Option.BgmOn ? "ON" : "OFF";
+		staminaLabel.text = MenuCommon.Option.StaminaNext ? "次の回復まで" : "全回復まで";
+	}
+
+	void pushSeOption()
+	{
+		MenuCommon.Option.SeOn = !MenuCommon.Option.SeOn;
+		SoundDrv.PlaySe("se1001");
+		MenuCommon.SaveOption();
+		dispOption();
+	}
+
+	void pushBgmOption()
+	{
+		SoundDrv.PlaySe("se1001");
+		MenuCommon.Option.BgmOn = !MenuCommon.Option.BgmOn;
+		MenuCommon.SaveOption();
+		dispOption();
+	}
+
+	void pushStaminaOption()
+	{
+		SoundDrv.PlaySe("se1001");
+		MenuCommon.Option.StaminaNext = !MenuCommon.Option.StaminaNext;
+		MenuCommon.SaveOption();
+		dispOption();
+	}
+
+	//== 名前変更 ==
+	void setNameChange()
+	{
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		showPanel(nameChangePanel);
+		nameInput.text = MenuCommon.UserCore.UserName;
+	}
+
+	void pushNameOK()
+	{
+		// Names with characters the font lacks are refused, as in the search box.
+		if (string.IsNullOrEmpty(nameInput.text) || Utility.CheckSurrogateOrCombiningCharacter(nameInput.text) || !Utility.isIncludeFont(nameInput))
+		{
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, "使用できない文字列が\n含まれています", Vector2.zero);
+			return;
+		}
+		SoundDrv.PlaySe("se1001");
+		MainMenuScript.dispMenuInputMask();
+		Info_setname.Initialize();
+		mNameSetter = new GameObject("info_setname_apiobj").AddComponent<Info_setname>();
+		mNameSetter.startSet(nameInput.text, MenuCommon.UserCore.NowTitle);
+	}
+
+	//== シリアルコード ==
+	void setInputSerialCode()
+	{
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		showPanel(serialCodePanel);
+		serialInput.text = string.Empty;
+	}
+
+	void pushSerialOK()
+	{
+		if (string.IsNullOrEmpty(serialInput.text))
+		{
+			return;
+		}
+		SoundDrv.PlaySe("se1001");
+		Dictionary<string, object> post = new Dictionary<string, object>();
+		post.Add("code", serialInput.text);
+		API_Access api = gameObject.GetComponent<API_Access>() ?? gameObject.AddComponent<API_Access>();
+		MainMenuScript.dispMenuInputMask();
+		api.StartAccess(SERIAL_INPUT, post, finishSerial, failSerial, true);
+	}
+
+	// The reply says what the code gave: the message is shown and the gifts go to the mail box.
+	void finishSerial(Dictionary<string, object> ret)
+	{
+		MainMenuScript.closeMenuInputMask();
+		serialInput.text = string.Empty;
+		MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, Convert.ToString(ret["message"]), Vector2.zero);
+		Friend_MailCheck.haveMail = true;
+	}
+
+	void failSerial(Dictionary<string, object> ret)
+	{
+		MainMenuScript.closeMenuInputMask();
+		string message = ret.ContainsKey("message") ? Convert.ToString(ret["message"]) : MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error];
+		MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, message, Vector2.zero);
+	}
+
+	//== ジェム残高 ==
+	void dispGemRemain()
+	{
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		showPanel(gemRemainPanel);
+		gemLabel.text = MenuCommon.UserPoint.Gem.ToString();
+	}
+
+	/// <summary>
+	/// The game's web site.
+	/// </summary>
+	public void selectPortal()
+	{
+		MainMenuScript.dispMenuInputMask();
+		MainMenuScript.dispWebViewCloseButton();
+		MainMenuScript.setActiveWebView(true, DefineURL.AppSiteURL);
+	}
+
+	// Yes of the "back to title" dialog.
+	void pushReturnToTitleButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		AssetLoader.Unload();
+		Menu_PartyScript.ReturnFixParty();
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.dispMenuInputMask();
+		SeqList.Title.EntryLoading();
+	}
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Downloads the master data of the offline version (offline/get_master) for OfflineConvert. The
+/// reply holds the rows of each local master table (objects keyed by column name), which are
+/// stored in MasterData as the offline start reads them back from the local database.
+/// </summary>
+public class Offline_getmaster : API_ActionBase
+{
+	public static string URL { get { return DefineURL.ServerURL + "offline/get_master"; } }
+
+	private API_Access apiAccessor = null;
+	private OfflineConvert offlineConvert;
+
+	public void startFetch(OfflineConvert convert)
+	{
+		offlineConvert = convert;
+		if (apiAccessor == null)
+		{
+			apiAccessor = gameObject.AddComponent<API_Access>();
+		}
+		apiAccessor.StartAccess(URL, new Dictionary<string, object>(), fetchSuccess, fetchFailure, isStartIndicator : true);
+	}
+
+	private void fetchSuccess(Dictionary<string, object> ret_data)
+	{
+		OfflineDatabase.storeReply(ret_data, OfflineDatabase.MasterTables);
+		Utility.Log("Offline_getmaster: " + MasterData.UnitCharacterData.Count + " memoria");
+		offlineConvert.finishFetchMaster();
+		Destroy(gameObject);
+	}
+
+	private void fetchFailure(Dictionary<string, object> ret_data)
+	{
+		// As the master fetches do: a time-out retries at once, any other failure asks first.
+		if (ret_data.ContainsKey("isTimeout"))
+		{
+			retry();
+			return;
+		}
+		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[48], Vector2.zero, gameObject, "retry", "リトライ", null, null, "いいえ");
+	}
+
+	private void retry()
+	{
+		startFetch(offlineConvert);
+	}
+}

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 画面下のパーティ欄: キャラの出入り・ダウン表示と、プレミアムゲージ (premiumData.point / pointMax) を持つ。
+/// 満タンのキャラのボタンでプレミアムスキルを出す
+/// </summary>
+public class AttrCharaController : MonoBehaviour
+{
+	public const int CHARA_MAX = 5;
+	public const int DEFAULT_GAUGE_MAX = 1000;
+
+	public GameObject gobjPlayer;	// PlayerCharaController
+
+	private bool[] mIsOut = new bool[CHARA_MAX];
+	private bool[] mIsDown = new bool[CHARA_MAX];
+	private bool[] mIsHideGauge = new bool[CHARA_MAX];
+	private int[] mAbilityNum = new int[CHARA_MAX];
+	private bool mIsBoxCollider = true;
+	private bool mIsPremiumBtn = true;
+	private int mEnergyShareTurn;
+	private int mSelectPremium = -1;
+
+	public void Initialize()
+	{
+		if (gobjPlayer == null)
+		{
+			PlayerCharaController pc = FindObjectOfType<PlayerCharaController>();
+			if (pc != null) gobjPlayer = pc.gameObject;
+		}
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			mIsOut[i] = false;
+			mIsDown[i] = false;
+			mIsHideGauge[i] = false;
+		}
+		InitPremiumGauge(true, false);
+	}
+
+	private static GameResData.CharaPremiumData Prem(int id)
+	{
+		return GameResData.player[id] != null ? GameResData.player[id].premiumData : null;
+	}
+
+	private static int GaugeMax(int id)
+	{
+		GameResData.CharaPremiumData p = Prem(id);
+		return (p == null || p.pointMax <= 0) ? DEFAULT_GAUGE_MAX : p.pointMax;
+	}
+
+	// プレミアムゲージが満タンか
+	public bool IsPremiumFull(int id)
+	{
+		GameResData.CharaPremiumData p = Prem(id);
+		return p != null && p.enable && !mIsDown[id] && p.point >= GaugeMax(id);
+	}
+
+	// ゲージの初期化 (isInit: 0 から / 再開の値から)
+	public void InitPremiumGauge(bool isInit, bool isNext)
+	{
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			GameResData.CharaPremiumData p = Prem(i);
+			if (p == null) continue;
+			if (GameResData.questData.isResume && !isNext) p.point = QuestResData.resumeBattle.premiumGaugePoint[i];
+			else if (isInit && !isNext) p.point = 0;
+		}
+	}
+
+	// 1 人のゲージを足す (num は 1000 分率の加算値)
+	public void SetPremiumGaugeOne(int id, int num)
+	{
+		GameResData.CharaPremiumData p = Prem(id);
+		if (p == null || !p.enable) return;
+		p.point = Mathf.Clamp(p.point + num * GaugeMax(id) / DEFAULT_GAUGE_MAX, 0, GaugeMax(id));
+	}
+
+	// 全員 (playId 以外) のゲージを rate% 足す
+	public void SetPremiumGaugeRate(int playId, int rate)
+	{
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			if (i == playId || GameResData.player[i] == null || !GameResData.player[i].enable) continue;
+			SetPremiumGaugeOne(i, DEFAULT_GAUGE_MAX * rate / 100);
+		}
+	}
+
+	// 全員満タン (デバッグ) / 指定値
+	public void SetPremiumGauge(int num){ for (int i = 0; i < CHARA_MAX; i++) SetPremiumGaugeOne(i, num); }
+
+	public void ResetPremiumGauge(int id, bool isKeep)
+	{
+		GameResData.CharaPremiumData p = Prem(id);
+		if (p != null && !isKeep) p.point = 0;
+	}
+
+	// 満タンのキャラのボタン: 最初の満タンのキャラがプレミアムスキルを出す
+	public void OnPremiumSkillBtn()
+	{
+		if (!mIsPremiumBtn || !mIsBoxCollider || gobjPlayer == null) return;
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			if (mSelectPremium >= 0 && i != mSelectPremium) continue;
+			if (!IsPremiumFull(i)) continue;
+			gobjPlayer.GetComponent<PlayerCharaController>().PlayPremiumSkill(i);
+			return;
+		}
+	}
+	public void SelectPremium(int id){ mSelectPremium = id; }
+
+	public void PremiumBtnOut(){ mIsPremiumBtn = false; }
+	public void PremiumGaugeAnime(bool isOn){ mIsPremiumBtn = isOn; }
+	public void ChangePremiumSkill(int id){ ResetPremiumGauge(id, true); }
+	public void DebugPremiumSkillInit(){ SetPremiumGauge(DEFAULT_GAUGE_MAX); }
+
+	// 出入り・ダウン
+	public void SetIn(int id, bool isPsUpdate){ mIsOut[id] = false; }
+	public void SetOut(int id, int outType){ mIsOut[id] = true; }
+	public void SetOutAll(){ for (int i = 0; i < CHARA_MAX; i++) mIsOut[i] = true; }
+	public bool IsOut(int id){ return mIsOut[id]; }
+	public void UpdateChara(int id, bool isDown){ mIsDown[id] = isDown; }
+	public void SetCharaDownSkill(int id){ mIsDown[id] = true; }
+	public bool IsDown(int id){ return mIsDown[id]; }
+	public void HideGauge(int id){ mIsHideGauge[id] = true; }
+
+	// コンティニュー: 全員戻す
+	public void SetContinue()
+	{
+		for (int i = 0; i < CHARA_MAX; i++) { mIsDown[i] = false; mIsOut[i] = false; }
+		mIsPremiumBtn = true;
+	}
+
+	// 状態異常の表示
+	public void RecoveryDebuff(){ }
+	public void ResetDebuffOne(int id, Define.eStateEffectId endState){ }
+	public void ChangeMementoOne(int id){ }
+	public void SetLeaderSkillEffect(int id, bool isSelf){ }
+
+	// アビリティの数
+	public void ResetAbilityNum(int id){ mAbilityNum[id] = 0; }
+	public void UpdateGaugeNum(){ }
+	public void SetSpriteAll(){ }
+	public void SetSkillIcon(){ }
+	public void SetSkillIconReq(){ }
+	public void UpdateSupportCharacter(){ }
+
+	// エネルギー譲受のクールタイム
+	public void SetEnergyShareNext(){ if (mEnergyShareTurn > 0) mEnergyShareTurn--; }
+	public bool IsEnergyShareTurn(){ return mEnergyShareTurn > 0; }
+
+	// 入力
+	public void SetBoxColliderEnable(bool isEnable, bool isPremium)
+	{
+		mIsBoxCollider = isEnable;
+		if (isPremium) mIsPremiumBtn = isEnable;
+	}
+	public bool IsBoxColliderEnable(){ return mIsBoxCollider; }
+
+	// 次の問題: ボタンを戻す
+	public void NextQuestion(){ mIsPremiumBtn = true; mIsBoxCollider = true; }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// 敵の HP ゲージ (表示用の値を持つ)
+/// </summary>
+public class CharaHpGauge : MonoBehaviour
+{
+	private int mHp;
+	private int mMaxHp = 1;
+	private bool mIsEnd;
+
+	public void Initialize(int hp, int maxHp)
+	{
+		mMaxHp = Mathf.Max(1, maxHp);
+		mHp = Mathf.Clamp(hp, 0, mMaxHp);
+		mIsEnd = false;
+		gameObject.SetActive(true);
+	}
+
+	public void SetHp(int hp){ mHp = Mathf.Clamp(hp, 0, mMaxHp); }
+	public int GetHp(){ return mHp; }
+	public float GetRate(){ return (float)mHp / mMaxHp; }
+
+	// 倒れたので消す
+	public void End()
+	{
+		mIsEnd = true;
+		gameObject.SetActive(false);
+	}
+}

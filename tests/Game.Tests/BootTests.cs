@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The boot: title, download scene, user creation and master data, then the main menu.
+/// </summary>
+[Collection("engine")]
+public class BootTests : IDisposable
+{
+	private readonly GameWorld mWorld = new GameWorld();
+
+	public void Dispose()
+	{
+		mWorld.Dispose();
+	}
+
+	[Fact]
+	public void BootsFromTitleToMainMenuWithMasterData()
+	{
+		mWorld.Reply("login/create", new Dictionary<string, object> { { "returnCode", 1 } });
+		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "name", "Tester" }, { "title", 0 } });
+		mWorld.Reply("master/version", new Dictionary<string, object> { { "returnData", "7" } });
+		for (int phase = 0; phase <= 4; phase++)
+		{
+			Dictionary<string, object> tables = new Dictionary<string, object>();
+			if (phase == 1) tables["m_unit_weapon"] = new object[] { Weapon(1, "Sword"), Weapon(2, "Rod") };
+			if (phase == 2) tables["m_player_lv"] = new object[] { Row(1, 0, 10), Row(2, 100, 11), Row(3, 300, 12) };
+			mWorld.Reply("master/data/" + phase, new Dictionary<string, object> { { "returnData", tables } });
+		}
+
+		// A first start: no user kept on the device (the save's path is fixed when UserData loads).
+		File.Delete(UserData.SaveDataFileName);
+		SeqList.Title.EntryLoading();
+		mWorld.FramesUntil(() => GameObject.Find("StartButton") != null);
+		Program.Click("StartButton");
+		mWorld.FramesUntil(() => GameObject.Find("NameOKButton") != null);
+		GameObject.Find("NameInput").GetComponent<UIInput>().text = "Tester";
+		Program.Click("NameOKButton");
+		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("MainMenu"));
+
+		Assert.Equal("Tester", MenuCommon.UserCore.UserName);
+		Assert.Equal("7", MenuCommon.UserCore.MasterDataVersion);
+		Assert.Equal(2, MasterData.UnitWeaponData.Count);
+		Assert.Equal("Rod", MasterData.UnitWeaponData[2].Name);
+		Assert.Equal(3, MasterData.PlayerLvData.Count);
+		Assert.Equal(300, MasterData.PlayerLvData[3].Exp);
+	}
+
+	[Fact]
+	public void TableLoaderRetriesAfterFailingReply()
+	{
+		// No reply file: the server answers an error and the loader offers its retry dialog.
+		MenuCommon.InitUserData(false);
+		GameObject go = new GameObject("PlayerLv_fetch");
+		go.AddComponent<PlayerLv_fetch>().startFetch();
+		mWorld.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
+		Assert.Null(MasterData.PlayerLvData);
+
+		mWorld.Reply("master/player_lv", new Dictionary<string, object>
+		{
+			{ "returnData", new object[] { Lv(1, 0, 10), Lv(2, 100, 11) } },
+		});
+		Program.Click("Button1");
+		mWorld.FramesUntil(() => MasterData.PlayerLvData != null);
+		Assert.Equal(2, MasterData.PlayerLvData.Count);
+		Assert.Equal(11, MasterData.PlayerLvData[2].UpStamina);
+	}
+
+	private static string[] Weapon(int id, string name)
+	{
+		string[] row = new string[54];
+		for (int i = 0; i < row.Length; i++) row[i] = "0";
+		row[0] = id.ToString();
+		row[2] = name;
+		return row;
+	}
+
+	private static string[] Row(params object[] values)
+	{
+		return Array.ConvertAll(values, v => Convert.ToString(v));
+	}
+
+	private static Dictionary<string, object> Lv(int lv, int exp, int stamina)
+	{
+		return new Dictionary<string, object> { { "lv", lv }, { "exp", exp }, { "up_stamina", stamina } };
+	}
+}

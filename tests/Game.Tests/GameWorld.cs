@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using GameServer;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+/// <summary>
+/// One test's world: a fresh engine, its own data folders and the server stand-in answering from
+/// reply files the test writes.
+/// </summary>
+public class GameWorld : IDisposable
+{
+	public readonly string Folder;
+	public readonly GameServerStandIn Server;
+	public static List<string> Scenes { get { return SceneManager.LoadedSceneNames; } }
+	// One device folder for the run, emptied for each test: the game fixes its file paths once.
+	static readonly string sPersistent = Path.Combine(Path.GetTempPath(), "game-test-persistent-" + Environment.ProcessId);
+
+	public GameWorld()
+	{
+		Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(Folder, "server"));
+		Engine.Reset();
+		if (Directory.Exists(sPersistent)) Directory.Delete(sPersistent, true);
+		Directory.CreateDirectory(sPersistent);
+		Application.persistentDataPath = sPersistent;
+		Server = Program.Boot(FindRoot(), Path.Combine(Folder, "server"), line => { });
+	}
+
+	/// <summary>
+	/// Writes the server stand-in's reply file for an API path.
+	/// </summary>
+	public void Reply(string path, object reply)
+	{
+		string file = Path.Combine(Folder, "server", path + ".json");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, JsonFx.Json.JsonWriter.Serialize(reply));
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds (HTTP replies arrive in real time).
+	/// </summary>
+	public void FramesUntil(Func<bool> condition, int seconds = 20)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!condition())
+		{
+			Assert.True(DateTime.Now < end, "timed out waiting");
+			Engine.Frame();
+			Thread.Sleep(1);
+		}
+	}
+
+	public void Dispose()
+	{
+		Server.Stop();
+		Engine.Reset();
+		try { Directory.Delete(Folder, true); } catch (IOException) { }
+	}
+
+	private static string FindRoot()
+	{
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+		{
+			string dir = start;
+			while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+			if (dir != null) return dir;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,389 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The main menu: its start, the body-screen navigation, the bonuses, friends and mail, the shop,
+/// the collaboration reward, the missions and the menu windows.
+/// </summary>
+[Collection("engine")]
+public class MainMenuTests : IDisposable
+{
+	private readonly GameWorld mWorld = new GameWorld();
+
+	public MainMenuTests()
+	{
+		MenuCommon.InitUserData(false);
+		// A user past the tutorial.
+		MenuCommon.Tutorial2.Progress = 11;
+		MenuCommon.DispInitInformation = false;
+		MenuCommon.DispDailyBonus = false;
+		MenuCommon.DispFestaBonus = false;
+		Menu_CollaboRewardScript.RewardList = null;
+		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
+		foreach (int key in new[] { 25, 40, 61, 62, 76 })
+		{
+			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
+		}
+		foreach (int key in new[] { 30, 32, 61, 67, 68, 89, 90, 115, 136 })
+		{
+			MenuCommon.WindowTextDataDict[key] = "window" + key;
+		}
+		mWorld.Reply("exabattlia/check_open", Open(0));
+		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+	}
+
+	public void Dispose()
+	{
+		// A request cut off by the end of the test would leave the access count raised.
+		for (int i = 0; i < 5000 && API_Access.AccessSemaphore; i++)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		mWorld.Dispose();
+	}
+
+	static Dictionary<string, object> Open(int exa)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "returnCode", 1 },
+			{ "retutnData", new Dictionary<string, object>
+				{
+					{ "exa", new Dictionary<string, object> { { "bef", 0 }, { "open_flg", exa } } },
+					{ "chocobo", new Dictionary<string, object> { { "open_flg", 1 } } },
+				}
+			},
+		};
+	}
+
+	static Dictionary<string, object> Prize(int kind, int id, int num)
+	{
+		return new Dictionary<string, object> { { "kind", kind }, { "id", id }, { "num", num } };
+	}
+
+	static Dictionary<string, object> LoginBonus(int gem)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "returnCode", 1 },
+			{ "returnDat", new Dictionary<string, object>
+				{
+					{ "prize", new Dictionary<string, object> { { "obj_kind", 7 }, { "obj_id", 0 }, { "obj_amount", 5 } } },
+					{ "login_num", 3 },
+					{ "all_prize", new object[] { Prize(7, 0, 5), Prize(6, 0, 1000) } },
+				}
+			},
+			{ "login_num", 40 }, { "gil", 300 }, { "element", new[] { "1", "2", "3", "4", "5", "6" } },
+			{ "gem", gem }, { "ep", 7 }, { "mog_nut", 2 },
+			{ "item_data", new object[] { new Dictionary<string, object> { { "iid", 1001 }, { "kind", 0 }, { "id", "w1" } } } },
+			{ "friend_count", 0 }, { "friend_all_count", 0 }, { "friend_take_ep", 0 }, { "base_take_ep", 0 },
+			{ "friend_count_endless", 0 }, { "friend_all_count_endless", 0 }, { "friend_take_ep_endless", 0 }, { "base_take_ep_endless", 0 },
+		};
+	}
+
+	// Starts the main menu as the boot does and waits until its first screen is in place.
+	void StartMenu()
+	{
+		SeqList.MainMenu.EntryLoading();
+		mWorld.FramesUntil(() => MainMenuScript.MainMenuScriptObject != null && MainMenuScript.mainMenuScript.ExaCheckFlag && !MainMenuScript.BodySceneChangeFlag && !MainMenuScript.MenuUINumUpdate);
+	}
+
+	// A footer button, pressed once the menu takes input (no request or change running).
+	void Footer(MenuCommon.MenuType type)
+	{
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
+		FooterMenuScript.footerFunc(type);
+	}
+
+	void WaitBody(string scene)
+	{
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find(scene) != null && GameObject.Find(scene).activeInHierarchy);
+	}
+
+	static string Header(string path)
+	{
+		return MainMenuScript.mainMenuScript.mMenuHeaderObject.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void Start_LoginBonusReplySetsPointsItemsAndTheHeader()
+	{
+		mWorld.Reply("exabattlia/check_open", Open((int)MenuCommon.ExabattliaStatus.Festival));
+		mWorld.Reply("login_bonus/get", LoginBonus(25));
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+
+		// The festival theme, then the points and items of the reply in the header.
+		Assert.Equal((int)MenuCommon.ExabattliaStatus.Festival, MainMenuScript.ExabattliaStatus);
+		Assert.Equal(1, MainMenuScript.ChocoboStatus);
+		Assert.Equal("Menu_BG_Exa", MainMenuScript.mainMenuScript.mGeneralofMenu.transform.Find("Menu BG/BG Camera/Anchor/BG/Menu_BG").GetComponent<UISprite>().spriteName);
+		Assert.Equal("25", Header("Gem"));
+		Assert.Equal("300", Header("Gil"));
+		Assert.Equal("7", Header("FriendPoint"));
+		Assert.Equal("4", Header("Element4_Num"));
+		Assert.True(MenuCommon.UserItem.PossData.ContainsKey("w1"));
+		Assert.Equal(40, Menu_DailyBonusScript.LoginNum);
+		Assert.Equal(2, Menu_DailyBonusScript.PrizeDataSet.Count);
+
+		// The login bonus board has priority over the news.
+		Assert.True(MenuCommon.DispDailyBonus);
+		Assert.Contains("Menu_DailyBonus", GameWorld.Scenes);
+	}
+
+	[Fact]
+	public void Start_FailedEventCheckKeepsTheDefaultThemeAndGoesOn()
+	{
+		// No reply for the event check: the default theme, then the login bonus and the news.
+		mWorld.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+
+		Assert.Equal((int)MenuCommon.ExabattliaStatus.Unknown, MainMenuScript.ExabattliaStatus);
+		Assert.Equal("Menu_BG_0", MainMenuScript.mainMenuScript.mGeneralofMenu.transform.Find("Menu BG/BG Camera/Anchor/BG/Menu_BG").GetComponent<UISprite>().spriteName);
+		Assert.False(MenuCommon.DispDailyBonus);
+		WaitBody("Menu_Others");
+		Assert.True(Menu_OthersScript.IsFirstInformation);
+	}
+
+	[Fact]
+	public void Navigation_FooterChangesTheBodyAndBackPopsTheStack()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("shop/information", new Dictionary<string, object> { { "returnCode", 1 }, { "gem_open", 1 }, { "sale", 1 }, { "sale_limit", "12/31" }, { "scrip_category", new object[0] } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		WaitBody("Menu_Others");
+
+		// A menu item pushes a second Others screen; Back returns to the news.
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Other, (int)MenuCommon.MenuScreenList.SearchOnMoogle, null, true);
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().optionPanel.activeSelf);
+		MainMenuScript.mainMenuScript.pushBackButton();
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().informationPanel.activeSelf);
+
+		// The footer loads the shop additively; the Others screen is kept in the cache.
+		GameObject others = GameObject.Find("Menu_Others");
+		Footer(MenuCommon.MenuType.Shop);
+		WaitBody("Menu_Shop");
+		Assert.False(others.activeInHierarchy);
+		mWorld.FramesUntil(() => Shop_Main.isSale);
+		Assert.Equal("12/31", Shop_Main.salelimit);
+		Assert.Equal(MenuCommon.MenuType.Shop, MenuCommon.nowCategory);
+	}
+
+	[Fact]
+	public void Shop_TopGemShopAndFunds()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("shop/information", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "gem_open", 1 }, { "sale", 0 },
+			{ "scrip_category", new object[] { new Dictionary<string, object> { { "id", 1 }, { "notif", 1 } }, new Dictionary<string, object> { { "id", 2 }, { "notif", 0 } } } },
+		});
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		Footer(MenuCommon.MenuType.Shop);
+		WaitBody("Menu_Shop");
+
+		// The banner follows gem_open; one of the two categories is new.
+		Shop_Main shop = Shop_Main.GobjMyself.GetComponent<Shop_Main>();
+		mWorld.FramesUntil(() => Shop_Main.scripCategoryData.Count == 2);
+		Assert.True(shop.shopTop.goGemBanner.activeSelf);
+		Assert.Equal(1, ScripShop_Category.notifCount);
+
+		// The banner opens the gem shop on top of the shop top; Back returns to it.
+		shop.TapGemShop();
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !shop.shopTop.gameObject.activeSelf);
+		MainMenuScript.mainMenuScript.pushBackButton();
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && shop.shopTop.gameObject.activeSelf);
+
+		GameObject funds = Menu_Funds.DispMenuFunds(shop.gameObject, true, MenuCommon.UserPoint.Gem, false, 0, 0);
+		Assert.Equal(MenuCommon.UserPoint.Gem.ToString(), funds.GetComponent<Menu_Funds>().gemNum.text);
+		Assert.False(funds.GetComponent<Menu_Funds>().epWindow.activeSelf);
+		Menu_Funds.HideMenuFunds();
+		Assert.False(funds.activeSelf);
+	}
+
+	[Fact]
+	public void Windows_OneMenuWindowAtATimeAndItsButtonsCarryTheMessages()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		WaitBody("Menu_Others");
+
+		GameObject receiver = new GameObject("Receiver");
+		Assert.True(MainMenuScript.dispMenuWindow(MenuCommon.WindowType.YES_NO, "A\nB", Vector2.zero, receiver, "yes", "はい", receiver, "no", "いいえ"));
+		Assert.True(MainMenuScript.IsMenuWindowDisplay);
+		// A second window waits until the first closes.
+		Assert.False(MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, "C"));
+		GameObject window = MainMenuScript.mainMenuScript.mMenuWindowYesNo;
+		Assert.True(window.activeSelf);
+		UIButtonMessage no = window.transform.Find("NoButton/Button2").GetComponent<UIButtonMessage>();
+		Assert.Same(receiver, no.target);
+		Assert.Equal("no", no.functionName);
+
+		MainMenuScript.closeMenuWindow();
+		Assert.False(window.activeSelf);
+		Assert.True(MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, "C"));
+
+		// The recovery request of the stamina window puts the reply's stamina and gems in place.
+		mWorld.Reply("param/stamina_recovery", new Dictionary<string, object> { { "returnCode", 1 }, { "stamina", 50 }, { "gem", 5 } });
+		MainMenuScript.mainMenuScript.SendMessage("runStaminaRecovery");
+		Assert.False(MainMenuScript.IsMenuWindowDisplay);
+		mWorld.FramesUntil(() => MenuCommon.UserCore.Stamina == 50);
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+	}
+
+	[Fact]
+	public void Stamina_WholeIntervalsRecoverAndTheRestCarriesOver()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+
+		// 150 s at one point a minute: two points, and the timer moves on 120 s.
+		DateTime start = DateTime.Now.AddSeconds(-150);
+		MenuCommon.UserCore.StaminaMax = 20;
+		MenuCommon.UserCore.StaminaInterval = 60;
+		MenuCommon.UserCore.Stamina = 10;
+		MenuCommon.UserCore.StaminaUseTime = start;
+		mWorld.FramesUntil(() => MenuCommon.UserCore.Stamina == 12);
+		Assert.Equal(start.AddSeconds(120), MenuCommon.UserCore.StaminaUseTime.Value);
+
+		// Reaching the maximum stops the timer.
+		MenuCommon.UserCore.StaminaUseTime = DateTime.Now.AddSeconds(-6000);
+		mWorld.FramesUntil(() => MenuCommon.UserCore.Stamina == 20);
+		Assert.Null(MenuCommon.UserCore.StaminaUseTime);
+	}
+
+	[Fact]
+	public void Friends_RequestsMailMultiDeleteAndGifts()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 1 } });
+		mWorld.Reply("friend/list", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "friend", new object[0] }, { "request", new object[0] },
+			{ "invite", new Dictionary<string, object> { { "code", "ABC" }, { "rem_num", 3 }, { "scheme_line", "l" }, { "scheme_twitter", "t" }, { "scheme_mail", "m" } } },
+		});
+		mWorld.Reply("mail/list", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "now_page", 1 }, { "next_page", 1 },
+			{ "mail", new object[] { Mail(1, 0, null), Mail(2, 1, null), Mail(3, 2, "[{\"id\":7,\"c\":7,\"i\":0,\"q\":5,\"f\":0}]") } },
+		});
+		mWorld.Reply("mail/delete", new Dictionary<string, object> { { "returnCode", 1 } });
+		mWorld.Reply("mail/get_gift", new Dictionary<string, object> { { "returnCode", 1 }, { "gem", 55 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		// The periodic check has seen new mail.
+		mWorld.FramesUntil(() => Friend_MailCheck.haveMail);
+
+		Footer(MenuCommon.MenuType.Friend);
+		WaitBody("Menu_Friend");
+		mWorld.FramesUntil(() => Friend_Main.inviteDat.code == "ABC");
+		Assert.Equal(3, Friend_Main.inviteDat.rem_num);
+
+		Friend_Main.GobjMyself.SendMessage("pushMailList");
+		mWorld.FramesUntil(() => Friend_Main.mailList.Count == 3 && !MainMenuScript.BodySceneChangeFlag);
+
+		// Two mails picked in delete mode go in one request.
+		Friend_Main.Mail giftMail = Friend_Main.mailList[2];
+		Friend_Main.deleteIdList.Clear();
+		Friend_Main.deleteIdList.Add(1);
+		Friend_Main.deleteIdList.Add(2);
+		Friend_Main.GobjMyself.SendMessage("deleteMultiMail");
+		mWorld.FramesUntil(() => Friend_Main.multi_delete || Friend_Main.deleteIdList.Count == 0);
+		Assert.Empty(Friend_Main.deleteIdList);
+
+		// Gifts of a mail are claimed by id and update the points.
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore);
+		Friend_Main.selectMailDat = giftMail;
+		Friend_Main.GobjMyself.GetComponent<Friend_Main>().GetMultiItem("7");
+		mWorld.FramesUntil(() => MenuCommon.UserPoint.Gem == 55);
+	}
+
+	static Dictionary<string, object> Mail(int id, int state, string gifts)
+	{
+		Dictionary<string, object> mail = new Dictionary<string, object>
+		{
+			{ "id", id }, { "state", state }, { "title", "t" + id }, { "from_name", "f" }, { "reg_date", "2026-12-01 10:00:00" },
+			{ "gift_num", gifts == null ? 0 : 1 },
+		};
+		if (gifts != null)
+		{
+			mail.Add("gift_script", gifts);
+		}
+		return mail;
+	}
+
+	[Fact]
+	public void Collabo_RewardUrlGoesToTheWindow()
+	{
+		mWorld.Reply("collaboration/accept_reward", new Dictionary<string, object> { { "returnCode", 1 }, { "url", "http://127.0.0.1/reward" }, { "message", "thanks" } });
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		Menu_EventRewardWindow window = new GameObject("Menu_EventRewardWindow").AddComponent<Menu_EventRewardWindow>();
+		window.eventId = 4;
+		window.SendMessage("pushGetReward");
+		mWorld.FramesUntil(() => window.AccessURL != null);
+		Assert.Equal("http://127.0.0.1/reward", window.AccessURL);
+		Assert.Equal("thanks", window.messageLabel.text);
+	}
+
+	[Fact]
+	public void Rewards_CollaboRewardsComeBeforeTheHomeScreen()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		Menu_CollaboRewardScript.RewardList = new List<Menu_CollaboRewardScript.RewardData> { new Menu_CollaboRewardScript.RewardData { type = Define.eItemType.gem, id = 0, amount = 3, message = "m", message2 = "m2" } };
+		StartMenu();
+		Assert.Contains("Menu_CollaboReward", GameWorld.Scenes);
+	}
+
+	[Fact]
+	public void DailyQuest_CheckReplyFillsTheQuestAndItsRewards()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("daily_quest/check", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "state", 2 }, { "text", "t" }, { "text2", "t2" },
+			{ "reward", new Dictionary<string, object> { { "add_gil", 100 }, { "add_ep", 5 }, { "add_ele", new[] { 1, 0, 0, 0, 0, 2 } }, { "add_mat", new[] { 0, 0, 0 } }, { "add_gem", 3 } } },
+		});
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		WaitBody("Menu_Others");
+
+		// A mission banner opens the daily quest screen, which asks for the quest of the day.
+		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck", null, false, true);
+		mWorld.FramesUntil(() => Menu_DailyQuest.RewardGil == 100);
+		Assert.Equal(Menu_DailyQuest.DailyQuestState.Accept, Menu_DailyQuest.State);
+		Assert.Equal(5, Menu_DailyQuest.RewardEp);
+		Assert.Equal(3, Menu_DailyQuest.RewardGem);
+	}
+
+	[Fact]
+	public void Missions_StatusListAndRewardClaim()
+	{
+		m_yakata yakata = new m_yakata { Id = 5, SortId = 1, Title = "M5", Info = "i" };
+		MasterData.YakataData = new Dictionary<int, m_yakata> { { 5, yakata } };
+		mWorld.Reply("yakata/status", new Dictionary<string, object> { { "returnCode", 1 }, { "yakata", new object[] { new Dictionary<string, object> { { "id", 5 }, { "stat", 1 } } } } });
+		mWorld.Reply("yakata/get_reward", new Dictionary<string, object> { { "returnCode", 1 }, { "gil", 900 } });
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		MenuCommon.DispInitInformation = true;
+		StartMenu();
+		WaitBody("Menu_Others");
+
+		MainMenuScript.changeBodyMenu("Menu_Yakata", Menu_Yakata.MenuQuestScriptObject, "startCheck", null, false, true);
+		WaitBody("Menu_Yakata");
+		mWorld.FramesUntil(() => yakata.Stat == m_yakata.Status.Clear);
+
+		Menu_YakataQuest.YakataSelectId = 5;
+		new GameObject("yakata_getreward_apiobj").AddComponent<Yakata_getreward>().startGet(5, new GameObject("Menu_YakataQuest").AddComponent<Menu_YakataQuest>());
+		mWorld.FramesUntil(() => yakata.Stat == m_yakata.Status.GotReward);
+		Assert.Equal(900, MenuCommon.UserPoint.Gil);
+	}
+}

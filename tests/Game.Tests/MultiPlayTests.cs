@@ -1,0 +1,464 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MultiPlayMenu;
+using PffMultiPlay;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Co-op play over the local Photon stand-in (rooms of two local players): the matching lobby,
+/// the battle manager keeping queues, phases, hate, time-outs and the alliance in step, leaving,
+/// and the multiplayer test scenes.
+/// </summary>
+[Collection("engine")]
+public class MultiPlayTests : IDisposable
+{
+	private readonly GameWorld mWorld = new GameWorld();
+
+	public MultiPlayTests()
+	{
+		PhotonNetwork.ExtraLocalPlayers = 1;
+		PhotonNetwork.isMessageQueueRunning = true;
+		PffmpDefine.PlayerIDs = null;
+		Menu_Multi.dicHate = null;
+		mWorld.Reply("multiplay/get_master_url", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "url", "127.0.0.1" }, { "no", 3 },
+			{ "master", new object[]
+				{
+					Master(2, 0, 100),
+					Master(3, 1, 100),
+				}
+			},
+		});
+		mWorld.Reply("multiplay/matching", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "room_id", "room7" }, { "create", 1 },
+			{ "hate", new object[] { Hate("premium_skill", 60), Hate("ability", 20), Hate("job_skill", 5), Hate("damage", 10), Hate("damage_c", 3), Hate("pray", 40) } },
+		});
+		mWorld.Reply("multiplay/disconnect", new Dictionary<string, object> { { "returnCode", 1 } });
+		mWorld.Reply("multiplay/close", new Dictionary<string, object> { { "returnCode", 1 } });
+	}
+
+	public void Dispose()
+	{
+		PhotonNetwork.isMessageQueueRunning = true;
+		// Leaving the room reports it to the server; the report ends before the world goes.
+		PhotonNetwork.Disconnect();
+		Engine.Frame();
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore);
+		PhotonNetwork.ExtraLocalPlayers = 0;
+		mWorld.Dispose();
+	}
+
+	static Dictionary<string, object> Master(int no, int alive, int playerLimit)
+	{
+		return new Dictionary<string, object> { { "no", no }, { "url", "127.0.0.1" }, { "roomLimit", 10 }, { "playerLimit", playerLimit }, { "alive", alive } };
+	}
+
+	GameServer.GameServerStandIn.ReceivedRequest Request(string path)
+	{
+		return mWorld.Server.Requests.LastOrDefault(r => r.Path.EndsWith(path));
+	}
+
+	static Dictionary<string, object> Hate(string name, int value)
+	{
+		return new Dictionary<string, object> { { "action_name", name }, { "value", value } };
+	}
+
+	// This client's battle manager in a room of two, joined by the manager's own debug connection.
+	PffmpManager Battle()
+	{
+		PffmpManager me = PffmpManager.GetInstance().GetComponent<PffmpManager>();
+		me.DebugConnectRoom();
+		mWorld.FramesUntil(() => PffmpManager.PlayerCount == 2 && PffmpDefine.PlayerIDs.Count == 2);
+		return me;
+	}
+
+	// The other player's client: its copy of the manager, on a view of the same ID owned by player 2.
+	static PffmpManager Other()
+	{
+		GameObject go = new GameObject("OtherClient");
+		go.AddComponent<PhotonView>().ownerId = 2;
+		return go.AddComponent<PffmpManager>();
+	}
+
+	[Fact]
+	public void Battle_QueuesPhasesHateTimeoutAndAllianceStayInStepOnBothClients()
+	{
+		PffmpManager me = Battle();
+		PffmpManager other = Other();
+		me.InitBattleStart();
+		other.InitBattleStart();
+		Assert.Equal(0, me.myPlayerID);
+		Assert.Equal(ePffmpPhase.Awake, me.MyPhase);
+
+		// Both players end Awake; the master moves everyone on.
+		me.SetPhaseEnd(0);
+		other.SetPhaseEnd(1);
+		Engine.Frame();
+		Assert.True(me.IsPhaseEndAll());
+		me.SetPhaseNextAll();
+		Engine.Frame();
+		Assert.Equal(ePffmpPhase.Init, me.GetPhase(1));
+		Assert.Equal(ePffmpPhase.Init, other.GetPhase(0));
+		Assert.False(other.IsPhaseEndAll());
+
+		// An action queued by this player reaches both clients with id count*100 + player*10 + 1;
+		// the master hands it out, then the active client deletes it from A and Exec.
+		int id = me.AddQueuePlayerA(2, ePffmpAction.Ability);
+		Engine.Frame();
+		Assert.Equal(1, id);
+		Assert.Equal(2, other.FetchQueuePlayerA().Memoria);
+		me.AddQueueExec(me.FetchQueuePlayerA());
+		me.SetActiveClient(me.FetchQueuePlayerA().Owner);
+		Engine.Frame();
+		Assert.True(me.IsActive);
+		Assert.Equal(0, other.ActiveClient);
+		Assert.Equal(ePffmpAction.Ability, other.FetchQueueExec().Action);
+		me.DeleteQueuePlayerAExec(id);
+		me.ClearActiveClient();
+		Engine.Frame();
+		Assert.Equal(0, other.CountLocalQueuePlayerA + other.CountLocalQueueExec);
+		Assert.Equal(-1, other.ActiveClient);
+
+		// Damage hate: 30 per hit plus 2 per full 2000 (1000 and 4500: 30 + 30 + 4).
+		other.AddHateDamage(1, new int[] { 1000, 4500 });
+		me.AddHatePS(0);
+		Engine.Frame();
+		Assert.Equal(64, me.hateManager.hate[1]);
+		Assert.Equal(50, other.hateManager.hate[0]);
+
+		// The time-out runs on both clients from the same limit.
+		me.SetTimeoutCountAll(10);
+		Engine.Frame();
+		Assert.InRange(other.timeoutManager.remainTime(), 9.5f, 10f);
+		Assert.False(other.timeoutManager.IsTimeout());
+		mWorld.FramesUntil(() => other.timeoutManager.IsTimeout());
+		Assert.Equal(0f, me.timeoutManager.remainTime());
+
+		// The alliance HP is the sum of the registered parties.
+		me.SetParty(0, 1200, "me", new int[] { 1, 2 });
+		other.SetParty(1, 800, "you", new int[] { 3 });
+		Engine.Frame();
+		me.SetAllianceHp();
+		Engine.Frame();
+		Assert.Equal(2000, other.allianceManager.hp);
+		Assert.Equal("you", me.phaseManager.GetPlayer(1).userName);
+	}
+
+	[Fact]
+	public void Battle_QueueIdsSearchesAndDeletesByOwnerMemoriaAndDisconnect()
+	{
+		PffmpManager me = Battle();
+		PffmpManager other = Other();
+
+		Assert.Equal(2, me.AddQueuePlayerB(4, ePffmpAction.Normal));
+		Assert.Equal(3, me.AddQueuePlayerC(1, ePffmpAction.JobSkill));
+		me.AddQueueExec(512, 1, 7, ePffmpAction.Prayer);
+		me.AddQueueExec(612, 1, 4, ePffmpAction.Prayer);
+		Engine.Frame();
+		Assert.Equal(102, me.AddQueuePlayerB(5, ePffmpAction.Normal));
+		// Enemy ids take the enemy in place of the player: 0*100 + 3*10 + 4.
+		Assert.Equal(34, me.AddQueueEnemy(1, 3));
+		Engine.Frame();
+
+		Assert.Equal(102, other.SearchQueuePlayerB(0, 5));
+		Assert.Equal(-1, other.SearchQueuePlayerB(1));
+		Assert.Equal(512, other.SearchQueueExec(1));
+		Assert.Equal(1, other.FetchQueueEnemy().Target);
+
+		// The master copies B into Exec; memoria 4 goes from B and Exec alike.
+		me.CopyQueuePlayerB2Exec();
+		me.DeleteMemoriaQueuePlayerB(4);
+		me.DeleteMemoriaQueueExec(4);
+		Engine.Frame();
+		Assert.Equal(1, other.CountLocalQueuePlayerB);
+		Assert.Equal(2, other.CountLocalQueueExec);
+
+		// A player who left loses every action they own, but not the enemy's.
+		me.DeleteQueueDisconnected(1);
+		Engine.Frame();
+		Assert.Equal(-1, other.SearchQueueExec(1));
+		Assert.Equal(1, other.CountLocalQueueExec);
+		Assert.Equal(1, other.CountLocalQueueEnemy);
+
+		me.ClearQueueAll();
+		Engine.Frame();
+		Assert.Equal(0, other.CountLocalQueuePlayerB + other.CountLocalQueuePlayerC + other.CountLocalQueueExec + other.CountLocalQueueEnemy);
+	}
+
+	[Fact]
+	public void Battle_PhaseChecksCountOnlyThePlayersInTheRoom()
+	{
+		PffmpManager me = Battle();
+		PffmpManager other = Other();
+
+		// Slots 2 and 3 hold nobody; outside the slot map a player reads None.
+		Assert.Equal(ePffmpPhase.None, me.GetPhase(2));
+		Assert.Equal(ePffmpPhase.None, me.GetPhase(-1));
+		Assert.True(me.CheckPlayerPhaseAll(ePffmpPhase.Awake));
+		Assert.True(me.CheckPhaseEndAll(false));
+
+		// The puzzle end for all marks only the players in the battle.
+		me.SetPuzzleEndAll();
+		Engine.Frame();
+		Assert.True(other.IsPhaseEndAll());
+		Assert.False(other.phaseManager.GetPlayer(3).isPhaseEnd);
+
+		// A phase set for all clears the ends; one player may be moved alone.
+		me.ClearPhaseStatAll(ePffmpPhase.MementSelect);
+		me.SetPhaseNext(1);
+		Engine.Frame();
+		Assert.Equal(ePffmpPhase.MementSelect, other.GetPhase(0));
+		Assert.Equal(ePffmpPhase.Puzzle, other.GetPhase(1));
+		Assert.False(other.CheckPlayerPhaseAll(ePffmpPhase.MementSelect));
+
+		// A player who left stays out of the next phase and the end count.
+		me.SetPhase(1, ePffmpPhase.Disconnect);
+		me.SetPhaseNextAll();
+		me.SetPhaseEnd(0);
+		Engine.Frame();
+		Assert.Equal(ePffmpPhase.Puzzle, other.GetPhase(0));
+		Assert.Equal(ePffmpPhase.Disconnect, other.GetPhase(1));
+		Assert.False(other.IsPhaseEndAll());
+
+		// Exec and error flags are shared too.
+		me.SetExecAll();
+		me.SetErrorAll();
+		Engine.Frame();
+		Assert.True(other.IsExec && other.IsError);
+		me.ClearExecAll();
+		me.ClearErrorAll();
+		Engine.Frame();
+		Assert.False(other.IsExec || other.IsError);
+	}
+
+	[Fact]
+	public void Battle_HateWeightsComeFromTheMatchingAndLeftPlayersGatherNone()
+	{
+		PffmpManager me = Battle();
+		Menu_Multi.dicHate = new Dictionary<string, int>
+		{
+			{ "premium_skill", 60 }, { "ability", 20 }, { "job_skill", 5 }, { "damage", 10 }, { "damage_c", 3 }, { "pray", 40 },
+		};
+		me.InitBattleStart();
+
+		me.AddHateAbility(0);
+		me.AddHateJS(0);
+		me.AddHateRecover(1);
+		// 10 per hit plus 3 per full 2000: 10 + (10 + 2*3).
+		me.AddHateDamage(1, new int[] { 1999, 4000 });
+		Engine.Frame();
+		Assert.Equal(25, me.hateManager.hate[0]);
+		Assert.Equal(66, me.hateManager.hate[1]);
+
+		// No hit sends nothing; a player who left gathers no hate.
+		me.AddHateDamage(0, new int[0]);
+		me.SetPhase(1, ePffmpPhase.Disconnect);
+		me.AddHatePS(1);
+		Engine.Frame();
+		Assert.Equal(25, me.hateManager.hate[0]);
+		Assert.Equal(66, me.hateManager.hate[1]);
+	}
+
+	[Fact]
+	public void Leaving_AnotherPlayerLeavingTheBattleIsRecordedAndTheirActionsDropped()
+	{
+		PffmpManager me = Battle();
+		PffmpManager other = Other();
+		PhotonPlayer left = null;
+		me.photonPlayerDisconnectedEvent += p => left = p;
+		me.AddQueueExec(712, 1, 2, ePffmpAction.Ability);
+		me.SetActiveClient(1);
+		Engine.Frame();
+
+		// Photon reports the leaver to the master, which marks the error for all.
+		PhotonPlayer leaver = PffmpManager.PlayerList[1];
+		me.gameObject.SendMessage("OnPhotonPlayerDisconnected", leaver);
+		Engine.Frame();
+		Assert.Same(leaver, left);
+		Assert.True(other.IsError);
+		Assert.Equal(ePffmpPhase.Disconnect, other.GetPhase(1));
+		Assert.Equal(0, other.CountLocalQueueExec);
+		Assert.Equal(-1, other.ActiveClient);
+
+		// The error record names the phase, the error and the cause, with the last step taken.
+		me.logManager.SaveErrorLog(ePffmpError.Disconnect, "left");
+		PffmpLogData log = SaveLoadUtility.LoadFile<PffmpLogData>(me.logManager.logFilePath);
+		Assert.Equal("P:0;E:1;C:left", log.errorMessage1);
+		Assert.Equal("ClearActiveClient", log.errorMessage2);
+	}
+
+	[Fact]
+	public void Leaving_BackFromTheLobbyReportsTheRoomAndLeavesTheMenu()
+	{
+		Menu_MultiMatching lobby = Lobby();
+		mWorld.FramesUntil(() => PhotonNetwork.inRoom && PffmpDefine.PlayerIDs.Count == 2);
+
+		lobby.SendMessage("ClickBack");
+		mWorld.FramesUntil(() => Request("multiplay/disconnect") != null);
+		var req = Request("multiplay/disconnect");
+		Assert.Equal("room7", req.Fields["room_id"]);
+		Assert.Equal("3", req.Fields["master_id"]);
+		Assert.Equal(MenuCommon.UserCore.NativeUserID.ToString(), req.Fields["player_id"]);
+		Assert.False(PhotonNetwork.connected);
+	}
+
+	// The lobby of the main menu's co-op entry for a two-player quest.
+	Menu_MultiMatching Lobby()
+	{
+		MenuCommon.InitUserData(false);
+		MenuCommon.Tutorial2.Progress = 11;
+		MenuCommon.DispInitInformation = true;
+		MenuCommon.DispDailyBonus = false;
+		MenuCommon.DispFestaBonus = false;
+		MenuCommon.UserCore.NativeUserID = 4321;
+		MenuCommon.UserCore.UserName = "me";
+		Menu_CollaboRewardScript.RewardList = null;
+		QuestResData.resumeBattle = new ResumeData.BattleResume();
+		PictResData.resumeData = new ResumeData.PictResume();
+		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
+		MasterData.QuestSData = new Dictionary<int, m_quest>
+		{
+			{ 77, new m_quest { Qid = 77, Gid = 5, Lv = 1, MultiPlayerNum = 2, QTitle = "co-op", MultiHateLv = 3 } },
+		};
+		mWorld.Reply("exabattlia/check_open", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 },
+			{ "retutnData", new Dictionary<string, object>
+				{
+					{ "exa", new Dictionary<string, object> { { "bef", 0 }, { "open_flg", 0 } } },
+					{ "chocobo", new Dictionary<string, object> { { "open_flg", 1 } } },
+				}
+			},
+		});
+		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		SeqList.MainMenu.EntryLoading();
+		mWorld.FramesUntil(() => GameObject.Find("MainMenu") != null);
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_Others") != null);
+
+		Menu_QuestScript.SelectMapID = 5;
+		Menu_QuestScript.SelectQuestID = 1;
+		MainMenuScript.MainMenuScriptObject.SendMessage("pushMultiQuestNextButton");
+		mWorld.FramesUntil(() => GameObject.Find("Multi_Matching") != null);
+		Menu_MultiMatching lobby = GameObject.Find("Multi_Matching").GetComponent<Menu_MultiMatching>();
+		// The panel holder starts a panel it shows.
+		lobby.SendMessage("OnStart");
+		return lobby;
+	}
+
+	// The party row the editor wires into the lobby as the list's template.
+	static void WireRow(Menu_MultiMatching lobby)
+	{
+		GameObject row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/MultiPartyRow"));
+		Menu_MultiPartyData data = row.GetComponent<Menu_MultiPartyData>();
+		data.goCharaDataArray = new GameObject[4];
+		data.goSupportCharaDataArray = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject support = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/MultiSupportChara"));
+			support.GetComponent<Menu_MultiSupportCharaData>();
+			data.goSupportCharaDataArray[i] = support;
+			if (i < 4) data.goCharaDataArray[i] = new GameObject("Chara" + i);
+		}
+		lobby.PTListOrgObj = row;
+	}
+
+	[Fact]
+	public void Matching_JoinsTheRoomSharesPartiesAndStartsTheQuestWhenAllAreReady()
+	{
+		Menu_MultiMatching lobby = Lobby();
+		Assert.Equal(77, lobby.mDatSet.quest_id);
+		Assert.Equal(2, lobby.mDatSet.player_max);
+
+		// The first alive server is taken; matching asks for the quest on it, and the reply's
+		// room is joined (created here) with the quest id.
+		mWorld.FramesUntil(() => PhotonNetwork.inRoom && PffmpDefine.PlayerIDs.Count == 2);
+		var req = Request("multiplay/matching");
+		Assert.Equal("77", req.Fields["qid"]);
+		Assert.Equal("3", req.Fields["master"]);
+		Assert.Equal("room7", PhotonNetwork.room.name);
+		Assert.Equal(77, PhotonNetwork.room.customProperties["qid"]);
+		Assert.Equal(60, Menu_Multi.dicHate["premium_skill"]);
+		Assert.Equal(0, PffmpDefine.PlayerIDs["1"]);
+		Assert.Equal(1, PffmpDefine.PlayerIDs["2"]);
+
+		// The other player's party and ready arrive through the lobby's view; this player's own
+		// ready completes the count and starts the quest.
+		WireRow(lobby);
+		PhotonView view2 = new GameObject("OtherLobby").AddComponent<PhotonView>();
+		view2.ownerId = 2;
+		view2.viewID = 1;
+		PartyData party = new PartyData { playerID = 1, userID = "99", userName = "you", leaderIndex = 4, memoriaSet = new List<MenuCommon.MemoriaSet> { null, null, null, null } };
+		mWorld.FramesUntil(() => lobby.PTListGridObj.transform.childCount == 2);
+		// A party whose leader is outside its four slots is dropped.
+		view2.RPC("RPC_AddPartyData", PhotonTargets.AllViaServer, JsonFx.Json.JsonWriter.Serialize(party));
+		Engine.Frame();
+		Engine.Frame();
+		Assert.False(MainMenuScript.MultiReadyButton.activeSelf);
+		party.leaderIndex = 0;
+		view2.RPC("RPC_AddPartyData", PhotonTargets.AllViaServer, JsonFx.Json.JsonWriter.Serialize(party));
+		mWorld.FramesUntil(() => MainMenuScript.MultiReadyButton.activeSelf);
+		view2.RPC("RPC_ClickOK", PhotonTargets.AllViaServer, 1);
+		Engine.Frame();
+		Assert.Equal(2, lobby.PTListGridObj.transform.childCount);
+		Assert.Null(PffmpManager.GetPffmpManager());
+		lobby.SendMessage("ClickOK");
+		mWorld.FramesUntil(() => GameResData.questData != null && GameResData.questData.isMulti);
+		Assert.Equal(3, PffmpHateManager.level);
+		Assert.NotNull(PffmpManager.GetPffmpManager());
+		Assert.False(PhotonNetwork.isMessageQueueRunning);
+	}
+
+	[Fact]
+	public void Matching_DeadAndFullServersAreSkippedAndWithNoneLeftItFails()
+	{
+		// Only the alive server is tried; a full one is dropped and, with none left, the lobby fails.
+		mWorld.Reply("multiplay/get_master_url", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "master", new object[] { Master(2, 0, 100), Master(3, 1, 0) } },
+		});
+		Menu_MultiMatching lobby = Lobby();
+		mWorld.FramesUntil(() => Request("multiplay/get_master_url") != null);
+		for (int i = 0; i < 10; i++) Engine.Frame();
+		Assert.False(PhotonNetwork.connected);
+		Assert.Null(Request("multiplay/matching"));
+	}
+
+	[Fact]
+	public void Scenes_MatchingTestJoinsAndTheBattleTestStepsThePhases()
+	{
+		SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
+		mWorld.Reply("bridge/people_login_create", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
+		});
+		Program.LoadFirstScene("MultiMatchingTest");
+		foreach (string button in new[] { "LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM" })
+		{
+			mWorld.FramesUntil(() => GUI.Drawn.Contains(button));
+			GUI.Press(button);
+			Engine.Frame();
+		}
+		mWorld.FramesUntil(() => GUI.Drawn.Contains("SEQ CHANGE BATTLE") && PffmpDefine.PlayerIDs.Count == 2);
+		Assert.Equal("127.0.0.1", WebApiTest.photon_master_url);
+		Assert.Equal("room7", PhotonNetwork.room.name);
+		Assert.Equal(4321u, MenuCommon.UserCore.NativeUserID);
+
+		// The battle test scene takes over the room; the master calls the other player, and once
+		// both answered the phase moves on to Init.
+		GUI.Press("SEQ CHANGE BATTLE");
+		mWorld.FramesUntil(() => GUI.Drawn.Contains("Existence Call"));
+		PffmpManager me = PffmpManager.GetPffmpManager();
+		PhotonView view2 = Other().photonView;
+		GUI.Press("Existence Call");
+		Engine.Frame();
+		view2.RPC("RPC_ExistenceCheckReturn", PhotonTargets.All, 1);
+		mWorld.FramesUntil(() => GUI.Drawn.Contains("Phase.Init"));
+		Assert.Equal(ePffmpPhase.Init, me.GetPhase(1));
+		Assert.Equal(1000, me.phaseManager.GetPlayer(0).hp);
+	}
+}

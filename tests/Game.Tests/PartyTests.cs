@@ -1,0 +1,418 @@
+using System.Collections.Generic;
+using Master;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Party, memoria and items: the rules the party, catalogue, fusion, gear, mystic and mastery
+/// screens rest on, and their server actions' local results.
+/// </summary>
+[Collection("engine")]
+public class PartyTests
+{
+	static u_item Item(string id, int iid, int kind = 3)
+	{
+		u_item item = new u_item();
+		item.Id = id;
+		item.Iid = iid;
+		item.Kind = kind;
+		return item;
+	}
+
+	static u_character Chara(string id)
+	{
+		u_character chara = new u_character();
+		chara.Id = id;
+		return chara;
+	}
+
+	static RecipeMaterial Mat(u_character chara)
+	{
+		return new RecipeMaterial { IsCharacter = true, IsItem = false, CharacterData = chara };
+	}
+
+	static RecipeMaterial Mat(u_item item)
+	{
+		return new RecipeMaterial { IsCharacter = false, IsItem = true, ItemData = item };
+	}
+
+	[Fact]
+	public void Sell_ReplyTotalsWinAndOnlyGainsAreListed()
+	{
+		MenuCommon.UserPoint.Gil = 1000;
+		MenuCommon.UserPoint.MogPoint = 5;
+		Menu_PartyScript.SellPrice = 300;
+		Menu_PartyScript.SellPoint = 0;
+
+		// Without totals in the reply the catalogue's own sum is added.
+		List<MenuCommon.ItemData> got = Item_sell.applySellPoints(new Dictionary<string, object>());
+		Assert.Equal(1300, MenuCommon.UserPoint.Gil);
+		Assert.Equal(5, MenuCommon.UserPoint.MogPoint);
+		Assert.Single(got);
+		Assert.Equal(Define.eItemType.gil, got[0].Type);
+		Assert.Equal(300, got[0].Amount);
+
+		// The server's totals replace the local sums; the gain is the difference.
+		got = Item_sell.applySellPoints(new Dictionary<string, object> { { "gil", 1500 }, { "mog_point", 8 } });
+		Assert.Equal(1500, MenuCommon.UserPoint.Gil);
+		Assert.Equal(8, MenuCommon.UserPoint.MogPoint);
+		Assert.Equal(2, got.Count);
+		Assert.Equal(200, got[0].Amount);
+		Assert.Equal(Define.eItemType.mogPoint, got[1].Type);
+		Assert.Equal(3, got[1].Amount);
+	}
+
+	[Fact]
+	public void GearEdit_MovesRemovesAndSetsSlots()
+	{
+		MenuCommon.UserItem.PossData = new Dictionary<string, u_item> { { "g1", Item("g1", 9501) } };
+		int?[] before = { 9001, null, 9002, null, null, null, null, null, 9003 };
+		bool[] remove = new bool[9];
+		int[] move = { -1, -1, -1, -1, -1, -1, -1, -1, -1 };
+		string[] set = { "", "", "", "", "", "", "", "", "" };
+		remove[8] = true;	// 9003 taken off
+		move[4] = 0;		// 9001 from slot 0 to slot 4
+		move[0] = 2;		// 9002 from slot 2 to slot 0
+		set[2] = "g1";		// a possessed gear into slot 2
+
+		int?[] after = Item_setgear.applyGearEdit(before, remove, move, set);
+
+		Assert.Equal(new int?[] { 9002, null, 9501, null, 9001, null, null, null, null }, after);
+		// The set gear is used up; the ability's old slots are untouched.
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
+		Assert.Equal(9001, before[0]);
+	}
+
+	[Fact]
+	public void GearRatio_RowColumnAndAdjacentBoostsAddUp()
+	{
+		m_unit_material row = new m_unit_material { GearData = new m_unit_material_gear { RowUp = 10 } };
+		m_unit_material adj = new m_unit_material { GearData = new m_unit_material_gear { AdUp = 5, ColUp = 3 } };
+		MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 100, row }, { 200, adj } };
+
+		// Slot 0 boosts its row (1, 2); slot 4 boosts its column (1, 7) and neighbours (1, 3, 5, 7).
+		int[] ratio = GearMain.calcSlotRatio(new int?[] { 100, null, null, null, 200, null, null, null, null });
+
+		Assert.Equal(new int[] { 0, 18, 10, 5, 0, 5, 0, 8, 0 }, ratio);
+	}
+
+	[Fact]
+	public void MaterialBox_LookupKeepsMemoriaAndItemsApart()
+	{
+		Menu_PartyScript.MaterialBox = new Dictionary<int, RecipeMaterial>();
+		for (int i = 0; i < 10; i++)
+		{
+			Menu_PartyScript.MaterialBox.Add(i, null);
+		}
+		Assert.True(Menu_PartyScript.isMaterialBoxBlank());
+
+		// A special alchemy box holds memoria and items together.
+		Menu_PartyScript.MaterialBox[0] = Mat(Chara("c1"));
+		Menu_PartyScript.MaterialBox[3] = Mat(Item("i1", 9302));
+		Assert.False(Menu_PartyScript.isMaterialBoxBlank());
+
+		Assert.Equal(3, Menu_PartyScript.isAlreadySelectedMaterialBox("i1", false));
+		Assert.Equal(0, Menu_PartyScript.isAlreadySelectedMaterialBox("c1", true));
+		// An item id is not found among memoria, nor a memoria id among items.
+		Assert.Equal(-1, Menu_PartyScript.isAlreadySelectedMaterialBox("i1", true));
+		Assert.Equal(-1, Menu_PartyScript.isAlreadySelectedMaterialBox("c1", false));
+	}
+
+	[Fact]
+	public void MysticTree_HangsAbilitiesUnderTheirPrerequisite()
+	{
+		m_mystic_additional a = new m_mystic_additional { Id = 3, PreAdditional = 1 };
+		m_mystic_additional b = new m_mystic_additional { Id = 1, PreAdditional = 0 };
+		m_mystic_additional c = new m_mystic_additional { Id = 2, PreAdditional = 1 };
+		m_mystic_additional d = new m_mystic_additional { Id = 5, PreAdditional = 0 };
+		// A prerequisite that does not exist makes a root.
+		m_mystic_additional e = new m_mystic_additional { Id = 4, PreAdditional = 99 };
+
+		List<Menu_Mystic.Additional> roots = Menu_Mystic.buildTree(new[] { a, b, c, d, e });
+
+		Assert.Equal(new[] { 1, 4, 5 }, roots.ConvertAll(n => n.AdditionalData.Id));
+		Assert.Equal(new[] { 2, 3 }, roots[0].Children.ConvertAll(n => n.AdditionalData.Id));
+		Assert.Empty(roots[1].Children);
+	}
+
+	[Fact]
+	public void MysticUnlock_LearnsOnceAndKeepsTheElementOfItsLevel()
+	{
+		u_item weapon = Item("w1", 1001, 0);
+		m_mystic_additional status = new m_mystic_additional { Id = 10, Type = m_mystic_additional.AdditionalType.StatusUp };
+		m_mystic_additional element2 = new m_mystic_additional { Id = 20, Type = m_mystic_additional.AdditionalType.ElementAttach, Lv = 2 };
+
+		Item_setadditional.learn(weapon, status, 3);
+		Item_setadditional.learn(weapon, status, 3);
+		Item_setadditional.learn(weapon, element2, (int)MysticDetail_ElementAttach.AttachElement.Thunder);
+
+		Assert.Equal(new List<int> { 10, 20 }, weapon.LearningAdditional);
+		Assert.Equal(0, weapon.ElementAttachLv1);
+		Assert.Equal((int)MysticDetail_ElementAttach.AttachElement.Thunder, weapon.ElementAttachLv2);
+	}
+
+	[Fact]
+	public void ItemFilter_TabsSplitWeaponsAbilitiesAndMaterials()
+	{
+		Menu_ItemListScript.FilterSortSet setting = new Menu_ItemListScript.FilterSortSet(Menu_ItemListScript.FilterType.Memoria_JobSkill, -1, -1, Menu_ItemListScript.SortType.Memoria_Register, false);
+		Assert.True(Menu_ItemListScript.passItemFilter(setting, Item("m", 9302, (int)MasterData.SlotItemKind.MaterialObject)));
+		Assert.False(Menu_ItemListScript.passItemFilter(setting, Item("a", 5000, (int)MasterData.SlotItemKind.Ability)));
+
+		// The last tab shows the stocks, so every item passes its filter.
+		setting.filter = Menu_ItemListScript.FilterType.Memoria_Other;
+		Assert.True(Menu_ItemListScript.passItemFilter(setting, Item("a", 5000, (int)MasterData.SlotItemKind.Ability)));
+	}
+
+	[Fact]
+	public void CatalogueKinds_MemoriaListsAndItemLists()
+	{
+		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.CharacterList));
+		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.TransParamMoveCharacter));
+		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.ItemList));
+		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.SelectSetGear));
+	}
+
+	//== ジョブ: the main menu running, the part's requests answered by the server stand-in ==
+
+	// Starts the main menu as the boot does, for a user past the tutorial.
+	static GameWorld StartMenu()
+	{
+		GameWorld world = new GameWorld();
+		MenuCommon.InitUserData(false);
+		MenuCommon.Tutorial2.Progress = 11;
+		MenuCommon.DispInitInformation = false;
+		MenuCommon.DispDailyBonus = false;
+		MenuCommon.DispFestaBonus = false;
+		Menu_CollaboRewardScript.RewardList = null;
+		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
+		MenuCommon.ActivityTextDataDict[6] = "activity6";
+		world.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
+		world.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		world.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+		SeqList.MainMenu.EntryLoading();
+		world.FramesUntil(() => MainMenuScript.mainMenuScript != null && !MainMenuScript.BodySceneChangeFlag);
+		return world;
+	}
+
+	static GameServer.GameServerStandIn.ReceivedRequest LastRequest(GameWorld world, string path)
+	{
+		GameServer.GameServerStandIn.ReceivedRequest found = null;
+		foreach (GameServer.GameServerStandIn.ReceivedRequest request in world.Server.Requests)
+		{
+			if (request.Path.EndsWith(path))
+			{
+				found = request;
+			}
+		}
+		return found;
+	}
+
+	[Fact]
+	public void Job_PartySwitchAndEquipmentAreSentAndKept()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			u_user_party party = MenuCommon.UserUnit.getParty(1);
+			party.chara[0] = "c1";
+			MenuCommon.UserUnit.PossData["c1"] = Chara("c1");
+			MenuCommon.UserItem.PossData["w1"] = Item("w1", 1001, 0);
+			world.Reply("party/switch_party", new Dictionary<string, object> { { "returnCode", 1 } });
+			world.Reply("item/set_equip", new Dictionary<string, object> { { "returnCode", 1 } });
+
+			GameObject receiver = new GameObject("receiver");
+			new GameObject("switch").AddComponent<Party_switchparty>().startSwitch(1, null, false, receiver, false);
+			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 1);
+			Assert.Equal("1", LastRequest(world, "party/switch_party").Fields["pid"]);
+
+			// The weapon goes into slot 0 of c1, in the item and in the party's slot list.
+			new GameObject("equip").AddComponent<Item_setequip>().startSet("w1", "c1", 0, false, false);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
+			Assert.Equal("w1", MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
+
+			// Unequipping empties both again.
+			new GameObject("remove").AddComponent<Item_setequip>().startSet("w1", string.Empty, 0, false, false);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == string.Empty);
+			Assert.Equal(string.Empty, MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
+		}
+	}
+
+	[Fact]
+	public void Job_CatalogueFavouriteIsSentAndShown()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			u_character chara = Chara("c1");
+			MenuCommon.UserUnit.PossData["c1"] = chara;
+			Menu_PartyScript.SelectStatusDetail = chara;
+			world.Reply("character/set_favorite", new Dictionary<string, object> { { "returnCode", 1 } });
+
+			FavoriteSetting_Character setting = new GameObject("favorite").AddComponent<FavoriteSetting_Character>();
+			setting.SendMessage("setFavorite");
+			world.FramesUntil(() => chara.Favorite);
+
+			Assert.True(setting.onIcon.activeSelf);
+			Assert.False(setting.offIcon.activeSelf);
+			Assert.Equal("1", LastRequest(world, "character/set_favorite").Fields["favorite"]);
+		}
+	}
+
+	[Fact]
+	public void Job_MysticUnlockUsesTheRosettasAndLearnsTheAbility()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			u_item weapon = Item("w1", 1001, 0);
+			u_item rosetta = Item("r1", Define.IID_ROSETTA);
+			MenuCommon.UserItem.PossData["w1"] = weapon;
+			MenuCommon.UserItem.PossData["r1"] = rosetta;
+			Menu_Mystic.SelectMysticWeapon = weapon;
+			Menu_Mystic.SelectAdditional = new Menu_Mystic.Additional { AdditionalData = new m_mystic_additional { Id = 7, Type = m_mystic_additional.AdditionalType.ElementAttach, Lv = 1, RosettaNum = 1 } };
+			Menu_Mystic.AdditionalMaterial = new List<u_item> { rosetta };
+			Menu_Mystic.MysticOption = (int)MysticDetail_ElementAttach.AttachElement.Ice;
+			world.Reply("item/set_additional", new Dictionary<string, object> { { "returnCode", 1 } });
+
+			new GameObject("mystic").AddComponent<Menu_Mystic>().SendMessage("confirmAdditionalWindow");
+			world.FramesUntil(() => weapon.LearningAdditional.Contains(7));
+
+			Assert.Equal((int)MysticDetail_ElementAttach.AttachElement.Ice, weapon.ElementAttachLv1);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("r1"));
+			Assert.Equal("7", LastRequest(world, "item/set_additional").Fields["additional_id"]);
+		}
+	}
+
+	[Fact]
+	public void Job_ParameterTransferKeepsThePreviewsAndPays()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.FusionDefineData = new m_fusion_define { TransParamGil = 500 };
+			MenuCommon.UserPoint.Gil = 2000;
+			u_character base_after = Chara("b1");
+			base_after.PlusHp = 30;
+			u_character mat_after = Chara("m1");
+			MenuCommon.UserUnit.PossData["b1"] = Chara("b1");
+			MenuCommon.UserUnit.PossData["m1"] = Chara("m1");
+			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9000);
+			Menu_TransParam.baseMemoria = MenuCommon.UserUnit.PossData["b1"];
+			Menu_TransParam.matMemoria = MenuCommon.UserUnit.PossData["m1"];
+			Menu_TransParam.matItem = MenuCommon.UserItem.PossData["p1"];
+			Menu_TransParam.TransParam = new Menu_TransParam.TransParamLv();
+			Menu_TransParam.TransParam.baseTransSkillLv[3] = 4;
+			world.Reply("character/trans_param", new Dictionary<string, object> { { "returnCode", 1 } });
+
+			Menu_TransParam menu = new GameObject("trans").AddComponent<Menu_TransParam>();
+			menu.setPreviewData(base_after, mat_after, true, false);
+			menu.startTransParam();
+			world.FramesUntil(() => MenuCommon.UserPoint.Gil == 1500);
+
+			Assert.Same(base_after, MenuCommon.UserUnit.PossData["b1"]);
+			Assert.Equal(4, MenuCommon.UserUnit.JobSkillLv["b1"][3]);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
+			Assert.Equal("1", LastRequest(world, "character/trans_param").Fields["job_skill"]);
+		}
+	}
+
+	[Fact]
+	public void Job_WeaponMasteryKeepsTheServersMastery()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.GilgameshDefineData = new m_gilgamesh_define { LerningMax = 100, SkillMax = 50 };
+			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9100);
+			WeaponMasteryTop.SelectMastery = WeaponMasteryTop.getMastery(Chara("c1"), 2);
+			world.Reply("character/weapon_mastery", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 },
+				{ "mastery", new Dictionary<string, object> { { "id", "c1" }, { "weapon", 2 }, { "lerning", 40 }, { "skill", 0 }, { "exp", 0 } } },
+			});
+
+			new GameObject("mastery").AddComponent<Character_weaponmastery>().startMastery("c1", WeaponMasteryTop.SelectMastery, new List<string> { "g1" });
+			world.FramesUntil(() => WeaponMasteryMaterial.UpdatedMastery != null && WeaponMasteryMaterial.UpdatedMastery.Lerning == 40);
+
+			Assert.Equal(WeaponMasteryMaterial.MasteryType.Lerning, WeaponMasteryMaterial.UpdatedMasteryType);
+			Assert.Equal(40, MenuCommon.UserUnit.Mastery["c1"][2].Lerning);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
+		}
+	}
+
+	[Fact]
+	public void Job_GuestListIsFetchedForTheChosenQuest()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			Menu_QuestScript.SelectMapID = 3;
+			Menu_QuestScript.SelectQuestID = 12;
+			world.Reply("guest/get_guest_user", new Dictionary<string, object> { { "returnCode", 1 }, { "guests", new object[0] }, { "enable_day", 5 } });
+
+			Menu_GuestSelectScript menu = new GameObject("guest").AddComponent<Menu_GuestSelectScript>();
+			menu.dispGuestSelectFirst();
+			world.FramesUntil(() => Menu_GuestSelectScript.IsAlreadyLoadedGuest);
+
+			Assert.Empty(menu.GuestList);
+			Assert.Equal(5, Menu_GuestSelectScript.GuestEnableDay);
+			Assert.Equal("12", LastRequest(world, "guest/get_guest_user").Fields["quest_id"]);
+		}
+	}
+
+	[Fact]
+	public void Job_PlusFusionUsesTheMaterialsAndKeepsTheGrownMemoria()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MenuCommon.UserUnit.PossData["t1"] = Chara("t1");
+			MenuCommon.UserUnit.PossData["m1"] = Chara("m1");
+			u_item worn = Item("w1", 1001, 0);
+			worn.OwnerId = "m1";
+			MenuCommon.UserItem.PossData["w1"] = worn;
+			Menu_PartyScript.FusionTarget = MenuCommon.UserUnit.PossData["t1"];
+			world.Reply("character/plus_fusion", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 },
+				{ "memoria", new Dictionary<string, object> { { "id", "t1" }, { "plus_hp", 5 } } },
+			});
+
+			Menu_PartyScript party = new GameObject("party").AddComponent<Menu_PartyScript>();
+			new GameObject("fusion").AddComponent<Character_plusfusion>().startFusion("t1", new List<string> { "m1" }, party);
+			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("m1"));
+
+			// The grown memoria replaces the target; what the material wore is free again.
+			Assert.Equal(5, MenuCommon.UserUnit.PossData["t1"].PlusHp);
+			Assert.Same(Menu_PartyScript.FusionTarget, MenuCommon.UserUnit.PossData["t1"]);
+			Assert.Equal(string.Empty, worn.OwnerId);
+		}
+	}
+
+	[Fact]
+	public void Job_GearSetSpendsStonesAndFillsTheSlot()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>
+			{
+				{ 9002, new m_unit_material { Id = 9002, GearData = new m_unit_material_gear { SetCost = 3, RemoveCost = 2, RowUp = 5 } } },
+			};
+			u_item ability = Item("a1", 5000, (int)MasterData.SlotItemKind.Ability);
+			MenuCommon.UserItem.PossData["a1"] = ability;
+			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9002);
+			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = Define.IID_LABYRINTH_STONE, Num = 10 } } };
+			Menu_Gear.gearAbility = ability;
+			Menu_Gear.gearEditSlot = 4;
+			Menu_Gear.gearEditSelectItem = MenuCommon.UserItem.PossData["g1"];
+			world.Reply("item/set_gear", new Dictionary<string, object> { { "returnCode", 1 } });
+
+			// The editor records the possessed gear set into slot 4: three stones.
+			GearMain gear = new GameObject("gear").AddComponent<GearMain>();
+			gear.Initialize();
+			gear.updateCheck();
+			Assert.Equal(3, gear.calcCost());
+
+			gear.SendMessage("execSetGear");
+			world.FramesUntil(() => ability.Gear[4] == 9002);
+
+			Assert.Equal(7u, MenuCommon.UserItem.getStock(Define.IID_LABYRINTH_STONE));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
+			Assert.Contains("g1", LastRequest(world, "item/set_gear").Fields["set"]);
+		}
+	}
+}
+
