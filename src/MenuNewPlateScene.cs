@@ -11,6 +11,7 @@ public class MenuNewPlateScene : MonoBehaviour
 		GameObject body = (GameObject)Instantiate(Resources.Load("Scene/Menu_NewPlate"));
 		body.name = "Menu_NewPlate";
 		body.AddComponent<Menu_NewPlate>();
-		Destroy(gameObject);
+		// At once: the main menu finds the body by the scene name in this same frame.
+		DestroyImmediate(gameObject);
 	}
 }

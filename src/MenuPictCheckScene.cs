@@ -11,6 +11,7 @@ public class MenuPictCheckScene : MonoBehaviour
 		GameObject body = (GameObject)Instantiate(Resources.Load("Scene/Menu_Pict_Check"));
 		body.name = "Menu_Pict_Check";
 		body.AddComponent<Menu_PictScript>();
-		Destroy(gameObject);
+		// At once: the main menu finds the body by the scene name in this same frame.
+		DestroyImmediate(gameObject);
 	}
 }

@@ -11,6 +11,7 @@ public class MenuPlateScene : MonoBehaviour
 		GameObject body = (GameObject)Instantiate(Resources.Load("Scene/Menu_Plate"));
 		body.name = "Menu_Plate";
 		body.AddComponent<Menu_PlateScript>();
-		Destroy(gameObject);
+		// At once: the main menu finds the body by the scene name in this same frame.
+		DestroyImmediate(gameObject);
 	}
 }

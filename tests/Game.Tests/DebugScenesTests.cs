@@ -265,7 +265,7 @@ public class DebugScenesTests
 		}
 	}
 
-	[Fact(Skip = "not yet passing in the full run: Assert.Empty() Failure: Collection was not empty")]
+	[Fact]
 	public void MapTest_LogsInThenAsksForTheTestMap()
 	{
 		using (GameWorld world = new GameWorld())

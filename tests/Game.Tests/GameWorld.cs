@@ -22,6 +22,10 @@ public class GameWorld : IDisposable
 	// One device folder for the run, emptied for each test: the game fixes its file paths once.
 	static readonly string sPersistent = Path.Combine(Path.GetTempPath(), "game-test-persistent-" + Environment.ProcessId);
 
+	// Save paths are fixed on first use, maybe by a test with no world: point them at that folder before any test.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void UseTheRunFolder() { Application.persistentDataPath = sPersistent; }
+
 	public GameWorld()
 	{
 		Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

@@ -393,7 +393,7 @@ public class PicrossTests : IDisposable
 		Menu_CollaboRewardScript.RewardList = null;
 		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
 		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-		for (int key = 0; key < 140; ++key)
+		for (int key = 0; key < 160; ++key)
 		{
 			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
 			MenuCommon.WindowTextDataDict[key] = "window" + key;
@@ -409,10 +409,11 @@ public class PicrossTests : IDisposable
 
 	static void WaitBody(GameWorld world, string scene)
 	{
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find(scene) != null && GameObject.Find(scene).activeInHierarchy);
+		// Until the slide-in ends too: the input mask holds taps off until then.
+		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(scene) != null && GameObject.Find(scene).activeInHierarchy);
 	}
 
-	[Fact(Skip = "not yet passing in the full run: timed out waiting")]
+	[Fact]
 	public void PlateTopShowsCountsAndTheMogBonusThenTheListStartsABoard()
 	{
 		using (GameWorld world = new GameWorld())
@@ -461,7 +462,7 @@ public class PicrossTests : IDisposable
 		}
 	}
 
-	[Fact(Skip = "not yet passing in the full run: timed out waiting")]
+	[Fact]
 	public void ListStartIsRefusedWithoutEnergy()
 	{
 		using (GameWorld world = new GameWorld())

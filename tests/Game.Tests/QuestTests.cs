@@ -289,7 +289,7 @@ public class QuestTests
 		Assert.Equal(55f, gauge.GetGaugeNum(), 3);
 	}
 
-	[Fact(Skip = "not yet passing in the full run: System.NullReferenceException : Object reference not set to an instance of an object.")]
+	[Fact]
 	public void EnemyOperation_ScriptsBecomeTriggerAndAction()
 	{
 		NewQuest();
@@ -308,6 +308,7 @@ public class QuestTests
 		GameObject ctrl = new GameObject("EnemyController");
 		ctrl.AddComponent<EnemyController>().Initialize();
 		Enemy enemy = new GameObject("Enemy0").AddComponent<Enemy>();
+		enemy.gobjEnemy = enemy.gameObject;	// as EnemyController.CreateEnemy wires it
 		enemy.Initialize(0, ctrl, new GameObject[0]);
 
 		Assert.Equal(50, op.inData.hp.rate);
