@@ -95,6 +95,11 @@ public class ExabUtility
 			{
 				stat = int.Parse(returnData["stat"].ToString());
 			}
+			// A won battle's plates and achievements, for Menu_ExaSuccess.
+			if (returnData != null && stat == RESULT_OK)
+			{
+				Menu_ExaBattlia.SetBattleResult(returnData);
+			}
 		}
 		mResultStat = stat;
 	}

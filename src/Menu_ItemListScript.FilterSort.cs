@@ -13,10 +13,10 @@ public partial class Menu_ItemListScript
 		Memoria_Premium,		// プレミアム
 		Memoria_JobSkill,		// ジョブスキル別
 		Memoria_Other,			// その他
+		Memoria_Max,
 		Support_Premium,		// サポート: プレミアム
 		Support_Other,			// サポート: その他
-		Job_Weapon,				// ジョブの武器
-		Memoria_Max,
+		Job_Weapon = 0,			// ジョブの武器
 		Memoria_None = -1,
 	}
 
@@ -24,8 +24,10 @@ public partial class Menu_ItemListScript
 	public enum SortType
 	{
 		None = -1,
-		Memoria_Id = 0,		// 図鑑番号
+		Memoria_Favorite = 0,	// お気に入り
 		Memoria_Lv,			// レベル
+		Memoria_Register,	// 入手順
+		Memoria_Id,			// 図鑑番号
 		Memoria_Hp,			// HP
 		Memoria_Str,		// 攻撃
 		Memoria_Int,		// 魔力
@@ -33,18 +35,16 @@ public partial class Menu_ItemListScript
 		Memoria_Luk,		// 運
 		Memoria_Grade,		// グレード
 		Memoria_Party,		// パーティ
-		Memoria_Register,	// 入手順
-		Memoria_Favorite,	// お気に入り
 		Memoria_OverFusion,	// 限界突破
 		Memoria_Blank3,		// 防御
 		Memoria_Blank4,		// 会心率
 		Memoria_Blank5,		// 回避率
+		Item_Critical,		// 会心
 		Item_Element,		// 属性
-		Item_Special,		// 専用
 		Item_Charge,		// 攻撃回数
 		Item_SlotPlus,		// 枠追加
 		Item_LimitBreak,	// 限界突破ダメージ
-		Item_Critical,		// 会心
+		Item_Special,		// 専用
 	}
 
 	/// <summary>

@@ -165,6 +165,26 @@ public class EndlessExaTests : IDisposable
 	}
 
 	[Fact]
+	public void Exa_WonBattleReplyReachesTheSuccessScreenData()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			w.Reply("exabattlia/battle_end", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 },
+				{ "returnData", new Dictionary<string, object> { { "get_plate", 3 }, { "achieve", new[] { Reward(1, "初勝利") } } } },
+			});
+			Menu_ExaBattlia.getPlateNum = 0;
+			Menu_ExaBattlia.achieveList.Clear();
+			GameObject go = new GameObject("exa_api");
+			ExabUtility.setBattleResult(go.AddComponent<API_Access>(), new List<int> { 100 }, false, null);
+			w.FramesUntil(() => ExabUtility.getResultStat() == ExabUtility.RESULT_OK);
+			Assert.Equal(3, Menu_ExaBattlia.getPlateNum);
+			Assert.Single(Menu_ExaBattlia.achieveList);
+		}
+	}
+
+	[Fact]
 	public void Exa_RemainingTimeAndDatesSplitAsShown()
 	{
 		Menu_ExaBattlia.RemainingTime rt = new Menu_ExaBattlia.RemainingTime(90061);

@@ -96,9 +96,9 @@ public class OfflineTests : IDisposable
 		GameObject.Find("Offline_Home").SendMessage("selectMemoriaList");
 		mWorld.FramesUntil(() => Listed() == "c1,c2");
 
-		// The sort window's third choice is HP (highest first); the order button reverses it.
+		// The sort window's fifth choice is HP (highest first); the order button reverses it.
 		GameObject menu = MainMenuScriptOffline.mainMenuOfflineObj;
-		menu.SendMessage("pushSortToggle3");
+		menu.SendMessage("pushSortToggle5");
 		mWorld.FramesUntil(() => Listed() == "c2,c1");
 		GameObject.Find("Offline_ItemList").SendMessage("pushOrderButton");
 		mWorld.FramesUntil(() => Listed() == "c1,c2");
