@@ -1312,6 +1312,8 @@ public class PlayerCharaController : MonoBehaviour
 				    // Tells every client this player's party HP and character ids, and listens for
 				    // other players' results to sync HP.
 				    pffmp.SetParty( pffmp.myPlayerID, ( int )hp, MenuCommon.UserCore.UserName, charaIds, PhotonTargets.All );
+				    // With the party sent, this player's Init ends (QuestMain's master then sums the alliance HP).
+				    pffmp.SetPhaseEnd( pffmp.myPlayerID, PhotonTargets.All );
 				    pffmp.SetActionResultEvent += MultiUpdate;
 			    }
 

@@ -137,6 +137,11 @@ public class QuestInitialize : MonoBehaviour {
 		// マルチのマスターがあれば.
 		if( GameResData.questData.isMulti )
 		{
+			// The battle's sync manager belongs to this scene; entering the battle runs the message queue
+			// again, and this player's Awake ends (the master's step 50 waits for every player's end).
+			gobjPffmpManager = PffMultiPlay.PffmpManager.GetInstance();
+			gobjPffmpManager.GetComponent<PffMultiPlay.PffmpManager>().InitBattleStart();
+			gobjPffmpManager.GetComponent<PffMultiPlay.PffmpManager>().SetPhaseEnd( PffMultiPlay.PffmpManager.MyPlayerID );
 			if( PhotonNetwork.isMasterClient )
 			{
 				// 自身がマスターClientだったら、実行のフラグを全クライアントに向けて出す.

@@ -1073,8 +1073,6 @@ namespace MultiPlayMenu
 
 			// その他情報準備
 			PhotonNetwork.isMessageQueueRunning = false;
-			// The battle's sync manager, kept through the change to the quest scene.
-			DontDestroyOnLoad(PffmpManager.GetInstance());
 
 			MainMenuScript.QuestStageInitialize();
 			GameResData.questData.isMulti  = true;

@@ -673,6 +673,8 @@ namespace PffMultiPlay
         public virtual void OnConnectionFail( DisconnectCause cause )
         {
             Utility.Log( "OnConnectionFail" );
+            // The lost connection goes into the error record.
+            logManager.SaveErrorLog( ePffmpError.Disconnect, cause.ToString() );
         }
 
         /// <summary>
@@ -2428,6 +2430,12 @@ namespace PffMultiPlay
             
             //自分で伝えるのではなく自身のフェーズを初期化
             phaseManager.GetPlayer( MyPlayerID ).phase = ePffmpPhase.Awake;
+
+            // The error record starts with this battle's user, room and quest.
+            if( PhotonNetwork.inRoom )
+            {
+                logManager.InitLog( MenuCommon.UserCore.NativeUserID, PhotonNetwork.room.name, Convert.ToUInt32( PhotonNetwork.room.customProperties["qid"] ) );
+            }
 
             //ヘイト確認
             hateManager.hateAtPlayerAction.Clear();

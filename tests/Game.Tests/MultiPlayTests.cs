@@ -284,11 +284,26 @@ public class MultiPlayTests : IDisposable
 		Assert.Equal(0, other.CountLocalQueueExec);
 		Assert.Equal(-1, other.ActiveClient);
 
-		// The error record names the phase, the error and the cause, with the last step taken.
-		me.logManager.SaveErrorLog(ePffmpError.Disconnect, "left");
+	}
+
+	[Fact]
+	public void Leaving_ALostConnectionIsRecordedWithTheBattlesRoomAndQuest()
+	{
+		MenuCommon.UserCore.NativeUserID = 4321;
+		PffmpManager me = Battle();
+		me.InitBattleStart();
+		me.SetActiveClient(1);
+		Engine.Frame();
+
+		// Photon reports the lost connection; the record names the phase, the error and the
+		// cause, with the last step taken.
+		me.gameObject.SendMessage("OnConnectionFail", default(DisconnectCause));
 		PffmpLogData log = SaveLoadUtility.LoadFile<PffmpLogData>(me.logManager.logFilePath);
-		Assert.Equal("P:0;E:1;C:left", log.errorMessage1);
-		Assert.Equal("ClearActiveClient", log.errorMessage2);
+		Assert.Equal("P:0;E:1;C:0", log.errorMessage1);
+		Assert.Equal("SetActiveClient : playerID=1", log.errorMessage2);
+		Assert.Equal(4321u, log.userID);
+		Assert.Equal("TestRoom001", log.roomID);
+		Assert.Equal(123456u, log.questID);
 	}
 
 	[Fact]
@@ -405,12 +420,44 @@ public class MultiPlayTests : IDisposable
 		view2.RPC("RPC_ClickOK", PhotonTargets.AllViaServer, 1);
 		Engine.Frame();
 		Assert.Equal(2, lobby.PTListGridObj.transform.childCount);
-		Assert.Null(PffmpManager.GetPffmpManager());
 		lobby.SendMessage("ClickOK");
-		mWorld.FramesUntil(() => GameResData.questData != null && GameResData.questData.isMulti);
+		mWorld.FramesUntil(() => Request("quest/start") != null);
+		Assert.True(GameResData.questData.isMulti);
 		Assert.Equal(3, PffmpHateManager.level);
-		Assert.NotNull(PffmpManager.GetPffmpManager());
+		// The room's messages wait until the quest scene's battle takes them.
 		Assert.False(PhotonNetwork.isMessageQueueRunning);
+	}
+
+	[Fact]
+	public void Quest_TheCoopStartTakesAFreshManagerAndMovesBothPlayersFromAwakeToInit()
+	{
+		// A manager left from an earlier battle, with an action and the error flag.
+		PffmpManager old = Battle();
+		old.AddQueueExec(512, 1, 7, ePffmpAction.Prayer);
+		old.SetErrorAll();
+		Engine.Frame();
+
+		// The lobby's start: the queue stops, the quest scene loads.
+		GameResData.questData = new GameResData.QuestData(0);
+		GameResData.questData.isMulti = true;
+		PhotonNetwork.isMessageQueueRunning = false;
+		SeqList.Opening.EntryLoading();
+		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening") && PhotonNetwork.isMessageQueueRunning);
+		PffmpManager me = PffmpManager.GetPffmpManager();
+		Assert.NotSame(old, me);
+		Assert.True(PhotonNetwork.isMessageQueueRunning);
+		Assert.False(me.IsError);
+		Assert.Equal(0, me.CountLocalQueueExec);
+		Assert.Equal(ePffmpPhase.Awake, me.MyPhase);
+
+		// The other client's quest start ends its Awake; it answers the master's existence call
+		// as player 1, and the master moves everyone to Init.
+		PffmpManager other = Other();
+		other.SetPhaseEnd(1);
+		mWorld.FramesUntil(() => other.GetPhase(0) == ePffmpPhase.Init);
+		Assert.True(me.phaseManager.GetPlayer(1).isExistence);
+		Assert.Equal(ePffmpPhase.Init, other.GetPhase(1));
+		Assert.Equal(ePffmpPhase.Init, me.MyPhase);
 	}
 
 	[Fact]
@@ -453,12 +500,34 @@ public class MultiPlayTests : IDisposable
 		GUI.Press("SEQ CHANGE BATTLE");
 		mWorld.FramesUntil(() => GUI.Drawn.Contains("Existence Call"));
 		PffmpManager me = PffmpManager.GetPffmpManager();
-		PhotonView view2 = Other().photonView;
+		Other();
+		// The other client answers as its own player.
 		GUI.Press("Existence Call");
-		Engine.Frame();
-		view2.RPC("RPC_ExistenceCheckReturn", PhotonTargets.All, 1);
 		mWorld.FramesUntil(() => GUI.Drawn.Contains("Phase.Init"));
+		Assert.True(me.phaseManager.GetPlayer(1).isExistence);
 		Assert.Equal(ePffmpPhase.Init, me.GetPhase(1));
 		Assert.Equal(1000, me.phaseManager.GetPlayer(0).hp);
+	}
+
+	[Fact]
+	public void Scenes_PhotonTestJoinsTheRoomAndReportsItClosedOnLeaving()
+	{
+		SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
+		mWorld.Reply("bridge/people_login_create", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
+		});
+		Program.LoadFirstScene("PhotonTest");
+		foreach (string button in new[] { "LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM", "DISCONNECT PHOTON" })
+		{
+			mWorld.FramesUntil(() => GUI.Drawn.Contains(button));
+			if (button == "DISCONNECT PHOTON") Assert.Equal("room7", PhotonNetwork.room.name);
+			GUI.Press(button);
+			Engine.Frame();
+		}
+		// Leaving reports the room closed.
+		mWorld.FramesUntil(() => Request("multiplay/close") != null);
+		Assert.Equal("room7", Request("multiplay/close").Fields["room_id"]);
+		Assert.Equal("3", Request("multiplay/close").Fields["master_id"]);
 	}
 }
