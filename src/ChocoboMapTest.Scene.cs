@@ -11,5 +11,13 @@ public partial class ChocoboMapTest : MonoBehaviour
 		{
 			gameObject.AddComponent<WebApiTest>();
 		}
+		// 場面のカメラ (マップの大きさ合わせ ChocoboMap.MapResize が名前で探す)
+		if (GameObject.Find("UI Root (Picross)/Camera") == null)
+		{
+			GameObject root = new GameObject("UI Root (Picross)");
+			GameObject cam = new GameObject("Camera");
+			cam.transform.parent = root.transform;
+			cam.AddComponent<Camera>();
+		}
 	}
 }

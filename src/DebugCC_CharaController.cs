@@ -90,7 +90,8 @@ public class DebugCC_CharaController : MonoBehaviour {
 		// Attack effects must be joined before InStart and InitCharacter run.
 		CreateCharacter();
 		gobjChara[0].GetComponent<PlayerChara>().InStart(false);
-		gobjChara[0].GetComponentInChildren<CharaMgr>().InitCharacter(mSelectId, GameResData.player[0].weaponType, GameResData.player[0].weaponId);
+		// The loader keeps the look by party slot: SetUnitType loaded the chosen id into this one's.
+		gobjChara[0].GetComponentInChildren<CharaMgr>().InitCharacter(gobjChara[0].GetComponent<PlayerChara>().GetId(), GameResData.player[0].weaponType, GameResData.player[0].weaponId);
 	}
 
 	// 更新

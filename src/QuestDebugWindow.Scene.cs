@@ -49,6 +49,18 @@ public partial class QuestDebugWindow : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The panel made beside the quest's main object (a scene object in the editor), driving that
+	/// object's OnDebug* handlers; answers the panel's window.
+	/// </summary>
+	public static GameObject Create( GameObject picrossMain )
+	{
+		QuestDebugWindow panel = new GameObject( "QuestDebugWindow" ).AddComponent<QuestDebugWindow>();
+		panel.transform.parent = picrossMain.transform.parent;
+		panel.gobjPicrossMain = picrossMain;
+		return panel.gobjWindow;
+	}
+
 	private static bool IsBlank( GameObject obj )
 	{
 		return obj == null || obj.isPlaceholder;

@@ -92,7 +92,7 @@ public partial class QuestDebugWindow : MonoBehaviour
 		// enemies and gobjEnemyIDList must be at least as long.
 		for( int i = 0; i < gobjEnemyHpList.Length; ++i )
 		{
-			if( !gobjEnemys[i].GetComponent<Enemy>().mIsLive )
+			if( gobjEnemys[i] == null || !gobjEnemys[i].GetComponent<Enemy>().mIsLive )
 			{
 				gobjEnemyHpList[i].SetActive(false);
 				gobjEnemyIDList[i].SetActive(false);
@@ -224,7 +224,7 @@ public partial class QuestDebugWindow : MonoBehaviour
 		// cycles through.
 		textMirror.text = strMirrorMode[ FFPrsDebug.mirrorMode ];
 		
-		gobjPicrossMain = GameObject.Find("Anchor/Picross");
+		if( gobjPicrossMain == null ) gobjPicrossMain = GameObject.Find("Anchor/Picross");
 		gobjWindow.SetActive(false);
 
 		// HPゲージ、Enemyの名称の非表示を行う.

@@ -241,6 +241,8 @@ public partial class QuestMain : MonoBehaviour {
 
         // gobjTutorial is only dereferenced under isTutorialQuest in the code below.
         gobjTutorial = TutorialCommon.TryCreate(TutorialCommon.eTutoType.quest, GameResData.debugTutorialSkip, ref GameResData.questData);
+        // The battle debug panel beside this object; OnDebugWindowBtn opens its window.
+        if (gobjDebugWindow == null) gobjDebugWindow = QuestDebugWindow.Create(gameObject);
 
         gobjClearText.transform.localPosition = new Vector3(0, 0, 0);
         gobjClearText.SetActive(false);

@@ -72,6 +72,9 @@ public class TitleOffline : MonoBehaviour
 	/// </summary>
 	public void dispOfflineGuide()
 	{
+		// A cancelled conversion leaves its progress and cancel button up: the guide replaces them.
+		offlineConvert.insertProgress.SetActive(false);
+		offlineConvert.cancelButton.SetActive(false);
 		offlineGuide.SetActive(true);
 		offlineStartButton.SetActive(OfflineDatabase.isConverted());
 	}

@@ -294,11 +294,13 @@ namespace UnityEngine
 		static void FillWiredFields(MonoBehaviour mb)
 		{
 			GameObject owner = mb.mGameObject;
-			if (owner.mPlaceholderDepth >= 2) return;
+			if (owner.mPlaceholderDepth >= 3) return;
 			foreach (FieldInfo f in WiredFields(mb.GetType()))
 			{
 				if (mb.mDestroyed) return;
 				if (!ReferenceEquals(f.GetValue(mb), null)) continue;
+				// A placeholder's own scripts get objects and engine parts only, no scripts of their own.
+				if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)) continue;
 				GameObject go = new GameObject(f.Name, true);
 				go.isPlaceholder = true;
 				go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;

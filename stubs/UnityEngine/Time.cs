@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: simulated time (each frame advances Engine.FrameStep).
+// Part of the Unity engine stand-in: simulated time (each frame advances Engine.FrameStep; real time runs within a frame).
 namespace UnityEngine
 {
 	public static class Time
@@ -9,6 +9,7 @@ namespace UnityEngine
 		static float sUnscaledDeltaTime;
 		static float sRealtime;
 		static int sFrameCount;
+		static System.Diagnostics.Stopwatch sFrameClock = System.Diagnostics.Stopwatch.StartNew();
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -21,7 +22,8 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return sDeltaTime; } }
 		public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
 		public static float fixedTime { get { return sTime; } }
-		public static float realtimeSinceStartup { get { return sRealtime; } }
+		// Real seconds spent in the current frame count too, up to one frame step.
+		public static float realtimeSinceStartup { get { return sRealtime + Mathf.Min((float)sFrameClock.Elapsed.TotalSeconds, sUnscaledDeltaTime); } }
 		public static int frameCount { get { return sFrameCount; } }
 
 		internal static void Advance(float step)
@@ -32,6 +34,7 @@ namespace UnityEngine
 			sTime += sDeltaTime;
 			sUnscaledTime += step;
 			sRealtime += step;
+			sFrameClock.Restart();
 		}
 
 		internal static void ResetClock()

@@ -149,13 +149,16 @@ public class DebugScenesTests
 			Program.LoadFirstScene("DebugCC_Main");
 			Engine.Frames(3);
 
-			// Character 0 starts selected, so choosing it again starts it and locks the list.
-			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", (object)0);
+			// The second tap of the same character starts it and locks the list.
+			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", (object)7);
+			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", (object)7);
 			Engine.Frames(1);
 
 			PlayerChara chara = GameObject.Find("CharacterController/CopyBase/PlayerChara").GetComponent<PlayerChara>();
 			Assert.True(chara.mIsInitialize);
-			Assert.Equal(0, GameResData.player[0].jobId);
+			Assert.Equal(7, GameResData.player[0].jobId);
+			// Its look is the chosen job's (kept in party slot 0), not slot 7's or none.
+			Assert.Equal("Job_007", GameObject.Find("CharacterController/CopyBase/PlayerChara/CharaPosition").GetComponent<CharaMgr>().GetBaseMaterial().name);
 
 			Assert.True(Program.Click("Chara02Joy"));
 			Assert.True(Program.Click("CharaAttack"));
@@ -168,8 +171,11 @@ public class DebugScenesTests
 
 	// ---- 3. battle debug panel ----
 
-	static QuestDebugWindow Panel()
+	// A quest scene whose QuestMain has started its initialization (the battle's own start-up is
+	// not reached here), which makes the panel beside it.
+	static QuestMain Quest()
 	{
+		MenuCommon.InitUserData(false);
 		QuestResData.resumeBattle = new ResumeData.BattleResume();
 		GameResData.questData = new GameResData.QuestData(1);
 		Menu_PartyScript.IsEndless = false;
@@ -178,13 +184,12 @@ public class DebugScenesTests
 		FFPrsDebug.invincibleMode = 0;
 		FFPrsDebug.isOperationList = false;
 		FFPrsDebug.operationEntryList = null;
-		GameObject anchor = new GameObject("Anchor");
-		GameObject picross = new GameObject("Picross");
-		picross.transform.parent = anchor.transform;
-		picross.AddComponent<QuestMain>();
-		QuestDebugWindow panel = new GameObject("QuestDebugWindow").AddComponent<QuestDebugWindow>();
-		Engine.Frames(1);
-		return panel;
+		SeqList.Opening.EntryLoading();
+		Engine.Frames(3);
+		QuestMain main = UnityEngine.Object.FindObjectOfType<QuestMain>();
+		main.Initialize();
+		Engine.Frames(3);
+		return main;
 	}
 
 	[Fact]
@@ -192,8 +197,16 @@ public class DebugScenesTests
 	{
 		using (new GameWorld())
 		{
-			Panel();
+			QuestMain main = Quest();
 			GameObject panel = GameObject.Find("QuestDebugWindow");
+
+			// The window opens over the puzzle (input off) and its OK gives the input back.
+			panel.SendMessage("OnDebugWindowBtn");
+			Assert.True(panel.GetComponent<QuestDebugWindow>().gobjWindow.activeSelf);
+			Assert.False(main.gobjInput.GetComponent<PrsInput>().IsActive());
+			panel.SendMessage("OnDebugWindowOk");
+			Assert.False(panel.GetComponent<QuestDebugWindow>().gobjWindow.activeSelf);
+			Assert.True(main.gobjInput.GetComponent<PrsInput>().IsActive());
 
 			// Gauge presets cycle 66%, 77%, 88%, then 0.
 			float[] rates = { 0.66f, 0.77f, 0.88f, 0f, 0.66f };
@@ -227,7 +240,7 @@ public class DebugScenesTests
 	{
 		using (new GameWorld())
 		{
-			Panel();
+			Quest();
 			// The log is hidden (and not started) until its button turns it on.
 			QuestDebugWindow.SetEntryOperation("ignored");
 			Assert.Null(FFPrsDebug.operationEntryList);
@@ -241,9 +254,10 @@ public class DebugScenesTests
 			QuestDebugWindow.ResetOperationList(true);
 			Assert.Empty(FFPrsDebug.operationEntryList);
 
-			// The frame-rate label: 30 frames a second in the engine stand-in.
+			// The frame-rate label: 30 frames a second in the engine stand-in (real time within a
+			// frame moves the reading by less than a frame).
 			Engine.Frames(40);
-			Assert.Equal("30.0", Label("QuestDebugWindow/Fps"));
+			Assert.InRange(float.Parse(Label("QuestDebugWindow/Fps"), System.Globalization.CultureInfo.InvariantCulture), 28f, 32.2f);
 		}
 	}
 
@@ -266,7 +280,7 @@ public class DebugScenesTests
 	}
 
 	[Fact]
-	public void MapTest_LogsInThenAsksForTheTestMap()
+	public void MapTest_LogsInLoadsTheTestMapAndMovesByThePad()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -274,15 +288,64 @@ public class DebugScenesTests
 			Program.LoadFirstScene("ChocoboMapTest");
 			Engine.Frames(2);
 			Assert.Empty(world.Server.Requests);
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("ChocoboMapTest"));
 
 			SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
 			world.Reply("bridge/people_login_create", new Dictionary<string, object>
 			{
 				{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
 			});
+			// A 9x9 room with walls round it, the chocobo in the middle.
+			world.Reply("chocobo/map_test", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
+				{ "quest", new Dictionary<string, object> { { "reg_date", "2020-01-01 00:00:00" } } },
+				{ "event", new Dictionary<string, object> { { "floor_num", 3 }, { "asset_theme_file_name", "CDThemePackTheme000" }, { "theme_file_ver", 1 }, { "asset_common_file_name", "CDCommonPack" }, { "common_file_ver", 1 } } },
+				{ "m_map", new Dictionary<string, object> { { "id", 1 }, { "file_name", "floor_001" }, { "mapdata", "AgICAgICAgICAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgICAgICAgIC" }, { "width", 9 }, { "height", 9 } } },
+				{ "u_map", new Dictionary<string, object> { { "x", 4 }, { "y", 4 }, { "all_open", 0 }, { "libra", 0 }, { "floor", 1 }, { "eid", 1 }, { "try_num", 1 }, { "object_data", new object[] { new Dictionary<string, object> { { "type", "start" }, { "x", 4 }, { "y", 4 } } } } } },
+				{ "item", new object[0] }, { "trap", new object[0] },
+			} } });
+			world.Reply("assetbundle/chocobodungeon/CDThemePackTheme000", new Dictionary<string, object>());
+			world.Reply("assetbundle/chocobodungeon/CDCommonPack", new Dictionary<string, object>());
+			// The mini-map atlas prefab's one sprite (as ChocoboTests gives it).
+			UIAtlas atlas = ((GameObject)Resources.Load("Prefab/ChoMMap")).GetComponent<UIAtlas>();
+			atlas.spriteList.Add(new UIAtlas.Sprite { name = "ChoMMap_00" });
+			atlas.spriteMaterial = new Material((Shader)null);
 			Program.LoadFirstScene("ChocoboMapTest");
-			world.FramesUntil(() => world.Server.Requests.Any(r => r.Path.EndsWith("chocobo/map_test")));
+			world.FramesUntil(() => GameObject.Find("Chip4_4") != null);
 			Assert.Equal(4321u, MenuCommon.UserCore.NativeUserID);
+
+			// The right pad walks the chocobo until released.
+			ChocoboMap map = ChocoboMap.GetInstance();
+			GameObject scene = GameObject.Find("ChocoboMapTest");
+			scene.SendMessage("MoveR");
+			world.FramesUntil(() => map.NowChipX == 5);
+			scene.SendMessage("BtnRelease");
+			world.FramesUntil(() => !map.isChocoboMove);
+			Assert.Equal(4, map.NowChipY);
+			Assert.InRange(map.NowChipX, 5, 7);
+		}
+	}
+
+	[Fact]
+	public void ChocoboUiTest_ShowsTheShortcutAndBagAndFillsTheLongTapIndicator()
+	{
+		using (new GameWorld())
+		{
+			List<string> errors = Watch();
+			Program.LoadFirstScene("TestChocobo");
+			Engine.Frames(2);
+			TestChocobo test = GameObject.Find("TestChocobo").GetComponent<TestChocobo>();
+			Assert.True(test.ui.itemShortcut.gameObject.activeSelf && test.ui.itemBoxButton.gameObject.activeSelf);
+			Assert.False(test.ui.party.gameObject.activeSelf);
+
+			// Held down, the indicator fills frame by frame; the long tap then hides it.
+			test.longtapTest.longTapFrame = 4;
+			test.longtapTest.SendMessage("OnPress", true);
+			Engine.Frames(2);
+			Assert.True(test.longtapTestIndicator.gameObject.activeSelf);
+			Assert.Equal(0.5f, test.longtapTestIndicator.fillAmount);
+			Engine.Frames(2);
+			Assert.False(test.longtapTestIndicator.gameObject.activeSelf);
+			Assert.True(errors.Count == 0, string.Join("\n", errors));
 		}
 	}
 

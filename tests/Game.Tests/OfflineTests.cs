@@ -67,6 +67,29 @@ public class OfflineTests : IDisposable
 	}
 
 	[Fact]
+	public void CancelStopsTheWriteMidwayWithProgressShown()
+	{
+		ReplyMasterAndUser(3000);
+		OpenTitle();
+		Program.Click("OfflineConvertButton");
+		OfflineConvert convert = UnityEngine.Object.FindObjectOfType<OfflineConvert>();
+		// The writes are spread over frames (about 15 ms each), the count and bar following them;
+		// past the two characters the weapons are being written.
+		mWorld.FramesUntil(() => int.TryParse(convert.insertNowText.text, out int now) && now > 2);
+		Assert.True(int.Parse(convert.insertNowText.text) < int.Parse(convert.insertMaxText.text));
+		Assert.True(convert.insertProgressBar.sliderValue > 0f && convert.insertProgressBar.sliderValue < 1f);
+
+		Program.Click(convert.cancelButton.name);
+		int rows = Query("m_unit_weapon").Rows.Count;
+		Engine.Frames(5);
+		Assert.True(rows > 0 && rows < 3000);
+		Assert.Equal(rows, Query("m_unit_weapon").Rows.Count);
+		Assert.False(File.Exists(UserData.OfflineConvertedFileName));
+		Assert.False(convert.cancelButton.activeSelf);
+		Assert.True(GameObject.Find("OfflineConvertButton") != null && GameObject.Find("OfflineStartButton") == null);
+	}
+
+	[Fact]
 	public void StartsOfflineWithTheConvertedDataAndShowsTheBoardCounts()
 	{
 		ReplyMasterAndUser(2);
@@ -101,6 +124,12 @@ public class OfflineTests : IDisposable
 		menu.SendMessage("pushSortToggle5");
 		mWorld.FramesUntil(() => Listed() == "c2,c1");
 		GameObject.Find("Offline_ItemList").SendMessage("pushOrderButton");
+		mWorld.FramesUntil(() => Listed() == "c1,c2");
+
+		// The premium tab keeps the premium memoria only; tab 0 lists all again.
+		GameObject.Find("Offline_ItemList").SendMessage("pushTab2");
+		mWorld.FramesUntil(() => Listed() == "c2");
+		GameObject.Find("Offline_ItemList").SendMessage("pushTab0");
 		mWorld.FramesUntil(() => Listed() == "c1,c2");
 
 		MainMenuScriptOffline.mainMenuOffline.searchText.text = "mag";
