@@ -294,6 +294,7 @@ public partial class QuestMain : MonoBehaviour {
 
             GameObject objResource = Resources.Load("Prefab/ChocoboItemUI") as GameObject;
             gobjChocoboItemUI = Instantiate(objResource);
+            if (gobjChocoboItemUI.GetComponent<ChocoboUI>() == null) gobjChocoboItemUI.AddComponent<ChocoboUI>();
             gobjChocoboItemUI.transform.localPosition = new Vector3(0, 0, 0);
             gobjChocoboItemUI.transform.localScale = Vector3.one;
             gobjChocoboItemUI.GetComponentInChildren<Camera>().depth = 9;

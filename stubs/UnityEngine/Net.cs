@@ -158,6 +158,7 @@ namespace UnityEngine
 				{
 					mBundle = new AssetBundle();
 					mBundle.name = System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath);
+					mBundle.ReadListing(mJob.bytes);
 				}
 				return mBundle;
 			}
@@ -205,6 +206,7 @@ namespace UnityEngine.Networking
 				{
 					mBundle = new AssetBundle();
 					mBundle.name = System.IO.Path.GetFileNameWithoutExtension(new Uri(mRequest.url).AbsolutePath);
+					mBundle.ReadListing(mRequest.mJob.bytes);
 				}
 				return mBundle;
 			}

@@ -199,7 +199,7 @@ namespace UnityEngine
 		public Object[] allAssets { get { return asset != null ? new Object[] { asset } : new Object[0]; } }
 	}
 
-	// Bundles are not read: assets asked for are blank, text assets come from the data files by asset name.
+	// Bundles hold no real assets: assets asked for are blank, text assets come from the data files by asset name.
 	public class AssetBundle : Object
 	{
 		// Kind of the blank main asset, chosen from the bundle's name (default GameObject).
@@ -216,12 +216,45 @@ namespace UnityEngine
 			}
 		}
 
+		// The bundle's file as the server stand-in serves it: a JSON object whose keys name the assets it
+		// holds; a listed prefab is a SpriteStudio one whose animations report the user data of its value
+		// ({"frame": "text"}).
+		Dictionary<string, Dictionary<string, string>> mListed = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+
+		internal void ReadListing(byte[] data)
+		{
+			try
+			{
+				using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(data))
+				{
+					if (doc.RootElement.ValueKind != System.Text.Json.JsonValueKind.Object) return;
+					foreach (System.Text.Json.JsonProperty asset in doc.RootElement.EnumerateObject())
+					{
+						Dictionary<string, string> keys = new Dictionary<string, string>();
+						if (asset.Value.ValueKind == System.Text.Json.JsonValueKind.Object)
+						{
+							foreach (System.Text.Json.JsonProperty key in asset.Value.EnumerateObject()) keys[key.Name] = key.Value.ToString();
+						}
+						mListed[asset.Name] = keys;
+					}
+				}
+			}
+			catch (System.Text.Json.JsonException) { }
+		}
+
 		public bool Contains(string name) { return true; }
-		public string[] GetAllAssetNames() { return new string[0]; }
+		public string[] GetAllAssetNames() { return new List<string>(mListed.Keys).ToArray(); }
 
 		public Object LoadAsset(string name) { return LoadAsset(name, Resources.KindOf(name)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-		public Object LoadAsset(string name, Type type) { return Resources.Make(name, type == typeof(Object) ? Resources.KindOf(name) : type); }
+
+		public Object LoadAsset(string name, Type type)
+		{
+			Object o = Resources.Make(name, type == typeof(Object) ? Resources.KindOf(name) : type);
+			Dictionary<string, string> keys;
+			if (o is GameObject go && mListed.TryGetValue(name, out keys)) Library_SpriteStudio.Utility.BlankAnimation.Attach(go, keys);
+			return o;
+		}
 
 		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, Resources.KindOf(name)); }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }

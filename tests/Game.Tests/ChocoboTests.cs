@@ -193,6 +193,11 @@ public class ChocoboTests : IDisposable
 				MasterData.BattleMementoData[i] = new m_battle_memento();
 			}
 
+			// The party kept from an earlier run: slot 0's memoria is gone and was the leader.
+			MenuCommon.UserUnit.PossData["m1"] = new Master.u_character(new Dictionary<string, object> { { "id", "m1" } });
+			Menu_ChocoboParty.ChocoboEdit = new Menu_ChocoboParty.ChocoboEditData();
+			Menu_ChocoboParty.ChocoboEdit.TempParty = new[] { "gone", "m1", "", "", "" };
+
 			SeqList.MainMenu.EntryLoading();
 			world.FramesUntil(() => GameObject.Find("MainMenu") != null);
 			world.FramesUntil(() => MainMenuScript.mainMenuScript.ExaCheckFlag && !MainMenuScript.BodySceneChangeFlag && !MainMenuScript.MenuUINumUpdate);
@@ -234,6 +239,8 @@ public class ChocoboTests : IDisposable
 			}
 			Assert.NotNull(start);
 			Assert.Equal("2", start.Fields["difficult"]);
+			Assert.Equal(",m1,,,", start.Fields["party"]);
+			Assert.Equal("1", start.Fields["leader_index"]);
 			Assert.Contains("\"7\":2", start.Fields["option"]);
 			Assert.True(GameResData.questData.isChocoboDungeon);
 		}
@@ -299,9 +306,28 @@ public class ChocoboTests : IDisposable
 	// Loads a floor the way QuestMain does once Dungeon_floorstart has answered.
 	static ChocoboMap StartFloor(GameWorld world, Dictionary<string, object> reply)
 	{
-		world.Reply("assetbundle/chocobodungeon/CDThemePackTheme000.unity3d", new Dictionary<string, object>());
-		world.Reply("assetbundle/chocobodungeon/CDCommonPack.unity3d", new Dictionary<string, object>());
 		NewChocoboUI();
+		ChocoboMap map = PrepareMap(world);
+		bool ready = false;
+		map.InitChocoboMap(() => ready = true, reply);
+		map.SetMapRect(new GameObject("top").transform, new GameObject("bar").transform);
+		world.FramesUntil(() => ready);
+		return map;
+	}
+
+	// The map prefab with the parts its scene holds, its bundles and the quest scene's camera.
+	static ChocoboMap PrepareMap(GameWorld world)
+	{
+		// The bundles: the common one holds a trap's effect, the libra's, the search's, which breaks
+		// the traps around, and the monster house's, which calls the hidden enemies out.
+		world.Reply("assetbundle/chocobodungeon/CDThemePackTheme000.unity3d", new Dictionary<string, object>());
+		world.Reply("assetbundle/chocobodungeon/CDCommonPack.unity3d", new Dictionary<string, object> {
+			{ "chocoboeff_101.prefab", new Dictionary<string, object> { { "5", "Damage" } } },
+			{ "chocoboeff_015.prefab", new Dictionary<string, object>() },
+			{ "chocoboeff_016.prefab", new Dictionary<string, object> { { "10", "TrapBreak" } } },
+			{ "chocoboeff_305.prefab", new Dictionary<string, object> { { "10", "WarpReturn" } } } });
+		ChocoboMap.assetTheme = null;
+		ChocoboMap.assetCommon = null;
 		QuestResData.isQuestStart = true;
 		ChocoboMap map = sMap = NewMap();
 		map.mapPad = Part<ChocoboMapPad>();
@@ -321,10 +347,6 @@ public class ChocoboTests : IDisposable
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = root.transform;
 		camera.AddComponent<Camera>();
-		bool ready = false;
-		map.InitChocoboMap(() => ready = true, reply);
-		map.SetMapRect(new GameObject("top").transform, new GameObject("bar").transform);
-		world.FramesUntil(() => ready);
 		return map;
 	}
 
@@ -382,6 +404,32 @@ public class ChocoboTests : IDisposable
 	}
 
 	[Fact]
+	public void Floor_PadWalksWhileHeldAndStopsAtWalls()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2));
+			world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+
+			// Held right: a step each time the chocobo stands still, until the wall (x 8).
+			map.mapPad.SendMessage("MoveR");
+			world.FramesUntil(() => map.NowChipX == 7 && !map.isChocoboMove);
+			Engine.Frames(30);
+			Assert.Equal(new[] { 7, 2 }, new[] { map.NowChipX, map.NowChipY });
+
+			// Released after the first step down: it ends the step it is on and stays.
+			map.mapPad.SendMessage("MoveD");
+			world.FramesUntil(() => map.NowChipY == 3);
+			map.mapPad.SendMessage("BtnRelease");
+			world.FramesUntil(() => !map.isChocoboMove);
+			int y = map.NowChipY;
+			Engine.Frames(60);
+			Assert.Equal(y, map.NowChipY);
+			Assert.InRange(y, 3, 4);
+		}
+	}
+
+	[Fact]
 	public void Floor_LocalSaveKeepsMovedEnemiesForTheSameFloorOnly()
 	{
 		using (GameWorld world = new GameWorld())
@@ -406,6 +454,137 @@ public class ChocoboTests : IDisposable
 			world.FramesUntil(() => ready);
 			Assert.NotNull(map.GetMapEnemy(7, 7));
 			System.IO.File.Delete(ChocoboMap.ChocoboMapSaveFileName);
+		}
+	}
+
+	//-- traps and monster houses --
+
+	static void BattleState()
+	{
+		QuestResData.resumeBattle = new ResumeData.BattleResume();
+		QuestResData.memento = new QuestResData.MementoData();
+		QuestResData.partyBonus = new QuestResData.PartyBonusData();
+		GameResData.leaderSkill = new GameResData.LeaderSkillBonus();
+		GameResData.leaderSkill.Initialize();
+	}
+
+	// Once the map takes taps again, taps a chip and waits until the chocobo stands on it.
+	static void Walk(GameWorld world, ChocoboMap map, int x, int y)
+	{
+		world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+		Tap(world, x, y);
+		world.FramesUntil(() => map.NowChipX == x && map.NowChipY == y && !map.isChocoboMove);
+	}
+
+	static int Count(GameWorld world, string path)
+	{
+		return System.Linq.Enumerable.Count(world.Server.Requests, r => r.Path.EndsWith(path));
+	}
+
+	static GameServer.GameServerStandIn.ReceivedRequest LastRequest(GameWorld world, string path)
+	{
+		GameServer.GameServerStandIn.ReceivedRequest last = null;
+		foreach (GameServer.GameServerStandIn.ReceivedRequest r in world.Server.Requests)
+		{
+			if (r.Path.EndsWith(path)) last = r;
+		}
+		return last;
+	}
+
+	[Fact]
+	public void Trap_SteppedOnAppliesItsDebuffAndGoesWhenUsedUp()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			BattleState();
+			MasterData.ChocoboTrapData = new Dictionary<int, m_chocobo_trap> {
+				{ 5, new m_chocobo_trap { id = 5, kind = 1, count = 1, turn = 3, effect_id = "101" } } };
+			world.Reply("chocobo/active_trap", new Dictionary<string, object> {
+				{ "capture", new[] { new Dictionary<string, object> { { "x", 3 }, { "y", 2 }, { "obj_type", "trap" }, { "num", 1 } } } } });
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "trap", 3, 2, 5));
+			Assert.False(map.GetMapTrap(3, 2).isView);	// hidden until stepped on
+
+			int debuff = -1;
+			Action<int> trap = id => debuff = id;
+			ChocoboBase.evAddTrapDebuff += trap;
+			try
+			{
+				// The walk stops on the trap.
+				Tap(world, 5, 2);
+				world.FramesUntil(() => debuff != -1 && map.NowChipX == 3 && !map.isChocoboMove);
+				Assert.Equal(5, debuff);
+				Assert.Contains("\"x\":3", LastRequest(world, "chocobo/active_trap").Fields["objects"]);
+				Assert.True(map.GetMapTrap(3, 2).isView);
+
+				// Used up: stepping off and back on fires nothing.
+				debuff = -1;
+				Walk(world, map, 4, 2);
+				Walk(world, map, 3, 2);
+			}
+			finally
+			{
+				ChocoboBase.evAddTrapDebuff -= trap;
+			}
+			Assert.Equal(-1, debuff);
+			Assert.Equal(1, Count(world, "chocobo/active_trap"));
+		}
+	}
+
+	[Fact]
+	public void Trap_SearchBreaksTheTrapsAround()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			BattleState();
+			MasterData.ChocoboTrapData = new Dictionary<int, m_chocobo_trap> {
+				{ 5, new m_chocobo_trap { id = 5, kind = 1, count = 3, turn = 3, effect_id = "101" } } };
+			world.Reply("chocobo/active_trap", new Dictionary<string, object>());
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "trap", 3, 2, 5, "trap", 4, 4, 5));
+			int debuff = -1;
+			Action<int> trap = id => debuff = id;
+			ChocoboBase.evAddTrapDebuff += trap;
+			try
+			{
+				world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+				map.mapPad.SendMessage("Search");
+				world.FramesUntil(() => Count(world, "chocobo/active_trap") == 1);
+				GameServer.GameServerStandIn.ReceivedRequest search = LastRequest(world, "chocobo/active_trap");
+				Assert.Equal("1", search.Fields["stat"]);
+				Assert.Contains("\"x\":3", search.Fields["objects"]);
+				Assert.DoesNotContain("\"x\":4", search.Fields["objects"]);	// not next to the chocobo
+
+				// The broken trap fires no more.
+				Walk(world, map, 3, 2);
+			}
+			finally
+			{
+				ChocoboBase.evAddTrapDebuff -= trap;
+			}
+			Assert.Equal(-1, debuff);
+			Assert.Equal(1, Count(world, "chocobo/active_trap"));
+		}
+	}
+
+	[Fact]
+	public void MonsterHouse_AlarmCallsOutTheHiddenEnemies()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			BattleState();
+			BattleMaster(31, eEnemyMoveType.stop);
+			world.Reply("chocobo/active_trap", new Dictionary<string, object> {
+				{ "capture", new[] { new Dictionary<string, object> { { "x", 3 }, { "y", 2 }, { "obj_type", "alarm" }, { "num", 1 } } } } });
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "alarm", 3, 2, 0, "enemy_h", 6, 6, 31, "enemy_h", 6, 5, 31));
+			Assert.Null(map.GetMapEnemy(6, 6));
+
+			Tap(world, 3, 2);
+			world.FramesUntil(() => map.GetMapEnemy(6, 6) != null && map.GetMapEnemy(6, 5) != null);
+			Assert.Equal(1, Count(world, "chocobo/active_trap"));
+
+			// The alarm rings once.
+			Walk(world, map, 4, 2);
+			Walk(world, map, 3, 2);
+			Assert.Equal(1, Count(world, "chocobo/active_trap"));
 		}
 	}
 
@@ -460,35 +639,115 @@ public class ChocoboTests : IDisposable
 		}
 	}
 
-	//-- battles on the map --
-
 	[Fact]
-	public void Battle_WalkingIntoAnEnemyRaisesTheBattleWithItsIdAndPlace()
+	public void Items_FieldItemFromTheBagActsOnTheMap()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			BattleMaster(44, eEnemyMoveType.stop);
-			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "enemy", 4, 2, 44));
-			int bid = -1;
-			Vector4 place = Vector4.zero;
-			Action<int> tap = id => bid = id;
-			Action<Vector4> pos = p => place = p;
-			ChocoboBase.evEnemyBattleTap += tap;
-			ChocoboBase.evBattlePosition += pos;
-			try
-			{
-				Tap(world, 4, 2);
-				world.FramesUntil(() => bid != -1);
-			}
-			finally
-			{
-				ChocoboBase.evEnemyBattleTap -= tap;
-				ChocoboBase.evBattlePosition -= pos;
-			}
-			Assert.Equal(44, bid);
-			Assert.Equal(new Vector4(3, 2, 4, 2), place);
+			// A libra (field item 9) in the bag, and a hidden trap on the floor.
+			BattleState();
+			MasterData.ChocoboTrapData = new Dictionary<int, m_chocobo_trap> {
+				{ 5, new m_chocobo_trap { id = 5, kind = 1, count = 1, turn = 3, effect_id = "101" } } };
+			MasterData.ChocoboItemData = new Dictionary<int, m_unit_chocobo_item> { { 9, new m_unit_chocobo_item { Type = 9 } } };
+			MasterData.ChocoboDropItemData = new Dictionary<int, m_chocobo_item> {
+				{ 1, new m_chocobo_item { id = 1, kind = (int)Define.eItemType.ChocoboItem, item_id = 9, effect_id = "015", stock = 1 } } };
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "trap", 6, 6, 5));
+			ChocoboCommon.updateChocoboUserData(new Dictionary<string, object> { { "item", new[] { BagRow("c1", Define.eItemType.ChocoboItem, 9, 1) } } });
+			Assert.False(map.GetMapTrap(6, 6).isView);
 
-			// The won battle takes the enemy off the map.
+			world.Reply("chocobo/use", new Dictionary<string, object> {
+				{ "chocobo_user_data", new Dictionary<string, object> { { "item", new Dictionary<string, object>[0] } } } });
+			world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+			ChocoboUI.Instance.itemDetailNo(ChocoboCommon.ItemData["c1"]);
+			world.FramesUntil(() => map.GetMapTrap(6, 6).isView);
+			Assert.Empty(ChocoboCommon.ItemData);
+		}
+	}
+
+	[Fact]
+	public void Items_BagSwapAndUnequipAskTheServerAndRedrawTheBag()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The bag screen open, its drops going to the bag.
+			ChocoboUI ui = NewChocoboUI();
+			ui.itemBox.chocoboUI = ui;
+			ui.itemBox.dustBox = Part<DustBox>();
+			ui.itemBox.itemTemplate = Part<ItemBoxItemTemplate>();
+			for (int i = 0; i < 6; i++)
+			{
+				ui.itemBox.elementLabel[i] = Part<UILabel>();
+			}
+			MasterData.ChocoboDropItemData = new Dictionary<int, m_chocobo_item>();
+			MasterData.UnitStockData = new Dictionary<int, m_unit_stock>();
+			ChocoboCommon.updateChocoboUserData(new Dictionary<string, object> { { "item", new[] { BagRow("b1", Define.eItemType.stock, 3, 2) } } });
+			ui.setUI(ChocoboUI.UIType.ItemBox);
+
+			// b1 dropped on cell 5.
+			Dictionary<string, object> moved = BagRow("b1", Define.eItemType.stock, 3, 2);
+			moved["bag_index"] = 5;
+			world.Reply("chocobo/swap", new Dictionary<string, object> {
+				{ "chocobo_user_data", new Dictionary<string, object> { { "item", new[] { moved } } } } });
+			ui.itemBox.setSwap(ChocoboCommon.ItemData["b1"], 5);
+			Assert.True(ui.checkUI(ChocoboUI.UIType.AllUIMask));
+			world.FramesUntil(() => !ui.checkUI(ChocoboUI.UIType.AllUIMask));
+			Assert.Equal("5", LastRequest(world, "chocobo/swap").Fields["bag_index"]);
+			Assert.Equal(5, ChocoboCommon.ItemData["b1"].BagIndex);
+			Assert.Same(ChocoboCommon.ItemData["b1"], ui.itemBox.BoxData[5].ItemData);
+
+			// An ability dropped on the remove box clears its slot: an empty id.
+			world.Reply("chocobo/equip", new Dictionary<string, object>());
+			ui.itemBox.setEquip(null, 1, 2);
+			world.FramesUntil(() => !ui.checkUI(ChocoboUI.UIType.AllUIMask));
+			GameServer.GameServerStandIn.ReceivedRequest equip = LastRequest(world, "chocobo/equip");
+			Assert.Equal(new[] { "", "1", "2" }, new[] { equip.Fields["item_id"], equip.Fields["memoria_index"], equip.Fields["slot"] });
+			Assert.True(ui.checkUI(ChocoboUI.UIType.ItemBox));
+		}
+	}
+
+	//-- battles on the map --
+
+	[Fact]
+	public void Battle_QuestSceneTakesTheMapBattleAndHandsItBack()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The quest scene of the dungeon, started as QuestInitialize does, on the floor
+			// Dungeon_floorstart brought.
+			BattleState();
+			BattleMaster(44, eEnemyMoveType.stop);
+			GameResData.questData = new GameResData.QuestData(1);
+			GameResData.questData.isChocoboDungeon = true;
+			Dungeon_floorstart.map_data = FloorReply(2, 2, 2, "enemy", 4, 2, 44);
+			ChocoboMap map = PrepareMap(world);
+			new GameObject("AttributeChara");
+			new GameObject("BaseLeftTop").AddComponent<UISlicedSprite>();
+			GameObject obj = new GameObject("QuestMain");
+			obj.AddComponent<QuestionCreater>();
+			obj.AddComponent<PaintController>();
+			obj.AddComponent<HintController>();
+			obj.AddComponent<QuestionController>();
+			QuestMain quest = obj.AddComponent<QuestMain>();
+			quest.gobjBattleMain.GetComponent<BattleCommon>().Initialize();
+			quest.Initialize();
+			world.FramesUntil(() => ChocoboUI.Instance != null && map.NowChipX == 2);
+			Assert.Equal("ChocoboItemUI", ChocoboUI.Instance.name.Replace("(Clone)", ""));
+			quest.InitializeEnd();
+			quest.SceneStart();
+
+			// Walking into the enemy starts the battle with its id and place.
+			world.Reply("chocobo/battle_start", new Dictionary<string, object>());
+			Walk(world, map, 3, 2);
+			Tap(world, 4, 2);
+			world.FramesUntil(() => Count(world, "chocobo/battle_start") == 1);
+			Assert.Equal(44, GameResData.chocoboData.bid);
+			Assert.Equal(new Vector2(3, 2), GameResData.chocoboData.chocoboPos);
+			Assert.Equal(new Vector2(4, 2), GameResData.chocoboData.targetPos);
+
+			// The won battle is reported, and back on the map the enemy is gone.
+			world.Reply("chocobo/battle_end", new Dictionary<string, object>());
+			quest.ChocoboNextBattle();
+			world.FramesUntil(() => Dungeon_battleend.result == 1);
 			map.BattleEnd((int)ChocoboMap.eBattleEndStat.clear);
 			world.FramesUntil(() => map.GetMapEnemy(4, 2) == null && !API_Access.AccessSemaphore);
 		}
@@ -531,15 +790,47 @@ public class ChocoboTests : IDisposable
 	//-- the result --
 
 	[Fact]
-	public void Result_SceneShowsTheTakingsFromTheClearRequest()
+	public void Floors_StairsLeadToTheNextFloorAndTheExitToTheResult()
 	{
 		using (GameWorld world = new GameWorld())
 		{
+			BattleState();
+			ChocoboMap map = StartFloor(world, FloorReply(2, 2, 2, "stairway", 4, 2, 0));
+			int clears = 0;
+			Action clear = () => clears++;
+			ChocoboBase.evMapClear += clear;
+			try
+			{
+				// The stairs ask first; yes goes down.
+				Tap(world, 4, 2);
+				world.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
+				Program.Click("Button1");
+				world.FramesUntil(() => clears == 1);
+			}
+			finally
+			{
+				ChocoboBase.evMapClear -= clear;
+			}
+
+			// QuestMain asks for the next floor and draws it.
+			world.Reply("chocobo/floor_start", FloorReply(3, 2, 2, "transfer", 4, 2, 0));
+			new GameObject("chocobo_next_floor").AddComponent<Dungeon_floorstart>().start(true);
+			world.FramesUntil(() => Dungeon_floorstart.result == 1);
+			Assert.Equal("1", LastRequest(world, "chocobo/floor_start").Fields["is_next"]);
+			bool ready = false;
+			map.InitChocoboMap(() => ready = true, Dungeon_floorstart.map_data);
+			world.FramesUntil(() => ready);
+			Assert.Equal(3, map.NowFloor());
+
+			// The exit, once confirmed, ends the run on the result with the clear request's takings.
 			world.Reply("chocobo/clear", new Dictionary<string, object> {
 				{ "title", "Test Dungeon" }, { "user_floor", 12 }, { "get_gil", 3400 },
 				{ "get_element", new[] { 1, 2, 3, 4, 5, 6 } }, { "clear_mission", new int[0] }, { "difficult", -1 } });
 			ChocoboCommon.IsUseTeleport = false;
-			SeqList.ChocoboResult.EntryLoading();
+			world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+			Tap(world, 4, 2);
+			world.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
+			Program.Click("Button1");
 			ChocoboResult result = null;
 			world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<ChocoboResult>()) != null && result.floorLabel.text == "12");
 			Assert.Equal("Test Dungeon", result.dungeonTitle.text);
