@@ -36,7 +36,8 @@ public class MenuPlateGetScene : MonoBehaviour
 		main.matBaseMoogle = new Material((Shader)null);
 
 		body.SetActive(true);
-		Destroy(gameObject);
+		// At once: the main menu finds the body by the scene name in this same frame.
+		DestroyImmediate(gameObject);
 	}
 
 	static MeshRenderer MakeRenderer(GameObject body, string name)

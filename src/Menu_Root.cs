@@ -9,6 +9,12 @@ public class Menu_Root : MonoBehaviour
 {
 	Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
 
+	// The battles these screens start load their own panels.
+	void Awake()
+	{
+		MenuBattlePrefabs.Prepare();
+	}
+
 	/// <summary>
 	/// Shows the panel name (loaded on first use) and hides the others.
 	/// </summary>
@@ -26,10 +32,63 @@ public class Menu_Root : MonoBehaviour
 			// Prefabs are blank here: the panel gets its script by name ("Exa_Top" -> Menu_ExaTop).
 			System.Type panel = System.Type.GetType(name == "Endless_Entrance" ? "Menu_EndlessTop" : "Menu_" + name.Replace("_", ""));
 			if (panel != null && go.GetComponent(panel) == null) go.AddComponent(panel);
+			if (panel != null) SetUpScroll(go.GetComponent(panel));
+			if (name == "Exa_RankingMain")
+			{
+				Menu_ExaRankingMain main = go.GetComponent<Menu_ExaRankingMain>();
+				SetUpRanking(main.goTop, main.goNormal);
+				TopRow(main.goTop).GetComponent<Menu_ExaRankingTopData>().charaDat = PartySlots(TopRow(main.goTop));
+			}
+			else if (name == "Endless_RankingMain")
+			{
+				Menu_EndlessRankingMain main = go.GetComponent<Menu_EndlessRankingMain>();
+				SetUpRanking(main.goTop, main.goNormal);
+				TopRow(main.goTop).GetComponent<Menu_EndlessRankingTopData>().charaDat = PartySlots(TopRow(main.goTop));
+			}
 			mPrefabs[name] = go;
 		}
 		go.SetActive(true);
 		go.SendMessage("OnStart", SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A list panel's scroll root carries its draggable setting from the start, so the setting is
+	// ready when the first rows come.
+	static void SetUpScroll(Component panel)
+	{
+		foreach (string field in new[] { "ScrollRoot", "panelObj" })
+		{
+			System.Reflection.FieldInfo f = panel.GetType().GetField(field);
+			GameObject root = f != null ? f.GetValue(panel) as GameObject : null;
+			if (root != null && root.GetComponent<BodyCommonDraggableSetting>() == null)
+			{
+				root.AddComponent<BodyCommonDraggableSetting>();
+			}
+		}
+	}
+
+	// The ranking lists' scroll panels are set up before their first rows come.
+	static void SetUpRanking(GameObject top, GameObject normal)
+	{
+		foreach (GameObject list in new[] { top, normal })
+		{
+			list.transform.Find("ScrollPanel").gameObject.AddComponent<BodyCommonDraggableSetting>();
+		}
+	}
+
+	static GameObject TopRow(GameObject top)
+	{
+		return top.transform.Find("RankingDragContents").gameObject;
+	}
+
+	// The top ranking rows show the party of each player, up to four memoria.
+	static GameObject[] PartySlots(GameObject row)
+	{
+		GameObject[] slots = new GameObject[4];
+		for (int i = 0; i < slots.Length; ++i)
+		{
+			slots[i] = row.transform.Find("Chara" + i).gameObject;
+		}
+		return slots;
 	}
 
 	/// <summary>

@@ -11,7 +11,7 @@ public class NewPlateSwipe : MonoBehaviour
 		Right = 2,
 	}
 	
-	public Menu_NewPlate plateMenu;
+	[System.NonSerialized] public Menu_NewPlate plateMenu;
 
 	bool isRecording;
 	Queue<float> xMoveQueue = new Queue<float>();

@@ -24,7 +24,7 @@ public static class PictResData
 		public bool isReward;
 	}
 
-	public static MondaiData mondaiData;
+	public static MondaiData mondaiData = new MondaiData();
 	public static ResumeData.PictResume resumeData;
 	public static ResumeData.PictSystemData systemData;
 
@@ -61,6 +61,7 @@ public static class PictResData
 		SeqList.Entry("Menu_Plate", "MenuPlateScene");
 		SeqList.Entry("Menu_NewPlate", "MenuNewPlateScene");
 		SeqList.Entry("Enshutu_Plate", "MenuPlateGetScene");
+		SeqList.Entry("Enshutu_PlateChain", "MenuPlateChainScene");
 		// The main menu reads the resume flag at start to go back into an unfinished board.
 		resumeData = SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName);
 		systemData = SaveLoadUtility.LoadFile<ResumeData.PictSystemData>(ResumeData.PictSystemDataFileName);

@@ -88,6 +88,8 @@ public class Plate_get : API_ActionBase {
 		}
 		// The whole returnData is passed here, not only the character entry.
 		getCharData = MenuCommon.getCharacterForLocal( returnData );
+		// The result screen shows this memoria's picture (as the ten-draw result sets it per plate).
+		PictResData.mondaiData.grpId = getCharData.getUnitData().Gid;
 
 		// Type 0 stamps PlateSearch with the device's local time and resets freePlateState. A
 		// "freeSearch" value in the response then overrides that state.

@@ -32,6 +32,7 @@ public class EndlessExaTests : IDisposable
 		""user_score_now"": [ { ""name"": ""本日のダメージ"", ""score"": 30000, ""unit"": """" } ],
 		""ranking_list"": [ { ""ranking_id"": 1, ""name"": ""総ダメージ"", ""unit"": """", ""chk_column"": ""damage"", ""turn"": 0 } ],
 		""reward_item"": [ { ""id"": 0, ""title"": ""ミッション"" }, { ""id"": 1, ""title"": ""クエストメダル"" }, { ""id"": 3, ""title"": ""ランキング報酬"" } ],
+		""personal_achieve"": [ { ""turn"": 0, ""r_num"": 3, ""a_num"": 3 }, { ""turn"": -1, ""r_num"": 10, ""a_num"": 4 } ],
 		""personal_reward"": [
 			{ ""turn"": 0, ""id"": 1, ""title"": ""1日目 3回勝利"", ""reward_quantity"": 100, ""clear"": 1 },
 			{ ""turn"": -1, ""id"": 2, ""title"": ""通算 10回勝利"", ""reward_quantity"": 5 } ],
@@ -91,6 +92,142 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(Menu_ExaBattlia.rrRankList);
 	}
 
+	// The main menu, then the quest map's exa entry: the top as the server sends it.
+	static Menu_ExaTop OpenExaTop(GameWorld w)
+	{
+		StartMenuFor(w);
+		Dictionary<string, object> top = new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", TopReply() } };
+		w.Reply("exabattlia/top", top);
+		Menu_ExaBattlia.isBefore = false;
+
+		// The quest map's exa entry.
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Quest, -1, null, true);
+		w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaTop>() != null && UnityEngine.Object.FindObjectOfType<Menu_ExaTop>().Description.text != "");
+		return UnityEngine.Object.FindObjectOfType<Menu_ExaTop>();
+	}
+
+	// The main menu, as after the title.
+	internal static void StartMenuFor(GameWorld w)
+	{
+		MenuCommon.isOffline = false;
+		MenuCommon.InitUserData(false);
+		MenuCommon.Tutorial2.Progress = 11;
+		MenuCommon.DispInitInformation = true;
+		MenuCommon.DispDailyBonus = false;
+		MenuCommon.DispFestaBonus = false;
+		Menu_CollaboRewardScript.RewardList = null;
+		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
+		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
+		for (int key = 0; key < 160; ++key)
+		{
+			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
+			MenuCommon.WindowTextDataDict[key] = "window" + key;
+		}
+		w.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
+		w.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+		w.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		SeqList.MainMenu.EntryLoading();
+		w.FramesUntil(() => MainMenuScript.mainMenuScript != null && MainMenuScript.mainMenuScript.ExaCheckFlag && !MainMenuScript.BodySceneChangeFlag && !MainMenuScript.MenuUINumUpdate);
+	}
+
+	[Fact]
+	public void Exa_TopFromTheQuestMenuShowsItsDayAndPages()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			Menu_ExaTop page = OpenExaTop(w);
+			Assert.Contains(w.Server.Requests, r => r.Path.EndsWith("exabattlia/top") && r.Fields["bef"] == "0");
+			// 7 days of a day each, 3 left: the 5th day.
+			Assert.Equal("現在、[ff0000]5日目[-]のモンスターが出現中", page.Description.text);
+			Assert.Contains("あと[ff0000]3日", page.timeLimit.text);
+			Assert.True(page.entryButton.activeSelf);
+
+			// The info panel slides in on the ranking page; the next pages are the user's scores.
+			page.SendMessage("TapInfomation");
+			Assert.Equal("ランキング", page.infoTitle.text);
+			Engine.Frames(12);
+			page.SendMessage("ClickRightBtn");
+			Engine.Frames(2);
+			Assert.Equal("個人実績(通算)", page.infoTitle.text);
+			Assert.Equal("120000", page.goScrollGrid.transform.Find("Contents0/data").GetComponent<UILabel>().text);
+			page.SendMessage("ClickRightBtn");
+			Engine.Frames(2);
+			Assert.Equal("個人実績(本日)", page.infoTitle.text);
+
+			// The rankings: the list, then the first ranking's top rows.
+			w.Reply("exabattlia/get_ranking_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
+				{ "rankDat", new object[] { new Dictionary<string, object> { { "uid", 5 }, { "data", 9000 }, { "order_num", 1 } } } },
+				{ "name", new object[] { "トップ" } }, { "party", new object[] { new object[] { new Dictionary<string, object> { { "id", "c1" }, { "cid", 7 }, { "lv", 1 } } } } },
+				{ "makeday", "12/13 12:00" }, { "slide_max", 100 }, { "row_max", 50 } } } });
+			page.SendMessage("TapRanking");
+			Menu_ExaRankingList list = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingList>();
+			Assert.Equal("総ダメージ", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaRankingListDragContents>().listName.text);
+			list.ClickListItem(0);
+			w.FramesUntil(() => w.Server.Requests.Any(r => r.Path.EndsWith("exabattlia/get_ranking_data")) && UnityEngine.Object.FindObjectOfType<Menu_ExaRankingTopData>() != null);
+			Engine.Frames(3);
+			Assert.Equal("1", w.Server.Requests.Last(r => r.Path.EndsWith("exabattlia/get_ranking_data")).Fields["ranking_id"]);
+			Menu_ExaRankingTopData row = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingTopData>();
+			Assert.Equal("トップ", row.userName.text);
+			Assert.Equal("1位", row.order.text);
+			Assert.True(row.charaDat[0].activeSelf);
+			Assert.False(row.charaDat[1].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Exa_MedalsAndRewardListsFromTheTop()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			Menu_ExaTop page = OpenExaTop(w);
+			// The reward kinds, then the day missions: day 1 done, the running total last.
+			page.SendMessage("TapQuestMedal");
+			Menu_ExaMedalList kinds = UnityEngine.Object.FindObjectOfType<Menu_ExaMedalList>();
+			kinds.OnClick(0);
+			Menu_ExaTurnList turns = UnityEngine.Object.FindObjectOfType<Menu_ExaTurnList>();
+			Menu_ExaTurnDragContents day1 = turns.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaTurnDragContents>();
+			Assert.Equal("1日目ミッション", day1.listName.text);
+			Assert.Equal("Menu_Exa_MissionIcon_1", day1.spCmpMedal.spriteName);
+			Assert.Equal(2, turns.ScrollGrid.transform.childCount);
+			turns.OnClick(0);
+			Menu_ExaMedal medals = UnityEngine.Object.FindObjectOfType<Menu_ExaMedal>();
+			Assert.Equal("1日目 3回勝利", medals.gridObj.transform.Find("Contents0").GetComponent<Menu_ExaMedalDragContents>().title.text);
+			Engine.Frames(3);
+
+			// The ranking rewards: the group, then its tiers.
+			Menu_ExaBattlia exa = GameObject.Find("Menu_ExaBattlia").GetComponent<Menu_ExaBattlia>();
+			exa.TapQuestMedal();
+			kinds.OnStart();
+			kinds.OnClick(3);
+			Menu_ExaRankingRewardList groups = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingRewardList>();
+			groups.ClickListItem(0);
+			Engine.Frames(3);
+			Menu_ExaRankingRewardRankList tiers = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingRewardRankList>();
+			Assert.Equal(1, tiers.ScrollGrid.transform.childCount);
+		}
+	}
+
+	[Fact]
+	public void Exa_EntryFromTheTopShowsTheMonsterAndItsEpCosts()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			Menu_ExaTop page = OpenExaTop(w);
+			System.IO.File.Copy(System.IO.Path.Combine(Resources.RootPath, "..", "server", "exabattlia", "entry.json"), System.IO.Path.Combine(w.Folder, "server", "exabattlia", "entry.json"));
+			MenuCommon.UserPoint.FriendPoint = 40;
+			page.SendMessage("TapEntry");
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>() != null && UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>().ul_hp.text != "");
+			Engine.Frames(5);
+			Menu_ExaEntry entry = UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>();
+			Assert.Equal("[ffffff]50000", entry.ul_hp.text);
+			// The entry costs 30 eP of the 40 had; gravide adds its 20 and the sum is shown in red.
+			Assert.Equal("[ffffff]30eP", entry.entryEp.text);
+			entry.SendMessage("ClickGravide");
+			Engine.Frames(2);
+			Assert.Equal("[ff0000]50eP", entry.entryEp.text);
+		}
+	}
+
 	[Fact]
 	public void Exa_TopWithoutListsOrPlatesLeavesThemEmpty()
 	{
@@ -125,9 +262,9 @@ public class EndlessExaTests : IDisposable
 					{ "status", new Dictionary<string, object> { { "total_damage", 120000 }, { "total_battle_num", 8 }, { "recovered_plate", 3 }, { "remaining_plate", 12 }, { "pace", 1 } } },
 				} },
 			});
-			GameObject go = new GameObject("Menu_ExaSituation");
-			go.AddComponent<API_Access>();
-			Menu_ExaSituation page = go.AddComponent<Menu_ExaSituation>();
+			// The scene as the host starts it.
+			new GameObject("root").AddComponent<MenuExaSituationScene>();
+			Menu_ExaSituation page = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>();
 			w.FramesUntil(() => !string.IsNullOrEmpty(page.pace.text));
 			Assert.True(page.allObj.activeSelf);
 			Assert.Equal("15000", page.avrg_damage.text);
@@ -137,9 +274,10 @@ public class EndlessExaTests : IDisposable
 
 			// A failed request leaves the page hidden.
 			w.Reply("exabattlia/get_status", new Dictionary<string, object> { { "returnCode", 9 } });
-			GameObject go2 = new GameObject("Menu_ExaSituation");
-			go2.AddComponent<API_Access>();
-			Menu_ExaSituation failed = go2.AddComponent<Menu_ExaSituation>();
+			UnityEngine.Object.Destroy(page.gameObject);
+			new GameObject("root").AddComponent<MenuExaSituationScene>();
+			Engine.Frame();
+			Menu_ExaSituation failed = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>();
 			w.FramesUntil(() => w.Server.Requests.Count >= 2);
 			Engine.Frames(5);
 			Assert.False(failed.allObj.activeSelf);
@@ -185,6 +323,35 @@ public class EndlessExaTests : IDisposable
 	}
 
 	[Fact]
+	public void Exa_SuccessSceneShowsThePlatesThenTheAchievementsThenGoesBack()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			Menu_ExaBattlia.SetBattleResult(new Dictionary<string, object> { { "get_plate", 2 }, { "achieve", new[] { Reward(1, "初勝利") } } });
+			MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
+			List<string> errors = new List<string>();
+			Debug.MessageLogged += (t, m) => { if (t == LogType.Exception) errors.Add(m); };
+			// The scene a won exa battle goes to.
+			SeqList.Exa_Success.EntryLoading();
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaSuccess>() != null);
+			Engine.Frames(3);
+			Menu_ExaSuccess success = UnityEngine.Object.FindObjectOfType<Menu_ExaSuccess>();
+			Assert.True(success.qcIw.gameObject.activeSelf);
+
+			// The plates' window closed: the achievements come, then the menu.
+			success.SendMessage("pushConfirmButton");
+			Engine.Frames(35);
+			Assert.True(success.achieveWindow.activeSelf);
+			Menu_ExaSuccessAchivement list = success.achieveWindow.GetComponent<Menu_ExaSuccessAchivement>();
+			Assert.Equal("初勝利", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaSuccessAchiveDragContents>().title.text);
+			Assert.Empty(errors);
+			success.SendMessage("ClickAchiveNext");
+			Engine.Frames(3);
+			Assert.Contains("MainMenu", UnityEngine.SceneManagement.SceneManager.LoadedSceneNames);
+		}
+	}
+
+	[Fact]
 	public void Exa_RemainingTimeAndDatesSplitAsShown()
 	{
 		Menu_ExaBattlia.RemainingTime rt = new Menu_ExaBattlia.RemainingTime(90061);
@@ -212,23 +379,184 @@ public class EndlessExaTests : IDisposable
 		return t;
 	}
 
+	// The main menu, then the quest map's endless entry: the entrance, then its top with the two towers.
+	static void OpenEndlessTop(GameWorld w)
+	{
+		StartMenuFor(w);
+		w.Reply("endless/entrance", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
+			{ "stat", new Dictionary<string, object> { { "eid", 1 }, { "use_gid", 1 }, { "title", "塔" }, { "title_pict_name_omote", "a" }, { "title_pict_name_ura", "b" },
+				{ "start_date", "2026-12-01 00:00:00" }, { "end_date", "2026-12-31 23:59:59" }, { "end", 0 }, { "end_time", "あと18日" }, { "description_a", "表" }, { "description_b", "裏" } } },
+			{ "entry", new Dictionary<string, object> { { "n_side", 0 }, { "n_block", 0 }, { "n_floor", 0 }, { "m_block_omote", 0 }, { "m_floor_omote", 0 }, { "m_block_ura", 0 }, { "m_floor_ura", 0 },
+				{ "entry", 0 }, { "side_open", 0 }, { "avoid_open", 0 }, { "skip_avoid_open", 0 }, { "bonus_playing", 0 } } },
+			{ "eP", 100 }, { "entry_ep", 10 } } } });
+
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Quest, -5, null, true);
+		w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessTop>() != null);
+	}
+
+	[Fact]
+	public void Endless_MissionsListTheirRewardsAndWhatIsDone()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			OpenEndlessTop(w);
+			w.Reply("endless/get_mission_list", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new object[] {
+				new Dictionary<string, object> { { "rid", 0 }, { "item", "個人ミッション" } }, new Dictionary<string, object> { { "rid", 1 }, { "item", "ランキング" } } } } });
+			Dictionary<string, object> mission = new Dictionary<string, object> { { "id", 5 }, { "title", "10F到達" }, { "conditions_text", "10Fに到達" }, { "reward_text", "eP x10" },
+				{ "description", "" }, { "reward_category", 15 }, { "reward_item_id", 0 }, { "reward_quantity", 10 }, { "reward_script", null } };
+			Dictionary<string, object> twoRewards = new Dictionary<string, object>(mission) { ["id"] = 6, ["title"] = "20F到達",
+				["reward_script"] = "[{\"t\":\"eP x20\",\"c\":15,\"i\":0,\"q\":20},{\"t\":\"ギル\",\"c\":1,\"i\":0,\"q\":500}]" };
+			w.Reply("endless/get_mission_personal_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
+				{ "reward", new object[] { mission, twoRewards } }, { "achieve", new object[] { new Dictionary<string, object> { { "achieve_id", 5 } } } } } } });
+
+			// The entrance's mission button, then the personal missions.
+			Menu_Endless.GoMyself.SendMessage("startMissionList");
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionList>() != null);
+			Menu_EndlessMissionList list = UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionList>();
+			Assert.Equal("個人ミッション", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_EndlessMissionListDragContents>().listName.text);
+			list.OnClick(0);
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionData>() != null);
+			// A reward script gives one row a reward; the mission done is marked.
+			Assert.Equal(3, Menu_Endless.rewardList.Count);
+			Assert.Equal(new[] { true, false, false }, Menu_Endless.rewardList.Select(r => r.isClear).ToArray());
+			Assert.Equal("ギル", Menu_Endless.rewardList[2].reward_text);
+			Engine.Frames(3);
+			Menu_EndlessMissionData data = UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionData>();
+			Assert.Equal("10F到達", data.gridObj.transform.Find("Contents0").GetComponent<Menu_EndlessMissionDataDragContents>().title.text);
+		}
+	}
+
+	[Fact]
+	public void Endless_RankingsListThenTheTopRowsWithTheirParty()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			OpenEndlessTop(w);
+			w.Reply("endless/get_ranking_list", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new object[] {
+				new Dictionary<string, object> { { "ranking_id", 3 }, { "name", "最高到達階" }, { "unit", "F" }, { "chk_column", "floor" } } } } });
+			w.Reply("endless/get_ranking_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
+				{ "rankDat", new object[] { new Dictionary<string, object> { { "uid", 5 }, { "data", 52 }, { "order_num", 1 } } } },
+				{ "name", new object[] { "トップ" } }, { "party", new object[] { new object[] { new Dictionary<string, object> { { "id", "c1" }, { "cid", 7 }, { "lv", 1 } } } } },
+				{ "makeday", "12/13 12:00" }, { "slide_max", 100 }, { "row_max", 50 } } } });
+
+			// The entrance's ranking button, the list, then the first ranking.
+			Menu_Endless.GoMyself.SendMessage("startRankingList");
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingList>() != null);
+			UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingList>().ClickListItem(0);
+			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingTopData>() != null);
+			Engine.Frames(3);
+			Assert.Equal("3", w.Server.Requests.Last(r => r.Path.EndsWith("endless/get_ranking_data")).Fields["ranking_id"]);
+			Menu_EndlessRankingTopData row = UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingTopData>();
+			Assert.Equal("トップ", row.userName.text);
+			Assert.Equal("52F", row.point.text);
+			Assert.True(row.charaDat[0].activeSelf);
+			Assert.False(row.charaDat[1].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Endless_TopFromTheQuestMenuShowsTheEntrance()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			OpenEndlessTop(w);
+			Assert.True(Menu_PartyScript.IsEndless);
+			Assert.Equal(100, MenuCommon.UserPoint.FriendPoint);
+			Assert.Equal(10, Menu_Endless.entryEp);
+			Assert.False(Menu_Endless.statusData.side_open);
+			Assert.False(Menu_Endless.statusData.entry);
+
+			// The front tower: the entrance is asked again for that side.
+			Menu_Endless.stage_side = 1;
+			UnityEngine.Object.FindObjectOfType<Menu_EndlessTop>().SendMessage("Click_Omote");
+			w.FramesUntil(() => w.Server.Requests.Count(r => r.Path.EndsWith("endless/entrance")) == 2);
+			Assert.Equal(0, Menu_Endless.stage_side);
+		}
+	}
+
+	// An endless battle in play: the party, its turns and the eP prices (entry, retry).
+	static void StartEndlessBattle()
+	{
+		MasterData.BattleBreakGaugeData = new m_battle_break_gauge { Id = 1, StartRate = 10, BreakTime = 600, DownSpeed = 5 };
+		MasterData.BattleMementoData = new Dictionary<int, m_battle_memento>();
+		for (int i = 1; i <= 4; i++) MasterData.BattleMementoData[i] = new m_battle_memento { Id = i };
+		MenuCommon.UserUnit_Endless = new UserData.Unit();
+		Menu_GuestSelectScript.GuestCharacterData = null;
+		Menu_Endless.epDefList.Clear();
+		Menu_Endless.epDefList.Add(new Menu_Endless.EpDefine { id = 1, eP = 30 });
+		Menu_Endless.epDefList.Add(new Menu_Endless.EpDefine { id = 2, eP = 20 });
+		Menu_Endless.isBonusStage = false;
+		Menu_EndlessEnd.isReturn = false;
+		Menu_PartyScript.IsEndless = true;
+		QuestResData.resumeBattle = new ResumeData.BattleResume();
+		QuestResData.exaTurnList = new List<ExabUtility.BattleTurnData> { Turn(100, 7), Turn(250, 8) };
+		Menu_Endless.statusData = new Menu_Endless.StatusData();
+	}
+
+	[Fact]
+	public void Endless_WonBattleGoesOnToTheNextFloor()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			OpenEndlessTop(w);
+			StartEndlessBattle();
+			w.Reply("endless/battle_end", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
+				{ { "status", 4 }, { "ep", 90 }, { "quest", new Dictionary<string, object> { { "item", "[]" } } } } } });
+			w.Reply("endless/next_battle", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
+				{ { "status", 1 }, { "ep", 60 }, { "e_stat", new Dictionary<string, object> { { "n_floor", 13 } } } } } });
+
+			// The battle won: its end offers the next battle, which climbs a floor.
+			QuestEndlessProc proc = new GameObject("QuestEndlessProc").AddComponent<QuestEndlessProc>();
+			Engine.Frames(2);
+			proc.Click_Next();
+			w.FramesUntil(() => w.Server.Requests.Any(r => r.Path.EndsWith("endless/battle_end")));
+			Engine.Frames(60);
+			Assert.Equal("3", w.Server.Requests.Last(r => r.Path.EndsWith("endless/battle_end")).Fields["stat"]);
+			Menu_EndlessNextBattle.GetInstance().SendMessage("ClickNextBattle");
+			w.FramesUntil(() => proc.GetState() == Menu_EndlessNextBattle.eNextStatus.NEXT_BATTLE);
+			Assert.Equal("1", w.Server.Requests.Last(r => r.Path.EndsWith("endless/next_battle")).Fields["stat"]);
+			Assert.Equal(13, Menu_Endless.statusData.n_floor);
+			Assert.Equal(60, MenuCommon.UserPoint.FriendPoint);
+		}
+	}
+
+	[Fact]
+	public void Endless_FailureOffersARetryThenGoesHome()
+	{
+		using (GameWorld w = new GameWorld())
+		{
+			StartEndlessBattle();
+			w.Reply("endless/battle_end", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
+				{ { "status", 1 }, { "ep", 90 }, { "quest", new Dictionary<string, object> { { "item", "[]" } } } } } });
+			w.Reply("endless/next_battle", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
+				{ { "status", 3 }, { "ep", 90 }, { "e_stat", new Dictionary<string, object> { { "n_floor", 12 } } }, { "last_floor", new Dictionary<string, object> { { "n", 12 }, { "m", 30 } } } } } });
+
+			// The party fell: the battle end asks whether to pay for a retry.
+			QuestEndlessProc proc = new GameObject("QuestEndlessProc").AddComponent<QuestEndlessProc>();
+			Engine.Frames(2);
+			proc.Click_Faild();
+			w.FramesUntil(() => Utility.isDispErrorDialog());
+			Assert.Equal("1", w.Server.Requests.Last(r => r.Path.EndsWith("endless/battle_end")).Fields["stat"]);
+			Assert.Equal(Menu_EndlessNextBattle.eNextStatus.BATTLE_END_ACCESS, proc.GetState());
+
+			// No retry, then yes to going home: the run ends where it stood.
+			GameObject next = Menu_EndlessNextBattle.GetInstance();
+			next.SendMessage("noRetry");
+			next.SendMessage("yesRetire");
+			w.FramesUntil(() => proc.GetState() == Menu_EndlessNextBattle.eNextStatus.RETIRE);
+			Assert.Equal("2", w.Server.Requests.Last(r => r.Path.EndsWith("endless/next_battle")).Fields["stat"]);
+			Assert.True(Menu_EndlessEnd.isReturn);
+			Assert.Equal(12, Menu_Endless.statusData.n_floor);
+			Assert.Equal("30", Menu_Endless.lastFloor.maxFloorNum);
+		}
+	}
+
 	[Fact]
 	public void Endless_RetireSendsTheBattleLogAndReadsTheFloorMap()
 	{
 		using (GameWorld w = new GameWorld())
 		{
-			MasterData.BattleBreakGaugeData = new m_battle_break_gauge { Id = 1, StartRate = 10, BreakTime = 600, DownSpeed = 5 };
-			MasterData.BattleMementoData = new Dictionary<int, m_battle_memento>();
-			for (int i = 1; i <= 4; i++) MasterData.BattleMementoData[i] = new m_battle_memento { Id = i };
-			MenuCommon.UserUnit_Endless = new UserData.Unit();
-			Menu_GuestSelectScript.GuestCharacterData = null;
-			Menu_Endless.epDefList.Clear();
-			Menu_Endless.epDefList.Add(new Menu_Endless.EpDefine { id = 1, eP = 30 });
-			Menu_Endless.isBonusStage = false;
-			Menu_EndlessEnd.isReturn = false;
-			Menu_PartyScript.IsEndless = true;
-			QuestResData.resumeBattle = new ResumeData.BattleResume();
-			QuestResData.exaTurnList = new List<ExabUtility.BattleTurnData> { Turn(100, 7), Turn(250, 8) };
+			StartEndlessBattle();
 			w.Reply("endless/battle_end", new Dictionary<string, object>
 			{
 				{ "returnData", new Dictionary<string, object>
@@ -403,3 +731,5 @@ public class EndlessExaTests : IDisposable
 		Assert.True(party.IsAllEnd());
 	}
 }
+
+

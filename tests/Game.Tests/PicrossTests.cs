@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.IO;
 using Analize;
@@ -487,35 +488,113 @@ public class PicrossTests : IDisposable
 		}
 	}
 
+	// The main menu, then the plate top's draw screen with one gil page; answers its button for a
+	// single or a ten draw.
+	static NewPlateButtonTemplate OpenDrawScreen(GameWorld world, bool chain)
+	{
+		MenuCommon.isOffline = false;
+		world.Reply("plate/check_mog_bonus", Ok(new Dictionary<string, object>()));
+		world.Reply("info/pictlogica_achieve", Ok(new Dictionary<string, object>()));
+		world.Reply("plate/new_information", new Dictionary<string, object> { { "returnCode", 1 }, { "plate_list", new object[] {
+			new Dictionary<string, object> { { "type", 0 }, { "set_id", 1 }, { "asset_bundle", "b" }, { "banner_name", "b" }, { "is_daily", 0 }, { "is_daily_chain", 0 }, { "is_exa", 0 }, { "is_endless", 0 }, { "adv", 0 } } } } });
+		StartMenu(world);
+		MasterData.UserDefaultData = new m_user_default { SearchGil = 100, SearchGilChain = 1000 };
+		MenuCommon.UserPoint.Gil = 5000;
+		MainMenuScript.freePlateState = 0;
+		MasterData.PictlogicaData = new Dictionary<int, m_pictlogica>();
+		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
+		MasterData.UnitWeaponData = new Dictionary<int, m_unit_weapon> { { 101, new m_unit_weapon { Id = 101, Name = "sword" } } };
+		MenuCommon.PlateDataDict.Clear();
+		FooterMenuScript.footerFunc(MenuCommon.MenuType.Plate);
+		WaitBody(world, "Menu_Plate");
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.PlateDeposit, null, true);
+		WaitBody(world, "Menu_NewPlate");
+		string num = chain ? "10回" : "1回";
+		Predicate<NewPlateButtonTemplate> button = b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == num;
+		world.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), button));
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), button);
+	}
+
+	static Dictionary<string, object> DrawnMemoria(int cid)
+	{
+		MasterData.UnitCharacterData[cid] = new m_unit_character { Id = cid, DispId = cid, Gid = cid, Cid = cid, Rare = 3, Grade = cid % 3, Name = "memoria" + cid };
+		MasterData.PictlogicaData[cid] = new m_pictlogica { Id = cid, DispId = cid, Title = "p", Size = 5 };
+		return new Dictionary<string, object> { { "id", "c" + cid }, { "cid", cid }, { "listId", cid }, { "weapon_id", 101 }, { "rare", 3 }, { "lv", 1 }, { "hp", 100 + cid }, { "str", 1 }, { "inte", 1 }, { "agi", 1 }, { "luk", 1 } };
+	}
+
 	[Fact]
-	public void SingleDrawResultShowsTheNewMemoria()
+	public void SingleDrawFromTheDrawScreenShowsTheNewMemoria()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			MenuCommon.InitUserData(false);
-			MenuCommon.PlateDataDict.Clear();
-			MasterData.PictlogicaData = new Dictionary<int, m_pictlogica> { { 7, new m_pictlogica { Id = 7, DispId = 7, Title = "g", Size = 5 } } };
-			MasterData.UnitCharacterData = new Dictionary<int, m_unit_character> { { 70, new m_unit_character { Id = 70, DispId = 12, Gid = 7, Cid = 7, Rare = 3, Name = "memoria" } } };
-			MasterData.UnitWeaponData = new Dictionary<int, m_unit_weapon> { { 101, new m_unit_weapon { Id = 101, Name = "sword" } } };
-			// What the single draw leaves: the memoria and its plate, the weapon and the colour.
-			Plate_get.getCharData = MenuCommon.getCharacterForLocal(new Dictionary<string, object> {
-				{ "character", new Dictionary<string, object> { { "id", "c1" }, { "cid", 7 }, { "rare", 3 }, { "lv", 1 }, { "hp", 120 }, { "str", 30 }, { "inte", 20 }, { "agi", 25 }, { "luk", 10 } } },
-				{ "pictlogica", new Dictionary<string, object> { { "pid", 7 }, { "record", -1 }, { "status", 0 } } } });
-			Plate_get.weaponID = 101;
-			PictResData.mondaiData = new PictResData.MondaiData { grpId = 7 };
-			PictResData.plateColor = 1;
-			PictResData.isNew = true;
-
-			SceneManager.LoadScene("Enshutu_Plate", LoadSceneMode.Additive);
+			NewPlateButtonTemplate single = OpenDrawScreen(world, false);
+			PictResData.mondaiData.grpId = 0;
+			world.Reply("plate/get", Ok(new Dictionary<string, object> { { "character", DrawnMemoria(7) },
+				{ "pictlogica", new Dictionary<string, object> { { "pid", 7 }, { "record", -1 }, { "status", 0 } } },
+				{ "gem", 0 }, { "color", 1 }, { "gil", 4900 }, { "mog_nut", 0 } }));
+			// The gil button, its confirmation, then the draw.
+			single.SendMessage("selectButton");
+			Menu_NewPlate.NewPlateObj.SendMessage("playGil");
+			world.FramesUntil(() => GameObject.Find("Enshutu_Plate") != null);
 			Engine.Frames(3);
 			MenuPlateWindow window = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>();
-			Assert.NotNull(GameObject.Find("Enshutu_Plate"));
-			Assert.Equal("memoria", window.textCharaName.text);
-			Assert.Equal("012", window.textCharaId.text);
-			Assert.Equal("120", window.textParamHp.text);
+			Assert.Equal("5", world.Server.Requests.Last(r => r.Path.EndsWith("plate/get")).Fields["type"]);
+			Assert.Equal("memoria7", window.textCharaName.text);
+			Assert.Equal("007", window.textCharaId.text);
+			Assert.Equal("107", window.textParamHp.text);
+			Assert.Equal("Menu_Job_007_0", window.sprCharacter.spriteName);
 			Assert.Equal("Menu_BG_2", window.sprBg.spriteName);
+			Assert.True(PictResData.isNew);
 			Assert.True(MenuCommon.PlateDataDict.ContainsKey(7));
+			Assert.Equal(4900, MenuCommon.UserPoint.Gil);
 			Assert.Equal(0, PictResData.plateColor);
+		}
+	}
+
+	[Fact]
+	public void TenDrawFromTheDrawScreenShowsItsPlates()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			NewPlateButtonTemplate ten = OpenDrawScreen(world, true);
+			object[] chars = new object[10], picts = new object[10];
+			string[] colors = new string[10];
+			for (int i = 0; i < 10; ++i)
+			{
+				int cid = i + 1;
+				chars[i] = DrawnMemoria(cid);
+				// Plate 5 is the one memoria not had yet.
+				if (cid != 5) { MenuCommon.PlateDataDict[cid] = new PlateData { PictId = cid, DispId = cid }; }
+				picts[i] = new Dictionary<string, object> { { "pid", cid }, { "record", -1 }, { "status", 0 } };
+				colors[i] = (i % 3).ToString();
+			}
+			world.Reply("plate/chain", Ok(new Dictionary<string, object> { { "character", chars }, { "pictlogica", picts }, { "color", colors }, { "gem", 0 }, { "gil", 4000 } }));
+
+			// The ten-draw button, its confirmation, then the draw.
+			ten.SendMessage("selectButton");
+			Assert.True(MainMenuScript.IsMenuWindowDisplay);
+			Menu_NewPlate.NewPlateObj.SendMessage("playGilChain");
+			world.FramesUntil(() => GameObject.Find("Enshutu_PlateChain") != null && UnityEngine.Object.FindObjectOfType<MenuPlateWindow>() != null && UnityEngine.Object.FindObjectOfType<MenuPlateWindow>().gameObject.activeInHierarchy);
+			Assert.Equal(4000, MenuCommon.UserPoint.Gil);
+			Assert.True(Plate_chain.mIsGilChain);
+			// The new memoria stops the plates with its card.
+			MenuPlateWindow card = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>();
+			Assert.Equal("memoria5", card.textCharaName.text);
+			Engine.Frames(120);
+			card.SendMessage("OnOk");
+			MenuPlateItem[] items = GameObject.Find("Enshutu_PlateChain").GetComponentsInChildren<MenuPlateItem>();
+			world.FramesUntil(() => items[9].gobjRareNum.activeSelf);
+			for (int i = 0; i < 10; ++i)
+			{
+				Assert.Equal("Menu_GradeIcon_" + ((i + 1) % 3), items[i].gobjRareNum.GetComponent<UISprite>().spriteName);
+				Assert.Equal(i == 4, items[i].gobjNew.activeSelf);
+			}
+			Assert.True(MenuCommon.PlateDataDict.ContainsKey(5));
+
+			// Back to the draw screen, which reloads.
+			items[0].gobjMsgObject.SendMessage("OnMemoriaOk");
+			world.FramesUntil(() => GameObject.Find("Enshutu_PlateChain") == null);
+			Assert.True(GameObject.Find("Menu_NewPlate").activeInHierarchy);
 		}
 	}
 
