@@ -15,13 +15,19 @@ public class AddElementDaisyChain : MonoBehaviour
 	public AddElementDaisyChain BeforeChain { get; set; }
 	public AddElementDaisyChain NextChain { get; set; }
 	public int ElementType { get; set; }
+	// The catalogue's filter rings (FilterSortWeaponCategoryDaisyChain, JobSkillFilterDaisyChain)
+	// are this ring with their own start, panel and spacing.
+	protected virtual GameObject Panel { get { return AddElementDaisyChain.DraggablePanelObject; } }
+	protected virtual float Interval { get { return AddElementDaisyChain.ElementInterval; } }
 	
 	/// <summary>
 	/// Keeps the carousel looping by moving elements that scroll past either border to the opposite
 	/// end.
 	/// </summary>
-	public static void chainUpdate()
+	public static void chainUpdate(AddElementDaisyChain StartChain = null)
 	{
+		// A filter ring passes its own start; the element ring's is the default.
+		StartChain = StartChain ?? AddElementDaisyChain.StartChain;
 		if (StartChain == null)
 		{
 			return;
@@ -56,7 +62,7 @@ public class AddElementDaisyChain : MonoBehaviour
 			{
 				// An element past 400 goes 64 left of its NextChain, which in the ring is the
 				// element at the far left end. Y and Z are reset to 0.
-				temp_chain.transform.localPosition = new Vector3(temp_chain.NextChain.transform.localPosition.x - AddElementDaisyChain.ElementInterval, 0f, 0f);
+				temp_chain.transform.localPosition = new Vector3(temp_chain.NextChain.transform.localPosition.x - temp_chain.Interval, 0f, 0f);
 			}
 			
 			temp_chain = temp_chain.BeforeChain;
@@ -83,7 +89,7 @@ public class AddElementDaisyChain : MonoBehaviour
 			// 左端の位置が閾値を超えたら移動
 			if (temp_chain.getRelativePositionX() < AddElementDaisyChain.ElementLeftBorder)
 			{
-				temp_chain.transform.localPosition = new Vector3(temp_chain.BeforeChain.transform.localPosition.x + AddElementDaisyChain.ElementInterval, 0f, 0f);
+				temp_chain.transform.localPosition = new Vector3(temp_chain.BeforeChain.transform.localPosition.x + temp_chain.Interval, 0f, 0f);
 			}
 			
 			temp_chain = temp_chain.NextChain;
@@ -95,9 +101,9 @@ public class AddElementDaisyChain : MonoBehaviour
 	{
 		// With no panel set, every element reports 0, so the centre searches settle on StartChain.
 		float x = 0f;
-		if (AddElementDaisyChain.DraggablePanelObject != null)
+		if (Panel != null)
 		{
-			x = AddElementDaisyChain.DraggablePanelObject.transform.localPosition.x + this.gameObject.transform.localPosition.x;
+			x = Panel.transform.localPosition.x + this.gameObject.transform.localPosition.x;
 		}
 		return x;
 	}
@@ -126,11 +132,11 @@ public class AddElementDaisyChain : MonoBehaviour
 	}
 	
 	// 一番センターに近いカテゴリを探す(何が何でも見つける)
-	public static GameObject findNearCenterCategory()
+	public static GameObject findNearCenterCategory(AddElementDaisyChain start = null)
 	{
 		GameObject center_category_object;
 		
-		AddElementDaisyChain temp_chain = AddElementDaisyChain.StartChain;
+		AddElementDaisyChain temp_chain = start = start ?? AddElementDaisyChain.StartChain;
 		float near_distance = Mathf.Abs(temp_chain.getRelativePositionX());
 		center_category_object = temp_chain.gameObject;
 		do
@@ -145,17 +151,17 @@ public class AddElementDaisyChain : MonoBehaviour
 			}
 			
 			temp_chain = temp_chain.NextChain;
-		} while (temp_chain != AddElementDaisyChain.StartChain);
+		} while (temp_chain != start);
 		
 		return center_category_object;
 	}
 	
 	// 指定カテゴリのオブジェクトを探す
-	public static GameObject findCategoryObject(int category)
+	public static GameObject findCategoryObject(int category, AddElementDaisyChain start = null)
 	{
 		GameObject category_object;
 		
-		AddElementDaisyChain temp_chain = AddElementDaisyChain.StartChain;
+		AddElementDaisyChain temp_chain = start = start ?? AddElementDaisyChain.StartChain;
 		// If no element has the category, StartChain's object is returned.
 		category_object = temp_chain.gameObject;
 		do
@@ -167,7 +173,7 @@ public class AddElementDaisyChain : MonoBehaviour
 			}
 			
 			temp_chain = temp_chain.NextChain;
-		} while (temp_chain != AddElementDaisyChain.StartChain);
+		} while (temp_chain != start);
 		
 		return category_object;
 	}

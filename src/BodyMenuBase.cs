@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 // メインメニュー内メニュー切替の基底クラス
 
@@ -16,5 +17,16 @@ public abstract class BodyMenuBase : MonoBehaviour
         obj.name = name;
         obj.transform.parent = transform;
         return obj.GetComponent<T>();
+    }
+
+    // The num objects name0, name1 … under parent that the screen's scene lists in a field.
+    protected static List<GameObject> sceneSlots(GameObject parent, string name, int num)
+    {
+        List<GameObject> slots = new List<GameObject>();
+        for (int i = 0; i < num; i++)
+        {
+            slots.Add(parent.transform.Find(name + i).gameObject);
+        }
+        return slots;
     }
 }

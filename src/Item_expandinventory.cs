@@ -1,45 +1,13 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// Expands the item inventory for gems. With is_check the server only checks the gems
-/// ("gem_error", "gem_open"); otherwise it expands and replies the new "inventory_num" and "gem".
-/// is_menu sends the result to the catalogue.
+/// Expands the item inventory for gems, as Character_expandinventory does the memoria's.
 /// </summary>
-public class Item_expandinventory : MenuApiAction
+public class Item_expandinventory : Character_expandinventory
 {
-	private bool isMenu;
-	private bool isCheck;
-
-	public void startSet(int inventory_num, bool is_menu, bool is_check)
+	protected override string path { get { return "item/expand_inventory"; } }
+	protected override Define.eUseGemDefine gemDefine { get { return Define.eUseGemDefine.ITEM_EXTEND; } }
+	protected override int inventoryNum
 	{
-		isMenu = is_menu;
-		isCheck = is_check;
-		Dictionary<string, object> post = new Dictionary<string, object>();
-		post.Add("inventory_num", inventory_num);
-		post.Add("check", is_check ? 1 : 0);
-		send(DefineURL.ServerURL + "item/expand_inventory", post);
-	}
-
-	protected override void onSuccess(Dictionary<string, object> ret_data)
-	{
-		int cost = Define.getUseGemNum(Define.eUseGemDefine.ITEM_EXTEND);
-		if (isCheck)
-		{
-			bool gem_error = readInt(ret_data, "gem_error", MenuCommon.UserPoint.Gem < cost ? 1 : 0) != 0;
-			bool gem_open = readInt(ret_data, "gem_open", 1) != 0;
-			cleanup();
-			if (isMenu)
-			{
-				Menu_ItemListScript.finishCheckExpand(gem_error, gem_open);
-			}
-			return;
-		}
-		MenuCommon.UserItem.InventoryNum = readInt(ret_data, "inventory_num", MenuCommon.UserItem.InventoryNum);
-		MenuCommon.UserPoint.Gem = readInt(ret_data, "gem", MenuCommon.UserPoint.Gem - cost);
-		cleanup();
-		if (isMenu)
-		{
-			Menu_ItemListScript.finishExpand();
-		}
+		get { return MenuCommon.UserItem.InventoryNum; }
+		set { MenuCommon.UserItem.InventoryNum = value; }
 	}
 }

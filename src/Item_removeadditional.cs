@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Mystic recycle: strips the additional abilities of weapon item_id, using up material mat_id,
-/// for rosettas. The reply carries the weapon ("item") and the rosetta stocks ("stocks").
+/// for rosettas. The reply carries the weapon ("item") and the rosettas won ("items"): material
+/// items, the kind the mystic screen spends.
 /// </summary>
 public class Item_removeadditional : MenuApiAction
 {
@@ -27,12 +28,12 @@ public class Item_removeadditional : MenuApiAction
 		{
 			Menu_PartyScript.AlchemyTarget = result;
 		}
-		if (ret_data.ContainsKey("stocks") && ret_data["stocks"] is System.Collections.IEnumerable)
+		if (ret_data.ContainsKey("items") && ret_data["items"] is System.Collections.IEnumerable)
 		{
-			foreach (object row in (System.Collections.IEnumerable)ret_data["stocks"])
+			foreach (object row in (System.Collections.IEnumerable)ret_data["items"])
 			{
-				u_stock stock = new u_stock((Dictionary<string, object>)row);
-				MenuCommon.UserItem.Stock[stock.Id] = stock;
+				u_item rosetta = new u_item((Dictionary<string, object>)row);
+				MenuCommon.UserItem.PossData[rosetta.Id] = rosetta;
 			}
 		}
 		cleanup();

@@ -2,11 +2,12 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Special alchemy by recipe recipe_id on item target_id (is_normal) or on stock target_id. The
-/// memoria and item materials are used up; the reply carries the result ("memoria", "item" or
-/// "stock") and, for a stock, its new count ("stock").
+/// memoria and item materials and the target (the recipe's BaseParam of a stock) are used up; the
+/// reply carries the result ("memoria", "item" or "stock", with the stock's count).
 /// </summary>
 public class Item_spalchemy : MenuApiAction
 {
+	private int recipeId;
 	private string targetId;
 	private List<string> charaIds;
 	private List<string> itemIds;
@@ -14,6 +15,7 @@ public class Item_spalchemy : MenuApiAction
 
 	public void startSpAlchemy(int recipe_id, string target_id, List<string> charas, List<string> items, bool is_normal)
 	{
+		recipeId = recipe_id;
 		targetId = target_id;
 		charaIds = new List<string>(charas);
 		itemIds = new List<string>(items);
@@ -36,6 +38,11 @@ public class Item_spalchemy : MenuApiAction
 		{
 			// The target item turns into the result.
 			MenuCommon.UserItem.PossData.Remove(targetId);
+		}
+		else if (MenuCommon.UserItem.Stock.ContainsKey(targetId))
+		{
+			// The recipe uses up BaseParam of the target stock (the reply may carry its new count).
+			MenuCommon.UserItem.Stock[targetId].Num -= (uint)MasterData.RecipeAlchemyData[recipeId].BaseParam;
 		}
 		if (ret_data.ContainsKey("stock") && ret_data["stock"] != null)
 		{

@@ -299,6 +299,11 @@ public partial class MainMenuScript : MonoBehaviour {
 		chocoboMissionWindow = newPart<ChocoboMissionWindow>( "ChocoboMissionWindow" );
 		jsTransCheckWindow = newPart<JobSkillTransCheckWindow>( "JobSkillTransCheckWindow" );
 		plusFusionMatWindow = newPart<PlusFusionMatWindow>( "PlusFusionMatWindow" );
+		// Its five status labels (HP, STR, INT, AGI, LUK), wired in its prefab.
+		plusFusionMatWindow.statusLabel = new List<UILabel>();
+		foreach( string status in new[] { "Hp", "Str", "Int", "Agi", "Luk" } ){
+			plusFusionMatWindow.statusLabel.Add( plusFusionMatWindow.transform.Find( "Status/" + status ).GetComponent<UILabel>() );
+		}
 		MenuCommon.isOffline = false;
 
 		// A new menu starts from a clean state: the statics outlive the previous menu scene.
@@ -332,6 +337,9 @@ public partial class MainMenuScript : MonoBehaviour {
 		headerCharacters.Clear();
 		for( int i = 0; i < 4; i++ ){
 			headerCharacters.Add( i, newPart<MainMenuCharacterScript>( "HeaderCharacter" + i ).gameObject );
+			// Its animation object, wired in its prefab.
+			CharaMgr mgr = headerCharacters[i].GetComponent<CharaMgr>();
+			mgr.gobjAnimList = new GameObject[] { mgr.transform.Find( "Anim" ).gameObject };
 		}
 
 		// The cache parent stays inactive, so every body parked under it is hidden.

@@ -6,6 +6,32 @@ using UnityEngine;
 public partial class MainMenuScript : MonoBehaviour
 {
 	/// <summary>
+	/// Settles a ring's panel on the snap's target x (not the dummy's last position): the panel
+	/// moves by -x and its clip centre to x.
+	/// </summary>
+	static void settleRing(GameObject panel_object, float x)
+	{
+		UIPanel panel = panel_object.GetComponent<UIPanel>();
+		Vector3 localPos = panel_object.transform.localPosition;
+		Vector4 clipPos = panel.clipRange;
+		panel_object.transform.localPosition = new Vector3(-x, localPos.y, localPos.z);
+		panel.clipRange = new Vector4(x, clipPos.y, clipPos.z, clipPos.w);
+	}
+
+	/// <summary>
+	/// The list starts again from the top; it is rebuilt only while the filter is still shown.
+	/// </summary>
+	static void resetFilteredList(GameObject filter_object)
+	{
+		Menu_ItemListScript itemList = Menu_ItemListScript.MenuItemListScriptObject.GetComponent<Menu_ItemListScript>();
+		itemList.dragSetting.saveScroll("catalog" + (int)Menu_ItemListScript.CatalogCategory, 0);
+		if (filter_object.activeSelf)
+		{
+			itemList.updateListData();
+		}
+	}
+
+	/// <summary>
 	/// ソート/絞り込みウィンドウのカテゴリアニメーション終了
 	/// </summary>
 	void finishFilterSortCategoryAnim()
@@ -16,24 +42,8 @@ public partial class MainMenuScript : MonoBehaviour
 			Destroy(filterSortAnimationObject);
 			filterSortAnimationObject = null;
 			filterSortWeaponPressed = false;
-
-			GameObject sortCategoryPanelObject = FilterSortWeaponCategoryDaisyChain.DraggablePanelObject;
-			UIPanel panel = sortCategoryPanelObject.GetComponent<UIPanel>();
-			Vector3 localPos = sortCategoryPanelObject.transform.localPosition;
-			Vector4 clipPos = panel.clipRange;
-
-			// The final position uses the stored target x rather than the dummy's last position.
-			sortCategoryPanelObject.transform.localPosition = new Vector3(-(filterSortAnimatonMagnitude), localPos.y, localPos.z);
-			panel.clipRange = new Vector4(filterSortAnimatonMagnitude, clipPos.y, clipPos.z, clipPos.w);
-
-			//初めから表示してあげると良さそう
-			Menu_ItemListScript itemList = Menu_ItemListScript.MenuItemListScriptObject.GetComponent<Menu_ItemListScript>();
-			itemList.dragSetting.saveScroll("catalog" + (int)Menu_ItemListScript.CatalogCategory, 0);
-			// The list is rebuilt only while the filter is still shown.
-			if (weaponFilterObject.activeSelf)
-			{
-				itemList.updateListData();
-			}
+			settleRing(FilterSortWeaponCategoryDaisyChain.DraggablePanelObject, filterSortAnimatonMagnitude);
+			resetFilteredList(weaponFilterObject);
 		}
 	}
 
@@ -47,24 +57,8 @@ public partial class MainMenuScript : MonoBehaviour
 			Destroy(filterSortAnimationObject_JobSkill);
 			filterSortAnimationObject_JobSkill = null;
 			filterSortJobSkillPressed = false;
-
-			GameObject sortCategoryPanelObject = JobSkillFilterDaisyChain.DraggablePanelObject;
-			UIPanel panel = sortCategoryPanelObject.GetComponent<UIPanel>();
-			Vector3 localPos = sortCategoryPanelObject.transform.localPosition;
-			Vector4 clipPos = panel.clipRange;
-
-			sortCategoryPanelObject.transform.localPosition = new Vector3(-(filterSortAnimatonMagnitude_JobSkill), localPos.y, localPos.z);
-			panel.clipRange = new Vector4(filterSortAnimatonMagnitude_JobSkill, clipPos.y, clipPos.z, clipPos.w);
-
-			//初めから表示してあげると良さそう
-			Menu_ItemListScript itemList = Menu_ItemListScript.MenuItemListScriptObject.GetComponent<Menu_ItemListScript>();
-			itemList.dragSetting.saveScroll("catalog" + (int)Menu_ItemListScript.CatalogCategory, 0);
-			// As with the weapon filter, the list is rebuilt only while the ability filter is
-			// still shown.
-			if (jobSkillFilterObject.activeSelf)
-			{
-				itemList.updateListData();
-			}
+			settleRing(JobSkillFilterDaisyChain.DraggablePanelObject, filterSortAnimatonMagnitude_JobSkill);
+			resetFilteredList(jobSkillFilterObject);
 		}
 	}
 }

@@ -28,14 +28,7 @@ public partial class MainMenuScript : MonoBehaviour
 			Destroy(mysticElementAnimationObject);
 			mysticElementAnimationObject = null;
 			mysticElementPressed = false;
-
-			GameObject panelObject = AddElementDaisyChain.DraggablePanelObject;
-			UIPanel panel = panelObject.GetComponent<UIPanel>();
-			Vector3 localPos = panelObject.transform.localPosition;
-			Vector4 clipPos = panel.clipRange;
-			panelObject.transform.localPosition = new Vector3(-mysticElementAnimatonMagnitude, localPos.y, localPos.z);
-			panel.clipRange = new Vector4(mysticElementAnimatonMagnitude, clipPos.y, clipPos.z, clipPos.w);
-
+			settleRing(AddElementDaisyChain.DraggablePanelObject, mysticElementAnimatonMagnitude);
 			Menu_Mystic.MysticOption = AddElementDaisyChain.findNearCenterCategory().GetComponent<AddElementDaisyChain>().ElementType;
 		}
 	}

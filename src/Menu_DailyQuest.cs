@@ -54,6 +54,9 @@ public class Menu_DailyQuest : BodyMenuBase {
     {
         menuDailyQuestScriptObject = this.gameObject;
         dailyQuestMainWindow.SetActive(false);
+        // The reward slots of the scene: one per element, one per material of the reply (three).
+        if (rewardElementObject == null) rewardElementObject = sceneSlots(dailyQuestMainWindow, "RewardElement", 6);
+        if (rewardMaterialObject == null) rewardMaterialObject = sceneSlots(dailyQuestMainWindow, "RewardMaterial", 3);
     }
 
 	public override GameObject Initialize()

@@ -58,6 +58,122 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
 	}
 
+	/// <summary>
+	/// The alchemy screen of an item (AlchemyTarget) with the level-up recipe (normal alchemy):
+	/// ten material slots filled from the material list (a slot's tap opens it, AlchemyDetail);
+	/// the start button asks for the confirm once a material is set.
+	/// </summary>
+	private void setAlchemyMenu()
+	{
+		MainMenuScript.setSubCategoryName(AlchemyRecipeList[SelectRecipeIndex].Title, false);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		MainMenuScript.updateMaterialWindow(MenuCommon.ActivityTextDataDict[30]);
+		allPartyMenuObjectDisable();
+		alchemyMenuObject.transform.localPosition = Vector3.zero;
+		alchemyMenuObject.SetActive(true);
+		clearAlchemyMaterialItem();
+		IsSpecialAlchemy = false;
+		// Built once, so picks survive coming back from the material list.
+		if (!MatInitFlag)
+		{
+			MatInitFlag = true;
+			MaterialBox = new Dictionary<int, RecipeMaterial>();
+			for (int i = 0; i < 10; i++)
+			{
+				MaterialBox.Add(i, null);
+			}
+		}
+		alchemyPowerUpObject.SetActive(true);
+		alchemySlotPlusObject.SetActive(false);
+		UISprite target = alchemyPowerUpObject.transform.Find("BeforeIcon").GetComponent<UISprite>();
+		target.atlas = AssetLoader.GetItemAtlas();
+		target.spriteName = AlchemyTarget.getIconName();
+
+		alchemyItemTemplate.SetActive(true);
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject item = Instantiate(alchemyItemTemplate) as GameObject;
+			item.transform.parent = alchemyItemsParent.transform;
+			item.name = "Material" + i;
+			Vector3 pos = FusionMaterialItemBasePosition;
+			item.transform.localPosition = new Vector3(pos.x + FusionMaterialItemSetInterval.x * (i % 5), pos.y + FusionMaterialItemSetInterval.y * (i / 5), pos.z);
+			item.transform.localScale = alchemyItemTemplate.transform.localScale;
+			item.GetComponent<MenuItemUtility>().id = i;
+			u_item material = MaterialBox[i] != null ? MaterialBox[i].ItemData : null;
+			item.transform.Find("NonSetting").gameObject.SetActive(material == null);
+			item.transform.Find("Index").gameObject.SetActive(false);
+			item.transform.Find("Character").gameObject.SetActive(false);
+			item.transform.Find("ItemIcon").gameObject.SetActive(material != null);
+			if (material != null)
+			{
+				item.transform.Find("ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
+				item.transform.Find("ItemIcon").GetComponent<UISprite>().spriteName = material.getIconName();
+			}
+			item.transform.Find("Slot_RareFrame_0").GetComponent<UISprite>().spriteName = material != null ? MenuCommon.GetItemRarityFrameSprName(material) : MenuCommon.GetRarityFrameSprName(0, 0);
+		}
+		alchemyItemTemplate.SetActive(false);
+
+		alchemyStartButton.transform.Find("ButtonText").GetComponent<UILabel>().text = "錬金する";
+		alchemyMenuObject.transform.Find("FusionMaterialWindow/NoUseMaterialText").gameObject.SetActive(false);
+		bool blank = isMaterialBoxBlank();
+		alchemyStartButton.GetComponent<UIButton>().isEnabled = !blank;
+		alchemyErrorText.SetActive(blank);
+		alchemyErrorText.GetComponent<UILabel>().text = "素材が設定されていません";
+		scrollReset();
+	}
+
+	/// <summary>
+	/// The special alchemy recipes of a stock (AlchemyTargetStock), from its master recipe list:
+	/// one row a recipe, showing what it makes; a row's tap (AlchemyRecipe) opens the recipe.
+	/// </summary>
+	private void setAlchemyRecipeMenu_Stock()
+	{
+		MainMenuScript.setSubCategoryName("錬金", false);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		alchemyRecipeListObject.transform.localPosition = Vector3.zero;
+		alchemyRecipeListObject.SetActive(true);
+		for (int i = alchemyRecipeListParent.transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(alchemyRecipeListParent.transform.GetChild(i).gameObject);
+		}
+
+		AlchemyRecipeList = new List<m_recipe_alchemy>();
+		if (AlchemyTargetStock.isPossibleAlchemyRecipe())
+		{
+			foreach (int recipe_id in MasterData.UnitStockRecipeData[AlchemyTargetStock.Iid].RecipeID)
+			{
+				if (MasterData.RecipeAlchemyData.ContainsKey(recipe_id))
+				{
+					AlchemyRecipeList.Add(MasterData.RecipeAlchemyData[recipe_id]);
+				}
+			}
+		}
+		// A recipe opened from here picks its materials afresh.
+		MatInitFlag = false;
+
+		alchemyRecipeItemTemplate.SetActive(true);
+		for (int i = 0; i < AlchemyRecipeList.Count; i++)
+		{
+			m_recipe_alchemy recipe = AlchemyRecipeList[i];
+			GameObject item = Instantiate(alchemyRecipeItemTemplate) as GameObject;
+			item.transform.parent = alchemyRecipeListParent.transform;
+			item.name = "RecipeItem" + i;
+			item.transform.localPosition = new Vector3(AlchemyRecipeItemBasePosition.x, AlchemyRecipeItemBasePosition.y + AlchemyRecipeItemSetOffsetHeight * i, AlchemyRecipeItemBasePosition.z);
+			item.transform.localScale = alchemyRecipeItemTemplate.transform.localScale;
+			item.GetComponent<MenuItemUtility>().id = i;
+			item.transform.Find("RecipeName").GetComponent<UILabel>().text = recipe.Title;
+			UISprite icon = item.transform.Find("ItemIcon").GetComponent<UISprite>();
+			icon.atlas = recipe.ResKind == (int)MasterData.RecipeItemKind.Character ? AssetLoader.GetCharaAtlas() : AssetLoader.GetItemAtlas();
+			icon.spriteName = MenuCommon.GetIconSprName(recipe.ResKind, recipe.ResID);
+		}
+		alchemyRecipeItemTemplate.SetActive(false);
+		MenuCommon.nowMenuType = MenuCommon.MenuType.AlchemyRecipe;
+		scrollReset();
+	}
+
 	/// <summary>True while no material slot holds anything.</summary>
 	public static bool isMaterialBoxBlank()
 	{

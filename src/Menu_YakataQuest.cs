@@ -53,6 +53,8 @@ public class Menu_YakataQuest : BodyMenuBase {
 	void Awake(){
 		menuYakataQuestScriptObject = this.gameObject;
 		yakataQuestMainWindow.SetActive(false);
+		// The scene's reward slots, one per element.
+		if (rewardElementObject == null) rewardElementObject = sceneSlots(yakataQuestMainWindow, "RewardElement", 6);
 		rewardItemTemplate.SetActive(false);
 	}
 	public override GameObject Initialize(){

@@ -80,6 +80,9 @@ public class SeqList
 			Debug.LogWarning("SeqList: root script " + seq.RootName + " of scene " + scene.name + " is not built");
 			return;
 		}
-		new GameObject(scene.name).AddComponent(type);
+		// The scene's objects are not written: the root gives blank children asked for by name.
+		GameObject root = new GameObject(scene.name);
+		root.isPlaceholder = true;
+		root.AddComponent(type);
 	}
 }

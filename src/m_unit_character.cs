@@ -192,21 +192,16 @@ public class m_unit_character
 		return false;
 	}
 
-	// プレミアムスキル錬成のレシピがあるか.
+	// スキルフュージョンのレシピがあるか: the skills this memoria can pass on, the list the skill
+	// fusion screen shows next (setSkillFusionRecipeList).
 	public bool isTakeSkillFusionRecipe()
 	{
-		if (MasterData.UnitPremiumSkill == null || MasterData.RecipePremiumSkillData == null)
+		if (MasterData.PremiumInheritanceData == null || MasterData.PremiumInheritanceLegendData == null)
 		{
 			return false;
 		}
-		foreach (m_unit_premium_skill skill in MasterData.UnitPremiumSkill.Values)
-		{
-			if (skill.Cid == Cid && MasterData.RecipePremiumSkillData.ContainsKey(skill.Id))
-			{
-				return true;
-			}
-		}
-		return false;
+		m_premium_inheritance inheritance = m_premium_inheritance.getInheritanceData(Cid, Rare);
+		return inheritance != null && inheritance.SkillSet.Count > 0;
 	}
 
 	/// <summary>

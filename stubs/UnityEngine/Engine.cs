@@ -137,6 +137,24 @@ namespace UnityEngine
 			if (mb.mGameObject.activeInHierarchy) Wake(mb);
 		}
 
+		// A script a placeholder gives on request stands for one that was in the scene since its
+		// load, so it has had its Awake and Start even if its object is inactive now.
+		internal static Component SceneComponent(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null || mb.mStarted) return c;
+			if (!mb.mAwoken)
+			{
+				mb.mAwoken = true;
+				FillWiredFields(mb);
+				Call(mb, "Awake");
+			}
+			mb.mStarted = true;
+			object r = Call(mb, "Start");
+			if (r is IEnumerator e) StartCoroutine(mb, e, null);
+			return c;
+		}
+
 		static void Wake(MonoBehaviour mb)
 		{
 			if (!mb.mAwoken)

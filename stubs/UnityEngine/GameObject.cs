@@ -13,8 +13,9 @@ namespace UnityEngine
 		internal bool mIsAsset;
 		internal int mPlaceholderDepth;
 
-		// true for the blank objects the stand-in makes for editor-wired fields and missing prefabs.
-		public bool isPlaceholder { get; internal set; }
+		// true for the blank objects the stand-in makes for editor-wired fields and missing prefabs,
+		// and for a scene's root made in code (the scene's objects are not written).
+		public bool isPlaceholder { get; set; }
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
@@ -97,7 +98,7 @@ namespace UnityEngine
 			{
 				if (!c.mDestroyed && type.IsInstanceOfType(c)) return c;
 			}
-			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return Engine.SceneComponent(AddComponent(type));
 			return null;
 		}
 

@@ -21,6 +21,7 @@ public class MainMenuTests : IDisposable
 		MenuCommon.DispDailyBonus = false;
 		MenuCommon.DispFestaBonus = false;
 		Menu_CollaboRewardScript.RewardList = null;
+		EventParam_checkurl.SchemeParam = null;
 		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
 		foreach (int key in new[] { 25, 40, 61, 62, 76 })
 		{
@@ -301,8 +302,11 @@ public class MainMenuTests : IDisposable
 
 		// Gifts of a mail are claimed by id and update the points.
 		mWorld.FramesUntil(() => !API_Access.AccessSemaphore);
+		// The mail's gift list (as its window opens it), then its get button.
 		Friend_Main.selectMailDat = giftMail;
-		Friend_Main.GobjMyself.GetComponent<Friend_Main>().GetMultiItem("7");
+		MainMenuScript.changeBodyMenu("Menu_Friend", Friend_Main.GobjMyself, "setGiftList", null, false, true, false, false);
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Friend_Main.GobjMyself.GetComponent<Friend_Main>().mailItemListWindow.gameObject.activeSelf);
+		Friend_Main.GobjMyself.GetComponent<Friend_Main>().mailItemListWindow.SendMessage("GetItemButton");
 		mWorld.FramesUntil(() => MenuCommon.UserPoint.Gem == 55);
 	}
 
@@ -336,12 +340,29 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void Rewards_CollaboRewardsComeBeforeTheHomeScreen()
+	public void Collabo_LinkRewardsShowTheirWindowsBeforeTheHomeScreen()
 	{
 		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		Menu_CollaboRewardScript.RewardList = new List<Menu_CollaboRewardScript.RewardData> { new Menu_CollaboRewardScript.RewardData { type = Define.eItemType.gem, id = 0, amount = 3, message = "m", message2 = "m2" } };
+		mWorld.Reply("event_param/check_url", new Dictionary<string, object>
+		{
+			{ "returnCode", 1 },
+			{ "reward", new object[] { new Dictionary<string, object> { { "kind", (int)Define.eItemType.gem }, { "id", 0 }, { "num", 3 }, { "message", "m" }, { "message2", "m2" } } } },
+		});
+		// The app was opened from an event link: the start sequence checks it and queues its rewards.
+		EventParam_checkurl.SchemeParam = "collabo=4";
+		MenuCommon.DispInitInformation = true;
 		StartMenu();
-		Assert.Contains("Menu_CollaboReward", GameWorld.Scenes);
+		WaitBody("Menu_CollaboReward");
+		CollaboRewardOverlayWindow window = Menu_CollaboRewardScript.MenuCollaboRewardScriptObject.GetComponent<Menu_CollaboRewardScript>().overlayWindow;
+		Assert.Equal("m", window.Label1.text);
+		Assert.Equal("m2", window.Label2.text);
+		Assert.True(window.windowPanel.gameObject.activeSelf);
+
+		// The window's OK: no reward left, so the list is cleared and the news follow.
+		Menu_CollaboRewardScript.MenuCollaboRewardScriptObject.SendMessage("pushWindowOK");
+		Assert.Null(Menu_CollaboRewardScript.RewardList);
+		WaitBody("Menu_Others");
+		Assert.Null(EventParam_checkurl.SchemeParam);
 	}
 
 	[Fact]
@@ -358,11 +379,20 @@ public class MainMenuTests : IDisposable
 		WaitBody("Menu_Others");
 
 		// A mission banner opens the daily quest screen, which asks for the quest of the day.
+		MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
 		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck", null, false, true);
 		mWorld.FramesUntil(() => Menu_DailyQuest.RewardGil == 100);
 		Assert.Equal(Menu_DailyQuest.DailyQuestState.Accept, Menu_DailyQuest.State);
 		Assert.Equal(5, Menu_DailyQuest.RewardEp);
 		Assert.Equal(3, Menu_DailyQuest.RewardGem);
+
+		// Two elements are shown packed to the front; with no known material the gem takes the
+		// first material slot.
+		Menu_DailyQuest screen = GameObject.Find("Menu_DailyQuest").GetComponent<Menu_DailyQuest>();
+		Assert.Equal("Element_5", screen.rewardElementObject[1].transform.Find("ElementIcon").GetComponent<UISprite>().spriteName);
+		Assert.False(screen.rewardElementObject[2].activeSelf);
+		Assert.True(screen.rewardMaterialObject[0].activeSelf);
+		Assert.False(screen.rewardMaterialObject[1].activeSelf);
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// Party, memoria and items: the rules the party, catalogue, fusion, gear, mystic and mastery
-/// screens rest on, and their server actions' local results.
+/// screens rest on, and the jobs run from the main menu with the server stand-in answering.
 /// </summary>
 [Collection("engine")]
 public class PartyTests
@@ -185,7 +185,17 @@ public class PartyTests
 		MenuCommon.DispFestaBonus = false;
 		Menu_CollaboRewardScript.RewardList = null;
 		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
-		MenuCommon.ActivityTextDataDict[6] = "activity6";
+		for (int key = 0; key < 160; key++)
+		{
+			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
+			MenuCommon.WindowTextDataDict[key] = "window" + key;
+		}
+		// The catalogue's filter rings and capacity, and the header memoria read these tables.
+		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
+		MasterData.UnitWeaponData = new Dictionary<int, m_unit_weapon>();
+		MasterData.UnitJobSkillData = new Dictionary<int, m_unit_job_skill>();
+		MasterData.UnitJobSkillChangeData = new Dictionary<int, m_unit_job_skill_change>();
+		MasterData.UserDefaultData = new m_user_default { ItemInventoryCap = 500, CharacterInventoryCap = 500 };
 		world.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
 		world.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
 		world.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
@@ -205,6 +215,61 @@ public class PartyTests
 			}
 		}
 		return found;
+	}
+
+	// A possessed memoria of master row cid (the row is made too).
+	static u_character Chara(string id, int cid)
+	{
+		u_character chara = Chara(id);
+		chara.Cid = cid;
+		MasterData.UnitCharacterData[cid] = new m_unit_character { Id = cid, Cid = cid, Gid = cid };
+		MenuCommon.UserUnit.PossData[id] = chara;
+		return chara;
+	}
+
+	// The catalogue entry showing item, memoria or stock id.
+	static GameObject Entry(string id)
+	{
+		foreach (CatalogItemOption option in Object.FindObjectsOfType(typeof(CatalogItemOption)))
+		{
+			if ((option.ItemData != null && option.ItemData.Id == id) || (option.CharacterStatus != null && option.CharacterStatus.Id == id)
+				|| (option.StockData != null && option.StockData.Id == id))
+			{
+				return option.gameObject;
+			}
+		}
+		return null;
+	}
+
+	// A catalogue entry's button (the entry prefab's type is the catalogue).
+	static void Tap(GameObject entry)
+	{
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Catalog, entry.GetComponent<MenuItemUtility>().id, entry, true);
+	}
+
+	// The yes button of the menu's confirm window.
+	static void Yes()
+	{
+		Transform yes = MainMenuScript.mainMenuScript.mMenuWindowYesNo.transform.Find("YesButton/Button1");
+		// A window that consumes something rare waits for its check box.
+		if (!yes.GetComponent<UIButtonMessage>().enabled)
+		{
+			MainMenuScript.MainMenuScriptObject.SendMessage("pushPremiumCheckBox");
+		}
+		yes.SendMessage("OnClick");
+	}
+
+	// A menu button that opens a list, then waits for entry id in it.
+	static void OpenList(GameWorld world, MenuCommon.MenuType type, int item, string id)
+	{
+		MenuItemUtility.itemPushFunc(type, item, null, true);
+		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Entry(id) != null);
+	}
+
+	// Waits until the menu has settled on its new screen.
+	static void Settle(GameWorld world)
+	{
+		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !API_Access.AccessSemaphore);
 	}
 
 	[Fact]
@@ -359,23 +424,36 @@ public class PartyTests
 	{
 		using (GameWorld world = StartMenu())
 		{
-			MenuCommon.UserUnit.PossData["t1"] = Chara("t1");
-			MenuCommon.UserUnit.PossData["m1"] = Chara("m1");
+			Chara("t1", 1);
+			Chara("m1", 2);
+			MasterData.UnitCharacterData[1].IsPremium = true;
+			// The chocobo list's default tab shows the material memoria.
+			MasterData.UnitCharacterData[2].MaterialInfo = "chocobo";
+			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 5, UpStr = 5, UpInt = 5, UpAgi = 5, UpLuk = 5, LimitHp = 50, LimitStr = 50, LimitInt = 50, LimitAgi = 50, LimitLuk = 50, Gil = 10 };
+			MenuCommon.UserPoint.Gil = 500;
 			u_item worn = Item("w1", 1001, 0);
 			worn.OwnerId = "m1";
 			MenuCommon.UserItem.PossData["w1"] = worn;
-			Menu_PartyScript.FusionTarget = MenuCommon.UserUnit.PossData["t1"];
 			world.Reply("character/plus_fusion", new Dictionary<string, object>
 			{
 				{ "returnCode", 1 },
-				{ "memoria", new Dictionary<string, object> { { "id", "t1" }, { "plus_hp", 5 } } },
+				{ "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_hp", 5 } } },
 			});
 
-			Menu_PartyScript party = new GameObject("party").AddComponent<Menu_PartyScript>();
-			new GameObject("fusion").AddComponent<Character_plusfusion>().startFusion("t1", new List<string> { "m1" }, party);
-			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("m1"));
+			// The plus fusion list, the memoria's screen, a chocobo picked for the first slot.
+			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.Pictologica, "t1");
+			Tap(Entry("t1"));
+			Settle(world);
+			OpenList(world, MenuCommon.MenuType.PlusFusionMain, 0, "m1");
+			Tap(Entry("m1"));
+			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
+			Settle(world);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionMain, -1, null, true);
+			Yes();
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
 
 			// The grown memoria replaces the target; what the material wore is free again.
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
 			Assert.Equal(5, MenuCommon.UserUnit.PossData["t1"].PlusHp);
 			Assert.Same(Menu_PartyScript.FusionTarget, MenuCommon.UserUnit.PossData["t1"]);
 			Assert.Equal(string.Empty, worn.OwnerId);
@@ -414,5 +492,263 @@ public class PartyTests
 			Assert.Contains("g1", LastRequest(world, "item/set_gear").Fields["set"]);
 		}
 	}
-}
 
+	[Fact]
+	public void Job_SellFromTheCatalogueRemovesTheItemsAndPays()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001, SellPrice = 40 };
+			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
+			MenuCommon.UserItem.PossData["i2"] = Item("i2", 1001, 0);
+			MenuCommon.UserPoint.Gil = 100;
+			world.Reply("item/sell", new Dictionary<string, object> { { "returnCode", 1 } });
+			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
+
+			// Sell mode: the tapped entries are marked and their prices added up.
+			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushSellModeButton");
+			world.FramesUntil(() => Entry("i2") != null);
+			Tap(Entry("i1"));
+			Tap(Entry("i2"));
+			Assert.Equal(80, Menu_PartyScript.SellPrice);
+			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectSellButton");
+			Yes();
+			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("i1"));
+
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i2"));
+			Assert.Equal(180, MenuCommon.UserPoint.Gil);
+			Assert.Contains("i2", LastRequest(world, "item/sell").Fields["ids"]);
+		}
+	}
+
+	[Fact]
+	public void Job_ExpandInventoryChecksTheGemsThenExpands()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
+			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
+			MenuCommon.UserItem.InventoryNum = 100;
+			MasterData.UseGemDefineData = new Dictionary<string, int> { { "item_extend", 10 } };
+			MenuCommon.UserPoint.Gem = 50;
+			world.Reply("item/expand_inventory", new Dictionary<string, object> { { "returnCode", 1 }, { "gem_error", 0 }, { "inventory_num", 110 }, { "gem", 40 } });
+			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
+
+			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushExtensionButton");
+			Yes();
+			// The gem check passes, so the expansion itself is sent.
+			world.FramesUntil(() => MenuCommon.UserItem.InventoryNum == 110);
+			Assert.Equal(40, MenuCommon.UserPoint.Gem);
+			Assert.Equal("0", LastRequest(world, "item/expand_inventory").Fields["check"]);
+		}
+	}
+	[Fact]
+	public void Job_AlchemyOfAnItemWithPickedMaterials()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
+			MenuCommon.UserItem.PossData["t1"] = Item("t1", 1001, 0);
+			MenuCommon.UserItem.PossData["m1"] = Item("m1", 1001, 0);
+			world.Reply("item/alchemy", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "t1" }, { "iid", 1001 }, { "kind", 0 }, { "lv", 3 } } },
+			});
+
+			// Alchemy top: the item list, then the item's level-up screen.
+			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
+			Tap(Entry("t1"));
+			Settle(world);
+			// The first slot opens the material list; the pick is kept on OK.
+			OpenList(world, MenuCommon.MenuType.AlchemyDetail, 0, "m1");
+			Tap(Entry("m1"));
+			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
+			Settle(world);
+			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
+
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
+			Yes();
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+			Assert.Equal(3, MenuCommon.UserItem.PossData["t1"].Lv);
+			Assert.Equal("t1", LastRequest(world, "item/alchemy").Fields["id"]);
+		}
+	}
+	[Fact]
+	public void Job_PlusFusionOverLimitUsesTheMasterChocobo()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			Chara("t1", 1);
+			Chara("m1", 2);
+			// The list's default tab shows premium memoria.
+			MasterData.UnitCharacterData[1].IsPremium = true;
+			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 1, UpStr = 1, UpInt = 1, UpAgi = 1, UpLuk = 1 };
+			MasterData.PlusFusionOverLimitData = new Dictionary<int, m_unit_plus_fusion_overlimit>
+			{
+				{ 1, new m_unit_plus_fusion_overlimit { Num = 1, Gil = 100, Material = new List<int> { 2 } } },
+			};
+			MenuCommon.UserPoint.Gil = 500;
+			world.Reply("character/plus_overlimit", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_over_limit", 1 } } },
+			});
+
+			// The over-limit list, then the memoria's screen, which finds the chocobo it needs.
+			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.SearchOnOwn, "t1");
+			Tap(Entry("t1"));
+			Settle(world);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionOverLimit, -1, null, true);
+			Yes();
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
+			Assert.Equal(1, MenuCommon.UserUnit.PossData["t1"].PlusOverLimit);
+			Assert.Contains("m1", LastRequest(world, "character/plus_overlimit").Fields["materials"]);
+		}
+	}
+	[Fact]
+	public void Job_RecyclingStripsTheMysticWeaponForRosettas()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
+			MasterData.MysticAdditionalData = new Dictionary<int, m_mystic_additional> { { 7, new m_mystic_additional { Id = 7, RosettaNum = 1 } } };
+			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
+			foreach (int iid in new[] { Define.IID_RECYCLE, Define.IID_ROSETTA, Define.IID_ROSETTA_HIGH })
+			{
+				MasterData.UnitMaterialData[iid] = new m_unit_material { Id = iid, Name = "m" + iid };
+			}
+			u_item weapon = Item("w1", 1001, 0);
+			weapon.LearningAdditional.Add(7);
+			MenuCommon.UserItem.PossData["w1"] = weapon;
+			MenuCommon.UserItem.PossData["c1"] = Item("c1", Define.IID_RECYCLE);
+			world.Reply("item/remove_additional", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "w1" }, { "iid", 1001 }, { "kind", 0 } } },
+				{ "items", new object[] { new Dictionary<string, object> { { "id", "r1" }, { "iid", Define.IID_ROSETTA }, { "kind", 3 } } } },
+			});
+
+			// The recycle list, the weapon's screen (the recycle stone is found), then its button.
+			OpenList(world, MenuCommon.MenuType.MysticMain, (int)MenuCommon.MenuScreenList.SearchOnOwn, "w1");
+			Tap(Entry("w1"));
+			Settle(world);
+			Menu_PartyScript.MenuPartyScriptObject.SendMessage("pushMysticRecycle");
+			Yes();
+			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r1"));
+
+			// The stone is used up, the weapon has no additional left and the rosetta is an item the
+			// mystic screen can spend.
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("c1"));
+			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
+			Assert.Equal(3, MenuCommon.UserItem.PossData["r1"].Kind);
+			Assert.Equal("c1", LastRequest(world, "item/remove_additional").Fields["mat_id"]);
+		}
+	}
+	[Fact]
+	public void Job_SkillFusionUsesTheMemoriaAndThePrism()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			Chara("t1", 1);
+			Chara("m1", 2);
+			MasterData.UnitCharacterData[1].IsPremium = true;
+			// The material memoria must have a skill of the kind passed on.
+			MasterData.UnitCharacterData[2].SkillID = 10;
+			m_premium_inheritance inheritance = new m_premium_inheritance();
+			inheritance.SkillSet.Add(new m_premium_inheritance.skill_set { SkillID = 10, Rate = 0.5m });
+			MasterData.PremiumInheritanceData = new Dictionary<int, m_premium_inheritance> { { 1, inheritance } };
+			MasterData.PremiumInheritanceLegendData = new Dictionary<int, Dictionary<int, m_premium_inheritance>>();
+			MasterData.UnitJobSkillData[10] = new m_unit_job_skill { Id = 10, SkillKind = 1, SkillLv = 1, Name = "s" };
+			MasterData.UserDefaultData.SkillFusionMaterialID = 9400;
+			MasterData.UserDefaultData.SkillFusionCost = 100;
+			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9400, new m_unit_material { Id = 9400, Name = "prism" } } };
+			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9400);
+			MenuCommon.UserPoint.Gil = 500;
+			world.Reply("character/skill_fusion", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 } } },
+			});
+
+			// The premium memoria, its skill, then the material memoria; the prism is found at once.
+			OpenList(world, MenuCommon.MenuType.SkillFusionTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
+			Tap(Entry("t1"));
+			Settle(world);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionRecipe, 0, null, true);
+			Settle(world);
+			OpenList(world, MenuCommon.MenuType.SkillFusionMain, 0, "m1");
+			Tap(Entry("m1"));
+			Settle(world);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionMain, -1, null, true);
+			Yes();
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
+			Assert.Equal("p1", LastRequest(world, "character/skill_fusion").Fields["material_id"]);
+		}
+	}
+	[Fact]
+	public void FilterRings_AnIconPastTheBorderWrapsAtItsRingsSpacing()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			for (int id = 1; id <= 9; id++)
+			{
+				MasterData.UnitJobSkillData[id] = new m_unit_job_skill { Id = id, SkillLv = 1, Name = "s" + id };
+			}
+			MainMenuScript.setJobSkillFilter();
+			JobSkillFilterDaisyChain all = JobSkillFilterDaisyChain.StartChain;
+			JobSkillFilterDaisyChain last = (JobSkillFilterDaisyChain)all.BeforeChain;
+			Assert.Equal(9 * MainMenuScript.FilterSortJobSkillInterval, last.transform.localPosition.x);
+
+			// Dragged left past the border, "ALL" goes behind the last label, one label width on.
+			JobSkillFilterDaisyChain.DraggablePanelObject.transform.localPosition = new Vector3(-500f, 0f, 0f);
+			JobSkillFilterDaisyChain.chainUpdate();
+			Assert.Equal(10 * MainMenuScript.FilterSortJobSkillInterval, all.transform.localPosition.x);
+			Assert.Equal(-1, JobSkillFilterDaisyChain.findCategoryObject(-1).GetComponent<JobSkillFilterDaisyChain>().JobSkillId);
+		}
+	}
+	[Fact]
+	public void Job_SpecialAlchemyOfAStockByItsRecipe()
+	{
+		using (GameWorld world = StartMenu())
+		{
+			MasterData.UnitStockData = new Dictionary<int, m_unit_stock> { { 21, new m_unit_stock { Id = 21, Name = "ore" } }, { 22, new m_unit_stock { Id = 22, Name = "ingot" } } };
+			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9302, new m_unit_material { Id = 9302, Name = "m" } } };
+			MasterData.RecipeAlchemyData = new Dictionary<int, m_recipe_alchemy>
+			{
+				{ 300, new m_recipe_alchemy { Id = 300, Title = "ingot", ResKind = (int)MasterData.RecipeItemKind.Stock, ResID = 22, BaseParam = 2,
+					ElementCost = new List<int> { 1, 0, 0, 0, 0, 0 }, MatKind = new List<int> { (int)MasterData.RecipeItemKind.MaterialObject }, MatID = new List<int> { 9302 }, MatParam = new List<int> { 1 } } },
+			};
+			MasterData.UnitStockRecipeData = new Dictionary<int, m_unit_recipe> { { 21, new m_unit_recipe { Id = 21, RecipeID = new List<int> { 300 } } } };
+			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = 21, Num = 5 } } };
+			MenuCommon.UserItem.PossData["m1"] = Item("m1", 9302);
+			MenuCommon.UserPoint.Element[0] = 3;
+			// The stocks are on the list's last tab.
+			MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemExAlchemy].filter = Menu_ItemListScript.FilterType.Memoria_Other;
+			world.Reply("item/sp_alchemy", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 }, { "stock", new Dictionary<string, object> { { "id", "s2" }, { "iid", 22 }, { "num", 1 } } },
+			});
+
+			// The stock's recipes, one recipe (its material found at once), then its start.
+			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.Pictologica, "s1");
+			Tap(Entry("s1"));
+			Settle(world);
+			Assert.Single(Menu_PartyScript.AlchemyRecipeList);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyRecipe, 0, null, true);
+			Settle(world);
+			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
+			Yes();
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+			Assert.Equal(1u, MenuCommon.UserItem.Stock["s2"].Num);
+			Assert.Equal(3u, MenuCommon.UserItem.Stock["s1"].Num);
+			Assert.Equal("1", LastRequest(world, "item/sp_alchemy").Fields["is_stock"]);
+		}
+	}
+}
