@@ -138,11 +138,11 @@ namespace UnityEngine
 		}
 
 		// A script a placeholder gives on request stands for one that was in the scene since its
-		// load, so it has had its Awake and Start even if its object is inactive now.
+		// load, so it has had its Awake and Start even if its object is inactive now (a prefab asset runs none).
 		internal static Component SceneComponent(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb == null || mb.mStarted) return c;
+			if (mb == null || mb.mStarted || mb.mGameObject.mIsAsset) return c;
 			if (!mb.mAwoken)
 			{
 				mb.mAwoken = true;
