@@ -801,6 +801,12 @@ public class GameResData
 				param[i] = 0;
 				num[i] = 0;
 			}
+			// LeaderSkill.GetCalcParam multiplies by the slot (rate 1.2 = +20%): the slots read
+			// that way (HP, the four stats, white/summon magic, recovery) start at 1.
+			foreach (Define.eLeaderSkillOut o in new[] { Define.eLeaderSkillOut.lo001_HpUp, Define.eLeaderSkillOut.lo002_StrUp, Define.eLeaderSkillOut.lo003_IntUp, Define.eLeaderSkillOut.lo004_AgiUp, Define.eLeaderSkillOut.lo005_LukUp, Define.eLeaderSkillOut.lo014_MagicWhiteUp, Define.eLeaderSkillOut.lo016_MagicSummonUp, Define.eLeaderSkillOut.lo017_RecoveryUp })
+			{
+				param[(int)o] = 1f;
+			}
 			for (int i = 0; i < WEAPON_MAX; i++)
 			{
 				weaponParam[i] = 0;

@@ -636,5 +636,6 @@ public partial class MainMenuScript : MonoBehaviour {
 			}
 		}
 		QuestResData.leaderId = party.LeaderIndex;
+		SetQuestBattleData();
 	}
 }

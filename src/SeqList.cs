@@ -15,7 +15,7 @@ public class SeqList
 	public static readonly SeqList Menu_DownLoading	= new SeqList("Menu_DownLoading", "Menu_DownloadingScript");
 	public static readonly SeqList MainMenu			= new SeqList("MainMenu", "MainMenuScript");
 	public static readonly SeqList Opening			= new SeqList("Opening", "QuestInitialize");
-	public static readonly SeqList QuestClear		= new SeqList("QuestClear", null);
+	public static readonly SeqList QuestClear		= new SeqList("QuestClear", "QuestClearMain");
 	public static readonly SeqList ChocoboResult	= new SeqList("ChocoboResult", "ChocoboResult");
 	public static readonly SeqList Exa_OP			= new SeqList("Exa_OP", "MenuExaOpeningScript");
 	public static readonly SeqList Exa_Success		= new SeqList("Exa_Success", "Menu_ExaSuccess");

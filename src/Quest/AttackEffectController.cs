@@ -7,12 +7,13 @@ using UnityEngine;
 public class AttackEffectController : MonoBehaviour
 {
 	// アニメーションのユーザーデータから送るメッセージ
-	public class ReceiveData
+	// 値渡し (呼び手は default(ReceiveData) を埋め、1 つを書き換えながら何度も送る)
+	public struct ReceiveData
 	{
-		public string str = string.Empty;
+		public string str;
 		public int num;
 		public Vector2 point;
-		public int masterAbiId = -1;
+		public int masterAbiId;
 		public GameObject gobjSender;
 	}
 

@@ -172,6 +172,9 @@ public class BattleMain : MonoBehaviour
 		{
 			Register("gobjQuestInitialize", qi.gameObject);
 			if (qi.gobjQuestMain != null) Register("gobjQuestMain", qi.gobjQuestMain);
+			// 起動役 (QuestInitialize) は終わると自分を隠すので、戦闘とクエスト運営はその下に置かない
+			if (transform.parent == qi.transform) transform.parent = null;
+			if (qi.gobjQuestMain != null && qi.gobjQuestMain.transform.parent == qi.transform) qi.gobjQuestMain.transform.parent = transform;
 		}
 		AddParts(Part("gobjQuestMain"), s_partType["gobjQuestMain"]);
 		GameObject attr = GameObject.Find("AttributeChara");
@@ -190,9 +193,26 @@ public class BattleMain : MonoBehaviour
 		Wire(gameObject.GetComponent<BattleCommon>() ?? gameObject.AddComponent<BattleCommon>(), null);
 		Wire(Part("gobjHpController").GetComponent<HpController>(), null);
 		EnemyController ec = EnemyCtrl();
+		// 敵の置き場の子は敵だけ (欄の仮置きは捨てる: 子は敵として数えられる)
+		for (int i = ec.transform.childCount - 1; i >= 0; i--)
+		{
+			if (ec.transform.GetChild(i).gameObject.isPlaceholder) DestroyImmediate(ec.transform.GetChild(i).gameObject);
+		}
 		ec.gobjPlayer = Part("gobjPlayer");
 		ec.gobjBreakGauge = Part("gobjBreakGauge");
 		ec.gobjBattleBg = Part("gobjBattleBg");
+		// メッセージ窓のアイコン (1 行に最大 6 個)
+		MsgWindow msg = Part("gobjMsgWindow").GetComponent<MsgWindow>();
+		if (msg.gobjIcon == null)
+		{
+			msg.gobjIcon = new GameObject[6];
+			for (int i = 0; i < msg.gobjIcon.Length; i++)
+			{
+				msg.gobjIcon[i] = new GameObject("Icon" + i);
+				msg.gobjIcon[i].transform.parent = msg.transform;
+				msg.gobjIcon[i].AddComponent<UISprite>();
+			}
+		}
 
 		// 味方キャラの元 (PlayerCharaController が複製する)
 		PlayerCharaController pc = Player();
@@ -206,6 +226,11 @@ public class BattleMain : MonoBehaviour
 			pchara.gobjEnemyController = Part("gobjEnemy");
 			pchara.gobjBreakGauge = Part("gobjBreakGauge");
 			Wire(pchara, s_charaPartType);
+			// キャラの体 (Chara_Basic の制御プレハブ): 動作 (PlayerChara.EAnim 順) とその鍵 (攻撃の Damage など) は体のアニメーションが持つ
+			GameObject body = (GameObject)Instantiate(Resources.Load("Character/Chara_Basic_Control"));
+			body.transform.parent = pchara.gobjCharaPosition.transform;
+			pchara.gobjCharaPosition.AddComponent<BoxCollider>();
+			pchara.gobjCharaPosition.GetComponent<CharaMgr>().gobjAnimList = new GameObject[] { body };
 		}
 	}
 
@@ -214,6 +239,30 @@ public class BattleMain : MonoBehaviour
 		if (mIsInitialize) return;
 		mIsInitialize = true;
 		Build();
+		// クエストの戦闘: 5 枠 (ゲスト込み) を並べ、通常攻撃の動作を流す
+		GameResData.partyNum = GameResData.PLAYER_MAX;
+		GameResData.isBasicAttack = true;
+		// 今のメメント: 再開なら保存した型、ほかは最初の型。値はメメントの表 (マスターの 1..4 が型 0..3)
+		Define.eMemento type = GameResData.questData.isResume ? (Define.eMemento)QuestResData.resumeBattle.Memento : Define.eMemento.power;
+		QuestResData.memento = new QuestResData.MementoData();
+		QuestResData.memento.type = type;
+		m_battle_memento master;
+		if (MasterData.BattleMementoData != null && MasterData.BattleMementoData.TryGetValue((int)type + 1, out master))
+		{
+			QuestResData.memento.gaugeUp = master.GaugeUp;
+			QuestResData.memento.breakNumUp = master.BreakNumUp;
+			QuestResData.memento.gaugeWaitFrame = master.GaugeDownWaitFrame;
+			QuestResData.memento.gaugeDownRate = master.GaugeDownRate;
+			QuestResData.memento.atkBonus = master.AtkBonus;
+			QuestResData.memento.mgcBonus = master.MgcBonus;
+			QuestResData.memento.healBonus = master.HealBonus;
+			QuestResData.memento.healRate = master.HealRate;
+			QuestResData.memento.defBonus = master.DefBonus;
+			QuestResData.memento.healInt = master.HealInt;
+			QuestResData.memento.healMul = master.HealMul;
+		}
+		// 戦闘の共通窓口 (static) に味方・敵・戦闘を覚えさせる
+		gameObject.GetComponent<BattleCommon>().Initialize();
 		Battle().InitializeStart();
 	}
 
@@ -229,12 +278,14 @@ public class BattleMain : MonoBehaviour
 
 	public void SetBattleTurn(){ QuestResData.battleTurn = Mathf.Max(1, QuestResData.battleTurn); }
 	public void SetBattleStartSkill(){ Player().SetBattleFirstSkill(); }
-	public void StartSet(){ Battle().SetBattleStart(); EnemyCtrl().SetBattleStart(); }
+	// 最初のバトルの開始 (QuestMain にバトル番号を知らせる: チュートリアルの台本もここから)
+	public void StartSet(){ Battle().SetBattleStart(); EnemyCtrl().SetBattleStart(); Quest().SetNextBattle(Battle().GetNowBattleId(), false); }
 
 	// ターン数を進める
 	public void UpdateTurn(){ QuestResData.battleTurn++; }
 
-	public bool IsEndTurn(){ return Battle().IsTurnEndFunc() || Battle().IsActiveOrActiveReq(); }
+	// ターンの行動中か (開幕スキルの連鎖・行動の列・ターン終わりの処理)
+	public bool IsEndTurn(){ return Battle().IsTurnEndFunc() || Battle().IsActiveOrActiveReq() || Player().IsPlayerSkillActive(); }
 	public bool IsSkillPlaying(){ return Player().IsPlayerSkillActive() || Player().IsPremiumSkillPlaying(); }
 	public bool IsPlaySing()
 	{
@@ -243,8 +294,23 @@ public class BattleMain : MonoBehaviour
 	}
 	public bool IsEndlessNext(){ return !Battle().IsActiveOrActiveReq(); }
 
-	// 問題が解けた: 味方の行動を積んで戦闘を動かす
-	public void SetQuestionClear(){ Battle().EntryCharacterAll(); }
+	// 問題が解けた: 味方を並びの順に出撃させ、行動の列 (出撃エントリー) に積む。
+	// 積んだ行動は開幕スキルの後で PlayerCharaController が EntryCharacterAll で流す
+	public void SetQuestionClear()
+	{
+		Player().gobjEntryList.Clear();
+		int num = 0;
+		for (int i = 0; i < AttrCharaController.CHARA_MAX; i++)
+		{
+			if (GameResData.player[i].enable) num++;
+		}
+		for (int i = 0; i < AttrCharaController.CHARA_MAX; i++)
+		{
+			if (!GameResData.player[i].enable) continue;
+			Battle().SetCharacter(i, num);
+			BattleCommon.GetEnergyCharacter(i);
+		}
+	}
 	public void NextQuestionStart(){ Part("gobjAttrCharaController").GetComponent<AttrCharaController>().NextQuestion(); }
 
 	// 入力の終わり (行動を締める)
@@ -252,15 +318,32 @@ public class BattleMain : MonoBehaviour
 	public void InputCheck(){ }
 
 	// 次のバトル(ウェーブ)へ
-	public void SetNextBattle(bool isChocobo){ Battle().NextInit(isChocobo); }
+	public void SetNextBattle(bool isChocobo){ Quest().SetNextBattle(Battle().NextInit(isChocobo)); }
 	public void SetChocoboNextBattle(bool isFirst){ Battle().NextInit(true); }
-	// 勝った: 最後のバトルならクエストの終わり (true)
+	// 勝った: 最後のバトルならクエストの終わり (true)、まだなら次のバトルを始める。
+	// BattleController は勝った時点でバトル番号を次へ進めてある (エンドレスは QuestMain が次へ進める)
 	public bool SetNext()
 	{
 		if (GameResData.questData.isChocoboDungeon) return false;
-		return GameResData.questData.battleIdSet.Length <= Battle().GetNowBattleId() + 1;
+		if (GameResData.questData.battleIdSet.Length <= Battle().GetNowBattleId()) return true;
+		if (!Menu_PartyScript.IsEndless) SetNextBattle(false);
+		return false;
 	}
-	public void SetQuestClear(){ Quest().SetQuestClear(); }
+	// クエストクリア: 戦闘ごとに貯めたギル・属性・経験値をクエストの取り分に確定する (エンドレスは返事で受け取る)
+	public void SetQuestClear()
+	{
+		if (!Menu_PartyScript.IsEndless && QuestResData.battleDropTmp != null)
+		{
+			QuestResData.dropData.gil += QuestResData.battleDropTmp.gil;
+			QuestResData.dropData.exp += QuestResData.battleDropTmp.exp;
+			for (int i = 0; i < QuestResData.dropData.element.Length; i++)
+			{
+				QuestResData.dropData.element[i] += (int)QuestResData.battleDropTmp.element[i];
+			}
+			QuestResData.battleDropTmp.Reset();
+		}
+		Quest().SetQuestClear();
+	}
 	public void UpdateFloor(){ }
 	public void ReturnChocoboBgm(){ SoundDrv.PlayBgm("plusp_bgm012"); }
 	public void ChocoboEscape(){ Battle().TonzuraInit(); }

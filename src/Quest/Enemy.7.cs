@@ -161,7 +161,8 @@ public partial class Enemy : MonoBehaviour
 	public bool IsLiveOrDeadRevival(){ return mIsLive || mIsDeadRevival; }
 	public bool IsLiveOrTransparencyOrDeadRevival(){ return mIsLive || mIsTransparency || mIsDeadRevival; }
 	public bool IsLiveTarget(){ return mIsLive && !mIsTransparency; }
-	public bool IsSetDamageTarget(){ return mIsLiveFast && !mIsTransparency && !mIsDeadReq; }
+	// 今ダメージを受けられるか (HP が残っている。予測の生死は IsLiveFastOrNotEndAction)
+	public bool IsSetDamageTarget(){ return mIsLive && mStatus.hp > 0 && !mIsTransparency && !mIsDeadReq; }
 
 	// アニメーション切替 (ボスは種類が 0 より大きい)
 	private void ChangeAnim(eEnemyAnim anim)
@@ -304,6 +305,8 @@ public partial class Enemy : MonoBehaviour
 		{
 			mIsAnimDefault = false;
 			if (mIsLive && IsReturnStand(mAnimStat)) ChangeAnim(eEnemyAnim.Stand);
+			// 死亡の演出が終わった (復活するものは除く)
+			if (!mIsLive && !mIsDeadRevival && (mAnimStat == eEnemyAnim.Die || mAnimStat == eEnemyAnim.Split || mAnimStat == eEnemyAnim.BossDie)) mIsEnd = true;
 		}
 
 		// 死亡要求

@@ -226,6 +226,17 @@ public class EnemyController : MonoBehaviour
 		return false;
 	}
 
+	// 全滅が確定し、みな死亡の演出を終えたら全滅 (演出後)
+	void Update()
+	{
+		if (!mIsEndFast || mIsEnd) return;
+		foreach (Enemy e in Enemies())
+		{
+			if (e.mIsLive || e.mIsDeadRevival || !e.mIsEnd) return;
+		}
+		mIsEnd = true;
+	}
+
 	// 攻撃後: 全滅していれば終わり
 	public void AttackEndLifeCheck()
 	{

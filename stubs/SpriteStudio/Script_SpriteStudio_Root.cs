@@ -12,7 +12,23 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 		PINGPONG = 1,
 	}
 
-	public Script_SpriteStudio_DataAnimation DataAnimation = new Script_SpriteStudio_DataAnimation();
+	Script_SpriteStudio_DataAnimation mDataAnimation;
+	// The prefab's animation list: the timing data kept beside the blank prefab it was loaded from
+	// (the root's object or the nearest one above), else blank.
+	public Script_SpriteStudio_DataAnimation DataAnimation
+	{
+		get
+		{
+			if (mDataAnimation == null)
+			{
+				string path = null;
+				for (Transform t = transform; t != null && path == null; t = t.parent) path = t.gameObject.mResourcePath;
+				mDataAnimation = Script_SpriteStudio_DataAnimation.Load(path);
+			}
+			return mDataAnimation;
+		}
+		set { mDataAnimation = value; }
+	}
 	// Left unwired: null means no control object / no draw manager yet.
 	[System.NonSerialized]
 	public GameObject InstanceGameObjectControl = null;

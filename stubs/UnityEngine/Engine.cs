@@ -589,6 +589,7 @@ namespace UnityEngine
 			go.layer = src.layer;
 			go.isPlaceholder = src.isPlaceholder;
 			go.mPlaceholderDepth = src.mPlaceholderDepth;
+			go.mResourcePath = src.mResourcePath;
 			go.mTransform.CopyLocal(src.mTransform);
 			foreach (Component c in src.mComponents)
 			{

@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal bool mDontDestroy;
 		internal bool mIsAsset;
 		internal int mPlaceholderDepth;
+		// Resources path of a blank prefab (and of its copies); null otherwise.
+		internal string mResourcePath;
 
 		// true for the blank objects the stand-in makes for editor-wired fields and missing prefabs.
 		public bool isPlaceholder { get; internal set; }

@@ -117,6 +117,15 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(name, true);
 				go.isPlaceholder = true;
+				go.mResourcePath = path;
+				// A SpriteStudio control prefab (name ending "_Control") holds its animation (the
+				// SpriteStudio root) as a child object.
+				if (name.EndsWith("_Control"))
+				{
+					GameObject anim = new GameObject(name.Substring(0, name.Length - "_Control".Length), true);
+					anim.mTransform.SetParent(go.mTransform, false);
+					anim.AddComponent(typeof(Script_SpriteStudio_Root));
+				}
 				o = go;
 			}
 			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(2, 2);

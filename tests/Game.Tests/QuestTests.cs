@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using Analize;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Quests and the battle: damage rules, the break gauge, the party HP, buffs and debuffs,
-/// the party ability states and the drop reply.
+/// Quests and the battle: a battle turn from the quest scene to its result, damage rules, the
+/// break gauge, the party HP, buffs and debuffs, the party ability states and the drop reply.
 /// </summary>
 [Collection("engine")]
 public class QuestTests
@@ -37,6 +40,206 @@ public class QuestTests
 		QuestResData.partyBonus = new QuestResData.PartyBonusData();
 		GameResData.leaderSkill = new GameResData.LeaderSkillBonus();
 		GameResData.leaderSkill.Initialize();
+	}
+
+	// ---- a battle turn in the quest scene ----
+
+	// What the quest menu leaves for the quest scene: one member (atk 100, HP 500) and waves of
+	// one monster each (HP given, 10 gil a wave); the master tables the download brings, empty.
+	static Dictionary<PropertyInfo, object> QuestFromMenu(params int[] waveHp)
+	{
+		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
+		foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
+		{
+			if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
+			saved[p] = p.GetValue(null);
+			p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+		}
+		MasterData.BattlePictlogicaData = null;		// the default puzzle sizes
+		MasterData.PictNgQuestionData = null;
+		MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+		MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
+		MenuCommon.InitUserData(false);
+		QuestResData.resumeBattle = new ResumeData.BattleResume();
+		QuestResData.resumeQuest = new ResumeData.QuestResume();
+		QuestResData.leaderId = 0;
+		GameResData.PlayerWorkInit();
+		GameResData.questData = new GameResData.QuestData(waveHp.Length);
+		GameResData.questData.questTitle = "Q1";
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
+		{
+			GameResData.CharaStatus st = GameResData.player[i];
+			st.Initialize();
+			st.enable = i == 0;
+			st.cid = st.masterId = st.enable ? 1 : -1;
+			st.jobId = st.enable ? 0 : -1;
+			st.lv = 1;
+			st.hp = st.maxHp = 500;
+			st.atk = st.strength = st.baseStr = 100;
+		}
+		CharacterLoader.LoadRequestAll(0);
+		LeaderSkill.CheckSkillAwake(false);
+		GameResData.questMonsterDataList = new List<GameResData.QuestMonsterParam>();
+		GameResData.enemyPosData = new List<GameResData.EnemyPositionData> { new GameResData.EnemyPositionData() };
+		GameResData.questBattleData = new GameResData.QuestBattleData[waveHp.Length];
+		for (int i = 0; i < waveHp.Length; i++)
+		{
+			GameResData.questMonsterDataList.Add(new GameResData.QuestMonsterParam { grapId = 1, name = "Mon", maxHp = waveHp[i], hp = waveHp[i] });
+			GameResData.questBattleData[i] = new GameResData.QuestBattleData();
+			GameResData.questBattleData[i].enemyId[0] = i;
+			GameResData.questBattleData[i].positionId[0] = 0;
+			GameResData.questBattleData[i].gil = 10;
+		}
+		MasterData.UnitMonsterData[1] = new m_unit_monster { Id = 1, Atk = 10 };
+		return saved;
+	}
+
+	// Puts back what the quest changed for the tests that follow (the master tables, the party).
+	static void EndQuest(Dictionary<PropertyInfo, object> saved)
+	{
+		if (saved != null) foreach (KeyValuePair<PropertyInfo, object> p in saved) p.Key.SetValue(null, p.Value);
+		foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
+		GameResData.partyNum = 0;
+		GameResData.questBattleData = null;
+	}
+
+	static void Tap()
+	{
+		Input.SetMouse(Vector3.zero, true);
+		Engine.Frame();
+		Input.SetMouse(Vector3.zero, false);
+		Engine.Frame();
+	}
+
+	// Answers the board the way the input does, cell by cell.
+	static void Answer(QuestionController question)
+	{
+		PrsEditor.Prs_Play prs = question.prs;
+		for (int y = 0; y < prs.Height; y++)
+		{
+			for (int x = 0; x < prs.Width; x++)
+			{
+				question.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? eAnalizeState.Nuri : eAnalizeState.Batu);
+			}
+		}
+	}
+
+	[Fact]
+	public void QuestStart_RouteBattlesComeFromTheBattleMasterTheReplyBrings()
+	{
+		using (new GameWorld())
+		{
+			MenuCommon.InitUserData(false);
+			Menu_PartyScript.IsEndless = Menu_PartyScript.IsExabattlia = Menu_PartyScript.IsChocoboDungeon = false;
+			MasterData.QuestBattleData = null;
+			MasterData.UnitMonsterData = null;
+			MasterData.BattleMonsterPositionData = new Dictionary<int, m_battle_monster_position> { { 1, new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 } } };
+			GameResData.questData = new GameResData.QuestData(0);
+			// Quest_start's reply: the battle master merged, the route set, the party re-read.
+			MasterData.updateBattleMaster(new Dictionary<string, object> {
+				{ "m_quest_battle", new[] {
+					new Dictionary<string, object> { { "bid", 11 }, { "gil", 40 }, { "kind", 1 }, { "element5", 2 }, { "monster0", 5 }, { "position0", 4 }, { "monster2", 6 } },
+					new Dictionary<string, object> { { "bid", 12 }, { "monster0", 5 } } } },
+				{ "m_unit_monster", new[] { new Dictionary<string, object> { { "id", 5 }, { "hp", 80 }, { "atk", 7 } } } } }, false);
+			GameResData.questData.rootId = new[] { "12", "11" };
+			MainMenuScript.QuestPartyUpdate(false);
+
+			// One battle per route entry, in route order; monster 6 has no master row and stays out.
+			Assert.Equal(2, GameResData.questBattleData.Length);
+			GameResData.QuestBattleData wave = GameResData.questBattleData[1];
+			Assert.Equal(1, wave.kind);
+			Assert.Equal(40, wave.gil);
+			Assert.Equal(2, wave.element[5]);
+			Assert.Equal(80, GameResData.questMonsterDataList[wave.enemyId[0]].maxHp);
+			Assert.Equal(10, GameResData.enemyPosData[wave.positionId[0]].x);	// place 4 is unknown: place 1
+			Assert.Equal(-1, wave.enemyId[2]);
+			Assert.Equal(2, GameResData.questMonsterDataList.Count);
+			GameResData.questBattleData = null;
+		}
+	}
+
+	[Fact]
+	public void BattleTurn_AnsweredPuzzleLandsTheAttackThenTheQuestClearsToItsResult()
+	{
+		Dictionary<PropertyInfo, object> saved = null;
+		using (GameWorld world = new GameWorld())
+		{
+			try
+			{
+				saved = QuestFromMenu(150, 100);
+				SeqList.Opening.EntryLoading();
+				QuestionController question = null;
+				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable());
+				Assert.Equal(500, HpController.GetNowHp());
+
+				// Turn 1: the member's attack animation keys its hit; 100 of the monster's 150 go.
+				Answer(question);
+				world.FramesUntil(() => GameResData.enemy[0].hp < 150);
+				Assert.Equal(50f, GameResData.enemy[0].hp);
+
+				// The monster strikes back, and the next puzzle comes.
+				world.FramesUntil(() => HpController.GetNowHp() < 500 && question.IsInputEnable() && !question.IsComplate());
+				// Turn 2 ends the wave; the next wave's monster comes in whole.
+				Answer(question);
+				world.FramesUntil(() => GameResData.enemy[0].hp == 100f);
+				// Turn 3: the last wave falls, the quest clears and a tap goes to its result.
+				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate());
+				Answer(question);
+				world.FramesUntil(() => GameResData.enemy[0].hp == 0);
+				world.FramesUntil(() => { Tap(); return GameWorld.Scenes.Contains("QuestClear"); });
+				QuestClearMain result = null;
+				world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<QuestClearMain>()) != null && result.labelGil.text != "");
+				Assert.Equal("20", result.labelGil.text);	// both waves' gil
+				Assert.Equal(20, MenuCommon.UserPoint.Gil);
+				Assert.Contains("Q1", result.labelTitle.text);
+				Tap();
+				Assert.Contains("MainMenu", GameWorld.Scenes);
+			}
+			finally
+			{
+				EndQuest(saved);
+			}
+		}
+	}
+
+	[Fact]
+	public void TutorialQuest_ScriptGivesItsPuzzleAndHoldsTheBattleUntilTheMessageIsRead()
+	{
+		Dictionary<PropertyInfo, object> saved = null;
+		using (GameWorld world = new GameWorld())
+		{
+			try
+			{
+				saved = QuestFromMenu(500);
+				GameResData.questData.lv = 1;
+				GameResData.questData.isTutorialQuest = true;
+				SeqList.Opening.EntryLoading();
+				QuestionController question = null;
+				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.prs != null);
+				// The script's board (Mondai/Pict_Debug00: a frame) and its first message.
+				for (int x = 0; x < 5; x++) Assert.True(question.prs.IsAnswerNuri(x, 0));
+				Assert.False(question.prs.IsAnswerNuri(2, 2));
+				world.FramesUntil(() => TutorialCommon.IsActive());
+				Assert.Equal("Fill the squares the numbers ask for.", GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text);
+
+				// Answered while the message is open, the battle waits for it.
+				Answer(question);
+				Engine.Frames(60);
+				Assert.Equal(500f, GameResData.enemy[0].hp);
+				Assert.True(Program.Click("Next"));
+				Assert.True(Program.Click("Next"));
+				Assert.False(TutorialCommon.IsActive());
+				world.FramesUntil(() => GameResData.enemy[0].hp < 500);
+				// The next board is the script's again.
+				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate());
+				Assert.False(question.prs.IsAnswerNuri(2, 2));
+				Assert.True(question.prs.IsAnswerNuri(0, 0));
+			}
+			finally
+			{
+				EndQuest(saved);
+			}
+		}
 	}
 
 	[Fact]
@@ -230,7 +433,7 @@ public class QuestTests
 		NewQuest();
 		MasterData.UnitLeaderSkillData = new Dictionary<int, m_unit_leader_skill>();
 		MasterData.UnitLeaderSkillExpData = new Dictionary<int, m_unit_leader_skill_exp>();
-		LeaderRow(1, 0, Define.eLeaderSkillOut.lo002_Str, 0, 20);			// always, +20% str as rate
+		LeaderRow(1, 0, Define.eLeaderSkillOut.lo002_Str, 0, 20);			// always, +20% str: rate 1 + 0.2
 		LeaderRow(2, 0, Define.eLeaderSkillOut.lo009_DamageGuard, 0, 10);	// guard is subtracted
 		LeaderRow(3, 0, Define.eLeaderSkillOut.lo042_GaugeUp, 1, 15);		// fixed number
 		for (int i = 0; i < 5; i++) GameResData.player[i] = new GameResData.CharaStatus();
@@ -241,16 +444,16 @@ public class QuestTests
 
 		LeaderSkill.CheckSkillAwake();
 		Assert.True(GameResData.player[0].leaderSkillData.isActive);
-		Assert.Equal(0.2f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str), 3);
-		// GetCalcParam gives the bonus to add: 1000 * 0.2.
-		Assert.Equal(200f, LeaderSkill.GetCalcParam(Define.eLeaderSkillOut.lo002_Str, 1000f), 1);
+		Assert.Equal(1.2f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str), 3);
+		// GetCalcParam gives the value with the bonus: 1000 * 1.2.
+		Assert.Equal(1200f, LeaderSkill.GetCalcParam(Define.eLeaderSkillOut.lo002_Str, 1000f), 1);
 
 		// In battle the friend's bonus stacks onto the leader's.
 		GameResData.player[4].enable = true;
 		GameResData.player[4].leaderSkillData.id = 2;
 		GameResData.player[4].leaderSkillData.lv = 1;
 		LeaderSkill.CalcUpdate();
-		Assert.Equal(0.2f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str), 3);
+		Assert.Equal(1.2f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str), 3);
 		Assert.Equal(-0.1f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo009_DamageGuard), 3);
 		Assert.True(GameResData.player[4].leaderSkillData.isPlaying);
 
@@ -260,7 +463,8 @@ public class QuestTests
 		GameResData.player[4].enable = false;
 		LeaderSkill.CalcUpdate();
 		Assert.Equal(15, LeaderSkill.GetNum(Define.eLeaderSkillOut.lo042_GaugeUp));
-		Assert.Equal(0f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str));
+		Assert.Equal(1f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_Str));
+		Assert.Equal(500f, LeaderSkill.GetCalcParam(Define.eLeaderSkillOut.lo001_HpUp, 500f));	// no HP bonus: unchanged
 	}
 
 	[Fact]
