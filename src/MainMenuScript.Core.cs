@@ -644,5 +644,6 @@ public partial class MainMenuScript : MonoBehaviour {
 			}
 		}
 		QuestResData.leaderId = party.LeaderIndex;
+		SetQuestBattleData();
 	}
 }
