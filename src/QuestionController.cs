@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Analize;
 using PrsEditor;
@@ -19,6 +20,7 @@ public class QuestionController : MonoBehaviour
 	int mMissCount;
 	int mClearLineNum;
 	int mPremiumPoint;
+	List<int> mLineOrder = new List<int>();
 
 	public Prs_Play prs
 	{
@@ -92,6 +94,7 @@ public class QuestionController : MonoBehaviour
 		QuestionCreater creater = GetCreater();
 		PrsResData resData = string.IsNullOrEmpty(str) ? creater.CreateQuestion(isFever) : creater.GetTutorialQuestion(str);
 		mPrs = new Prs_Play(resData, false);
+		mLineOrder.Clear();
 		return mPrs;
 	}
 
@@ -144,7 +147,36 @@ public class QuestionController : MonoBehaviour
 		}
 		mPrs.SetState(x, y, state);
 		if (state == eAnalizeState.Nuri) { QuestResData.paintNum++; }
+		// Row y is the member in slot y: rows are kept in the order they first match their hints.
+		if (!mLineOrder.Contains(y) && mPrs.analizeH[y].hints.isCorrect) { mLineOrder.Add(y); }
 		return state;
+	}
+
+	/// <summary>
+	/// The board's rows in the order they were completed (the members' sortie order); rows not
+	/// seen completing (a resumed or debug-cleared board) follow in slot order.
+	/// </summary>
+	public List<int> GetLineOrder()
+	{
+		List<int> order = new List<int>(mLineOrder);
+		for (int y = 0; mPrs != null && y < mPrs.Height; ++y)
+		{
+			if (!order.Contains(y)) { order.Add(y); }
+		}
+		return order;
+	}
+
+	/// <summary>
+	/// Filled panels of the answer in row y.
+	/// </summary>
+	public int GetLinePanelNum(int y)
+	{
+		int num = 0;
+		for (int x = 0; x < mPrs.Width; ++x)
+		{
+			if (mPrs.IsAnswerNuri(x, y)) { num++; }
+		}
+		return num;
 	}
 
 	/// <summary>

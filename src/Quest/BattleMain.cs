@@ -294,20 +294,16 @@ public class BattleMain : MonoBehaviour
 	}
 	public bool IsEndlessNext(){ return !Battle().IsActiveOrActiveReq(); }
 
-	// 問題が解けた: 味方を並びの順に出撃させ、行動の列 (出撃エントリー) に積む。
-	// 積んだ行動は開幕スキルの後で PlayerCharaController が EntryCharacterAll で流す
+	// 問題が解けた: 盤の横列 y はスロット y の味方。列が揃った順に出撃させ (linePanelNum はその列の塗りパネル数)、
+	// 行動の列 (出撃エントリー) に積む。積んだ行動は開幕スキルの後で PlayerCharaController が EntryCharacterAll で流す
 	public void SetQuestionClear()
 	{
 		Player().gobjEntryList.Clear();
-		int num = 0;
-		for (int i = 0; i < AttrCharaController.CHARA_MAX; i++)
+		QuestionController question = Quest().GetComponent<QuestionController>();
+		foreach (int i in question.GetLineOrder())
 		{
-			if (GameResData.player[i].enable) num++;
-		}
-		for (int i = 0; i < AttrCharaController.CHARA_MAX; i++)
-		{
-			if (!GameResData.player[i].enable) continue;
-			Battle().SetCharacter(i, num);
+			if (i >= AttrCharaController.CHARA_MAX || !GameResData.player[i].enable) continue;
+			Battle().SetCharacter(i, question.GetLinePanelNum(i));
 			BattleCommon.GetEnergyCharacter(i);
 		}
 	}

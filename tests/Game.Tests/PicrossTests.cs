@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Reflection;
 using Analize;
 using Analize.Single;
 using PrsEditor;
@@ -142,10 +143,11 @@ public class PicrossTests : IDisposable
 
 	// ---- job 1: battle puzzles ----
 
-	static GameObject BattlePuzzle(int difficulty)
+	static GameObject BattlePuzzle(int difficulty, bool isExa = false)
 	{
 		GameResData.questData = new GameResData.QuestData(1);
 		GameResData.questData.picDifficulty = difficulty;
+		GameResData.questData.isExa = isExa;
 		QuestResData.resumeBattle = new ResumeData.BattleResume();
 		GameObject obj = new GameObject("QuestMain");
 		obj.AddComponent<QuestionCreater>();
@@ -237,6 +239,115 @@ public class PicrossTests : IDisposable
 		question.SetClaerPanel();
 		input.Tap(2, 2);
 		Assert.Equal(eAnalizeState.Nuri, prs.GetState(2, 2));
+	}
+
+	static string Rows(PrsResData data)
+	{
+		return string.Join("/", data.isNuri.Select(r => new string(r.Select(c => c ? '#' : '.').ToArray())));
+	}
+
+	[Fact]
+	public void ExaBoardsComeFromTheShippedFilesUnlessFeverIsOn()
+	{
+		Engine.Reset();
+		MasterData.BattlePictlogicaData = null;
+		Menu_ExaBattlia.SupportItem item = Menu_ExaBattlia.supportItem;
+		Menu_ExaBattlia.supportItem = new Menu_ExaBattlia.SupportItem { textbook = (int)ItemData.eFlag.on };
+		try
+		{
+			GameObject obj = BattlePuzzle(2, true);
+			QuestionController question = obj.GetComponent<QuestionController>();
+			// The textbook item: fixed files instead of the difficulty table.
+			Assert.Equal(100, obj.GetComponent<QuestionCreater>().GetDifficulty());
+			List<string> shipped = new List<string>();
+			for (int i = 0; i < 5; ++i) { shipped.Add(Rows(PrsResReader.Read(((TextAsset)Resources.Load("Mondai/Pict_Exa_Shinan_0" + i)).bytes))); }
+			for (int i = 0; i < 3; ++i) { Assert.Contains(Rows(question.LoadQuestion("", false).resData), shipped); }
+
+			// The fever ability replaces the file with an all-filled board (the textbook's row 100 of the master).
+			MasterData.BattlePictlogicaData = new Dictionary<int, m_battle_pictlogica> { { 100, new m_battle_pictlogica { Id = 100, NuriNum = 5, ScoreMax = 100 } } };
+			QuestResData.resumeBattle.playerAbilityState[0] = new GameResData.StateEffect { enable = true, effectType = Define.eAbilityEffectType.pictFever, turn = 1 };
+			Assert.Equal("#####/#####/#####/#####/#####", Rows(question.LoadQuestion("", false).resData));
+		}
+		finally
+		{
+			Menu_ExaBattlia.supportItem = item;
+			MasterData.BattlePictlogicaData = null;
+		}
+	}
+
+	// Row y of the battle board is the member in slot y: members go out in the order their rows
+	// are completed, and each attacks.
+	[Fact]
+	public void BattleRowsSendTheirMembersOutInTheOrderTheyAreCompleted()
+	{
+		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
+		using (GameWorld world = new GameWorld())
+		{
+			try
+			{
+				// The quest menu's hand-over (as QuestTests sets it): members in slots 0 and 2, one monster.
+				foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
+				{
+					if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
+					saved[p] = p.GetValue(null);
+					p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+				}
+				MasterData.BattlePictlogicaData = null;
+				MasterData.PictNgQuestionData = null;
+				MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
+				MasterData.UnitMonsterData[1] = new m_unit_monster { Id = 1, Atk = 10 };
+				MenuCommon.InitUserData(false);
+				QuestResData.resumeBattle = new ResumeData.BattleResume();
+				QuestResData.resumeQuest = new ResumeData.QuestResume();
+				QuestResData.leaderId = 0;
+				GameResData.PlayerWorkInit();
+				GameResData.questData = new GameResData.QuestData(1);
+				for (int i = 0; i < GameResData.PLAYER_MAX; i++)
+				{
+					GameResData.CharaStatus st = GameResData.player[i];
+					st.Initialize();
+					st.enable = i == 0 || i == 2;
+					st.cid = st.masterId = st.enable ? 1 : -1;
+					st.jobId = st.enable ? 0 : -1;
+					st.lv = 1;
+					st.hp = st.maxHp = 500;
+					st.atk = st.strength = st.baseStr = 100;
+				}
+				CharacterLoader.LoadRequestAll(0);
+				CharacterLoader.LoadRequestAll(2);
+				LeaderSkill.CheckSkillAwake(false);
+				GameResData.questMonsterDataList = new List<GameResData.QuestMonsterParam> { new GameResData.QuestMonsterParam { grapId = 1, name = "Mon", maxHp = 1000, hp = 1000 } };
+				GameResData.enemyPosData = new List<GameResData.EnemyPositionData> { new GameResData.EnemyPositionData() };
+				GameResData.questBattleData = new[] { new GameResData.QuestBattleData() };
+				GameResData.questBattleData[0].enemyId[0] = 0;
+				GameResData.questBattleData[0].positionId[0] = 0;
+				SeqList.Opening.EntryLoading();
+				QuestionController question = null;
+				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable());
+
+				// Rows answered bottom-up: row 2 (slot 2) is done before row 0 (slot 0).
+				PrsEditor.Prs_Play prs = question.prs;
+				for (int y = prs.Height - 1; y >= 0; y--)
+				{
+					for (int x = 0; x < prs.Width; x++) { question.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? eAnalizeState.Nuri : eAnalizeState.Batu); }
+				}
+				world.FramesUntil(() => QuestResData.attackNum == 2);
+				PlayerCharaController party = UnityEngine.Object.FindObjectOfType<PlayerCharaController>();
+				Assert.Equal(new[] { 2, 0 }, party.gobjEntryList.Select(o => o.GetComponent<PlayerChara>().GetId()));
+				Assert.Equal(0, party.GetCharacterAll()[2].GetComponent<PlayerChara>().GetSortieNum());
+				Assert.Equal(1, party.GetCharacterAll()[0].GetComponent<PlayerChara>().GetSortieNum());
+				// Both attacks land.
+				world.FramesUntil(() => GameResData.enemy[0].hp == 800f);
+			}
+			finally
+			{
+				foreach (KeyValuePair<PropertyInfo, object> p in saved) p.Key.SetValue(null, p.Value);
+				foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
+				GameResData.partyNum = 0;
+				GameResData.questBattleData = null;
+			}
+		}
 	}
 
 	// ---- job 3: a picross board in play ----
