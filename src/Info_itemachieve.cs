@@ -4,16 +4,19 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Asks for item collection achievements reached since the last look and shows the reply's
-/// "message" when there is one. Input stays enabled meanwhile.
+/// "message" when there is one (Info_memoriaachieve and Info_pictlogicaachieve: the same for
+/// memoria and picross). Input stays enabled meanwhile.
 /// </summary>
 public class Info_itemachieve : API_ActionBase
 {
 	private API_Access apiAccessor;
 
+	protected virtual string path { get { return "info/item_achieve"; } }
+
 	public void startCheck()
 	{
 		apiAccessor = this.gameObject.AddComponent<API_Access>();
-		apiAccessor.StartAccess(DefineURL.ServerURL + "info/item_achieve", null, new DelegateSuccess(checkSuccess), new DelegateFailure(checkFailure), false, true);
+		apiAccessor.StartAccess(DefineURL.ServerURL + path, null, new DelegateSuccess(checkSuccess), new DelegateFailure(checkFailure), false, true);
 	}
 
 	void checkSuccess(Dictionary<string, object> ret_data)

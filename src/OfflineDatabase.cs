@@ -133,194 +133,135 @@ public class OfflineDatabase
 		switch (table)
 		{
 		case "m_unit_character":
-			MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_unit_character m = readCharacter(r);
-				MasterData.UnitCharacterData[m.Id] = m;
-			}
+			MasterData.UnitCharacterData = load(rows, readCharacter, m => m.Id);
 			break;
 		case "m_unit_weapon":
-			MasterData.UnitWeaponData = new Dictionary<int, m_unit_weapon>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_unit_weapon m = new m_unit_weapon(r);
-				MasterData.UnitWeaponData[m.Id] = m;
-			}
+			MasterData.UnitWeaponData = load(rows, r => new m_unit_weapon(r), m => m.Id);
 			break;
 		case "m_unit_weapon_kill_count":
-			foreach (DataRow r in rows.Rows)
-			{
-				int id = toInt(r, "weapon_id");
-				if (MasterData.UnitWeaponData.ContainsKey(id))
-				{
-					MasterData.UnitWeaponData[id].isKillCountTarget = true;
-				}
-			}
+			update(MasterData.UnitWeaponData, rows, r => toInt(r, "weapon_id"), (r, m) => m.isKillCountTarget = true);
 			break;
 		case "m_unit_weapon_limitbreak":
-			foreach (DataRow r in rows.Rows)
+			update(MasterData.UnitWeaponData, rows, r => toInt(r, "weapon_id"), (r, m) => m.LimitBreak = new m_unit_weapon_limitbreak
 			{
-				int id = toInt(r, "weapon_id");
-				if (MasterData.UnitWeaponData.ContainsKey(id))
-				{
-					m_unit_weapon_limitbreak lim = new m_unit_weapon_limitbreak();
-					lim.Physic = toInt(r, "physic");
-					lim.Magic = toInt(r, "magic");
-					lim.Mystic = toInt(r, "mystic");
-					MasterData.UnitWeaponData[id].LimitBreak = lim;
-				}
-			}
+				Physic = toInt(r, "physic"),
+				Magic = toInt(r, "magic"),
+				Mystic = toInt(r, "mystic"),
+			});
 			break;
 		case "m_unit_ability":
-			MasterData.UnitAbilityData = new Dictionary<int, m_unit_ability>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_unit_ability m = readAbility(r);
-				MasterData.UnitAbilityData[m.Id] = m;
-			}
+			MasterData.UnitAbilityData = load(rows, readAbility, m => m.Id);
 			break;
 		case "m_unit_ability_gear_slot":
-			foreach (DataRow r in rows.Rows)
+			update(MasterData.UnitAbilityData, rows, r => toInt(r, "id"), (r, m) =>
 			{
-				int id = toInt(r, "id");
 				int slot = toInt(r, "slot");
-				if (MasterData.UnitAbilityData.ContainsKey(id) && slot >= 0 && slot < MasterData.UnitAbilityData[id].GearSlot.Length)
+				if (slot >= 0 && slot < m.GearSlot.Length)
 				{
-					MasterData.UnitAbilityData[id].GearSlot[slot] = toInt(r, "value");
+					m.GearSlot[slot] = toInt(r, "value");
 				}
-			}
+			});
 			break;
 		case "m_unit_material":
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitMaterialData = load(rows, r => new m_unit_material
 			{
-				m_unit_material m = new m_unit_material();
-				m.Id = toInt(r, "id");
-				m.DispId = toInt(r, "disp_id");
-				m.Name = toStr(r, "name");
-				m.Rare = toInt(r, "rare");
-				m.DropPlace = toStr(r, "drop_place");
-				m.SkillFusionRatio = toDecimal(r, "skill_fusion_ratio");
-				m.JobSkillLvUpMaterial = toInt(r, "job_skill_lv_up_material");
-				m.BaseExp = toInt(r, "base_exp");
-				m.SellPrice = toInt(r, "sell_price");
-				m.ExRare = toInt(r, "ex_rare");
-				m.Treasure = toBool(r, "treasure");
-				m.Info = toStr(r, "info");
-				MasterData.UnitMaterialData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				DispId = toInt(r, "disp_id"),
+				Name = toStr(r, "name"),
+				Rare = toInt(r, "rare"),
+				DropPlace = toStr(r, "drop_place"),
+				SkillFusionRatio = toDecimal(r, "skill_fusion_ratio"),
+				JobSkillLvUpMaterial = toInt(r, "job_skill_lv_up_material"),
+				BaseExp = toInt(r, "base_exp"),
+				SellPrice = toInt(r, "sell_price"),
+				ExRare = toInt(r, "ex_rare"),
+				Treasure = toBool(r, "treasure"),
+				Info = toStr(r, "info"),
+			}, m => m.Id);
 			break;
 		case "m_unit_material_gear":
-			foreach (DataRow r in rows.Rows)
+			update(MasterData.UnitMaterialData, rows, r => toInt(r, "id"), (r, m) => m.GearData = new m_unit_material_gear
 			{
-				int id = toInt(r, "id");
-				if (MasterData.UnitMaterialData.ContainsKey(id))
-				{
-					m_unit_material_gear gear = new m_unit_material_gear();
-					gear.MaterialId = id;
-					gear.SetCost = toInt(r, "set_cost");
-					gear.RemoveCost = toInt(r, "remove_cost");
-					MasterData.UnitMaterialData[id].GearData = gear;
-				}
-			}
+				MaterialId = toInt(r, "id"),
+				SetCost = toInt(r, "set_cost"),
+				RemoveCost = toInt(r, "remove_cost"),
+			});
 			break;
 		case "m_unit_material_gear_element":
-			foreach (DataRow r in rows.Rows)
+			updateGear(rows, (r, gear) =>
 			{
-				m_unit_material_gear gear = findGear(toInt(r, "id"));
-				if (gear != null)
+				for (int i = 0; i < gear.Element.Length; ++i)
 				{
-					for (int i = 0; i < gear.Element.Length; ++i)
-					{
-						gear.Element[i] = toInt(r, "attr" + (i + 1));
-					}
-					gear.Fly = toInt(r, "attr_fly");
+					gear.Element[i] = toInt(r, "attr" + (i + 1));
 				}
-			}
+				gear.Fly = toInt(r, "attr_fly");
+			});
 			break;
 		case "m_unit_material_gear_status":
-			foreach (DataRow r in rows.Rows)
+			updateGear(rows, (r, gear) =>
 			{
-				m_unit_material_gear gear = findGear(toInt(r, "id"));
-				if (gear != null)
-				{
-					gear.Hp = toInt(r, "hp");
-					gear.Str = toInt(r, "str");
-					gear.Int = toInt(r, "inte");
-					gear.Agi = toInt(r, "agi");
-					gear.Luk = toInt(r, "luk");
-					gear.Def = toInt(r, "def");
-					gear.Mdef = toInt(r, "mdef");
-					gear.Cri = toInt(r, "critical");
-					gear.Avoid = toInt(r, "avoid");
-				}
-			}
+				gear.Hp = toInt(r, "hp");
+				gear.Str = toInt(r, "str");
+				gear.Int = toInt(r, "inte");
+				gear.Agi = toInt(r, "agi");
+				gear.Luk = toInt(r, "luk");
+				gear.Def = toInt(r, "def");
+				gear.Mdef = toInt(r, "mdef");
+				gear.Cri = toInt(r, "critical");
+				gear.Avoid = toInt(r, "avoid");
+			});
 			break;
 		case "m_unit_material_gear_support":
-			foreach (DataRow r in rows.Rows)
+			updateGear(rows, (r, gear) =>
 			{
-				m_unit_material_gear gear = findGear(toInt(r, "id"));
-				if (gear != null)
-				{
-					gear.RowUp = toInt(r, "row_up");
-					gear.ColUp = toInt(r, "col_up");
-					gear.AdUp = toInt(r, "ad_up");
-				}
-			}
+				gear.RowUp = toInt(r, "row_up");
+				gear.ColUp = toInt(r, "col_up");
+				gear.AdUp = toInt(r, "ad_up");
+			});
 			break;
 		case "m_unit_stock":
-			MasterData.UnitStockData = new Dictionary<int, m_unit_stock>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitStockData = load(rows, r => new m_unit_stock
 			{
-				m_unit_stock m = new m_unit_stock();
-				m.Id = toInt(r, "id");
-				m.DispId = toInt(r, "disp_id");
-				m.Name = toStr(r, "name");
-				m.Rare = toInt(r, "rare");
-				m.TradeCategory = toInt(r, "trade_category");
-				m.Limits = (uint)toInt(r, "limits");
-				m.ExRare = toInt(r, "ex_rare");
-				m.Treasure = toBool(r, "treasure");
-				m.Info = toStr(r, "info");
-				m.IsStaminaRec = toBool(r, "is_stamina_rec");
-				m.ValidEnd = toDate(r, "valid_end");
-				m.ValidStart = toDate(r, "valid_start");
-				MasterData.UnitStockData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				DispId = toInt(r, "disp_id"),
+				Name = toStr(r, "name"),
+				Rare = toInt(r, "rare"),
+				TradeCategory = toInt(r, "trade_category"),
+				Limits = (uint)toInt(r, "limits"),
+				ExRare = toInt(r, "ex_rare"),
+				Treasure = toBool(r, "treasure"),
+				Info = toStr(r, "info"),
+				IsStaminaRec = toBool(r, "is_stamina_rec"),
+				ValidEnd = toDate(r, "valid_end"),
+				ValidStart = toDate(r, "valid_start"),
+			}, m => m.Id);
 			break;
 		case "m_unit_job_skill":
-			MasterData.UnitJobSkillData = new Dictionary<int, m_unit_job_skill>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitJobSkillData = load(rows, r => new m_unit_job_skill
 			{
-				m_unit_job_skill m = new m_unit_job_skill();
-				m.Id = toInt(r, "id");
-				m.SkillKind = toInt(r, "skill_kind");
-				m.Name = toStr(r, "name");
-				m.SkillLv = toInt(r, "skill_lv");
-				m.Param0 = toInt(r, "param0");
-				m.Param1 = toInt(r, "param1");
-				m.Param2 = toInt(r, "param2");
-				m.Param3 = toInt(r, "param3");
-				m.Param4 = toInt(r, "param4");
-				m.Param5 = toInt(r, "param5");
-				m.Param6 = toInt(r, "param6");
-				m.LimitBreak = toInt(r, "limit_break");
-				m.Info = toStr(r, "info");
-				MasterData.UnitJobSkillData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				SkillKind = toInt(r, "skill_kind"),
+				Name = toStr(r, "name"),
+				SkillLv = toInt(r, "skill_lv"),
+				Param0 = toInt(r, "param0"),
+				Param1 = toInt(r, "param1"),
+				Param2 = toInt(r, "param2"),
+				Param3 = toInt(r, "param3"),
+				Param4 = toInt(r, "param4"),
+				Param5 = toInt(r, "param5"),
+				Param6 = toInt(r, "param6"),
+				LimitBreak = toInt(r, "limit_break"),
+				Info = toStr(r, "info"),
+			}, m => m.Id);
 			break;
 		case "m_unit_job_skill_change":
-			MasterData.UnitJobSkillChangeData = new Dictionary<int, m_unit_job_skill_change>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitJobSkillChangeData = load(rows, r => new m_unit_job_skill_change
 			{
-				m_unit_job_skill_change m = new m_unit_job_skill_change();
-				m.Id = toInt(r, "id");
-				m.BaseSkillId = toInt(r, "base_skill_id");
-				m.ChangeAbiId = toInt(r, "change_abi_id");
-				m.ChangeSkillId = toInt(r, "change_skill_id");
-				MasterData.UnitJobSkillChangeData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				BaseSkillId = toInt(r, "base_skill_id"),
+				ChangeAbiId = toInt(r, "change_abi_id"),
+				ChangeSkillId = toInt(r, "change_skill_id"),
+			}, m => m.Id);
 			break;
 		case "m_unit_job_skill_memento_info":
 			// One list per job skill, in row order.
@@ -331,109 +272,81 @@ public class OfflineDatabase
 				m.JobSkillID = toInt(r, "job_skill_id");
 				m.Memento = (Define.eMemento)toInt(r, "memento");
 				m.Info = toStr(r, "info");
-				if (!MasterData.JobSkillMementoInfoData.ContainsKey(m.JobSkillID))
-				{
-					MasterData.JobSkillMementoInfoData.Add(m.JobSkillID, new List<m_unit_job_skill_memento_info>());
-				}
-				MasterData.JobSkillMementoInfoData[m.JobSkillID].Add(m);
+				entry(MasterData.JobSkillMementoInfoData, m.JobSkillID).Add(m);
 			}
 			break;
 		case "m_unit_premium_skill":
-			MasterData.UnitPremiumSkill = new Dictionary<int, m_unit_premium_skill>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitPremiumSkill = load(rows, r => new m_unit_premium_skill
 			{
-				m_unit_premium_skill m = new m_unit_premium_skill();
-				m.Id = toInt(r, "id");
-				m.Memento = toIntArray(r, "memento", 4);
-				m.Name = toStr(r, "name");
-				m.Rate = toInt(r, "rate");
-				m.SkillId = toInt(r, "skill_id");
-				m.Cid = toInt(r, "cid");
-				m.GaugeMax = toInt(r, "gauge_max");
-				m.Param0 = toIntArray(r, "param0", 5);
-				m.Param1 = toIntArray(r, "param1", 5);
-				m.DamageArea = toInt(r, "damage_area");
-				m.Attr = toIntArray(r, "attr", 8);
-				m.StrRate = toFloatArray(r, "str_rate", 5);
-				m.AgiRate = toFloatArray(r, "agi_rate", 5);
-				m.LukRate = toFloatArray(r, "luk_rate", 5);
-				m.AttrFly = toInt(r, "attr_fly");
-				m.Text = toStr(r, "text");
-				m.Param2 = toInt(r, "param2");
-				m.DamageLimit = toInt(r, "damage_limit");
-				m.DamageType = toInt(r, "damage_type");
-				m.IntRate = toFloatArray(r, "int_rate", 5);
-				m.DamageNum = toIntArray(r, "damage_num", 5);
-				MasterData.UnitPremiumSkill[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				Memento = toIntArray(r, "memento", 4),
+				Name = toStr(r, "name"),
+				Rate = toInt(r, "rate"),
+				SkillId = toInt(r, "skill_id"),
+				Cid = toInt(r, "cid"),
+				GaugeMax = toInt(r, "gauge_max"),
+				Param0 = toIntArray(r, "param0", 5),
+				Param1 = toIntArray(r, "param1", 5),
+				DamageArea = toInt(r, "damage_area"),
+				Attr = toIntArray(r, "attr", 8),
+				StrRate = toFloatArray(r, "str_rate", 5),
+				AgiRate = toFloatArray(r, "agi_rate", 5),
+				LukRate = toFloatArray(r, "luk_rate", 5),
+				AttrFly = toInt(r, "attr_fly"),
+				Text = toStr(r, "text"),
+				Param2 = toInt(r, "param2"),
+				DamageLimit = toInt(r, "damage_limit"),
+				DamageType = toInt(r, "damage_type"),
+				IntRate = toFloatArray(r, "int_rate", 5),
+				DamageNum = toIntArray(r, "damage_num", 5),
+			}, m => m.Id);
 			break;
 		case "m_unit_premium_skill_replace_text":
 			MasterData.UnitPremiumSkillReplaceTextData = readReplaceText(rows);
 			break;
 		case "m_unit_leader_skill":
-			MasterData.UnitLeaderSkillData = new Dictionary<int, m_unit_leader_skill>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitLeaderSkillData = load(rows, r => new m_unit_leader_skill
 			{
-				m_unit_leader_skill m = new m_unit_leader_skill();
-				m.Id = toInt(r, "id");
-				m.InParam = toInt(r, "in_param");
-				m.Name = toStr(r, "name");
-				m.SkillLv = toInt(r, "skill_lv");
-				m.InNum = toInt(r, "in_num");
-				m.OutParam = toInt(r, "out_param");
-				m.Weapon = toInt(r, "weapon");
-				m.OutType = toInt(r, "out_type");
-				m.OutExpId = toInt(r, "out_exp_id");
-				m.UpLimit = toInt(r, "up_limit");
-				m.Info = toStr(r, "info");
-				MasterData.UnitLeaderSkillData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				InParam = toInt(r, "in_param"),
+				Name = toStr(r, "name"),
+				SkillLv = toInt(r, "skill_lv"),
+				InNum = toInt(r, "in_num"),
+				OutParam = toInt(r, "out_param"),
+				Weapon = toInt(r, "weapon"),
+				OutType = toInt(r, "out_type"),
+				OutExpId = toInt(r, "out_exp_id"),
+				UpLimit = toInt(r, "up_limit"),
+				Info = toStr(r, "info"),
+			}, m => m.Id);
 			break;
 		case "m_unit_leader_skill_replace_text":
 			MasterData.UnitLeaderSkillReplaceTextData = readReplaceText(rows);
 			break;
 		case "m_unit_leader_skill_exp":
-			MasterData.UnitLeaderSkillExpData = new Dictionary<int, m_unit_leader_skill_exp>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitLeaderSkillExpData = load(rows, r => new m_unit_leader_skill_exp
 			{
-				m_unit_leader_skill_exp m = new m_unit_leader_skill_exp();
-				m.Id = toInt(r, "id");
-				m.Lv1 = toInt(r, "lv1");
-				m.Lv2 = toInt(r, "lv2");
-				m.Lv3 = toInt(r, "lv3");
-				m.Lv4 = toInt(r, "lv4");
-				m.Lv5 = toInt(r, "lv5");
-				m.Lv6 = toInt(r, "lv6");
-				m.Lv7 = toInt(r, "lv7");
-				m.Lv8 = toInt(r, "lv8");
-				m.Lv9 = toInt(r, "lv9");
-				m.Lv10 = toInt(r, "lv10");
-				MasterData.UnitLeaderSkillExpData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				Lv1 = toInt(r, "lv1"),
+				Lv2 = toInt(r, "lv2"),
+				Lv3 = toInt(r, "lv3"),
+				Lv4 = toInt(r, "lv4"),
+				Lv5 = toInt(r, "lv5"),
+				Lv6 = toInt(r, "lv6"),
+				Lv7 = toInt(r, "lv7"),
+				Lv8 = toInt(r, "lv8"),
+				Lv9 = toInt(r, "lv9"),
+				Lv10 = toInt(r, "lv10"),
+			}, m => m.Id);
 			break;
 		case "m_mystic_additional":
-			MasterData.MysticAdditionalData = new Dictionary<int, m_mystic_additional>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_mystic_additional m = new m_mystic_additional(r);
-				MasterData.MysticAdditionalData[m.Id] = m;
-			}
+			MasterData.MysticAdditionalData = load(rows, r => new m_mystic_additional(r), m => m.Id);
 			break;
 		case "m_mystic_rare":
-			MasterData.MysticRareData = new Dictionary<int, m_mystic_rare>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_mystic_rare m = new m_mystic_rare(r);
-				MasterData.MysticRareData[m.Rare] = m;
-			}
+			MasterData.MysticRareData = load(rows, r => new m_mystic_rare(r), m => m.Rare);
 			break;
 		case "m_pictlogica":
-			MasterData.PictlogicaData = new Dictionary<int, m_pictlogica>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_pictlogica m = new m_pictlogica(r);
-				MasterData.PictlogicaData[m.Id] = m;
-			}
+			MasterData.PictlogicaData = load(rows, r => new m_pictlogica(r), m => m.Id);
 			break;
 		case "m_fusion_define":
 			// A single row; the table may be empty.
@@ -448,15 +361,12 @@ public class OfflineDatabase
 			}
 			break;
 		case "m_unit_character_exp":
-			MasterData.UnitCharacterExpData = new Dictionary<int, m_unit_character_exp>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitCharacterExpData = load(rows, r => new m_unit_character_exp
 			{
-				m_unit_character_exp m = new m_unit_character_exp();
-				m.Id = toInt(r, "id");
-				m.TotalCoefficient = toFloat(r, "total_coefficient");
-				m.CurveCoefficient = toFloat(r, "curve_coefficient");
-				MasterData.UnitCharacterExpData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				TotalCoefficient = toFloat(r, "total_coefficient"),
+				CurveCoefficient = toFloat(r, "curve_coefficient"),
+			}, m => m.Id);
 			break;
 		case "m_unit_plus_fusion":
 			// A single row; the table may be empty.
@@ -479,12 +389,7 @@ public class OfflineDatabase
 			}
 			break;
 		case "m_premium_inheritance":
-			MasterData.PremiumInheritanceData = new Dictionary<int, m_premium_inheritance>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_premium_inheritance m = new m_premium_inheritance(r);
-				MasterData.PremiumInheritanceData[m.Id] = m;
-			}
+			MasterData.PremiumInheritanceData = load(rows, r => new m_premium_inheritance(r), m => m.Id);
 			break;
 		case "m_premium_inheritance_legend":
 			// Keyed by ability id, then by the row's rare.
@@ -492,79 +397,49 @@ public class OfflineDatabase
 			foreach (DataRow r in rows.Rows)
 			{
 				m_premium_inheritance m = new m_premium_inheritance(r);
-				if (!MasterData.PremiumInheritanceLegendData.ContainsKey(m.Id))
-				{
-					MasterData.PremiumInheritanceLegendData.Add(m.Id, new Dictionary<int, m_premium_inheritance>());
-				}
-				MasterData.PremiumInheritanceLegendData[m.Id][toInt(r, "rare")] = m;
+				entry(MasterData.PremiumInheritanceLegendData, m.Id)[toInt(r, "rare")] = m;
 			}
 			break;
 		case "m_unit_over_fusion":
-			MasterData.UnitOverFusionData = new Dictionary<int, m_unit_over_fusion>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.UnitOverFusionData = load(rows, r => new m_unit_over_fusion
 			{
-				m_unit_over_fusion m = new m_unit_over_fusion();
-				m.Id = toInt(r, "id");
-				m.UpHP = toInt(r, "up_hp");
-				m.UpStr = toInt(r, "up_str");
-				m.UpAgi = toInt(r, "up_agi");
-				m.UpInt = toInt(r, "up_int");
-				m.UpLuk = toInt(r, "up_luk");
-				m.Gil = toInt(r, "gil");
-				m.Mat = toIntList(r, "mat");
-				MasterData.UnitOverFusionData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				UpHP = toInt(r, "up_hp"),
+				UpStr = toInt(r, "up_str"),
+				UpAgi = toInt(r, "up_agi"),
+				UpInt = toInt(r, "up_int"),
+				UpLuk = toInt(r, "up_luk"),
+				Gil = toInt(r, "gil"),
+				Mat = toIntList(r, "mat"),
+			}, m => m.Id);
 			break;
 		case "m_unit_weapon_recipe":
-			MasterData.UnitWeaponRecipeData = new Dictionary<int, m_unit_recipe>();
-			foreach (DataRow r in rows.Rows)
-			{
-				m_unit_recipe m = new m_unit_recipe();
-				m.Id = toInt(r, "id");
-				m.RecipeID = toIntList(r, "recipe_id");
-				MasterData.UnitWeaponRecipeData[m.Id] = m;
-			}
+			MasterData.UnitWeaponRecipeData = load(rows, r => new m_unit_recipe { Id = toInt(r, "id"), RecipeID = toIntList(r, "recipe_id") }, m => m.Id);
 			break;
 		case "m_recipe_alchemy":
-			MasterData.RecipeAlchemyData = new Dictionary<int, m_recipe_alchemy>();
-			foreach (DataRow r in rows.Rows)
+			MasterData.RecipeAlchemyData = load(rows, r => new m_recipe_alchemy
 			{
-				m_recipe_alchemy m = new m_recipe_alchemy();
-				m.Id = toInt(r, "id");
-				m.Title = toStr(r, "title");
-				m.ResKind = toInt(r, "res_kind");
-				m.ResID = toInt(r, "res_id");
-				m.ResParam = toInt(r, "res_param");
-				m.BaseParam = toInt(r, "base_param");
-				m.ElementCost = toIntList(r, "element_cost");
-				m.EnableCount = toInt(r, "enable_count");
-				m.MatID = toIntList(r, "mat_id");
-				m.MatKind = toIntList(r, "mat_kind");
-				m.MatParam = toIntList(r, "mat_param");
-				MasterData.RecipeAlchemyData[m.Id] = m;
-			}
+				Id = toInt(r, "id"),
+				Title = toStr(r, "title"),
+				ResKind = toInt(r, "res_kind"),
+				ResID = toInt(r, "res_id"),
+				ResParam = toInt(r, "res_param"),
+				BaseParam = toInt(r, "base_param"),
+				ElementCost = toIntList(r, "element_cost"),
+				EnableCount = toInt(r, "enable_count"),
+				MatID = toIntList(r, "mat_id"),
+				MatKind = toIntList(r, "mat_kind"),
+				MatParam = toIntList(r, "mat_param"),
+			}, m => m.Id);
 			break;
 		case "m_recipe_alchemy_kill_count":
-			foreach (DataRow r in rows.Rows)
-			{
-				int id = toInt(r, "recipe_id");
-				if (MasterData.RecipeAlchemyData.ContainsKey(id))
-				{
-					MasterData.RecipeAlchemyData[id].EnableCount = toInt(r, "enable_count");
-				}
-			}
+			update(MasterData.RecipeAlchemyData, rows, r => toInt(r, "recipe_id"), (r, m) => m.EnableCount = toInt(r, "enable_count"));
 			break;
 		case "u_character":
-			MenuCommon.UserUnit.PossData.Clear();
-			foreach (DataRow r in rows.Rows)
-			{
-				u_character chara = new u_character(toDictionary(r));
-				MenuCommon.UserUnit.PossData[chara.Id] = chara;
-			}
+			fill(MenuCommon.UserUnit.PossData, rows, r => new u_character(toDictionary(r)), m => m.Id);
 			break;
 		case "u_item":
-			MenuCommon.UserItem.PossData.Clear();
-			foreach (DataRow r in rows.Rows)
+			fill(MenuCommon.UserItem.PossData, rows, r =>
 			{
 				u_item item = new u_item(toDictionary(r));
 				// The gears and the learnt additions are kept as comma lists ("5,,7" for slots 0 and 2).
@@ -574,26 +449,14 @@ public class OfflineDatabase
 					item.Gear[i] = gears[i].Length == 0 ? (int?)null : Convert.ToInt32(gears[i], CultureInfo.InvariantCulture);
 				}
 				item.LearningAdditional = toIntList(r, "additional");
-				MenuCommon.UserItem.PossData[item.Id] = item;
-			}
+				return item;
+			}, m => m.Id);
 			break;
 		case "u_weapon_kill_count":
-			foreach (DataRow r in rows.Rows)
-			{
-				string id = toStr(r, "weapon_id");
-				if (MenuCommon.UserItem.PossData.ContainsKey(id))
-				{
-					MenuCommon.UserItem.PossData[id].KillCount = toInt(r, "count");
-				}
-			}
+			update(MenuCommon.UserItem.PossData, rows, r => toStr(r, "weapon_id"), (r, m) => m.KillCount = toInt(r, "count"));
 			break;
 		case "u_stock":
-			MenuCommon.UserItem.Stock.Clear();
-			foreach (DataRow r in rows.Rows)
-			{
-				u_stock stock = new u_stock(toDictionary(r));
-				MenuCommon.UserItem.Stock[stock.Id] = stock;
-			}
+			fill(MenuCommon.UserItem.Stock, rows, r => new u_stock(toDictionary(r)), m => m.Id);
 			break;
 		case "u_gilgamesh":
 			// Keyed by the item id, then by the weapon kind, as online.
@@ -602,11 +465,7 @@ public class OfflineDatabase
 			foreach (DataRow r in rows.Rows)
 			{
 				u_gilgamesh gil = new u_gilgamesh(r);
-				if (!MenuCommon.UserUnit.Mastery.ContainsKey(gil.Id))
-				{
-					MenuCommon.UserUnit.Mastery[gil.Id] = new Dictionary<int, u_gilgamesh>();
-				}
-				MenuCommon.UserUnit.Mastery[gil.Id][gil.Weapon] = gil;
+				entry(MenuCommon.UserUnit.Mastery, gil.Id)[gil.Weapon] = gil;
 				u_gilgamesh.AllMasteryNum++;
 			}
 			break;
@@ -616,23 +475,14 @@ public class OfflineDatabase
 			foreach (DataRow r in rows.Rows)
 			{
 				string memoria_id = toStr(r, "memoria_id");
-				if (!MenuCommon.UserUnit.JobSkillLv.ContainsKey(memoria_id))
-				{
-					MenuCommon.UserUnit.JobSkillLv.Add(memoria_id, new Dictionary<int, int>());
-				}
-				MenuCommon.UserUnit.JobSkillLv[memoria_id][toInt(r, "skill_id")] = toInt(r, "lv");
+				entry(MenuCommon.UserUnit.JobSkillLv, memoria_id)[toInt(r, "skill_id")] = toInt(r, "lv");
 				MenuCommon.UserUnit.JobSkillLvDataCount++;
 			}
 			break;
 		case "u_pictlogica":
 			// Every board of the offline version has its row (record -1 when never cleared), and
 			// PicrossMain.SaveOfflineData updates the entry of the board played.
-			MenuCommon.PlateDataDict.Clear();
-			foreach (DataRow r in rows.Rows)
-			{
-				PlateData plate = new PlateData(toDictionary(r));
-				MenuCommon.PlateDataDict[plate.DispId] = plate;
-			}
+			fill(MenuCommon.PlateDataDict, rows, r => new PlateData(toDictionary(r)), m => m.DispId);
 			break;
 		case "u_user":
 			foreach (DataRow r in rows.Rows)
@@ -802,13 +652,60 @@ public class OfflineDatabase
 		return new List<m_unit_leader_skill_replace_text>(sorted.Values);
 	}
 
-	static m_unit_material_gear findGear(int material_id)
+	// The rows of a table as a dictionary, each keyed by its own id.
+	static Dictionary<int, T> load<T>(DataTable rows, Func<DataRow, T> make, Func<T, int> key)
 	{
-		if (MasterData.UnitMaterialData.ContainsKey(material_id))
+		Dictionary<int, T> ret = new Dictionary<int, T>();
+		fill(ret, rows, make, key);
+		return ret;
+	}
+
+	// Refills a dictionary kept in place with the rows of a table.
+	static void fill<K, T>(IDictionary<K, T> data, DataTable rows, Func<DataRow, T> make, Func<T, K> key)
+	{
+		data.Clear();
+		foreach (DataRow r in rows.Rows)
 		{
-			return MasterData.UnitMaterialData[material_id].GearData;
+			T m = make(r);
+			data[key(m)] = m;
 		}
-		return null;
+	}
+
+	// Hands each row to the entry its key column names; a row of no entry is passed over.
+	static void update<K, T>(IDictionary<K, T> data, DataTable rows, Func<DataRow, K> key, Action<DataRow, T> set)
+	{
+		foreach (DataRow r in rows.Rows)
+		{
+			T m;
+			if (data.TryGetValue(key(r), out m))
+			{
+				set(r, m);
+			}
+		}
+	}
+
+	// The entry of a key, added empty when missing.
+	static V entry<K, V>(IDictionary<K, V> data, K key) where V : new()
+	{
+		V ret;
+		if (!data.TryGetValue(key, out ret))
+		{
+			ret = new V();
+			data.Add(key, ret);
+		}
+		return ret;
+	}
+
+	// Hands each row to the gear of the material its id names, when the material has one.
+	static void updateGear(DataTable rows, Action<DataRow, m_unit_material_gear> set)
+	{
+		update(MasterData.UnitMaterialData, rows, r => toInt(r, "id"), (r, m) =>
+		{
+			if (m.GearData != null)
+			{
+				set(r, m.GearData);
+			}
+		});
 	}
 
 	//== 列の読み取り ==

@@ -4,11 +4,13 @@ using UnityEngine;
 /// <summary>
 /// Downloads the master data of the offline version (offline/get_master) for OfflineConvert. The
 /// reply holds the rows of each local master table (objects keyed by column name), which are
-/// stored in MasterData as the offline start reads them back from the local database.
+/// stored in MasterData as the offline start reads them back from the local database
+/// (Offline_getuser: the same for the user tables).
 /// </summary>
 public class Offline_getmaster : API_ActionBase
 {
-	public static string URL { get { return DefineURL.ServerURL + "offline/get_master"; } }
+	protected virtual string path { get { return "offline/get_master"; } }
+	protected virtual string[] tables { get { return OfflineDatabase.MasterTables; } }
 
 	private API_Access apiAccessor = null;
 	private OfflineConvert offlineConvert;
@@ -20,15 +22,20 @@ public class Offline_getmaster : API_ActionBase
 		{
 			apiAccessor = gameObject.AddComponent<API_Access>();
 		}
-		apiAccessor.StartAccess(URL, new Dictionary<string, object>(), fetchSuccess, fetchFailure, isStartIndicator : true);
+		apiAccessor.StartAccess(DefineURL.ServerURL + path, new Dictionary<string, object>(), fetchSuccess, fetchFailure, isStartIndicator : true);
 	}
 
 	private void fetchSuccess(Dictionary<string, object> ret_data)
 	{
-		OfflineDatabase.storeReply(ret_data, OfflineDatabase.MasterTables);
-		Utility.Log("Offline_getmaster: " + MasterData.UnitCharacterData.Count + " memoria");
-		offlineConvert.finishFetchMaster();
+		OfflineDatabase.storeReply(ret_data, tables);
+		finish(offlineConvert);
 		Destroy(gameObject);
+	}
+
+	protected virtual void finish(OfflineConvert convert)
+	{
+		Utility.Log("Offline_getmaster: " + MasterData.UnitCharacterData.Count + " memoria");
+		convert.finishFetchMaster();
 	}
 
 	private void fetchFailure(Dictionary<string, object> ret_data)

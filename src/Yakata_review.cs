@@ -4,27 +4,33 @@ using UnityEngine;
 
 /// <summary>
 /// Asks the server for the address of the mission's review page; opening it clears the mission.
+/// (Yakata_thanks: the same for the thanks page.)
 /// </summary>
 public class Yakata_review : API_ActionBase
 {
-	static string YAKATA_REVIEW { get { return DefineURL.ServerURL + "yakata/review"; } }
+	protected virtual string path { get { return "yakata/review"; } }
 
-	Menu_YakataQuest mMenu;
+	protected Menu_YakataQuest mMenu;
 
 	public void startGet(Menu_YakataQuest menu)
 	{
 		mMenu = menu;
 		startIndicator();
 		MainMenuScript.dispMenuInputMask();
-		gameObject.AddComponent<API_Access>().StartAccess(YAKATA_REVIEW, null, getSuccess, getFailure);
+		gameObject.AddComponent<API_Access>().StartAccess(DefineURL.ServerURL + path, null, getSuccess, getFailure);
 	}
 
 	void getSuccess(Dictionary<string, object> ret_data)
 	{
 		endIndicator();
 		MainMenuScript.closeMenuInputMask();
-		mMenu.finishReview(Convert.ToString(ret_data["url"]));
+		finish(Convert.ToString(ret_data["url"]));
 		Destroy(gameObject);
+	}
+
+	protected virtual void finish(string url)
+	{
+		mMenu.finishReview(url);
 	}
 
 	void getFailure(Dictionary<string, object> ret_data)

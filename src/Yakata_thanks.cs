@@ -1,43 +1,12 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
 /// <summary>
 /// Asks the server for the address of the mission's thanks page; opening it clears the mission.
 /// </summary>
-public class Yakata_thanks : API_ActionBase
+public class Yakata_thanks : Yakata_review
 {
-	static string YAKATA_THANKS { get { return DefineURL.ServerURL + "yakata/thanks"; } }
+	protected override string path { get { return "yakata/thanks"; } }
 
-	Menu_YakataQuest mMenu;
-
-	public void startGet(Menu_YakataQuest menu)
+	protected override void finish(string url)
 	{
-		mMenu = menu;
-		startIndicator();
-		MainMenuScript.dispMenuInputMask();
-		gameObject.AddComponent<API_Access>().StartAccess(YAKATA_THANKS, null, getSuccess, getFailure);
-	}
-
-	void getSuccess(Dictionary<string, object> ret_data)
-	{
-		endIndicator();
-		MainMenuScript.closeMenuInputMask();
-		mMenu.finishSQMKCheck(Convert.ToString(ret_data["url"]));
-		Destroy(gameObject);
-	}
-
-	void getFailure(Dictionary<string, object> ret_data)
-	{
-		endIndicator();
-		MainMenuScript.closeMenuInputMask();
-		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error], Vector2.zero, gameObject, "retry", "リトライ", null, null, "いいえ");
-	}
-
-	void retry()
-	{
-		SoundDrv.PlaySe("se1001");
-		Utility.HideUtilityWindow();
-		startGet(mMenu);
+		mMenu.finishSQMKCheck(url);
 	}
 }

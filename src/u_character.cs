@@ -563,7 +563,12 @@ namespace Master
 		/// <summary>True when the name contains every word (empty words are skipped).</summary>
 		public bool checkSearch(List<string> words)
 		{
-			string name = getName();
+			return containsWords(getName(), words);
+		}
+
+		// The same check for an item's name (u_item.checkSearch).
+		internal static bool containsWords(string name, List<string> words)
+		{
 			foreach (string word in words)
 			{
 				if (!string.IsNullOrEmpty(word) && name.IndexOf(word, StringComparison.OrdinalIgnoreCase) < 0)

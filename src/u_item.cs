@@ -482,15 +482,7 @@ namespace Master
 		/// <summary>True when the name contains every word (empty words are skipped).</summary>
 		public bool checkSearch(List<string> words)
 		{
-			string name = getItemName();
-			foreach (string word in words)
-			{
-				if (!string.IsNullOrEmpty(word) && name.IndexOf(word, StringComparison.OrdinalIgnoreCase) < 0)
-				{
-					return false;
-				}
-			}
-			return true;
+			return u_character.containsWords(getItemName(), words);
 		}
 
 		/// <summary>

@@ -3,26 +3,15 @@ using UnityEngine;
 /// <summary>
 /// 必殺技の選択: 選択肢のボタン入力を待つ (状態 0 未入力, 1 入力済み)
 /// </summary>
-public class HissatuInput : MonoBehaviour
+public class HissatuInput : ChoiceInput
 {
-	private int mState;
-	private int mSelectId = -1;
 	private Camera mCamera;
 
 	public void Initialize(Camera camera)
 	{
 		mCamera = camera;
-		mState = 0;
-		mSelectId = -1;
+		Initialize();
 	}
 
-	// ボタン (id は選んだ番号)
-	public void OnSelect(int id)
-	{
-		mSelectId = id;
-		mState = 1;
-	}
-
-	public int GetState(){ return mState; }
 	public int GetPlayHissatuId(){ return mSelectId; }
 }

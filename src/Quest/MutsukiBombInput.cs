@@ -1,28 +1,15 @@
-using UnityEngine;
-
 /// <summary>
 /// ボムの種類の選択: 選択肢のボタン入力を待つ (状態 0 未入力, 1 入力済み)
 /// </summary>
-public class MutsukiBombInput : MonoBehaviour
+public class MutsukiBombInput : ChoiceInput
 {
-	private int mState;
-	private int mSelectId = -1;
 	private int mCharaId;
 
 	public void Initialize(int charaId)
 	{
 		mCharaId = charaId;
-		mState = 0;
-		mSelectId = -1;
+		Initialize();
 	}
 
-	// ボタン (id は選んだ番号)
-	public void OnSelect(int id)
-	{
-		mSelectId = id;
-		mState = 1;
-	}
-
-	public int GetState(){ return mState; }
 	public int GetInputId(){ return mSelectId; }
 }

@@ -1,26 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// 忍術の選択: 選択肢のボタン入力を待つ (状態 0 未入力, 1 入力済み)
 /// </summary>
-public class NinjutsuInput : MonoBehaviour
+public class NinjutsuInput : ChoiceInput
 {
-	private int mState;
-	private int mSelectId = -1;
-
-	public void Initialize()
-	{
-		mState = 0;
-		mSelectId = -1;
-	}
-
-	// ボタン (id は選んだ番号)
-	public void OnSelect(int id)
-	{
-		mSelectId = id;
-		mState = 1;
-	}
-
-	public int GetState(){ return mState; }
 	public int GetPlayNinjutsuId(){ return mSelectId; }
 }
