@@ -1635,6 +1635,10 @@ public class BattleController : MonoBehaviour
 
     public void SetMultiClear() {
         mIsNext = true;
+        // The wave ends without a turn end, and the queues were emptied with it: what is left of
+        // this client's actions goes, and the next turn's TurnEndUpdate goes on from here.
+        ResetStack();
+        mIsPlayEndPhase = true;
         mIsActive = false;
         mTurnEndStat = eEndPhase.none;
     }
@@ -2366,6 +2370,8 @@ public class BattleController : MonoBehaviour
             // clients through the server. Otherwise end this client's phase at once.
             if (enable)
             {
+                // One C entry per attack queued, as each attack takes one; the marker takes the last.
+                for (Action a = startAction; a != null; a = a.nextAction) if (a.actionType == ActionType.attack) pffNet.AddQueuePlayerC(myID, ePffmpAction.Normal, PhotonTargets.AllViaServer);
                 BattleCommon.EntryBattleController(null, null, 
                     BattleController.ActionType.multiNextPlayer, 1f, null, false);
                 pffNet.AddQueuePlayerC(myID, ePffmpAction.Normal, PhotonTargets.AllViaServer);

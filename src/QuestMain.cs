@@ -1278,12 +1278,16 @@ public partial class QuestMain : MonoBehaviour {
                     if(mMultiPhaseInit != nPhase)
                     {
                         gobjBattleMain.GetComponent<BattleController>().InitMultiOtherParty();
+                        // A later wave was set by NextInit; the first one ends in the start sequence.
+                        if (mIsStart) multiMgr.SetPhaseEnd(multiMgr.myPlayerID);
                         mMultiPhaseInit = nPhase;
                     }
                     MultiMainUpdate();
                     break;
 
                 case PffMultiPlay.ePffmpPhase.BattleStartEnemy:
+                    // The enemies' start was set with the players' (StartSet): this client ends the phase.
+                    if (mMultiPhaseInit != nPhase) multiMgr.SetPhaseEnd(multiMgr.myPlayerID);
                     mMultiPhaseInit = nPhase;
                     MultiMainUpdate();
                     break;
@@ -1294,6 +1298,8 @@ public partial class QuestMain : MonoBehaviour {
 
                 case PffMultiPlay.ePffmpPhase.MementSelect:
                     mMultiPhaseInit = nPhase;
+                    // When the selection time runs out, this client keeps the memento in force.
+                    if (multiMgr.timeoutManager.IsTimeout() && !multiMgr.IsPhaseEnd) multiMgr.SetPhaseEnd(multiMgr.myPlayerID);
                     // Any client may advance from memento selection once all have ended it.
                     if (multiMgr.IsPhaseEndAll())
                     {
@@ -1784,6 +1790,8 @@ public partial class QuestMain : MonoBehaviour {
                     gobjBattleMain.GetComponent<BattleMain>().StartSet();
                     gobjBreakGauge.GetComponent<BreakGauge>().ResumeBreakCheck();
                     mStartStat = 3;
+                    // The players' battle start is set: this client's BattleStartPlayer ends.
+                    if (GameResData.questData.isMulti) PffMultiPlay.PffmpManager.GetPffmpManager().SetPhaseEnd(PffMultiPlay.PffmpManager.MyPlayerID);
                     
                     // A continue made after the last save, such as saved 1 with current 2, is
                     // applied now. Turn resets to 1 and the new count is stored first so this runs
@@ -2208,6 +2216,8 @@ public partial class QuestMain : MonoBehaviour {
                         gobjBattleMain.GetComponent<BattleController>().SetActiveReq(true, true);
 
                         gobjPlayerCharaController.GetComponent<PlayerCharaController>().StartFirstSkill();
+                        // Co-op: the enemies' first actions close this client's PreemptiveEnemy.
+                        if (GameResData.questData.isMulti) gobjEnemyCharaController.GetComponent<EnemyController>().SetMultiPhaseEntry();
 
                         mResultStatus = eMainResultState.FirstActionWait;
                     }
@@ -2800,7 +2810,8 @@ public partial class QuestMain : MonoBehaviour {
         else
         {
             //パズル終了時の処理
-            if (prs.isClearable)
+            // (co-op: also when the puzzle time ran out, with the board as it stands)
+            if (prs.isClearable || gameObject.GetComponent<QuestionController>().IsTimeOut())
             {
                 //クリアフラグ立ててリザルト画面まで
                 MenuButtonEnable(false);

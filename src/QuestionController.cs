@@ -155,6 +155,11 @@ public class QuestionController : MonoBehaviour
 		mIsTimeOut = true;
 	}
 
+	public bool IsTimeOut()
+	{
+		return mIsTimeOut;
+	}
+
 	/// <summary>
 	/// Clear: counts the lines that light up.
 	/// </summary>

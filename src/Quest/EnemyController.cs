@@ -300,6 +300,26 @@ public class EnemyController : MonoBehaviour
 			if (!e.mIsLive || e.mIsTransparency) continue;
 			if (e.IsEnabledOperation() && e.UpdateOperation_AttackEntry(gobjEnemys, e.IsTurnAbility())) continue;
 			BattleCommon.EntryBattleController(e.gameObject, null, BattleController.ActionType.attack);
+			// 協力: 攻撃も 1 件ずつ敵の列に積む (オペレーションは Enemy が積む)
+			if (GameResData.questData.isMulti) PffMultiPlay.PffmpManager.GetPffmpManager().AddQueueEnemy(PffMultiPlay.PffmpManager.MyPlayerID, e.GetId());
+		}
+		if (GameResData.questData.isMulti) SetMultiPhaseEntry();
+	}
+
+	// 協力: この端末の敵の行動 (敵の列) を印 (multiNext) で締めて動かす。行動が無ければこの端末のフェーズを終える
+	public void SetMultiPhaseEntry()
+	{
+		PffMultiPlay.PffmpManager pffmp = PffMultiPlay.PffmpManager.GetPffmpManager();
+		if (pffmp.CountLocalQueueEnemy > 0)
+		{
+			BattleCommon.EntryBattleController(null, null, BattleController.ActionType.multiNext, 1f, null);
+			pffmp.AddQueueEnemy(pffmp.myPlayerID, 0);
+			BattleCommon.StartBattleController();
+		}
+		else
+		{
+			pffmp.ClearActiveClient();
+			pffmp.SetPhaseEnd(pffmp.myPlayerID);
 		}
 	}
 
@@ -310,7 +330,7 @@ public class EnemyController : MonoBehaviour
 	}
 
 	public void TurnStateUpdate(){ foreach (Enemy e in Enemies()) e.TurnStateUpdate(); }
-	public void TurnEndOperation(){ foreach (Enemy e in Enemies()) e.UpdateOperation_TurnEnd(gobjEnemys); }
+	public void TurnEndOperation(){ foreach (Enemy e in Enemies()) e.UpdateOperation_TurnEnd(gobjEnemys); if (GameResData.questData.isMulti) SetMultiPhaseEntry(); }
 	public void TurnEndLateOperation(){ foreach (Enemy e in Enemies()) e.UpdateOperation_TurnEndLate(gobjEnemys); }
 	public void SetEndPhase(){ foreach (Enemy e in Enemies()) e.SetEndPhase(); }
 	public bool IsEndPhaseEnd(){ foreach (Enemy e in Enemies()) if (!e.IsEndPhaseEnd()) return false; return true; }

@@ -530,4 +530,198 @@ public class MultiPlayTests : IDisposable
 		Assert.Equal("room7", Request("multiplay/close").Fields["room_id"]);
 		Assert.Equal("3", Request("multiplay/close").Fields["master_id"]);
 	}
+
+	// ---- the co-op battle in the quest scene ----
+
+	// What the lobby leaves for the quest scene: one member (atk 100, HP 500) against waves of one
+	// monster each (HP given); the master tables the download brings, empty (as QuestTests sets a
+	// quest up), with the four mementos at their plain rates.
+	static Dictionary<System.Reflection.PropertyInfo, object> CoopQuest(params int[] waveHp)
+	{
+		var saved = new Dictionary<System.Reflection.PropertyInfo, object>();
+		foreach (var p in typeof(MasterData).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+		{
+			if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
+			saved[p] = p.GetValue(null);
+			p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+		}
+		MasterData.BattlePictlogicaData = null;
+		MasterData.PictNgQuestionData = null;
+		MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+		MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
+		MasterData.UnitMonsterData[1] = new m_unit_monster { Id = 1, Atk = 10 };
+		for (int m = 1; m <= 4; m++) MasterData.BattleMementoData[m] = new m_battle_memento { AtkBonus = 100, MgcBonus = 100, HealBonus = 100, DefBonus = 100 };
+		MenuCommon.InitUserData(false);
+		QuestResData.resumeBattle = new ResumeData.BattleResume();
+		QuestResData.resumeQuest = new ResumeData.QuestResume();
+		QuestResData.partyBonus = new QuestResData.PartyBonusData();
+		QuestResData.leaderId = 0;
+		GameResData.PlayerWorkInit();
+		GameResData.questData = new GameResData.QuestData(waveHp.Length);
+		GameResData.questData.isMulti = true;
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
+		{
+			GameResData.CharaStatus st = GameResData.player[i];
+			st.Initialize();
+			st.enable = i == 0;
+			st.cid = st.masterId = st.enable ? 1 : -1;
+			st.jobId = st.enable ? 0 : -1;
+			st.lv = 1;
+			st.hp = st.maxHp = 500;
+			st.atk = st.strength = st.baseStr = 100;
+		}
+		CharacterLoader.LoadRequestAll(0);
+		GameResData.leaderSkill = new GameResData.LeaderSkillBonus();
+		GameResData.leaderSkill.Initialize();
+		LeaderSkill.CheckSkillAwake(false);
+		GameResData.questMonsterDataList = new List<GameResData.QuestMonsterParam>();
+		GameResData.enemyPosData = new List<GameResData.EnemyPositionData> { new GameResData.EnemyPositionData() };
+		GameResData.questBattleData = new GameResData.QuestBattleData[waveHp.Length];
+		for (int i = 0; i < waveHp.Length; i++)
+		{
+			GameResData.questMonsterDataList.Add(new GameResData.QuestMonsterParam { grapId = 1, name = "Mon", maxHp = waveHp[i], hp = waveHp[i] });
+			GameResData.questBattleData[i] = new GameResData.QuestBattleData();
+			GameResData.questBattleData[i].enemyId[0] = i;
+			GameResData.questBattleData[i].positionId[0] = 0;
+		}
+		return saved;
+	}
+
+	static void EndCoopQuest(Dictionary<System.Reflection.PropertyInfo, object> saved)
+	{
+		foreach (var p in saved) p.Key.SetValue(null, p.Value);
+		foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
+		GameResData.partyNum = 0;
+		GameResData.questBattleData = null;
+		GameResData.questData = new GameResData.QuestData(0);
+	}
+
+	// The quest scene of this client and, beside it, the other client's manager, whose player ends
+	// each phase as it comes (its party holds 800 HP).
+	PffmpManager CoopStart(out PffmpManager other)
+	{
+		SeqList.Opening.EntryLoading();
+		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening") && PhotonNetwork.isMessageQueueRunning);
+		other = Other();
+		other.SetParty(1, 800, "you", new int[] { 3 });
+		return PffmpManager.GetPffmpManager();
+	}
+
+	// Runs frames until the condition holds, the other player ending each phase it is given.
+	void Run(PffmpManager other, Func<bool> until, int seconds = 20)
+	{
+		mWorld.FramesUntil(() =>
+		{
+			if (!other.phaseManager.GetPlayer(1).isPhaseEnd) other.SetPhaseEnd(1);
+			return until();
+		}, seconds);
+	}
+
+	static QuestionController Puzzle()
+	{
+		QuestionController q = UnityEngine.Object.FindObjectOfType<QuestionController>();
+		return q != null && q.IsInputEnable() && !q.IsComplate() ? q : null;
+	}
+
+	static void Answer(QuestionController q)
+	{
+		PrsEditor.Prs_Play prs = q.prs;
+		for (int y = 0; y < prs.Height; y++)
+		{
+			for (int x = 0; x < prs.Width; x++) q.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? Analize.eAnalizeState.Nuri : Analize.eAnalizeState.Batu);
+		}
+	}
+
+	[Fact]
+	public void Battle_ACoopTurnRunsInTheSamePhaseOrderOnBothClientsUntilTheQuestClears()
+	{
+		Battle();
+		var saved = CoopQuest(150, 100);
+		try
+		{
+			PffmpManager other;
+			PffmpManager me = CoopStart(out other);
+			int[] otherEnemyHp = null;
+			other.SetActionResultEvent += (p, hp, enemy) => otherEnemyHp = enemy;
+			List<ePffmpPhase> mine = new List<ePffmpPhase>(), seen = new List<ePffmpPhase>();
+			Func<bool> record = () =>
+			{
+				if (mine.Count == 0 || mine[mine.Count - 1] != me.MyPhase) mine.Add(me.MyPhase);
+				if (seen.Count == 0 || seen[seen.Count - 1] != other.GetPhase(0)) seen.Add(other.GetPhase(0));
+				return false;
+			};
+
+			// Both reach the puzzle; the alliance HP is both parties' (500 + 800) on both sides.
+			Run(other, () => record() || me.MyPhase == ePffmpPhase.Puzzle && Puzzle() != null);
+			Assert.Equal(1300, HpController.GetMaxHp());
+			Assert.Equal(1300, other.allianceManager.hp);
+
+			// This player's answer: its attack is queued, handed out by the master and lands
+			// (100 of 150); the monster strikes back, and the next turn's memento selection comes.
+			Answer(Puzzle());
+			Run(other, () => record() || me.GetPhase(0) == ePffmpPhase.ActionPlayer && other.CountLocalQueuePlayerC > 0);
+			Assert.Equal(0, other.FetchQueuePlayerC().Owner);
+			Run(other, () => record() || mine.Contains(ePffmpPhase.TurnEnd) && me.MyPhase == ePffmpPhase.MementSelect);
+			Assert.Equal(50f, GameResData.enemy[0].hp);
+			Assert.Equal(50, otherEnemyHp[0]);
+			Assert.Equal(1290, HpController.GetNowHp());
+			// The hit's hate (30 a hit by default) is the same on both sides.
+			Assert.Equal(30, me.hateManager.hate[0]);
+			Assert.Equal(30, other.hateManager.hate[0]);
+			Run(other, () => record() || seen[seen.Count - 1] == ePffmpPhase.MementSelect);
+			Assert.Equal(mine, seen);
+			Assert.Equal(new[] { ePffmpPhase.Puzzle, ePffmpPhase.PrayEffect, ePffmpPhase.PreemptivePlayer, ePffmpPhase.PreemptiveEnemy, ePffmpPhase.PsEffectBeforeAction,
+				ePffmpPhase.JsEffectBeforeAction, ePffmpPhase.ActionPlayer, ePffmpPhase.ActionEnemy, ePffmpPhase.JsEffectAfterAction, ePffmpPhase.BattleEndEnemy,
+				ePffmpPhase.PsEffectAfterAction, ePffmpPhase.TurnEnd, ePffmpPhase.MementSelect }, mine.SkipWhile(p => p != ePffmpPhase.Puzzle));
+
+			// The second answer fells the monster: the master moves both clients to Clear, and
+			// the next wave starts both again from BattleStartPlayer; its fall clears the quest.
+			Run(other, () => Puzzle() != null && me.MyPhase == ePffmpPhase.Puzzle);
+			Answer(Puzzle());
+			Run(other, () => me.MyPhase == ePffmpPhase.Clear && other.GetPhase(0) == ePffmpPhase.Clear);
+			Assert.Equal(0, otherEnemyHp[0]);
+			Run(other, () => Puzzle() != null && me.MyPhase == ePffmpPhase.Puzzle && GameResData.enemy[0].hp == 100f);
+			Answer(Puzzle());
+			Run(other, () => me.MyPhase == ePffmpPhase.Clear && GameResData.enemy[0].hp == 0);
+			Run(other, () => UnityEngine.Object.FindObjectOfType<BattleController>().GetNowBattleId() == 2);
+			// A tap goes to the result, leaving the room.
+			mWorld.FramesUntil(() =>
+			{
+				Input.SetMouse(Vector3.zero, true);
+				Engine.Frame();
+				Input.SetMouse(Vector3.zero, false);
+				return GameWorld.Scenes.Contains("QuestClear");
+			});
+			Assert.False(PhotonNetwork.inRoom);
+		}
+		finally
+		{
+			EndCoopQuest(saved);
+		}
+	}
+
+	[Fact]
+	public void Battle_AnUnansweredPuzzleTimesOutAndTheTurnGoesOn()
+	{
+		Battle();
+		var saved = CoopQuest(150);
+		try
+		{
+			PffmpManager other;
+			PffmpManager me = CoopStart(out other);
+			Run(other, () => me.MyPhase == ePffmpPhase.Puzzle && Puzzle() != null);
+			QuestionController q = Puzzle();
+			Assert.InRange(me.timeoutManager.remainTime(), 14f, 15.01f);
+
+			// Its 15 seconds run out on both sides: input stops and this client's puzzle ends as it stands.
+			Run(other, () => me.MyPhase == ePffmpPhase.PrayEffect);
+			Assert.True(q.IsTimeOut());
+			Assert.False(q.IsInputEnable());
+			Assert.True(other.timeoutManager.IsTimeout());
+		}
+		finally
+		{
+			EndCoopQuest(saved);
+		}
+	}
 }
