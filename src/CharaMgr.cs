@@ -138,7 +138,7 @@ public partial class CharaMgr : MonoBehaviour {
 			// table entry 0 of each object is replaced.
 			CharacterLoader.CharaData charaData = CharacterLoader.GetData(mRequestId);
 			
-			if( charaData.baseMaterial == null ) return;
+			if( charaData == null || charaData.baseMaterial == null ) return;
 			if(gobjAnimList == null) return;
 			
 			mCharacterMaterial = charaData.baseMaterial;

@@ -46,6 +46,12 @@ public class Guest_GuestDragContents : MonoBehaviour
 
 	static float UserTitleNameWidth = 270.0f;
 
+	// normalItems: the parts of the normal view, wired in the plate's prefab (none when unwired).
+	void Awake()
+	{
+		if (normalItems == null) normalItems = new GameObject[0];
+	}
+
 	/// <summary>
 	/// Fills every widget of one reused plate from one guest. guestInfo and listIndex are stored
 	/// first because the click handlers and getGuestEquip read them later.

@@ -356,6 +356,17 @@ public partial class MainMenuScript : MonoBehaviour {
 			window.gameObject.SetActive( false );
 		}
 
+		// The footer's tab buttons, FooterButton + MenuType (wired in the scene).
+		for( int i = 0; i <= (int)MenuCommon.MenuType.Other; i++ ){
+			GameObject footerButton = mFooterObject.transform.Find( "FooterButton" + i ).gameObject;
+			footerButton.GetComponent<FooterMenuScript>().itemType = (MenuCommon.MenuType)i;
+			footerButton.GetComponent<UIButtonMessage>().functionName = "pushFooterButton";
+		}
+		// The quest info's next button (wired in the scene).
+		UIButtonMessage questNext = mQuestNextButtonObject.GetComponent<UIButtonMessage>();
+		questNext.target = gameObject;
+		questNext.functionName = "pushQuestNextButton";
+
 		// The periodic mail check of the footer's friend button.
 		newPart<Friend_MailCheck>( "Friend_MailCheck" );
 
@@ -550,6 +561,7 @@ public partial class MainMenuScript : MonoBehaviour {
 		m.mPartyPresetTabObject.SetActive( ( ui & MenuCommon.UI.PartyPresetTab ) != 0 );
 		m.mPremiumInfoButton.SetActive( ( ui & MenuCommon.UI.PremiumSkillInfo ) != 0 );
 		m.mMenuHelpButton.SetActive( ( ui & MenuCommon.UI.MenuHelp ) != 0 );
+		questNextButtonObject.SetActive( ( ui & MenuCommon.UI.QuestNextButton ) != 0 );
 
 		m.searchTextObject.SetActive( ( ui2 & MenuCommon.UI2.SearchBox ) != 0 );
 		jobSkillFilterObject.SetActive( ( ui2 & MenuCommon.UI2.JobSkillFilter ) != 0 );
@@ -644,6 +656,7 @@ public partial class MainMenuScript : MonoBehaviour {
 			}
 		}
 		QuestResData.leaderId = party.LeaderIndex;
+		SetQuestPartyStatus();
 		SetQuestBattleData();
 	}
 }

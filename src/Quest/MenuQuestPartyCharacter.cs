@@ -40,7 +40,8 @@ public class MenuQuestPartyCharacter : MonoBehaviour
 	// 止まる位置
 	public void SetPos(float x){ mTargetX = x; }
 
-	public bool IsLoadFinish(){ return mState != eState.Load || CharacterLoader.GetData(mResId) != null || mResId < 0; }
+	// CharacterLoader keeps a member's data by party slot, a support memoria's after the party's
+	public bool IsLoadFinish(){ return mState != eState.Load || mResId < 0 || CharacterLoader.GetData((mIsSupport ? GameResData.PLAYER_MAX : 0) + mIndex) != null; }
 	public void SetRun(){ mState = eState.Run; }
 	public bool IsWait(){ return mState == eState.Wait; }
 	public void SetOut(){ mState = eState.Out; }

@@ -18,8 +18,9 @@ public class BootTests : IDisposable
 		mWorld.Dispose();
 	}
 
-	[Fact]
-	public void BootsFromTitleToMainMenuWithMasterData()
+	// A first start with the master tables of each download phase: no user kept on the device
+	// (the save's path is fixed when UserData loads), the title, the user's name, the download.
+	void Boot(Action<int, Dictionary<string, object>> phaseTables)
 	{
 		mWorld.Reply("login/create", new Dictionary<string, object> { { "returnCode", 1 } });
 		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "name", "Tester" }, { "title", 0 } });
@@ -27,12 +28,9 @@ public class BootTests : IDisposable
 		for (int phase = 0; phase <= 4; phase++)
 		{
 			Dictionary<string, object> tables = new Dictionary<string, object>();
-			if (phase == 1) tables["m_unit_weapon"] = new object[] { Weapon(1, "Sword"), Weapon(2, "Rod") };
-			if (phase == 2) tables["m_player_lv"] = new object[] { Row(1, 0, 10), Row(2, 100, 11), Row(3, 300, 12) };
+			phaseTables(phase, tables);
 			mWorld.Reply("master/data/" + phase, new Dictionary<string, object> { { "returnData", tables } });
 		}
-
-		// A first start: no user kept on the device (the save's path is fixed when UserData loads).
 		File.Delete(UserData.SaveDataFileName);
 		SeqList.Title.EntryLoading();
 		mWorld.FramesUntil(() => GameObject.Find("StartButton") != null);
@@ -41,6 +39,16 @@ public class BootTests : IDisposable
 		GameObject.Find("NameInput").GetComponent<UIInput>().text = "Tester";
 		Program.Click("NameOKButton");
 		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("MainMenu"));
+	}
+
+	[Fact]
+	public void BootsFromTitleToMainMenuWithMasterData()
+	{
+		Boot((phase, tables) =>
+		{
+			if (phase == 1) tables["m_unit_weapon"] = new object[] { Weapon(1, "Sword"), Weapon(2, "Rod") };
+			if (phase == 2) tables["m_player_lv"] = new object[] { Row(1, 0, 10), Row(2, 100, 11), Row(3, 300, 12) };
+		});
 
 		Assert.Equal("Tester", MenuCommon.UserCore.UserName);
 		Assert.Equal("7", MenuCommon.UserCore.MasterDataVersion);
@@ -48,6 +56,42 @@ public class BootTests : IDisposable
 		Assert.Equal("Rod", MasterData.UnitWeaponData[2].Name);
 		Assert.Equal(3, MasterData.PlayerLvData.Count);
 		Assert.Equal(300, MasterData.PlayerLvData[3].Exp);
+	}
+
+	[Fact]
+	public void HomeScreenListsTheMapsAfterTheBoot()
+	{
+		List<string> errors = new List<string>();
+		Action<LogType, string> logged = (type, text) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Debug.MessageLogged += logged;
+		try
+		{
+			mWorld.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
+			mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+			// Two maps of normal quests (the second with two quests), in map order on the screen.
+			Boot((phase, tables) =>
+			{
+				if (phase == 0) tables["m_quest_r"] = new object[] { Quest(3, 20, 1, "Cave"), Quest(1, 10, 1, "Field"), Quest(2, 20, 2, "Cave") };
+			});
+			mWorld.FramesUntil(() => GameObject.Find("MapItem20") != null && !MainMenuScript.BodySceneChangeFlag);
+
+			Transform list = GameObject.Find("MapItem20").transform.parent;
+			Assert.Equal(2, list.childCount);
+			Assert.Equal("MapItem10", list.GetChild(0).name);
+			Assert.Equal("Cave", list.GetChild(1).Find("Title").GetComponent<UILabel>().text);
+			Assert.Equal(MenuCommon.MenuType.Quest, list.GetChild(1).GetComponent<MenuItemUtility>().type);
+			Engine.Frames(30);
+			Assert.Empty(errors);
+		}
+		finally
+		{
+			Debug.MessageLogged -= logged;
+		}
+	}
+
+	private static string[] Quest(int qid, int gid, int lv, string map)
+	{
+		return Row(qid, gid, lv, map, "Q" + qid, "", 5, 10, 1, 1, 1, 0, 0, "", 0);
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Analize;
+using Master;
 using UnityEngine;
 using Xunit;
 
@@ -48,16 +49,7 @@ public class QuestTests
 	// one monster each (HP given, 10 gil a wave); the master tables the download brings, empty.
 	static Dictionary<PropertyInfo, object> QuestFromMenu(params int[] waveHp)
 	{
-		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
-		foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
-		{
-			if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
-			saved[p] = p.GetValue(null);
-			p.SetValue(null, Activator.CreateInstance(p.PropertyType));
-		}
-		MasterData.BattlePictlogicaData = null;		// the default puzzle sizes
-		MasterData.PictNgQuestionData = null;
-		MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+		Dictionary<PropertyInfo, object> saved = EmptyMaster();
 		MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
 		MenuCommon.InitUserData(false);
 		QuestResData.resumeBattle = new ResumeData.BattleResume();
@@ -94,6 +86,23 @@ public class QuestTests
 		return saved;
 	}
 
+	// The master tables the download brings, empty (the previous ones are kept for EndQuest).
+	static Dictionary<PropertyInfo, object> EmptyMaster()
+	{
+		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
+		foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
+		{
+			if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
+			saved[p] = p.GetValue(null);
+			p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+		}
+		MasterData.BattlePictlogicaData = null;		// the default puzzle sizes
+		MasterData.PictNgQuestionData = null;
+		MasterData.BattleMementoData = null;		// the default heal rates
+		MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+		return saved;
+	}
+
 	// Puts back what the quest changed for the tests that follow (the master tables, the party).
 	static void EndQuest(Dictionary<PropertyInfo, object> saved)
 	{
@@ -124,37 +133,219 @@ public class QuestTests
 		}
 	}
 
-	[Fact]
-	public void QuestStart_RouteBattlesComeFromTheBattleMasterTheReplyBrings()
+	static Dictionary<string, object> D(params object[] kv)
 	{
-		using (new GameWorld())
+		Dictionary<string, object> d = new Dictionary<string, object>();
+		for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	// The main menu of a user past the tutorial, with the server's replies for its start.
+	static void MenuUser(GameWorld world)
+	{
+		MenuCommon.InitUserData(false);
+		MenuCommon.Tutorial2.Progress = 11;
+		MenuCommon.DispInitInformation = MenuCommon.DispDailyBonus = MenuCommon.DispFestaBonus = false;
+		Menu_CollaboRewardScript.RewardList = null;
+		Menu_PartyScript.IsEndless = Menu_PartyScript.IsExabattlia = Menu_PartyScript.IsChocoboDungeon = false;
+		for (int key = 0; key < 160; key++) MenuCommon.WindowTextDataDict[key] = MenuCommon.ActivityTextDataDict[key] = "text" + key;
+		world.Reply("exabattlia/check_open", D("returnCode", 9));
+		world.Reply("login_bonus/get", D("returnCode", 9));
+		world.Reply("mail/check", D("returnCode", 0));
+	}
+
+	// Waits until the menu takes a tap (no request or body change running), then taps.
+	static GameObject WhenIdle(GameWorld world, string name)
+	{
+		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(name) != null);
+		return GameObject.Find(name);
+	}
+
+	static void TapWhenIdle(GameWorld world, string name)
+	{
+		Assert.True(Program.Click(WhenIdle(world, name).name));
+	}
+
+	[Fact]
+	public void Job1_QuestListInfoGuestAndPartyToTheStartReplyAndTheBattle()
+	{
+		Dictionary<PropertyInfo, object> saved = null;
+		using (GameWorld world = new GameWorld())
 		{
+			try
+			{
+				saved = EmptyMaster();
+				MenuUser(world);
+				MenuCommon.UserCore.Stamina = MenuCommon.UserCore.StaminaMax = 10;
+				MenuCommon.UserCore.StaminaInterval = 600;
+				MasterData.QuestRData[1] = new m_quest { Qid = 1, Gid = 10, Lv = 1, GTitle = "Map", QTitle = "Q1", Stamina = 5 };
+				MasterData.QuestRData[2] = new m_quest { Qid = 2, Gid = 10, Lv = 2, GTitle = "Map", QTitle = "Q2", Stamina = 5 };
+				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1, Cid = 1, Gid = 1, DefWeapon = 1, StrMul = 1 };
+				MasterData.UnitWeaponData[1] = new m_unit_weapon { Id = 1, Str = 20, Hp = 50 };
+				MenuCommon.UserUnit.PossData["c1"] = new u_character { Id = "c1", Cid = 1, Lv = 1, Hp = 300, Str = 80 };
+				MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
+				world.Reply("quest/getbgid", D("bg_id", 3));
+				world.Reply("quest/getinfomation", D("quest", D("name", "Q2", "stamina", 5, "battle_num", 1, "text_op", "Go")));
+				world.Reply("guest/get_guest_user", D("returnCode", 1, "guests", new object[] {
+					D("uid", 2, "name", "G", "memoria", D("id", "g1", "cid", 1, "lv", 1, "hp", 200, "str", 40)) }));
+				// The start reply: the route (battle 12, then 11), its battle master and each wave's gil.
+				MasterData.BattleMonsterPositionData[1] = new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 };
+				string[] noElement = { "0", "0", "0", "0", "0", "0" };
+				world.Reply("quest/start", D("stamina", 5,
+					"battle_master", D("m_quest_battle", new object[] { D("bid", 11, "kind", 1, "monster0", 5, "position0", 4, "monster2", 6), D("bid", 12, "monster0", 5) },
+									   "m_unit_monster", new object[] { D("id", 5, "hp", 900, "atk", 7) }),
+					"dropData", D("questRoot", new[] { "12", "11" }, "dropData", new object[] { new object[0], new object[0] }, "dropSteal", new object[] { new object[0], new object[0] },
+								  "gilData", new[] { 10, 40 }, "eleData", new object[] { noElement, noElement })));
+
+				// The home screen lists the map; the map lists its quests, the quest shows its information.
+				SeqList.MainMenu.EntryLoading();
+				TapWhenIdle(world, "MapItem10");
+				TapWhenIdle(world, "QuestItem2");
+				TapWhenIdle(world, "mQuestNextButtonObject");
+				Assert.Equal(10, Menu_QuestScript.SelectMapID);
+				Assert.Equal(2, Menu_QuestScript.SelectQuestID);
+				Assert.Equal(5, Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().InfoData.Stamina);
+
+				// The guest, then the party's start: Quest_start's reply brings the battle and the stamina.
+				WhenIdle(world, "GuestItem0").SendMessage("guestClick");
+				WhenIdle(world, "Menu_Party");
+				MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, true);
+				QuestionController question = null;
+				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable(), 40);
+				Assert.Equal(5, MenuCommon.UserCore.Stamina);
+				Assert.Equal("Q2", GameResData.questData.questTitle);
+				// One wave a route entry, in route order; monster 6 has no master row, place 4 is unknown (place 1).
+				GameResData.QuestBattleData wave = GameResData.questBattleData[1];
+				Assert.Equal(2, GameResData.questBattleData.Length);
+				Assert.Equal(1, wave.kind);
+				Assert.Equal(40, wave.gil);
+				Assert.Equal(-1, wave.enemyId[2]);
+				Assert.Equal(10, GameResData.enemyPosData[wave.positionId[0]].x);
+
+				// The member's status: its own, with the default weapon's; the guest in slot 4.
+				Assert.Equal(350f, GameResData.player[0].maxHp);
+				Assert.Equal(100f, GameResData.player[0].atk);
+				Assert.Equal(1, GameResData.player[0].equipMainWeapon.id);
+				Assert.True(GameResData.player[4].enable);
+				Assert.Equal(250f, GameResData.player[4].maxHp);
+				Assert.Equal(900f, GameResData.enemy[0].hp);
+
+				// The battle runs: an answered puzzle lands the party's attack.
+				Answer(question);
+				world.FramesUntil(() => GameResData.enemy[0].hp < 900);
+			}
+			finally
+			{
+				EndQuest(saved);
+				Menu_GuestSelectScript.guestDataInit();
+			}
+		}
+	}
+
+	// The entries of the quest screen's list, in order.
+	static string[] ListNames()
+	{
+		Transform list = Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().itemParent.transform;
+		List<string> names = new List<string>();
+		foreach (Transform item in list) names.Add(item.name);
+		return names.ToArray();
+	}
+
+	[Fact]
+	public void QuestScreen_CategoriesOpenPeriodsEventEntriesCoOpAndDailyMission()
+	{
+		Dictionary<PropertyInfo, object> saved = null;
+		using (GameWorld world = new GameWorld())
+		{
+			try
+			{
+				saved = EmptyMaster();
+				MenuUser(world);
+				MenuCommon.UserCore.Rank = 30;
+				world.Reply("exabattlia/check_open", D("returnCode", 1, "retutnData", D("exa", D("bef", 0, "open_flg", 1), "chocobo", D("open_flg", 1))));
+				world.Reply("daily_quest/check", D("returnCode", 1, "state", 2));
+				DateTime now = DateTime.Now;
+				int today = now.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)now.DayOfWeek;
+				MasterData.QuestRData[1] = new m_quest { Gid = 10, Lv = 1, GTitle = "Field" };
+				MasterData.QuestSData[2] = new m_quest { Gid = 30, Lv = 1, GTitle = "Today", LimitedType = today };
+				MasterData.QuestSData[3] = new m_quest { Gid = 31, Lv = 1, GTitle = "Tomorrow", LimitedType = today % 7 + 1 };
+				MasterData.QuestSData[4] = new m_quest { Gid = 32, Lv = 1, GTitle = "Over", LimitedType = 9, LimitedEnd = now.AddDays(-1) };
+				MasterData.QuestSData[5] = new m_quest { Gid = 33, Lv = 1, GTitle = "Gil", LimitedType = 10 };
+				MasterData.QuestSData[6] = new m_quest { Gid = 34, Lv = 1, GTitle = "CoOp", MultiPlayerNum = 4 };
+				SeqList.MainMenu.EntryLoading();
+
+				// Normal: the open events, the daily and the other missions, then the normal maps.
+				WhenIdle(world, "MapItem10");
+				Assert.Equal(new[] { "MapItem-1", "MapItem-8", "MapItem-3", "MapItem-4", "MapItem10" }, ListNames());
+				// Special: today's map and the co-op group; the day's other maps and an ended period stay out.
+				MainMenuScript.MainMenuScriptObject.SendMessage("pushSpecialQuestModeTab");
+				WhenIdle(world, "MapItem30");
+				Assert.Equal(new[] { "MapItem30", "MapItem-7" }, ListNames());
+				Assert.Equal(34, GameObject.Find("MapItem-7").GetComponent<MultiQuestInfo>().multiQuestGroup);
+				MainMenuScript.MainMenuScriptObject.SendMessage("pushGilQuestModeTab");
+				WhenIdle(world, "MapItem33");
+				Assert.Equal(new[] { "MapItem33" }, ListNames());
+
+				// The daily mission entry shows the mission's banner in the state the check replies.
+				MainMenuScript.MainMenuScriptObject.SendMessage("pushNormalQuestModeTab");
+				TapWhenIdle(world, "MapItem-3");
+				DailyMissionBanner banner = Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().dailyMissionBanner;
+				world.FramesUntil(() => banner.gameObject.activeSelf);
+				Assert.Equal(Menu_DailyQuest.DailyQuestState.Accept, Menu_DailyQuest.State);
+				Assert.Equal("ミッション進行中", banner.BalloonLabel.text);
+				Assert.Empty(ListNames());
+			}
+			finally
+			{
+				EndQuest(saved);
+			}
+		}
+	}
+
+	[Fact]
+	public void PartyStatus_AbilitiesAddTheirBonusesAndShareOneCommandPerAbilityAndCount()
+	{
+		Dictionary<PropertyInfo, object> saved = EmptyMaster();
+		try
+		{
+			NewQuest();
 			MenuCommon.InitUserData(false);
-			Menu_PartyScript.IsEndless = Menu_PartyScript.IsExabattlia = Menu_PartyScript.IsChocoboDungeon = false;
-			MasterData.QuestBattleData = null;
-			MasterData.UnitMonsterData = null;
-			MasterData.BattleMonsterPositionData = new Dictionary<int, m_battle_monster_position> { { 1, new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 } } };
-			GameResData.questData = new GameResData.QuestData(0);
-			// Quest_start's reply: the battle master merged, the route set, the party re-read.
-			MasterData.updateBattleMaster(new Dictionary<string, object> {
-				{ "m_quest_battle", new[] {
-					new Dictionary<string, object> { { "bid", 11 }, { "gil", 40 }, { "kind", 1 }, { "element5", 2 }, { "monster0", 5 }, { "position0", 4 }, { "monster2", 6 } },
-					new Dictionary<string, object> { { "bid", 12 }, { "monster0", 5 } } } },
-				{ "m_unit_monster", new[] { new Dictionary<string, object> { { "id", 5 }, { "hp", 80 }, { "atk", 7 } } } } }, false);
-			GameResData.questData.rootId = new[] { "12", "11" };
+			Menu_PartyScript.IsChocoboDungeon = false;
+			Menu_GuestSelectScript.guestDataInit();
+			MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1, Cid = 1, Gid = 1, DefWeapon = 1, StrMul = 2 };
+			MasterData.UnitWeaponData[1] = new m_unit_weapon { Id = 1, Critical = 5 };
+			MasterData.UnitAbilityData[2001] = new m_unit_ability { Id = 2001, InvocCount = 3, StrRate = 10, Name = "Fire" };
+			MasterData.UnitAbilityData[2002] = new m_unit_ability { Id = 2002, Attr1 = 1, Def = 5, DefRate = 50 };
+			foreach (string id in new[] { "a", "b" })
+			{
+				MenuCommon.UserUnit.PossData[id] = new u_character { Id = id, Cid = 1, Hp = 100, Str = 100, Def = 10 };
+				MenuCommon.UserItem.PossData[id + "1"] = new u_item { Id = id + "1", Iid = 2001, Kind = 2, OwnerId = id, EquipSlot = 1 };
+			}
+			MenuCommon.UserItem.PossData["a2"] = new u_item { Id = "a2", Iid = 2002, Kind = 2, OwnerId = "a", EquipSlot = 2 };
+			u_user_party party = MenuCommon.UserUnit.getCurrentParty();
+			party.chara[0] = "a";
+			party.chara[1] = "b";
 			MainMenuScript.QuestPartyUpdate(false);
 
-			// One battle per route entry, in route order; monster 6 has no master row and stays out.
-			Assert.Equal(2, GameResData.questBattleData.Length);
-			GameResData.QuestBattleData wave = GameResData.questBattleData[1];
-			Assert.Equal(1, wave.kind);
-			Assert.Equal(40, wave.gil);
-			Assert.Equal(2, wave.element[5]);
-			Assert.Equal(80, GameResData.questMonsterDataList[wave.enemyId[0]].maxHp);
-			Assert.Equal(10, GameResData.enemyPosData[wave.positionId[0]].x);	// place 4 is unknown: place 1
-			Assert.Equal(-1, wave.enemyId[2]);
-			Assert.Equal(2, GameResData.questMonsterDataList.Count);
-			GameResData.questBattleData = null;
+			// Both carry Fire three times: one command for the party, a set slot each.
+			Assert.Single(GameResData.abilityDataList);
+			Assert.Equal("Fire", GameResData.player[1].abilityData[0].data.name);
+			Assert.Equal(3, GameResData.player[0].abilityData[0].invocSet);
+			// A passive ability adds its attribute and its defence, the rate on the whole defence.
+			Assert.False(GameResData.player[0].abilityData[1].isSet);
+			Assert.True(GameResData.player[0].abilityData[1].isEquip);
+			Assert.Equal(1, GameResData.player[0].atkAttribute[0]);
+			Assert.Equal(22.5f, GameResData.player[0].def);
+			// Str rate on the memoria's own str, then the job's multiplier: (100 + 10) * 2.
+			Assert.Equal(220f, GameResData.player[0].atk);
+			Assert.Equal(5, GameResData.player[0].critical);
+			Assert.Equal(3, QuestResData.equipAbilityNum);
+			Assert.False(GameResData.player[2].enable);
+			Assert.False(GameResData.player[4].enable);
+		}
+		finally
+		{
+			EndQuest(saved);
 		}
 	}
 
