@@ -31,6 +31,8 @@ public class Menu_Root : MonoBehaviour
 			go.transform.localScale = Vector3.one;
 			// Prefabs are blank here: the panel gets its script by name ("Exa_Top" -> Menu_ExaTop).
 			System.Type panel = System.Type.GetType(name == "Endless_Entrance" ? "Menu_EndlessTop" : "Menu_" + name.Replace("_", ""));
+			// The co-op panels ("Multi_Matching") live in their menu's namespace.
+			if (panel == null) panel = System.Type.GetType("MultiPlayMenu.Menu_" + name.Replace("_", ""));
 			if (panel != null && go.GetComponent(panel) == null) go.AddComponent(panel);
 			if (panel != null) SetUpScroll(go.GetComponent(panel));
 			if (name == "Exa_RankingMain")

@@ -324,6 +324,17 @@ public class MultiPlayTests : IDisposable
 	// The lobby of the main menu's co-op entry for a two-player quest.
 	Menu_MultiMatching Lobby()
 	{
+		CoopMenu();
+		Menu_QuestScript.SelectMapID = 5;
+		Menu_QuestScript.SelectQuestID = 1;
+		MainMenuScript.MainMenuScriptObject.SendMessage("pushMultiQuestNextButton");
+		mWorld.FramesUntil(() => GameObject.Find("Multi_Matching") != null);
+		return GameObject.Find("Multi_Matching").GetComponent<Menu_MultiMatching>();
+	}
+
+	// The main menu of a user past the tutorial, with the two-player co-op quest 77 (map 5, quest 1).
+	void CoopMenu()
+	{
 		MenuCommon.InitUserData(false);
 		MenuCommon.Tutorial2.Progress = 11;
 		MenuCommon.DispInitInformation = true;
@@ -354,15 +365,46 @@ public class MultiPlayTests : IDisposable
 		SeqList.MainMenu.EntryLoading();
 		mWorld.FramesUntil(() => GameObject.Find("MainMenu") != null);
 		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_Others") != null);
+	}
 
-		Menu_QuestScript.SelectMapID = 5;
-		Menu_QuestScript.SelectQuestID = 1;
-		MainMenuScript.MainMenuScriptObject.SendMessage("pushMultiQuestNextButton");
-		mWorld.FramesUntil(() => GameObject.Find("Multi_Matching") != null);
-		Menu_MultiMatching lobby = GameObject.Find("Multi_Matching").GetComponent<Menu_MultiMatching>();
-		// The panel holder starts a panel it shows.
-		lobby.SendMessage("OnStart");
-		return lobby;
+	// Taps name once the menu takes taps (no request or body change running).
+	void Tap(string name)
+	{
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && GameObject.Find(name) != null);
+		Assert.True(Program.Click(name));
+	}
+
+	[Fact]
+	public void Matching_TheHomeScreensCoopEntryGoesThroughInfoAndPartyToTheMatchingRequest()
+	{
+		CoopMenu();
+		MenuCommon.UserCore.Stamina = MenuCommon.UserCore.StaminaMax = 10;
+		MenuCommon.UserUnit.PossData["c1"] = new Master.u_character { Id = "c1", Cid = 1, Lv = 1 };
+		MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
+		mWorld.Reply("quest/getbgid", new Dictionary<string, object> { { "bg_id", 3 } });
+		mWorld.Reply("quest/getinfomation", new Dictionary<string, object> { { "quest", new Dictionary<string, object> { { "name", "co-op" }, { "stamina", 5 } } } });
+		try
+		{
+			// Special category: the co-op group, its quest, the info's next button, then the party's start.
+			MainMenuScript.MainMenuScriptObject.SendMessage("pushSpecialQuestModeTab");
+			Tap("MapItem-7");
+			Tap("QuestItem1");
+			Tap("mQuestNextButtonObject");
+			Assert.True(Menu_QuestScript.IsMultiSelect);
+			mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_Party") != null);
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, true);
+
+			// The lobby asks for the master server, then matches on the quest; no single-player start.
+			mWorld.FramesUntil(() => Request("multiplay/matching") != null);
+			Assert.NotNull(Request("multiplay/get_master_url"));
+			Assert.Equal("77", Request("multiplay/matching").Fields["qid"]);
+			Assert.Null(Request("quest/start"));
+		}
+		finally
+		{
+			MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+			Menu_QuestScript.IsMultiSelect = false;
+		}
 	}
 
 	// The party row the editor wires into the lobby as the list's template.
