@@ -304,6 +304,12 @@ public partial class MainMenuScript : MonoBehaviour {
 		foreach( string status in new[] { "Hp", "Str", "Int", "Agi", "Luk" } ){
 			plusFusionMatWindow.statusLabel.Add( plusFusionMatWindow.transform.Find( "Status/" + status ).GetComponent<UILabel>() );
 		}
+		// The gil-quest info page's six element icons, wired in its prefab.
+		GilQuestInfo gilQuestInfo = GilQuestInfomationManager.infoTemplate;
+		gilQuestInfo.elementObject = new List<GameObject>();
+		for( int i = 1; i <= 6; i++ ){
+			gilQuestInfo.elementObject.Add( gilQuestInfo.transform.Find( "Element" + i ).gameObject );
+		}
 		MenuCommon.isOffline = false;
 
 		// A new menu starts from a clean state: the statics outlive the previous menu scene.
@@ -366,6 +372,10 @@ public partial class MainMenuScript : MonoBehaviour {
 		UIButtonMessage questNext = mQuestNextButtonObject.GetComponent<UIButtonMessage>();
 		questNext.target = gameObject;
 		questNext.functionName = "pushQuestNextButton";
+		// The back button (wired in the scene).
+		UIButtonMessage back = mMenuBackButton.GetComponent<UIButtonMessage>();
+		back.target = gameObject;
+		back.functionName = "pushBackButton";
 
 		// The periodic mail check of the footer's friend button.
 		newPart<Friend_MailCheck>( "Friend_MailCheck" );

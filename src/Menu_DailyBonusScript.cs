@@ -218,6 +218,10 @@ public class Menu_DailyBonusScript : BodyMenuBase
     void Awake()
     {
         menuDailyBonusScriptObject = this.gameObject;
+        // The regular board's cumulative-day count, hidden on special boards (wired in the scene).
+        if (specialRemoveItems == null) specialRemoveItems = new List<GameObject> { totalDay.gameObject };
+        // The special boards' card loader (LoginBonusBgLoader), part of this scene.
+        if (LoginBonusBgLoader.thisObj == null) gameObject.AddComponent<LoginBonusBgLoader>();
     }
 
 	void Start()

@@ -15,10 +15,12 @@ public class Quest_getinfomation : API_ActionBase
 	private int mQuestId;
 	private bool mIsCheckCategorie;
 	private bool mIsDaily;
+	private Action<Menu_QuestScript.QuestInfomaton, List<Menu_QuestScript.QuestClearBonus>> mOnInfo;
 
-	// isCheckCategorie: 通常クエスト (霧以外), isDaily: デイリーから
-	public void startGet(Menu_QuestScript menu, bool isCheckCategorie, int mapId, int questId, bool isDaily = false)
+	// isCheckCategorie: 通常クエスト (霧以外), isDaily: デイリーから, onInfo: 画面を替えずに返事を渡す先
+	public void startGet(Menu_QuestScript menu, bool isCheckCategorie, int mapId, int questId, bool isDaily = false, Action<Menu_QuestScript.QuestInfomaton, List<Menu_QuestScript.QuestClearBonus>> onInfo = null)
 	{
+		mOnInfo = onInfo;
 		menuQuest = menu;
 		mMapId = mapId;
 		mQuestId = questId;
@@ -104,7 +106,8 @@ public class Quest_getinfomation : API_ActionBase
 				bonus.Add(b);
 			}
 		}
-		if (menuQuest != null) menuQuest.SetInfomation(info, bonus);
+		if (mOnInfo != null) mOnInfo(info, bonus);
+		else if (menuQuest != null) menuQuest.SetInfomation(info, bonus);
 		cleanup();
 	}
 
@@ -117,7 +120,7 @@ public class Quest_getinfomation : API_ActionBase
 	private void retry()
 	{
 		Utility.HideUtilityWindow();
-		startGet(menuQuest, mIsCheckCategorie, mMapId, mQuestId, mIsDaily);
+		startGet(menuQuest, mIsCheckCategorie, mMapId, mQuestId, mIsDaily, mOnInfo);
 	}
 
 	private void cleanup()

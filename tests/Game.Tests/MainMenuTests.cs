@@ -135,6 +135,47 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void DailyBonus_SpecialBoardFollowsWithItsCardAndWithoutTheTotalDays()
+	{
+		Dictionary<int, m_asset> saved = MasterData.AssetData;
+		try
+		{
+			// One special board (card 7) after the regular one; no friend bonuses in between.
+			MasterData.AssetData = new Dictionary<int, m_asset> { { 1, new m_asset { Id = 1, AssetName = "Menu_DailyBonusBG", AssetDay = "d" } } };
+			mWorld.Reply("assetbundle/menu/d/Menu_DailyBonusBG.unity3d", new Dictionary<string, object> { { "DailyBonusBG_007.prefab", new Dictionary<string, object>() } });
+			Dictionary<string, object> reply = LoginBonus(25);
+			reply["returnDat2"] = new object[]
+			{
+				new Dictionary<string, object>
+				{
+					{ "prize", new Dictionary<string, object> { { "obj_kind", 7 }, { "obj_id", 0 }, { "obj_amount", 1 } } },
+					{ "card_id", 7 }, { "rookie", 0 }, { "login_num", 2 }, { "all_prize", new object[] { Prize(7, 0, 1), Prize(7, 0, 2), Prize(7, 0, 3) } },
+				},
+			};
+			mWorld.Reply("login_bonus/get", reply);
+			StartMenu();
+			WaitBody("Menu_DailyBonus");
+			Menu_DailyBonusScript board = GameObject.Find("Menu_DailyBonus").GetComponent<Menu_DailyBonusScript>();
+			Assert.Equal("40", board.totalDay.text);
+			Assert.True(board.totalDay.gameObject.activeSelf);
+
+			// OK on the regular board's reward window; the special board shows its card and prizes
+			// and hides the total-day count.
+			mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return board.cardBG.spriteName == "DailyBonusBG_007"; });
+			Assert.False(board.totalDay.gameObject.activeSelf);
+			Assert.Equal(3, board.itemList.transform.childCount);
+
+			// OK on its window ends the bonuses: the home screen follows.
+			mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return !MenuCommon.DispDailyBonus; });
+			WaitBody("Menu_Quest");
+		}
+		finally
+		{
+			MasterData.AssetData = saved;
+		}
+	}
+
+	[Fact]
 	public void Start_FailedEventCheckKeepsTheDefaultThemeAndGoesOn()
 	{
 		// No reply for the event check: the default theme, then the login bonus and the news.
@@ -162,7 +203,7 @@ public class MainMenuTests : IDisposable
 		// A menu item pushes a second Others screen; Back returns to the news.
 		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Other, (int)MenuCommon.MenuScreenList.SearchOnMoogle, null, true);
 		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().optionPanel.activeSelf);
-		MainMenuScript.mainMenuScript.pushBackButton();
+		MainMenuScript.mainMenuScript.mMenuBackButton.SendMessage("OnClick");
 		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().informationPanel.activeSelf);
 
 		// The footer loads the shop additively; the Others screen is kept in the cache.
@@ -173,6 +214,89 @@ public class MainMenuTests : IDisposable
 		mWorld.FramesUntil(() => Shop_Main.isSale);
 		Assert.Equal("12/31", Shop_Main.salelimit);
 		Assert.Equal(MenuCommon.MenuType.Shop, MenuCommon.nowCategory);
+	}
+
+	[Fact]
+	public void Navigation_EachFooterButtonOpensItsBodyWithNoException()
+	{
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("plate/check_mog_bonus", new Dictionary<string, object> { { "returnCode", 1 } });
+		mWorld.Reply("shop/information", new Dictionary<string, object> { { "returnCode", 1 }, { "gem_open", 1 }, { "sale", 0 } });
+		mWorld.Reply("friend/list", new Dictionary<string, object> { { "returnCode", 1 } });
+		List<string> errors = new List<string>();
+		Action<LogType, string> logged = (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+		Debug.MessageLogged += logged;
+		try
+		{
+			StartMenu();
+			string[] bodies = { "Menu_Plate", "Menu_Quest", "Menu_Party", "Menu_Shop", "Menu_Friend", "Menu_Others" };
+			for (int i = 0; i < bodies.Length; i++)
+			{
+				mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
+				MainMenuScript.mainMenuScript.mFooterObject.transform.Find("FooterButton" + i).SendMessage("OnClick");
+				WaitBody(bodies[i]);
+				mWorld.FramesUntil(() => MenuCommon.nowCategory == (MenuCommon.MenuType)i);
+			}
+			Assert.Empty(errors);
+		}
+		finally
+		{
+			Debug.MessageLogged -= logged;
+		}
+	}
+
+	[Fact]
+	public void GilQuest_InfoPanelOpensFromTheBuyWindowWithEveryQuestOfTheMap()
+	{
+		Dictionary<int, m_quest> savedS = MasterData.QuestSData, savedR = MasterData.QuestRData;
+		try
+		{
+			// A gil map of two quests, not opened by the user.
+			MasterData.QuestRData = new Dictionary<int, m_quest>();
+			MasterData.QuestSData = new Dictionary<int, m_quest>
+			{
+				{ 1, new m_quest { Qid = 1, Gid = 900, Lv = 1, GTitle = "GilMap", LimitedType = (int)MasterData.SpecialQuestLimitedType.Gil } },
+				{ 2, new m_quest { Qid = 2, Gid = 900, Lv = 2, GTitle = "GilMap", LimitedType = (int)MasterData.SpecialQuestLimitedType.Gil } },
+			};
+			MenuCommon.UserCore.Rank = 30;
+			mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+			mWorld.Reply("quest/getinfomation", new Dictionary<string, object>
+			{
+				{ "returnCode", 1 },
+				{ "quest", new Dictionary<string, object> { { "name", "Q" }, { "stamina", 4 }, { "gil_min", 100 }, { "gil_max", 300 }, { "element", new[] { 0, 2, 0, 0, 5, 0 } } } },
+			});
+			StartMenu();
+			MainMenuScript.MainMenuScriptObject.SendMessage("pushGilQuestModeTab");
+			mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("MapItem900") != null);
+			GameObject.Find("MapItem900").SendMessage("OnClick");
+			MainMenuScript menu = MainMenuScript.mainMenuScript;
+			Assert.True(menu.GilQuestBuyWindow.gameObject.activeSelf);
+
+			// The window's info button fetches each quest of the map; the panel pages them.
+			menu.GilQuestBuyWindow.SendMessage("pushInfo");
+			GilQuestInfoManager panel = menu.GilQuestInfomationManager;
+			mWorld.FramesUntil(() => panel.gameObject.activeSelf && !API_Access.AccessSemaphore);
+			Assert.False(menu.GilQuestBuyWindow.gameObject.activeSelf);
+			Assert.Equal("GilMap", panel.questTitle.text);
+			Assert.Equal(2, panel.infoRoot.childCount);
+			GilQuestInfo page = panel.infoRoot.GetChild(1).GetComponent<GilQuestInfo>();
+			Assert.Equal(1000f, page.transform.localPosition.x);
+			Assert.Equal("4", page.staminaNum.text);
+			// The two elements given sit packed from the first slot.
+			Assert.True(page.elementObject[1].activeSelf && page.elementObject[4].activeSelf);
+			Assert.False(page.elementObject[0].activeSelf);
+			Assert.Equal(Menu_QuestScript.QuestInfoElementBasePosition.x + Menu_QuestScript.QuestInfo_ItemInterval, page.elementObject[4].transform.localPosition.x);
+
+			// Closing the panel brings the buy window back.
+			panel.closeInfo();
+			Assert.False(panel.gameObject.activeSelf);
+			Assert.True(menu.GilQuestBuyWindow.gameObject.activeSelf);
+		}
+		finally
+		{
+			MasterData.QuestSData = savedS;
+			MasterData.QuestRData = savedR;
+		}
 	}
 
 	[Fact]
