@@ -8,13 +8,13 @@ using UnityEngine;
 /// </summary>
 public class Menu_QuestScript : BodyMenuBase
 {
-	// 情報窓のタブ
+	// 情報窓のタブ (報酬タブは 0 で比べられる)
 	public enum InfoTabMode
 	{
-		None = 0,
+		Reward = 0,
 		Story,
-		Reward,
 		Mission,
+		None,
 	}
 
 	// 報酬/ドロップ 1 つ

@@ -285,6 +285,11 @@ public class MainMenuTests : IDisposable
 			// The two elements given sit packed from the first slot.
 			Assert.True(page.elementObject[1].activeSelf && page.elementObject[4].activeSelf);
 			Assert.False(page.elementObject[0].activeSelf);
+			// The reward tab is open by default and comes back after the story tab.
+			Assert.True(page.rewardInfo.activeSelf && !page.storyWindow.activeSelf);
+			page.SendMessage("pushStoryTab");
+			page.SendMessage("pushRewardTab");
+			Assert.True(page.rewardInfo.activeSelf && !page.storyWindow.activeSelf);
 			Assert.Equal(Menu_QuestScript.QuestInfoElementBasePosition.x + Menu_QuestScript.QuestInfo_ItemInterval, page.elementObject[4].transform.localPosition.x);
 
 			// Closing the panel brings the buy window back.
