@@ -26,6 +26,22 @@ public partial class Menu_PartyScript : BodyMenuBase
 		isQuestStartEdit = true;
 		startingQuestObject.transform.localPosition = Vector3.zero;
 		startingQuestObject.SetActive(true);
+		// The panel's member plates, guest plate and start button (wired in the scene): StartingQuest items.
+		for (int i = 0; i < 4; i++)
+		{
+			wireStartingQuestItem("Plate_" + i, i);
+		}
+		wireStartingQuestItem("Plate_Guest", 999);
+		wireStartingQuestItem("QuestStartButton", -1);
+	}
+
+	static void wireStartingQuestItem(string path, int id)
+	{
+		GameObject obj = startingQuestObject.transform.Find(path).gameObject;
+		MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
+		item.type = MenuCommon.MenuType.StartingQuest;
+		item.id = id;
+		obj.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
 	}
 
 	/// <summary>

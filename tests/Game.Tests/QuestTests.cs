@@ -209,7 +209,7 @@ public class QuestTests
 				// The guest, then the party's start: Quest_start's reply brings the battle and the stamina.
 				WhenIdle(world, "GuestItem0").SendMessage("guestClick");
 				WhenIdle(world, "Menu_Party");
-				MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, true);
+				TapWhenIdle(world, "QuestStartButton");
 				QuestionController question = null;
 				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable(), 40);
 				Assert.Equal(5, MenuCommon.UserCore.Stamina);
