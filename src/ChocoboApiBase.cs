@@ -65,7 +65,8 @@ public abstract class ChocoboApiBase : API_ActionBase
 
 	/// <summary>
 	/// The dungeon's master tables come with its replies (event, difficulties, options and missions
-	/// with the top; items, traps and battles with a floor). A table in the reply replaces the old one.
+	/// with the top; items, traps, battles and their monsters with a floor). A table in the reply
+	/// replaces the old one.
 	/// </summary>
 	private static void readMaster(Dictionary<string, object> ret_data)
 	{
@@ -125,6 +126,11 @@ public abstract class ChocoboApiBase : API_ActionBase
 			{
 				MasterData.ChocoboItemData[getInt(row, "id")] = toRow<m_unit_chocobo_item>(row);
 			}
+		}
+		// The battles' monsters join the quest monster table.
+		if (ret_data.ContainsKey("m_unit_monster"))
+		{
+			MasterData.updateBattleMaster(new Dictionary<string, object> { { "m_unit_monster", getRows(ret_data, "m_unit_monster") } });
 		}
 		if (ret_data.ContainsKey("m_quest_battle"))
 		{

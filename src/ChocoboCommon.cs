@@ -472,6 +472,8 @@ public class ChocoboCommon
 		}
 
 		GameResData.questData.isChocoboDungeon = true;
+		// Battle slot 0, which each battle on the map fills (ChocoboInitialize).
+		GameResData.questBattleData = new GameResData.QuestBattleData[] { new GameResData.QuestBattleData() };
 
 		QuestResData.leaderId = LeaderIndex;
 		for (int i = 0; i < 5; i++)
@@ -997,6 +999,13 @@ Utility.Log(
 				GameResData.player[i].leaderSkillData.lv = 0;
 				GameResData.player[i].leaderSkillData.isActive = false;
 			}
+		}
+
+		// The party's HP, which the battle's HP gauge starts from.
+		GameResData.totalHp = 0;
+		for (int i = 0; i < 5; ++i)
+		{
+			if (GameResData.player[i].enable) GameResData.totalHp += (int)GameResData.player[i].hp;
 		}
 
 		// リーダースキル有効化

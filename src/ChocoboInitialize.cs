@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -27,13 +28,32 @@ public class ChocoboInitialize : MonoBehaviour
 		battleData.kind = battle.Kind;
 		battleData.sortType = battle.SortType;
 		battleData.gil = battle.Gil;
-		// Enemy i is entry i of the battle's monster list (GameResData.questMonsterDataList); a
-		// monster id 0 ends the list.
+		// The battle's monsters (from the monster table) make the monster list and their places,
+		// enemy i at entry i; a monster id 0 ends the list.
+		GameResData.questMonsterDataList = new List<GameResData.QuestMonsterParam>();
+		GameResData.enemyPosData = new List<GameResData.EnemyPositionData>();
 		int num = battle.Monster != null ? Mathf.Min(battle.Monster.Length, GameResData.QuestBattleData.ENEMY_MAX) : 0;
 		for (int i = 0; i < num && battle.Monster[i] != 0; i++)
 		{
-			battleData.enemyId[i] = i;
-			battleData.positionId[i] = battle.Position != null && i < battle.Position.Length ? battle.Position[i] : i;
+			int monsterId = battle.Monster[i];
+			if (MasterData.UnitMonsterData == null || !MasterData.UnitMonsterData.ContainsKey(monsterId)) continue;
+			GameResData.QuestMonsterParam monster = new GameResData.QuestMonsterParam();
+			monster.grapId = monsterId;
+			monster.maxHp = monster.hp = MasterData.UnitMonsterData[monsterId].HP;
+			battleData.enemyId[i] = GameResData.questMonsterDataList.Count;
+			GameResData.questMonsterDataList.Add(monster);
+			GameResData.EnemyPositionData position = new GameResData.EnemyPositionData();
+			// A place not in the table is place 1.
+			Dictionary<int, m_battle_monster_position> places = MasterData.BattleMonsterPositionData;
+			int positionId = battle.Position != null && i < battle.Position.Length ? battle.Position[i] : 1;
+			if (places != null && !places.ContainsKey(positionId)) positionId = 1;
+			if (places != null && places.ContainsKey(positionId))
+			{
+				position.x = places[positionId].PosX;
+				position.y = places[positionId].PosY;
+			}
+			battleData.positionId[i] = GameResData.enemyPosData.Count;
+			GameResData.enemyPosData.Add(position);
 		}
 		for (int i = 0; battle.Element != null && i < battle.Element.Length && i < battleData.element.Length; i++)
 		{

@@ -320,11 +320,11 @@ public class BattleMain : MonoBehaviour
 	// 次のバトル(ウェーブ)へ
 	public void SetNextBattle(bool isChocobo){ Quest().SetNextBattle(Battle().NextInit(isChocobo)); }
 	public void SetChocoboNextBattle(bool isFirst){ Battle().NextInit(true); }
-	// 勝った: 最後のバトルならクエストの終わり (true)、まだなら次のバトルを始める。
+	// 勝った: 最後のバトルならクエストの終わり (true)、まだなら次のバトルを始める (ダンジョンはマップへ戻す)。
 	// BattleController は勝った時点でバトル番号を次へ進めてある (エンドレスは QuestMain が次へ進める)
 	public bool SetNext()
 	{
-		if (GameResData.questData.isChocoboDungeon) return false;
+		if (GameResData.questData.isChocoboDungeon) { Quest().ChocoboNextBattle(); return false; }
 		if (GameResData.questData.battleIdSet.Length <= Battle().GetNowBattleId()) return true;
 		if (!Menu_PartyScript.IsEndless) SetNextBattle(false);
 		return false;
@@ -346,7 +346,7 @@ public class BattleMain : MonoBehaviour
 	}
 	public void UpdateFloor(){ }
 	public void ReturnChocoboBgm(){ SoundDrv.PlayBgm("plusp_bgm012"); }
-	public void ChocoboEscape(){ Battle().TonzuraInit(); }
+	public void ChocoboEscape(){ Quest().ChocoboEscape(); }
 
 	// 詠唱
 	public void SingCheck()

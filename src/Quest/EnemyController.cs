@@ -29,6 +29,8 @@ public class EnemyController : MonoBehaviour
 		mIsInitialize = true;
 		mIsEnd = mIsEndFast = false;
 		for (int i = 0; i < ENEMY_MAX; i++) gobjEnemys[i] = null;
+		// ダンジョンは戦闘が始まるまで敵がいない (開始を待たせない)
+		mIsInitEnd = GameResData.questData.isChocoboDungeon;
 	}
 
 	public bool IsInitializeEnd(){ return mIsInitEnd; }

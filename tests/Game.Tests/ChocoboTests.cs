@@ -511,7 +511,8 @@ public class ChocoboTests : IDisposable
 			{
 				// The walk stops on the trap.
 				Tap(world, 5, 2);
-				world.FramesUntil(() => debuff != -1 && map.NowChipX == 3 && !map.isChocoboMove);
+				// The upload goes out with the debuff; the server has it a moment later.
+				world.FramesUntil(() => debuff != -1 && map.NowChipX == 3 && !map.isChocoboMove && Count(world, "chocobo/active_trap") == 1);
 				Assert.Equal(5, debuff);
 				Assert.Contains("\"x\":3", LastRequest(world, "chocobo/active_trap").Fields["objects"]);
 				Assert.True(map.GetMapTrap(3, 2).isView);
@@ -578,8 +579,7 @@ public class ChocoboTests : IDisposable
 			Assert.Null(map.GetMapEnemy(6, 6));
 
 			Tap(world, 3, 2);
-			world.FramesUntil(() => map.GetMapEnemy(6, 6) != null && map.GetMapEnemy(6, 5) != null);
-			Assert.Equal(1, Count(world, "chocobo/active_trap"));
+			world.FramesUntil(() => map.GetMapEnemy(6, 6) != null && map.GetMapEnemy(6, 5) != null && Count(world, "chocobo/active_trap") == 1);
 
 			// The alarm rings once.
 			Walk(world, map, 4, 2);
@@ -710,46 +710,108 @@ public class ChocoboTests : IDisposable
 	[Fact]
 	public void Battle_QuestSceneTakesTheMapBattleAndHandsItBack()
 	{
+		Dictionary<System.Reflection.PropertyInfo, object> saved = new Dictionary<System.Reflection.PropertyInfo, object>();
 		using (GameWorld world = new GameWorld())
 		{
-			// The quest scene of the dungeon, started as QuestInitialize does, on the floor
-			// Dungeon_floorstart brought.
-			BattleState();
-			BattleMaster(44, eEnemyMoveType.stop);
-			GameResData.questData = new GameResData.QuestData(1);
-			GameResData.questData.isChocoboDungeon = true;
-			Dungeon_floorstart.map_data = FloorReply(2, 2, 2, "enemy", 4, 2, 44);
-			ChocoboMap map = PrepareMap(world);
-			new GameObject("AttributeChara");
-			new GameObject("BaseLeftTop").AddComponent<UISlicedSprite>();
-			GameObject obj = new GameObject("QuestMain");
-			obj.AddComponent<QuestionCreater>();
-			obj.AddComponent<PaintController>();
-			obj.AddComponent<HintController>();
-			obj.AddComponent<QuestionController>();
-			QuestMain quest = obj.AddComponent<QuestMain>();
-			quest.gobjBattleMain.GetComponent<BattleCommon>().Initialize();
-			quest.Initialize();
-			world.FramesUntil(() => ChocoboUI.Instance != null && map.NowChipX == 2);
-			Assert.Equal("ChocoboItemUI", ChocoboUI.Instance.name.Replace("(Clone)", ""));
-			quest.InitializeEnd();
-			quest.SceneStart();
+			try
+			{
+				// What the entrance leaves for the quest scene: the floor Dungeon_floorstart brought,
+				// battle slot 0 and the party (one member of atk 100, the party's HP 500). Battle 44
+				// holds one monster of 80 HP; the other master tables the download brings are empty.
+				BattleState();
+				BattleMaster(44, eEnemyMoveType.stop);
+				foreach (System.Reflection.PropertyInfo p in typeof(MasterData).GetProperties())
+				{
+					if (!p.CanWrite || !p.PropertyType.IsGenericType || p.Name == "QuestBattleChocoboData") continue;
+					saved[p] = p.GetValue(null);
+					p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+				}
+				MasterData.BattlePictlogicaData = null;		// the default puzzle sizes
+				MasterData.PictNgQuestionData = null;
+				MasterData.BattleBreakGaugeData = new m_battle_break_gauge();
+				MasterData.QuestBattleChocoboData[44].Monster[0] = 5;
+				MasterData.UnitMonsterData[5] = new m_unit_monster { Id = 5, HP = 80, Atk = 10 };
+				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
+				GameResData.questData = new GameResData.QuestData(1);
+				GameResData.questData.isChocoboDungeon = true;
+				GameResData.questBattleData = new GameResData.QuestBattleData[] { new GameResData.QuestBattleData() };
+				Dungeon_floorstart.map_data = FloorReply(2, 2, 2, "enemy", 4, 2, 44, "enemy", 3, 3, 44);
+				GameResData.PlayerWorkInit();
+				for (int i = 0; i < GameResData.PLAYER_MAX; i++)
+				{
+					GameResData.CharaStatus st = GameResData.player[i];
+					st.Initialize();
+					st.enable = i == 0;
+					st.cid = st.masterId = st.enable ? 1 : -1;
+					st.jobId = st.enable ? 0 : -1;
+					st.hp = st.maxHp = 500;
+					st.atk = st.strength = st.baseStr = 100;
+				}
+				GameResData.totalHp = 500;
+				CharacterLoader.LoadRequestAll(0);
+				LeaderSkill.CheckSkillAwake(false);
 
-			// Walking into the enemy starts the battle with its id and place.
-			world.Reply("chocobo/battle_start", new Dictionary<string, object>());
-			Walk(world, map, 3, 2);
-			Tap(world, 4, 2);
-			world.FramesUntil(() => Count(world, "chocobo/battle_start") == 1);
-			Assert.Equal(44, GameResData.chocoboData.bid);
-			Assert.Equal(new Vector2(3, 2), GameResData.chocoboData.chocoboPos);
-			Assert.Equal(new Vector2(4, 2), GameResData.chocoboData.targetPos);
+				// The quest scene; the map prefab's parts are the scene's.
+				SeqList.Opening.EntryLoading();
+				world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestInitialize>() != null);
+				ChocoboMap map = PrepareMap(world);
+				QuestMain quest = null;
+				world.FramesUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null && ChocoboUI.Instance != null && map.NowChipX == 2);
+				Assert.Equal("ChocoboItemUI", ChocoboUI.Instance.name.Replace("(Clone)", ""));
+				world.FramesUntil(() => quest.IsChocoboMapActive());
 
-			// The won battle is reported, and back on the map the enemy is gone.
-			world.Reply("chocobo/battle_end", new Dictionary<string, object>());
-			quest.ChocoboNextBattle();
-			world.FramesUntil(() => Dungeon_battleend.result == 1);
-			map.BattleEnd((int)ChocoboMap.eBattleEndStat.clear);
-			world.FramesUntil(() => map.GetMapEnemy(4, 2) == null && !API_Access.AccessSemaphore);
+				// Walking into the enemy starts the battle with its id and place.
+				world.Reply("chocobo/battle_start", new Dictionary<string, object>());
+				Walk(world, map, 3, 2);
+				Tap(world, 4, 2);
+				world.FramesUntil(() => Count(world, "chocobo/battle_start") == 1);
+				Assert.Equal(44, GameResData.chocoboData.bid);
+				Assert.Equal(new Vector2(3, 2), GameResData.chocoboData.chocoboPos);
+				Assert.Equal(new Vector2(4, 2), GameResData.chocoboData.targetPos);
+
+				// The boards answered as they come: the attack wins the battle, its end is reported,
+				// and back on the map the enemy is gone.
+				world.Reply("chocobo/battle_end", new Dictionary<string, object>());
+				QuestionController question = quest.GetComponent<QuestionController>();
+				world.FramesUntil(() => GameResData.enemy[0].enable && !quest.IsChocoboMapActive());
+				Assert.Equal(80f, GameResData.enemy[0].hp);
+				world.FramesUntil(() =>
+				{
+					if (!quest.IsChocoboMapActive() && question.IsInputEnable() && !question.IsComplate()) Answer(question);
+					return map.GetMapEnemy(4, 2) == null && quest.IsChocoboMapActive() && !API_Access.AccessSemaphore;
+				});
+				Assert.Equal(0f, GameResData.enemy[0].hp);
+				Assert.Equal("0", LastRequest(world, "chocobo/battle_end").Fields["stat"]);
+
+				// The next battle ends in an escape (an escaping member's skill): back on the map,
+				// the enemy stays.
+				world.FramesUntil(() => ChocoboMiniMap.btnEnable);
+				Tap(world, 3, 3);
+				world.FramesUntil(() => GameResData.enemy[0].enable && !quest.IsChocoboMapActive());
+				UnityEngine.Object.FindObjectOfType<BattleMain>().ChocoboEscape();
+				world.FramesUntil(() => Count(world, "chocobo/battle_end") == 2 && quest.IsChocoboMapActive() && ChocoboMiniMap.btnEnable);
+				Assert.Equal("1", LastRequest(world, "chocobo/battle_end").Fields["stat"]);
+				Assert.NotNull(map.GetMapEnemy(3, 3));
+			}
+			finally
+			{
+				foreach (KeyValuePair<System.Reflection.PropertyInfo, object> p in saved) p.Key.SetValue(null, p.Value);
+				foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
+				GameResData.questBattleData = null;
+			}
+		}
+	}
+
+	// Answers the board the way the input does, cell by cell.
+	static void Answer(QuestionController question)
+	{
+		PrsEditor.Prs_Play prs = question.prs;
+		for (int y = 0; y < prs.Height; y++)
+		{
+			for (int x = 0; x < prs.Width; x++)
+			{
+				question.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? Analize.eAnalizeState.Nuri : Analize.eAnalizeState.Batu);
+			}
 		}
 	}
 
@@ -812,11 +874,14 @@ public class ChocoboTests : IDisposable
 				ChocoboBase.evMapClear -= clear;
 			}
 
-			// QuestMain asks for the next floor and draws it.
-			world.Reply("chocobo/floor_start", FloorReply(3, 2, 2, "transfer", 4, 2, 0));
+			// QuestMain asks for the next floor and draws it; its battles' monsters join the table.
+			Dictionary<string, object> next = FloorReply(3, 2, 2, "transfer", 4, 2, 0);
+			next["m_unit_monster"] = new[] { new Dictionary<string, object> { { "id", 9 }, { "hp", 70 } } };
+			world.Reply("chocobo/floor_start", next);
 			new GameObject("chocobo_next_floor").AddComponent<Dungeon_floorstart>().start(true);
 			world.FramesUntil(() => Dungeon_floorstart.result == 1);
 			Assert.Equal("1", LastRequest(world, "chocobo/floor_start").Fields["is_next"]);
+			Assert.Equal(70, MasterData.UnitMonsterData[9].HP);
 			bool ready = false;
 			map.InitChocoboMap(() => ready = true, Dungeon_floorstart.map_data);
 			world.FramesUntil(() => ready);
