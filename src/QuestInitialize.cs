@@ -164,7 +164,9 @@ public class QuestInitialize : MonoBehaviour {
 		QuestResData.exaTurnData.characteristic_skill_id_list = new List<int>();
 		
 		QuestResData.exaTurnData.characteristic_skill_gauge = new List<int>();
-		
+
+		// A fresh quest starts its resume data (the modes QuestSave.StartSet skips return there).
+		if(!GameResData.questData.isResume) QuestSave.StartSet();
 	}
 
 	// Update is called once per frame

@@ -47,7 +47,7 @@ public class BattleMain : MonoBehaviour
 		{ "gobjCompEffect", new[] { "PrsCompEffect", "UnityEngine.Animation, Stubs" } },
 		{ "gobjOptimaBtn", new[] { "Memento" } },
 		{ "gobjInput", new[] { "PrsInput" } },
-		{ "gobjMenuBtn", new[] { "UIButton, Stubs" } },
+		{ "gobjMenuBtn", new[] { "UnityEngine.BoxCollider, Stubs", "UIButton, Stubs", "UIButtonMessage, Stubs" } },
 		{ "gobjMultiTimer", new[] { "UILabel, Stubs" } },
 		{ "gobjBreak", new[] { "Script_SpriteStudio_Root, Stubs" } },
 		{ "gobjExaSuccess", new[] { "Script_SpriteStudio_Root, Stubs" } },
@@ -192,6 +192,12 @@ public class BattleMain : MonoBehaviour
 		Wire(Player(), null);
 		Wire(gameObject.GetComponent<BattleCommon>() ?? gameObject.AddComponent<BattleCommon>(), null);
 		Wire(Part("gobjHpController").GetComponent<HpController>(), null);
+		Wire(Part("gobjGameOver").GetComponent<GameOver>(), null);
+		Wire(Part("gobjAttrCharaController").GetComponent<AttrCharaController>(), null);
+		// メニューボタン: 押すと QuestMain のポーズメニュー (降参の窓)
+		Part("gobjMenuBtn").GetComponent<UIButtonMessage>().target = Part("gobjQuestMain");
+		Part("gobjMenuBtn").GetComponent<UIButtonMessage>().functionName = "OnPauseMenu";
+		Wire(Part("gobjGiveupScene").GetComponent<GiveupWindow>(), null);
 		EnemyController ec = EnemyCtrl();
 		// 敵の置き場の子は敵だけ (欄の仮置きは捨てる: 子は敵として数えられる)
 		for (int i = ec.transform.childCount - 1; i >= 0; i--)
@@ -212,6 +218,13 @@ public class BattleMain : MonoBehaviour
 				msg.gobjIcon[i].transform.parent = msg.transform;
 				msg.gobjIcon[i].AddComponent<UISprite>();
 			}
+		}
+		// 文字 (窓の子のラベル: 「ぜんめつした」など)
+		if (msg.GetComponentInChildren<UILabel>(true) == null)
+		{
+			msg.gobjMessage = new GameObject("Message");
+			msg.gobjMessage.transform.parent = msg.transform;
+			msg.gobjMessage.AddComponent<UILabel>();
 		}
 
 		// 味方キャラの元 (PlayerCharaController が複製する)

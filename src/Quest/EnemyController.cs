@@ -89,6 +89,7 @@ public class EnemyController : MonoBehaviour
 			int enemyId = bd.enemyId[j];
 			if (enemyId < 0 || enemyId >= GameResData.questMonsterDataList.Count) continue;
 			SetStatus(j, enemyId, bd.kind);
+			if (GameResData.questData.isResume && QuestResData.resumeBattle.monsterHpMax[j] > 0) ResumeStatus(j);
 			gobjEnemys[j] = CreateEnemy(j, GetSlotPosition(bd.positionId[j]));
 			gobjEnemys[j].GetComponent<Enemy>().Initialize(j, gameObject, players);
 		}
@@ -117,6 +118,16 @@ public class EnemyController : MonoBehaviour
 		ParseAttr(mon.resistData, st.resistAttribute);
 		st.operationData = CreateOperationList(mon.grapId);
 		GameResData.enemy[slot] = st;
+	}
+
+	// 再開: QuestMain.QuestDataSave が保存したそのウェーブの残りHPと行動の数
+	private void ResumeStatus(int slot)
+	{
+		GameResData.CharaStatus st = GameResData.enemy[slot];
+		st.maxHp = QuestResData.resumeBattle.monsterHpMax[slot];
+		st.hp = Mathf.Min(QuestResData.resumeBattle.monsterHp[slot], st.maxHp);
+		st.actCount = QuestResData.resumeBattle.monsterActCnt[slot];
+		st.invocCount = QuestResData.resumeBattle.monsterInvocCnt[slot];
 	}
 
 	// "1,0,0,..." の属性並び

@@ -8,7 +8,8 @@ public class ExaContinueWindow : MonoBehaviour
 	private static GameObject s_obj;
 	private bool mIsTimeUp;
 
-	void Awake(){ s_obj = gameObject; }
+	// 場面では隠れて置かれ、時間切れで出る (Menu_ExaEntryRoot が出ているかを見る)
+	void Awake(){ s_obj = gameObject; gameObject.SetActive(false); }
 
 	public static GameObject GetGameObject(){ return s_obj; }
 	public void SetEnable(bool isEnable){ s_obj = gameObject; gameObject.SetActive(isEnable); }

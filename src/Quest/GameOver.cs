@@ -8,6 +8,9 @@ public class GameOver : MonoBehaviour
 	public GameObject gobjQuestMain;
 	private bool mIsSet;
 
+	// 場面では隠れて置かれ、QuestMain が全滅の後で出す
+	void Awake(){ gameObject.SetActive(false); }
+
 	public void Set(){ mIsSet = true; gameObject.SetActive(true); }
 	public bool IsSet(){ return mIsSet; }
 
@@ -20,6 +23,7 @@ public class GameOver : MonoBehaviour
 	public void OnContinue()
 	{
 		mIsSet = false;
+		QuestSave.Continue();
 		QuestMain qm = Quest();
 		if (qm != null) qm.SetContinue();
 	}
@@ -28,6 +32,7 @@ public class GameOver : MonoBehaviour
 	public void OnGiveUp()
 	{
 		mIsSet = false;
+		QuestSave.EndSet();
 		QuestMain qm = Quest();
 		if (qm != null) qm.SendMessage("OnGameOverGiveUp");
 	}

@@ -30,6 +30,7 @@ public class GiveupWindow : MonoBehaviour
 	{
 		mIsOpen = false;
 		gameObject.SetActive(false);
+		QuestSave.EndSet();
 		QuestMain qm = Quest();
 		if (qm != null) qm.SendMessage("OnGameOverGiveUp");
 	}

@@ -19,6 +19,7 @@ public class HpController : MonoBehaviour
 	private static int s_redHp;			// 赤ゲージ (直前の値)
 	private int mSlipDamage;
 	public GameObject gobjPlayerController;
+	public GameObject gobjQuestMain;
 
 	public static int GetNowHp(){ return s_nowHp; }
 	public static int GetMaxHp(){ return s_maxHp; }
@@ -43,6 +44,8 @@ public class HpController : MonoBehaviour
 		s_maxRate = 100f;
 		UpdateMax();
 		s_nowHp = s_maxHp;
+		// 再開は保存した現在値から (QuestMain.QuestDataSave の nowHp。チョコボダンジョンは自分で戻す)
+		if (GameResData.questData != null && GameResData.questData.isResume && !GameResData.questData.isChocoboDungeon) s_nowHp = Mathf.Min(QuestResData.resumeBattle.nowHp, s_maxHp);
 		s_redHp = s_nowHp;
 	}
 
@@ -52,11 +55,11 @@ public class HpController : MonoBehaviour
 		if (s_nowHp > s_maxHp + s_overHp) s_nowHp = s_maxHp + s_overHp;
 	}
 
-	// 最大HPの割合変更 (rate は % の加算分, isNow なら現在値も同じ割合で増やす)
+	// 最大HPの割合変更 (rate は 100 を基本とする %: 呼び手が 100 + 各効果の分 を足して渡す, isNow なら現在値も増えた分だけ増やす)
 	public static void UpdateHpMax(float rate, bool isNow)
 	{
 		int oldMax = s_maxHp;
-		s_maxRate = 100f + rate;
+		s_maxRate = rate;
 		UpdateMax();
 		if (isNow && s_maxHp > oldMax) s_nowHp += s_maxHp - oldMax;
 	}
@@ -110,7 +113,9 @@ public class HpController : MonoBehaviour
 	{
 		if (s_nowHp > 0) return;
 		s_nowHp = 0;
-		if (gobjPlayerController != null) gobjPlayerController.GetComponent<PlayerCharaController>().SetDie();
+		// 一人用は全滅 (QuestMain.PlayerLose: 戦闘不能からゲームオーバーへ)。協力プレイはフェーズが PlayerLose を出す
+		if (gobjQuestMain != null && !GameResData.questData.isMulti) gobjQuestMain.GetComponent<QuestMain>().PlayerLose();
+		else if (gobjPlayerController != null) gobjPlayerController.GetComponent<PlayerCharaController>().SetDie();
 	}
 
 	public void Heal(int heal, bool isOver)

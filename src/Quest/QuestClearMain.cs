@@ -20,6 +20,8 @@ public class QuestClearMain : MonoBehaviour
 
 	void Start()
 	{
+		// 結果は受け取った: クエストの再開データを終える
+		QuestSave.EndSet();
 		BuildLabels();
 
 		labelTitle.text = GameResData.questData != null ? GameResData.questData.groupTitle + " " + GameResData.questData.questTitle : string.Empty;
