@@ -523,9 +523,9 @@ public class QuestTests
 		HpController.SetDamageRate(100);
 		Assert.Equal(1, HpController.GetNowHp());
 
-		// Max-HP rate: +50% raises the max and, with isNow, the current value too.
+		// Max-HP rate, a full rate built on 100: 150 raises the max and, with isNow, the current value too.
 		HpController.SetPlayerHp(1000, 0);
-		HpController.UpdateHpMax(50f, true);
+		HpController.UpdateHpMax(150f, true);
 		Assert.Equal(1500, HpController.GetMaxHp());
 		Assert.Equal(1500, HpController.GetNowHp());
 	}
