@@ -215,9 +215,10 @@ public class QuestEndTests
 				Menu_QuestScript.SelectMapID = 5;
 				Menu_QuestScript.SelectQuestID = 1;
 				GameResData.questData.rootId = new[] { "11" };
-				MenuCommon.UserUnit.PossData["c1"] = new Master.u_character { Id = "c1", Cid = 1 };
+				MenuCommon.UserUnit.PossData["c1"] = new Master.u_character { Id = "c1", Cid = 1, Hp = 500 };
 				MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
 				Menu_GuestSelectScript.GuestItem = new List<Master.u_item>();
+				Menu_GuestSelectScript.GuestCharacterData = new Master.u_character { Id = "g1", Cid = 1, Hp = 500 };
 				GameResData.player[4].enable = true;
 				GameResData.player[4].cid = GameResData.player[4].masterId = 1;
 				GameResData.player[4].jobId = 0;
