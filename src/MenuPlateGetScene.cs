@@ -20,6 +20,8 @@ public class MenuPlateGetScene : MonoBehaviour
 		MenuPlateGetMain main = body.AddComponent<MenuPlateGetMain>();
 
 		main.gobjPlateWindow = body.transform.Find("PlateWindow").gameObject;
+		// The window's OK goes on to the scene's end (MenuPlateGetMain.OnOk).
+		main.gobjPlateWindow.GetComponent<MenuPlateWindow>().gobjMessageObj = body;
 		main.meshWhite = MakeRenderer(body, "White");
 		main.gobjChara = MakeRenderer(body, "Chara").gameObject;
 		main.gobjChangeMaterialParent = new GameObject[0];

@@ -41,15 +41,17 @@ public class TutorialCommon : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Checkpoints of MenuCommon.Tutorial2.Progress around the first quest; each later one is
-	/// larger.
+	/// Checkpoints of MenuCommon.Tutorial2.Progress that the start of a tutorial quest (map 701)
+	/// moves to: quest 1 is chosen at 4 or below (party, no guest), quests 2 and 3 at 6 and 7
+	/// (the guest choice), and the plate step is 9. The end of each tutorial quest's result moves
+	/// one past the checkpoint (QuestClearMain): 5 → 6, 6 → 7, 8 → 9.
 	/// </summary>
 	public enum TutoralProgressType
 	{
 		START = 0,
-		QUEST_SELECT_END = 1,
-		QUEST_BATTLE_END = 2,
-		QUEST_BATTLE_RESULT_END = 3,
+		QUEST_SELECT_END = 5,
+		QUEST_BATTLE_END = 6,
+		QUEST_BATTLE_RESULT_END = 8,
 	}
 
 	const string TextPath = "Text/TutorialText";

@@ -52,6 +52,12 @@ public class QuestClearMain : MonoBehaviour
 		{
 			mIsEnd = true;
 			SoundDrv.PlaySe("se1001");
+			// A tutorial quest's result ends its step: one past the checkpoint its start set.
+			if (GameResData.questData != null && GameResData.questData.isTutorialQuest)
+			{
+				MenuCommon.Tutorial2.Progress++;
+				MenuCommon.SaveTutorial();
+			}
 			SeqList.MainMenu.EntryLoading();
 		}
 	}

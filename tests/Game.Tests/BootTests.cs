@@ -114,6 +114,53 @@ public class BootTests : IDisposable
 		Assert.Equal(11, MasterData.PlayerLvData[2].UpStamina);
 	}
 
+	// The served master data of a download phase (data/server/master/data/<phase>.json).
+	static Dictionary<string, object> Served(int phase)
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+		string json = File.ReadAllText(Path.Combine(dir, "data", "server", "master", "data", phase + ".json"));
+		return (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(json)["returnData"];
+	}
+
+	void WhenIdleClick(string name)
+	{
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(name) != null);
+		Assert.True(Program.Click(name));
+	}
+
+	[Fact]
+	public void Tutorial_FreshDeviceStartsAtStep0AndItsFirstQuestNeedsAMemoriaNoReplyGives()
+	{
+		mWorld.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
+		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
+		mWorld.Reply("quest/getbgid", new Dictionary<string, object> { { "bg_id", 3 } });
+		mWorld.Reply("quest/getinfomation", new Dictionary<string, object> { { "quest", new Dictionary<string, object> { { "name", "T1" }, { "stamina", 0 }, { "battle_num", 1 }, { "text_op", "" } } } });
+		Boot((phase, tables) => { foreach (KeyValuePair<string, object> t in Served(phase)) tables[t.Key] = t.Value; });
+
+		// A new device is in the tutorial: step 0's message leads to the quests.
+		Assert.True(MainMenuScript.IsTutorial);
+		Assert.Equal(0, MenuCommon.Tutorial2.Progress);
+		mWorld.FramesUntil(() => GameObject.Find("TutorialCommon/Message") != null && TutorialCommon.IsActive());
+		Assert.Equal("Tutorial 0_0", GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text);
+		Assert.True(Program.Click("TutorialCommon/Next"));
+		Assert.False(TutorialCommon.IsActive());
+
+		// Map 701's first quest: below step 5 its next button opens the party (no guest).
+		WhenIdleClick("FooterButton1");
+		WhenIdleClick("MapItem701");
+		WhenIdleClick("QuestItem1");
+		WhenIdleClick("mQuestNextButtonObject");
+		Assert.Equal(701, Menu_QuestScript.SelectMapID);
+		WhenIdleClick("QuestStartButton");
+		// The user owns no memoria (no reply of the tutorial gives one), so the start is refused
+		// and the progress stays: nothing in the game moves it to steps 1 to 4.
+		mWorld.FramesUntil(() => GameObject.Find("mMenuWindowOK") != null);
+		Assert.Equal(MenuCommon.WindowTextDataDict[(int)MenuCommon.PartyWindowID.NO_SET_LEADER], GameObject.Find("mMenuWindowOK/TextFont").GetComponent<UILabel>().text);
+		Assert.Equal(0, MenuCommon.Tutorial2.Progress);
+		Assert.Empty(MenuCommon.UserUnit.PossData);
+	}
+
 	private static string[] Weapon(int id, string name)
 	{
 		string[] row = new string[54];

@@ -410,8 +410,8 @@ public class QuestTests
 				// The script's board (Mondai/Pict_Debug00: a frame) and its first message.
 				for (int x = 0; x < 5; x++) Assert.True(question.prs.IsAnswerNuri(x, 0));
 				Assert.False(question.prs.IsAnswerNuri(2, 2));
-				world.FramesUntil(() => TutorialCommon.IsActive());
-				Assert.Equal("Fill the squares the numbers ask for.", GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text);
+				// The quest's step 0 message, then the script's.
+				world.FramesUntil(() => TutorialCommon.IsActive() && GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text == "Fill the squares the numbers ask for.");
 
 				// Answered while the message is open, the battle waits for it.
 				Answer(question);
@@ -738,5 +738,135 @@ public class QuestTests
 		// A reply without drops changes nothing.
 		Quest_clear.SetDropItem(new Dictionary<string, object>());
 		Assert.Single(QuestResData.dropData.dropItem);
+	}
+
+	// Plays the tutorial quest now in the scene: reads its messages, answers its boards and taps
+	// through its clear and result back to the menu.
+	static void PlayTutorialQuest(GameWorld world)
+	{
+		world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
+		world.FramesUntil(() =>
+		{
+			if (TutorialCommon.IsActive()) Program.Click("TutorialCommon/Next");
+			QuestionController question = UnityEngine.Object.FindObjectOfType<QuestionController>();
+			if (question != null && question.prs != null && question.IsInputEnable() && !question.IsComplate()) Answer(question);
+			if (GameResData.enemy != null && GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0) Tap();
+			return UnityEngine.Object.FindObjectOfType<QuestClearMain>() != null;
+		}, 60);
+		Tap();
+		world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuScript>() != null && TutorialCommon.IsActive(), 40);
+	}
+
+	static string TutorialText()
+	{
+		return GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void Job7_TutorialQuestsMoveTheProgressThroughTheGuestStepsToThePlateStep()
+	{
+		Dictionary<PropertyInfo, object> saved = null;
+		using (GameWorld world = new GameWorld())
+		{
+			try
+			{
+				saved = EmptyMaster();
+				MenuUser(world);
+				// A user in the tutorial with a leader of its own (a fresh device has none).
+				MenuCommon.Tutorial2.Progress = 0;
+				for (int lv = 1; lv <= 3; lv++) MasterData.QuestRData[lv] = new m_quest { Qid = lv, Gid = 701, Lv = lv, GTitle = "Tutorial", QTitle = "T" + lv };
+				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1, Cid = 1, Gid = 1, DefWeapon = 1, StrMul = 1 };
+				MasterData.UnitWeaponData[1] = new m_unit_weapon { Id = 1, Str = 20, Hp = 50 };
+				MasterData.BattleMonsterPositionData[1] = new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 };
+				MenuCommon.UserUnit.PossData["c1"] = new u_character { Id = "c1", Cid = 1, Lv = 1, Hp = 300, Str = 80 };
+				MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
+				world.Reply("quest/getbgid", D("bg_id", 3));
+				world.Reply("quest/getinfomation", D("quest", D("name", "T", "stamina", 0, "battle_num", 1, "text_op", "")));
+				world.Reply("guest/get_guest_user", D("returnCode", 1, "guests", new object[] {
+					D("uid", 2, "name", "G", "memoria", D("id", "g1", "cid", 1, "lv", 1, "hp", 200, "str", 40)) }));
+				string[] noElement = { "0", "0", "0", "0", "0", "0" };
+				world.Reply("quest/start", D("stamina", 0,
+					"battle_master", D("m_quest_battle", new object[] { D("bid", 1, "monster0", 5, "position0", 1) },
+									   "m_unit_monster", new object[] { D("id", 5, "hp", 50, "atk", 1) }),
+					"dropData", D("questRoot", new[] { "1" }, "dropData", new object[] { new object[0] }, "dropSteal", new object[] { new object[0] },
+								  "gilData", new[] { 10 }, "eleData", new object[] { noElement })));
+
+				// Quest 1 below step 5: the party, no guest; its start is step 5, its result ends at 6.
+				SeqList.MainMenu.EntryLoading();
+				world.FramesUntil(() => GameObject.Find("TutorialCommon/Message") != null && TutorialCommon.IsActive());
+				Program.Click("TutorialCommon/Next");
+				TapWhenIdle(world, "MapItem701");
+				TapWhenIdle(world, "QuestItem1");
+				TapWhenIdle(world, "mQuestNextButtonObject");
+				TapWhenIdle(world, "QuestStartButton");
+				world.FramesUntil(() => GameWorld.Scenes.Contains("Quest") || UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
+				Assert.Equal(5, MenuCommon.Tutorial2.Progress);
+				Assert.True(GameResData.questData.isTutorialQuest);
+				PlayTutorialQuest(world);
+				Assert.Equal(6, MenuCommon.Tutorial2.Progress);
+				Assert.Equal("Tutorial 6_0", TutorialText());
+				Program.Click("TutorialCommon/Next");
+
+				// Quests 2 and 3 at steps 6 and 7: the guest choice shows its step's block 5.
+				for (int lv = 2; lv <= 3; lv++)
+				{
+					int step = MenuCommon.Tutorial2.Progress;
+					TapWhenIdle(world, "MapItem701");
+					TapWhenIdle(world, "QuestItem" + lv);
+					TapWhenIdle(world, "mQuestNextButtonObject");
+					WhenIdle(world, "GuestItem0");
+					Assert.Equal("Tutorial " + step + "_5", TutorialText());
+					Program.Click("TutorialCommon/Next");
+					GameObject.Find("GuestItem0").SendMessage("guestClick");
+					TapWhenIdle(world, "QuestStartButton");
+					world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
+					Assert.Equal(lv == 2 ? 6 : 8, MenuCommon.Tutorial2.Progress);
+					Assert.True(GameResData.player[4].enable);		// the tutorial's guest
+					PlayTutorialQuest(world);
+				}
+				Assert.Equal(9, MenuCommon.Tutorial2.Progress);
+				Assert.Equal("Tutorial 9_0", TutorialText());
+				Program.Click("TutorialCommon/Next");
+
+				// Step 9: the plate's Mog draw moves to 10; when its scene ends, step 10's message
+				// shows over the quest screen, and once read the tutorial is over (11).
+				world.Reply("plate/check_mog_bonus", D("returnCode", 1, "returnData", D()));
+				world.Reply("info/pictlogica_achieve", D("returnCode", 1, "returnData", D()));
+				world.Reply("plate/new_information", D("returnCode", 1, "plate_list", new object[] {
+					D("type", 1, "set_id", 1, "asset_bundle", "b", "banner_name", "b", "is_daily", 0, "is_daily_chain", 0, "is_exa", 0, "is_endless", 0, "adv", 0) }));
+				world.Reply("plate/get", D("returnCode", 50, "needGem", 0));
+				MasterData.UserDefaultData = new m_user_default();
+				MasterData.UseGemDefineData = new Dictionary<string, int> { { "plate_moogle_search", 5 }, { "plate_moogle_chain", 50 } };
+				MasterData.PictlogicaData = new Dictionary<int, m_pictlogica> { { 1, new m_pictlogica { Id = 1, DispId = 1, Title = "p", Size = 5 } } };
+				TapWhenIdle(world, "FooterButton0");
+				Assert.True(WhenIdle(world, "Plate Deposit/TutorialSelectCursor").activeSelf);
+				Program.Click("TutorialCommon/Next");
+				MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.PlateDeposit, null, true);
+				world.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == "1回"));
+				Array.Find(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == "1回").SendMessage("selectButton");
+				// The price check, then the tutorial's OK window draws.
+				world.FramesUntil(() => GameObject.Find("mMenuWindowOK") != null && !API_Access.AccessSemaphore);
+				world.Reply("plate/get", D("returnCode", 1, "returnData", D("character", D("id", "c2", "cid", 1, "listId", 1, "weapon_id", 1, "rare", 3, "lv", 1, "hp", 100, "str", 1, "inte", 1, "agi", 1, "luk", 1),
+					"pictlogica", D("pid", 1, "record", -1, "status", 0), "gem", 0, "color", 1, "gil", 0, "mog_nut", 0)));
+				Menu_NewPlate.NewPlateObj.SendMessage("playGem");
+				Assert.Equal(10, MenuCommon.Tutorial2.Progress);
+				MenuPlateWindow card = null;
+				world.FramesUntil(() => (card = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>()) != null && card.gameObject.activeInHierarchy);
+				Engine.Frames(3);
+				card.SendMessage("OnOk");
+				world.FramesUntil(() => TutorialCommon.GetTutoId() == 10 && TutorialCommon.IsActive());
+				WhenIdle(world, "MapItem701");		// the quest screen under it
+				Assert.Equal("Tutorial 10_0", TutorialText());
+				Program.Click("TutorialCommon/Next");
+				world.FramesUntil(() => MenuCommon.Tutorial2.Progress == 11);
+				Assert.False(MainMenuScript.IsTutorial);
+				Assert.Contains(world.Server.Requests, r => r.Path.EndsWith("login_bonus/get"));
+			}
+			finally
+			{
+				EndQuest(saved);
+				Menu_GuestSelectScript.guestDataInit();
+			}
+		}
 	}
 }
