@@ -13,8 +13,8 @@ public class Define
 	/// <summary>Party number of the leader-memoria party in UserUnit.PartyData (guessed).</summary>
 	public const int LEADER_PID = 99;
 
-	/// <summary>Map (group) id of the new tutorial; MenuItemUtility maps item id -999 to it (guessed).</summary>
-	public const int NEW_TUTORIAL_GID = 999;
+	/// <summary>Map (group) id of the new tutorial (701, the map gotoQuest treats as the tutorial); MenuItemUtility maps item id -999 to it.</summary>
+	public const int NEW_TUTORIAL_GID = 701;
 
 	/// <summary>Quest background id of the chocobo dungeon entrance, "Bat_Bg_{0:000}" (guessed).</summary>
 	public const int BG_CHOCOBO_ENTRANCE = 900;

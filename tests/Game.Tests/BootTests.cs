@@ -148,7 +148,7 @@ public class BootTests : IDisposable
 
 		// Map 701's first quest: below step 5 its next button opens the party (no guest).
 		WhenIdleClick("FooterButton1");
-		WhenIdleClick("MapItem701");
+		WhenIdleClick("MapItem-999");
 		WhenIdleClick("QuestItem1");
 		WhenIdleClick("mQuestNextButtonObject");
 		Assert.Equal(701, Menu_QuestScript.SelectMapID);

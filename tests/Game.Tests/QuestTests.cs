@@ -795,7 +795,7 @@ public class QuestTests
 				SeqList.MainMenu.EntryLoading();
 				world.FramesUntil(() => GameObject.Find("TutorialCommon/Message") != null && TutorialCommon.IsActive());
 				Program.Click("TutorialCommon/Next");
-				TapWhenIdle(world, "MapItem701");
+				TapWhenIdle(world, "MapItem-999");
 				TapWhenIdle(world, "QuestItem1");
 				TapWhenIdle(world, "mQuestNextButtonObject");
 				TapWhenIdle(world, "QuestStartButton");
@@ -811,7 +811,7 @@ public class QuestTests
 				for (int lv = 2; lv <= 3; lv++)
 				{
 					int step = MenuCommon.Tutorial2.Progress;
-					TapWhenIdle(world, "MapItem701");
+					TapWhenIdle(world, "MapItem-999");
 					TapWhenIdle(world, "QuestItem" + lv);
 					TapWhenIdle(world, "mQuestNextButtonObject");
 					WhenIdle(world, "GuestItem0");
@@ -855,7 +855,7 @@ public class QuestTests
 				Engine.Frames(3);
 				card.SendMessage("OnOk");
 				world.FramesUntil(() => TutorialCommon.GetTutoId() == 10 && TutorialCommon.IsActive());
-				WhenIdle(world, "MapItem701");		// the quest screen under it
+				WhenIdle(world, "MapItem-999");		// the quest screen under it
 				Assert.Equal("Tutorial 10_0", TutorialText());
 				Program.Click("TutorialCommon/Next");
 				world.FramesUntil(() => MenuCommon.Tutorial2.Progress == 11);
