@@ -14,7 +14,10 @@ namespace UnityEngine
 		static readonly HttpClient sClient = new HttpClient();
 		static readonly List<Task> sPending = new List<Task>();
 
-		public volatile bool done;
+		volatile bool mDone;
+		readonly int mFrame = Time.frameCount;
+		// As in the engine, a reply is seen no earlier than the frame after the request was sent.
+		public bool done { get { return mDone && Time.frameCount != mFrame; } }
 		public string error;
 		public byte[] bytes = new byte[0];
 		public long code;
@@ -79,7 +82,7 @@ namespace UnityEngine
 				}
 				finally
 				{
-					done = true;
+					mDone = true;
 				}
 			});
 			lock (sPending) sPending.Add(t);

@@ -157,11 +157,13 @@ public class PicrossTests : IDisposable
 		return obj;
 	}
 
-	static AnalizeScore Score(PrsResData data, out bool clearable)
+	// Scored in the creator's mode: its fallback table ignores cross-only steps.
+	static AnalizeScore Score(PrsResData data, out bool clearable, bool ignoreBatu = false)
 	{
 		QuizSize size = new QuizSize(data.width, data.height, 2, 2);
-		AnalizePrs_Edit analize = new AnalizePrs_Edit(size, new AnalizeMode());
-		analize.SetIsNuri(data.isNuri, size, new AnalizeMode());
+		AnalizeMode mode = new AnalizeMode { ignoreBatu = ignoreBatu };
+		AnalizePrs_Edit analize = new AnalizePrs_Edit(size, mode);
+		analize.SetIsNuri(data.isNuri, size, mode);
 		clearable = analize.isClearable;
 		return analize.analizeScore;
 	}
@@ -173,12 +175,14 @@ public class PicrossTests : IDisposable
 		MasterData.BattlePictlogicaData = null;
 		MasterData.PictNgQuestionData = null;
 		GameObject obj = BattlePuzzle(0);
+		// Seed 449's first board scores 76 when crosses count, 75 or less as the creator scores it.
+		UnityEngine.Random.InitState(449);
 		for (int i = 0; i < 5; ++i)
 		{
 			Prs_Play prs = obj.GetComponent<QuestionController>().LoadQuestion("", false);
 			Assert.Equal(5, prs.Width);
 			bool clearable;
-			AnalizeScore score = Score(prs.resData, out clearable);
+			AnalizeScore score = Score(prs.resData, out clearable, true);
 			Assert.True(clearable);
 			Assert.InRange(score.score, 0, 75);
 			foreach (bool[] row in prs.resData.isNuri) { Assert.Contains(true, row); }
