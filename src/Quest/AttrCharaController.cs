@@ -15,7 +15,12 @@ public class AttrCharaController : MonoBehaviour
 	private bool[] mIsOut = new bool[CHARA_MAX];
 	private bool[] mIsDown = new bool[CHARA_MAX];
 	private bool[] mIsHideGauge = new bool[CHARA_MAX];
-	private int[] mAbilityNum = new int[CHARA_MAX];
+	private int[] mAbilityNum = new int[CHARA_MAX];		// 下段に出すアビリティの数 (今のメメントの枠のチャージ)
+	private List<Define.eStateEffectId>[] mDebuffIcon = new List<Define.eStateEffectId>[CHARA_MAX];	// 下段に出している状態異常
+	private bool[] mIsLeaderSkillEffect = new bool[CHARA_MAX];	// リーダースキルの演出を出したキャラ
+	private bool[] mIsLeaderSkillSelf = new bool[CHARA_MAX];	// その演出が本人の発動か
+	private Define.eSkill[] mSkillIcon = new Define.eSkill[CHARA_MAX];	// 下段のジョブスキルのアイコン (隠しは none)
+	private bool mIsSkillIconReq;
 	private bool mIsBoxCollider = true;
 	private bool mIsPremiumBtn = true;
 	private int mEnergyShareTurn;
@@ -131,18 +136,58 @@ public class AttrCharaController : MonoBehaviour
 	}
 
 	// 状態異常の表示
-	public void RecoveryDebuff(){ }
-	public void ResetDebuffOne(int id, Define.eStateEffectId endState){ }
-	public void ChangeMementoOne(int id){ }
-	public void SetLeaderSkillEffect(int id, bool isSelf){ }
+	private List<Define.eStateEffectId> DebuffIcon(int id){ return mDebuffIcon[id] ?? (mDebuffIcon[id] = new List<Define.eStateEffectId>()); }
+	// 全員の状態異常が治った: アイコンを消す
+	public void RecoveryDebuff(){ for (int i = 0; i < CHARA_MAX; i++) DebuffIcon(i).Clear(); }
+	// 1 つの状態が終わった: そのアイコンを消す
+	public void ResetDebuffOne(int id, Define.eStateEffectId endState){ DebuffIcon(id).Remove(endState); }
+	// 1 人のアビリティの数を今のメメントの枠のチャージにする
+	public void ChangeMementoOne(int id)
+	{
+		if (QuestResData.memento == null || GameResData.player[id] == null || GameResData.player[id].abilityCnt == null) return;
+		mAbilityNum[id] = GameResData.player[id].abilityCnt[(int)QuestResData.memento.type];
+	}
+	public void SetLeaderSkillEffect(int id, bool isSelf){ mIsLeaderSkillEffect[id] = true; mIsLeaderSkillSelf[id] = isSelf; }
 
 	// アビリティの数
 	public void ResetAbilityNum(int id){ mAbilityNum[id] = 0; }
-	public void UpdateGaugeNum(){ }
-	public void SetSpriteAll(){ }
-	public void SetSkillIcon(){ }
-	public void SetSkillIconReq(){ }
-	public void UpdateSupportCharacter(){ }
+	public void UpdateGaugeNum(){ for (int i = 0; i < CHARA_MAX; i++) ChangeMementoOne(i); }
+	// 全員の表示を今の状態に合わせる (アビリティの数と状態異常のアイコン)
+	public void SetSpriteAll()
+	{
+		UpdateGaugeNum();
+		GameObject[] charas = gobjPlayer != null ? gobjPlayer.GetComponent<PlayerCharaController>().GetCharacterAll() : null;
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			DebuffIcon(i).Clear();
+			PlayerChara pc = (charas != null && i < charas.Length && charas[i] != null) ? charas[i].GetComponent<PlayerChara>() : null;
+			if (pc == null || pc.gobjDebuffController == null) continue;
+			foreach (PlayerCharaDebuffController.DebuffData d in pc.GetDebuffData())
+			{
+				if (d != null && d.isActive && PlayerCharaDebuffController.IsDebuff(d.id)) DebuffIcon(i).Add(d.id);
+			}
+		}
+	}
+	// ジョブスキルのアイコン: 次のバトルの頭で出し直す
+	public void SetSkillIconReq(){ mIsSkillIconReq = true; }
+	public void SetSkillIcon()
+	{
+		if (!mIsSkillIconReq) return;
+		mIsSkillIconReq = false;
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			GameResData.CharaStatus p = GameResData.player[i];
+			mSkillIcon[i] = (p == null || !p.enable || p.skillData == null || p.skillData.isHide) ? Define.eSkill.none : p.skillData.id;
+		}
+	}
+	// エクストラの再挑戦: サポート枠 (4) を戻す (ジョブが無ければゲージを隠す)
+	public void UpdateSupportCharacter()
+	{
+		int id = CHARA_MAX - 1;
+		if (!QuestResData.IsExaSupport(id)) return;
+		mIsDown[id] = false;
+		mIsHideGauge[id] = GameResData.player[id] == null || GameResData.player[id].jobId == -1;
+	}
 
 	// エネルギー譲受のクールタイム
 	public void SetEnergyShareNext(){ if (mEnergyShareTurn > 0) mEnergyShareTurn--; }

@@ -324,7 +324,11 @@ public class BattleMain : MonoBehaviour
 
 	// 入力の終わり (行動を締める)
 	public void MainInputEnd(){ Part("gobjAttrCharaController").GetComponent<AttrCharaController>().SetBoxColliderEnable(false, false); }
-	public void InputCheck(){ }
+	// プレミアムスキルの演出の終わりを受け付ける: 画面が有効なら下段のボタン (プレミアム込み) を戻す
+	public void InputCheck()
+	{
+		if (mIsSceneEnable) Part("gobjAttrCharaController").GetComponent<AttrCharaController>().SetBoxColliderEnable(true, true);
+	}
 
 	// 次のバトル(ウェーブ)へ
 	public void SetNextBattle(bool isChocobo){ Quest().SetNextBattle(Battle().NextInit(isChocobo)); }
@@ -353,7 +357,7 @@ public class BattleMain : MonoBehaviour
 		}
 		Quest().SetQuestClear();
 	}
-	public void UpdateFloor(){ }
+	public void UpdateFloor(){ }	// ダンジョンの新しい階: 戦闘側に階ごとの表示は無い (階の数字は ChocoboUI が出す)
 	public void ReturnChocoboBgm(){ SoundDrv.PlayBgm("plusp_bgm012"); }
 	public void ChocoboEscape(){ Quest().ChocoboEscape(); }
 
@@ -389,5 +393,6 @@ public class BattleMain : MonoBehaviour
 
 	// エクストラバトル
 	public void ExaReStart(bool isRetry){ Battle().InitReStart(isRetry); }
-	public void SetExaSupportWindowEnable(bool enable, bool update){ }
+	// サポートメモリアの窓 (プレミアムスキルの間は隠す)
+	public void SetExaSupportWindowEnable(bool enable, bool update){ Part("gobjSupportMemoria").SetActive(enable); }
 }

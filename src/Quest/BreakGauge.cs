@@ -22,6 +22,8 @@ public class BreakGauge : MonoBehaviour
 	private static float s_premStartRate;	// プレミアムで開始時に足す倍率(%)
 	private float mStatusBonus = 1f;		// 編成による増加倍率
 	private bool mIsActive = true;
+	private bool mIsRedGauge;				// ゲージを赤で出す (満タン・ブレイク中)
+	private bool mIsStartWait;				// 次の問題の開始 (SetBreakActive(true)) を待っている
 
 	public void Initialize()
 	{
@@ -100,6 +102,7 @@ public class BreakGauge : MonoBehaviour
 	{
 		if (isActive)
 		{
+			mIsStartWait = false;
 			if (!s_isBreakReq && !s_isBreak) return;
 			if (!s_isBreak)
 			{
@@ -176,8 +179,8 @@ public class BreakGauge : MonoBehaviour
 	// 表示
 	public void SetActive(bool isActive){ mIsActive = isActive; gameObject.SetActive(isActive); }
 	public void SetGaugeActive(bool isActive){ mIsActive = isActive; }
-	public void GaugeRedUpdate(){ }
-	public void NextStartWait(){ }
+	public void GaugeRedUpdate(){ mIsRedGauge = IsBreakActive(true); }
+	public void NextStartWait(){ mIsStartWait = true; }
 
 	// デバッグ: 満タン/指定値
 	public void SetDebugGauge(float gauge = 1f){ SetGauge(gauge); }

@@ -275,7 +275,8 @@ public class EnemyController : MonoBehaviour
 		return true;
 	}
 
-	public bool IsAddingWait(){ return false; }
+	// 敵を出している途中 (ウェーブの生成が終わるまで) はターンの終わりを待たせる
+	public bool IsAddingWait(){ return mIsInitialize && !mIsInitEnd; }
 	public bool IsPlayAbility(){ foreach (Enemy e in Enemies()) if (e.mIsSpAttack && !e.mIsEndAction) return true; return false; }
 
 	// 残り HP 割合が param% 以下の敵がいるか
