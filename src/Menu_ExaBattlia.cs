@@ -664,24 +664,10 @@ public class Menu_ExaBattlia : BodyMenuBase
 		public List<u_character>	partyList = new List<u_character>();
 	}
 
-	public class RewardItem
-	{
-		public int		id;
-		public string	title;
-	}
+	// 報酬の行はエンドレスと同じ欄
+	public class RewardItem : Menu_Endless.RewardItem {}
 
-	public class RewardData
-	{
-		public int		id;
-		public string	title;
-		public string	conditions_text;
-		public string	reward_text;
-		public string	description;
-		public int		category;
-		public int		item_id;
-		public int		quantity;
-		public bool		isClear;
-	}
+	public class RewardData : Menu_Endless.RewardData {}
 
 	public class PersonalAchieveComp
 	{
