@@ -79,8 +79,10 @@ public static class Program
 		new GameObject(root_class).AddComponent(type);
 	}
 
-	// Runs one command; answers how many frames to run before the next one.
-	private static int Run(string command)
+	/// <summary>
+	/// Runs one command as typed at the host; answers how many frames to run before the next one.
+	/// </summary>
+	public static int Run(string command)
 	{
 		string[] words = command.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return 0;

@@ -48,6 +48,14 @@ public class GameWorld : IDisposable
 	}
 
 	/// <summary>
+	/// Runs host commands as a user types them, each followed by the frames it asks for.
+	/// </summary>
+	public void Host(params string[] commands)
+	{
+		foreach (string command in commands) Engine.Frames(Program.Run(command));
+	}
+
+	/// <summary>
 	/// Runs frames until the condition holds (HTTP replies arrive in real time).
 	/// </summary>
 	public void FramesUntil(Func<bool> condition, int seconds = 20)
