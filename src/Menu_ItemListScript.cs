@@ -213,6 +213,12 @@ public partial class Menu_ItemListScript : BodyMenuBase {
 		}
 		
 		
+		// The entries' templates (set in the scene): catalogue items, clicked to selectMenuItem.
+		foreach (GameObject template in new GameObject[] { characterTemplate, itemTemplate, stockTemplate }) {
+			template.GetComponent<MenuItemUtility>().type = MenuCommon.MenuType.Catalog;
+			template.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
+		}
+		
 		// Filter settings are applied once per Awake, after all the handlers are wired.
 		MainMenuScript.setWeaponFilter();
 		MainMenuScript.setJobSkillFilter();

@@ -44,9 +44,19 @@ public partial class Menu_PartyScript : BodyMenuBase
 		obj.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
 	}
 
+	// A button of the screen (wired in the scene): its MenuItemUtility type and number, clicked to selectMenuItem.
+	static void wireMenuItem(GameObject parent, string path, MenuCommon.MenuType type, int id)
+	{
+		GameObject obj = parent.transform.Find(path).gameObject;
+		MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
+		item.type = type;
+		item.id = id;
+		obj.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
+	}
+
 	/// <summary>
 	/// The equipment screen of one memoria (arg: u_character): its five slots, each showing the
-	/// equipped item's icon or nothing.
+	/// equipped item's icon or nothing; a slot's tap (SlotEquip, its number) opens the item list.
 	/// </summary>
 	public void setSlotEquipMenu(object arg)
 	{
@@ -62,6 +72,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 		for (int i = 0; i < 5; i++)
 		{
+			wireMenuItem(slotEquipEditMenuObject, "Slot_" + i, MenuCommon.MenuType.SlotEquip, i);
 			Transform slot = slotEquipEditMenuObject.transform.Find("Slot_" + i);
 			u_item item = MenuCommon.UserItem.getItemData(selectStatusDetail.Id, i);
 			UISprite icon = slot.Find("ItemIcon").GetComponent<UISprite>();

@@ -484,6 +484,16 @@ public partial class Menu_PartyScript : BodyMenuBase
 		tab3.functionName = "pushTab3";
 		tab4.functionName = "pushTab4";
 		leaderButton.functionName = "pushLeaderSet";
+
+		// The party top's buttons (TopItem + screen number) and the party's plates (Plate_ + slot), wired in the scene.
+		for (int i = 0; i < 5; i++)
+		{
+			wireMenuItem(partyTopMenuObject, "TopItem" + i, MenuCommon.MenuType.Party, i);
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			wireMenuItem(partyOrganizeRootObject, "Plate_" + i, MenuCommon.MenuType.PartyOrganizeRoot, i);
+		}
 	}
 	
 	private void Update()

@@ -216,6 +216,15 @@ public class Party_setcharacter : API_ActionBase
 
                 StartCoroutine("switchCharacterLoad");
             }
+            else if (!is_changed)
+            {
+                // No load is waited for here, so the change ends at once as swapLoading and switchCharacterLoad end it.
+                MainMenuScript.updateCharacterStatus(setIndex, setCharData);
+                MainMenuScript.closeMenuInputMask();
+                endIndicator();
+                MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().pushBackButton();
+                cleanup();
+            }
         }
     }
 

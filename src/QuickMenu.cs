@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Quick menu opened by a long tap on a catalogue entry (memoria, item or stock).
+/// Quick menu opened by a tap on a catalogue entry (memoria, item or stock) outside the tutorial.
+/// Its buttons (wired in the prefab): "StatusButton", a memoria's status and equipment screen (the
+/// screen the tutorial opens directly); "CancelButton".
 /// </summary>
 public class QuickMenu : MonoBehaviour
 {
@@ -20,9 +22,20 @@ public class QuickMenu : MonoBehaviour
 		ItemData = item;
 		StockData = stock;
 		TargetObject = target;
+		wire("StatusButton", "pushStatus").SetActive(chara != null);
+		wire("CancelButton", "cancelQuickMenu");
 		// The menu opens next to the entry it was opened from.
 		transform.position = target.transform.position;
 		gameObject.SetActive(true);
+	}
+
+	GameObject wire(string button, string function)
+	{
+		GameObject obj = transform.Find(button).gameObject;
+		UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
+		message.target = gameObject;
+		message.functionName = function;
+		return obj;
 	}
 
 	public void cancelQuickMenu()
@@ -30,5 +43,13 @@ public class QuickMenu : MonoBehaviour
 		SoundDrv.PlaySe("se1001");
 		gameObject.SetActive(false);
 		TargetObject = null;
+	}
+
+	// The memoria's status and equipment screen.
+	void pushStatus()
+	{
+		u_character chara = CharacterData;
+		cancelQuickMenu();
+		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setSlotEquipMenu", chara, false, true);
 	}
 }
