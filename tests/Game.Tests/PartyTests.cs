@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Master;
 using UnityEngine;
 using Xunit;
@@ -272,32 +273,77 @@ public class PartyTests
 		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !API_Access.AccessSemaphore);
 	}
 
-	[Fact]
-	public void Job_PartySwitchAndEquipmentAreSentAndKept()
+	//== ジョブ from the host start: the served replies and master (data/server), a device past the tutorial ==
+
+	// The host start: the title, the user's creation and the master download, the login bonus
+	// (two memoria c1, c2, a support s1, two weapons w1, w2), then its OK.
+	static GameWorld StartServed()
 	{
-		using (GameWorld world = StartMenu())
+		GameWorld world = new GameWorld();
+		foreach (string file in Directory.GetFiles(ServedFolder(), "*.json", SearchOption.AllDirectories))
 		{
-			u_user_party party = MenuCommon.UserUnit.getParty(1);
-			party.chara[0] = "c1";
-			MenuCommon.UserUnit.PossData["c1"] = Chara("c1");
-			MenuCommon.UserItem.PossData["w1"] = Item("w1", 1001, 0);
-			world.Reply("party/switch_party", new Dictionary<string, object> { { "returnCode", 1 } });
-			world.Reply("item/set_equip", new Dictionary<string, object> { { "returnCode", 1 } });
+			string copy = Path.Combine(world.Folder, "server", Path.GetRelativePath(ServedFolder(), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Program.LoadFirstScene(null);
+		Do(world, "click StartButton");
+		Do(world, "send NameInput OnInput Tester");
+		Do(world, "click NameOKButton");
+		Do(world, "send Menu_DailyBonus pushWindowOK");
+		return world;
+	}
 
-			GameObject receiver = new GameObject("receiver");
-			new GameObject("switch").AddComponent<Party_switchparty>().startSwitch(1, null, false, receiver, false);
+	static string ServedFolder()
+	{
+		string dir = System.AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "data", "server");
+	}
+
+	// A host command, typed once the menu is idle and its object is there.
+	static void Do(GameWorld world, string command)
+	{
+		string[] words = command.Split(' ');
+		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null
+			&& (words[0] == "frames" || GameObject.Find(words[1]) != null));
+		world.Host(command, "frames 5");
+	}
+
+	static void Do(GameWorld world, params string[] commands)
+	{
+		foreach (string command in commands) Do(world, command);
+	}
+
+	[Fact]
+	public void Job_EquipJoinLeadSupportAndSwitchThenStartAQuest()
+	{
+		using (GameWorld world = StartServed())
+		{
+			// A weapon for each memoria: the memoria list, its quick menu, its status, the weapon slot, the weapon.
+			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
+			Do(world, "click mMenuBackButton", "click CatalogItem1", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem1");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w2"].OwnerId == "c2");
+			Assert.Equal("c1", MenuCommon.UserItem.PossData["w1"].OwnerId);
+
+			// Both join the party; the second leads it, the support memoria fills support slot 0.
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0", "click Plate_1", "click CatalogItem1");
+			Do(world, "send Menu_Party pushEditLeaderExtension1", "send Menu_Party selectEditSupport", "click Support0", "click CatalogItem0", "click CloseButton");
+			u_user_party party = MenuCommon.UserUnit.getParty(0);
+			world.FramesUntil(() => party.support[0] == "s1");
+			Assert.Equal(new[] { "c1", "c2", "", "" }, party.chara.ToArray());
+			Assert.Equal(1, party.LeaderIndex);
+			Assert.Equal("1", LastRequest(world, "party/set_leader_index").Fields["index"]);
+
+			// Another preset is empty; back on the first, a quest starts with its leader and a guest.
+			Do(world, "click ListTab_1/ON/ListTab");
 			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 1);
-			Assert.Equal("1", LastRequest(world, "party/switch_party").Fields["pid"]);
-
-			// The weapon goes into slot 0 of c1, in the item and in the party's slot list.
-			new GameObject("equip").AddComponent<Item_setequip>().startSet("w1", "c1", 0, false, false);
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
-			Assert.Equal("w1", MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
-
-			// Unequipping empties both again.
-			new GameObject("remove").AddComponent<Item_setequip>().startSet("w1", string.Empty, 0, false, false);
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == string.Empty);
-			Assert.Equal(string.Empty, MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
+			Do(world, "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 0);
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
+			Assert.Equal("g1", LastRequest(world, "quest/start").Fields["guest_char_id"]);
 		}
 	}
 
