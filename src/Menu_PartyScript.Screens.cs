@@ -56,7 +56,8 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 	/// <summary>
 	/// The equipment screen of one memoria (arg: u_character): its five slots, each showing the
-	/// equipped item's icon or nothing; a slot's tap (SlotEquip, its number) opens the item list.
+	/// equipped item's icon or nothing; a slot's tap (SlotEquip, its number) opens the item list;
+	/// "Favorite" sets the memoria's favourite.
 	/// </summary>
 	public void setSlotEquipMenu(object arg)
 	{
@@ -69,6 +70,8 @@ public partial class Menu_PartyScript : BodyMenuBase
 		slotEquipEditMenuObject.SetActive(true);
 		statusTabMode = StatusTabType.Status;
 		dispPageOne = true;
+		// Its favourite button (FavoriteSetting_Character, of the memoria shown) shows the memoria's mark.
+		slotEquipEditMenuObject.transform.Find("Favorite").GetComponent<FavoriteSetting_Character>().settingIcon(selectStatusDetail.Favorite);
 
 		for (int i = 0; i < 5; i++)
 		{

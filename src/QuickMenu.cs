@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Quick menu opened by a tap on a catalogue entry (memoria, item or stock) outside the tutorial.
 /// Its buttons (wired in the prefab): "StatusButton", a memoria's status and equipment screen (the
-/// screen the tutorial opens directly); "CancelButton".
+/// screen the tutorial opens directly, with its favourite); "DetailButton", an item's detail window
+/// (with its favourite) or a stock's; "CancelButton".
 /// </summary>
 public class QuickMenu : MonoBehaviour
 {
@@ -23,6 +24,7 @@ public class QuickMenu : MonoBehaviour
 		StockData = stock;
 		TargetObject = target;
 		wire("StatusButton", "pushStatus").SetActive(chara != null);
+		wire("DetailButton", "pushDetail").SetActive(chara == null);
 		wire("CancelButton", "cancelQuickMenu");
 		// The menu opens next to the entry it was opened from.
 		transform.position = target.transform.position;
@@ -51,5 +53,22 @@ public class QuickMenu : MonoBehaviour
 		u_character chara = CharacterData;
 		cancelQuickMenu();
 		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setSlotEquipMenu", chara, false, true);
+	}
+
+	// The item's detail window, its favourite shown on the entry; or the stock's.
+	void pushDetail()
+	{
+		u_item item = ItemData;
+		u_stock stock = StockData;
+		GameObject entry = TargetObject;
+		cancelQuickMenu();
+		if (item != null)
+		{
+			MainMenuScript.dispItemDetailWindow(item, entry);
+		}
+		else
+		{
+			MainMenuScript.dispItemDetailWindow(stock);
+		}
 	}
 }

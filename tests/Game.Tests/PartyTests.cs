@@ -316,10 +316,28 @@ public class PartyTests
 		foreach (string command in commands) Do(world, command);
 	}
 
+	// Runs a job from the host start; the master tables (static) the boot loaded are put back after it.
+	static void Served(System.Action<GameWorld> job)
+	{
+		Dictionary<System.Reflection.PropertyInfo, object> master = new Dictionary<System.Reflection.PropertyInfo, object>();
+		foreach (System.Reflection.PropertyInfo table in typeof(MasterData).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+		{
+			if (table.CanRead && table.CanWrite) master[table] = table.GetValue(null);
+		}
+		try
+		{
+			using (GameWorld world = StartServed()) job(world);
+		}
+		finally
+		{
+			foreach (KeyValuePair<System.Reflection.PropertyInfo, object> table in master) table.Key.SetValue(null, table.Value);
+		}
+	}
+
 	[Fact]
 	public void Job_EquipJoinLeadSupportAndSwitchThenStartAQuest()
 	{
-		using (GameWorld world = StartServed())
+		Served(world =>
 		{
 			// A weapon for each memoria: the memoria list, its quick menu, its status, the weapon slot, the weapon.
 			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
@@ -344,7 +362,7 @@ public class PartyTests
 			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
 			Assert.Equal("g1", LastRequest(world, "quest/start").Fields["guest_char_id"]);
-		}
+		});
 	}
 
 	[Fact]
