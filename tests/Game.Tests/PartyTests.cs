@@ -164,13 +164,43 @@ public class PartyTests
 		Assert.True(Menu_ItemListScript.passItemFilter(setting, Item("a", 5000, (int)MasterData.SlotItemKind.Ability)));
 	}
 
-	[Fact]
-	public void CatalogueKinds_MemoriaListsAndItemLists()
+	// The memoria of the list entries, in list order.
+	static string Listed()
 	{
-		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.CharacterList));
-		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.TransParamMoveCharacter));
-		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.ItemList));
-		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.SelectSetGear));
+		List<string> ids = new List<string>();
+		for (int i = 0; GameObject.Find("CatalogItem" + i) != null; i++)
+		{
+			CatalogItemOption option = GameObject.Find("CatalogItem" + i).GetComponent<CatalogItemOption>();
+			ids.Add(option.CharacterStatus != null ? option.CharacterStatus.Id : option.ItemData.Id);
+		}
+		return string.Join(",", ids);
+	}
+
+	[Fact]
+	public void Job_ListsSortFilterAndSetFavourites()
+	{
+		Served(world =>
+		{
+			// The memoria list by HP (highest first), then reversed; the premium tab has none.
+			Do(world, "click FooterButton2", "click TopItem1", "click mFilterSortButtonObject", "click NewSortingWindow/Button5");
+			world.FramesUntil(() => Listed() == "c1,c2");
+			Do(world, "click mListOrderButtonObject");
+			world.FramesUntil(() => Listed() == "c2,c1");
+			Do(world, "click ListTab_2/ON/ListTab");
+			world.FramesUntil(() => Listed() == "");
+			Do(world, "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => Listed() == "c2,c1");
+
+			// A memoria's favourite on its status screen, an item's in its detail window.
+			Do(world, "click CatalogItem0", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c2"].Favorite);
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton");
+			Assert.Equal("w1", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
+			Do(world, "send Detail/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].Favorite);
+			Assert.True(GameObject.Find("CatalogItem1/FavoriteMark").activeSelf);
+			Assert.False(MenuCommon.UserUnit.PossData["c1"].Favorite);
+		});
 	}
 
 	//== ジョブ: the main menu running, the part's requests answered by the server stand-in ==
@@ -363,26 +393,6 @@ public class PartyTests
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
 			Assert.Equal("g1", LastRequest(world, "quest/start").Fields["guest_char_id"]);
 		});
-	}
-
-	[Fact]
-	public void Job_CatalogueFavouriteIsSentAndShown()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			u_character chara = Chara("c1");
-			MenuCommon.UserUnit.PossData["c1"] = chara;
-			Menu_PartyScript.SelectStatusDetail = chara;
-			world.Reply("character/set_favorite", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			FavoriteSetting_Character setting = new GameObject("favorite").AddComponent<FavoriteSetting_Character>();
-			setting.SendMessage("setFavorite");
-			world.FramesUntil(() => chara.Favorite);
-
-			Assert.True(setting.onIcon.activeSelf);
-			Assert.False(setting.offIcon.activeSelf);
-			Assert.Equal("1", LastRequest(world, "character/set_favorite").Fields["favorite"]);
-		}
 	}
 
 	[Fact]
