@@ -11,7 +11,6 @@ public class Character_expandinventory : MenuApiAction
 	private bool isCheck;
 
 	protected virtual string path { get { return "character/expand_inventory"; } }
-	protected virtual Define.eUseGemDefine gemDefine { get { return Define.eUseGemDefine.MEMORIA_EXTEND; } }
 	protected virtual int inventoryNum
 	{
 		get { return MenuCommon.UserUnit.InventoryNum; }
@@ -30,11 +29,10 @@ public class Character_expandinventory : MenuApiAction
 
 	protected override void onSuccess(Dictionary<string, object> ret_data)
 	{
-		int cost = Define.getUseGemNum(gemDefine);
 		if (isCheck)
 		{
-			bool gem_error = readInt(ret_data, "gem_error", MenuCommon.UserPoint.Gem < cost ? 1 : 0) != 0;
-			bool gem_open = readInt(ret_data, "gem_open", 1) != 0;
+			bool gem_error = System.Convert.ToInt32(ret_data["gem_error"]) != 0;
+			bool gem_open = System.Convert.ToInt32(ret_data["gem_open"]) != 0;
 			cleanup();
 			if (isMenu)
 			{
@@ -42,8 +40,8 @@ public class Character_expandinventory : MenuApiAction
 			}
 			return;
 		}
-		inventoryNum = readInt(ret_data, "inventory_num", inventoryNum);
-		MenuCommon.UserPoint.Gem = readInt(ret_data, "gem", MenuCommon.UserPoint.Gem - cost);
+		inventoryNum = System.Convert.ToInt32(ret_data["inventory_num"]);
+		MenuCommon.UserPoint.Gem = System.Convert.ToInt32(ret_data["gem"]);
 		cleanup();
 		if (isMenu)
 		{

@@ -4,7 +4,6 @@
 public class Item_expandinventory : Character_expandinventory
 {
 	protected override string path { get { return "item/expand_inventory"; } }
-	protected override Define.eUseGemDefine gemDefine { get { return Define.eUseGemDefine.ITEM_EXTEND; } }
 	protected override int inventoryNum
 	{
 		get { return MenuCommon.UserItem.InventoryNum; }

@@ -47,7 +47,11 @@ public partial class Menu_PartyScript : BodyMenuBase
 	// A button of the screen (wired in the scene): its MenuItemUtility type and number, clicked to selectMenuItem.
 	static void wireMenuItem(GameObject parent, string path, MenuCommon.MenuType type, int id)
 	{
-		GameObject obj = parent.transform.Find(path).gameObject;
+		wireMenuItem(parent.transform.Find(path).gameObject, type, id);
+	}
+
+	static void wireMenuItem(GameObject obj, MenuCommon.MenuType type, int id)
+	{
 		MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
 		item.type = type;
 		item.id = id;

@@ -485,15 +485,37 @@ public partial class Menu_PartyScript : BodyMenuBase
 		tab4.functionName = "pushTab4";
 		leaderButton.functionName = "pushLeaderSet";
 
-		// The party top's buttons (TopItem + screen number) and the party's plates (Plate_ + slot), wired in the scene.
+		// The tops' buttons (TopItem + number), the party's plates (Plate_ + slot), the screens' entry
+		// templates, slots and start buttons (-1): menu items, wired in the scene.
 		for (int i = 0; i < 5; i++)
 		{
 			wireMenuItem(partyTopMenuObject, "TopItem" + i, MenuCommon.MenuType.Party, i);
+			wireMenuItem(fusionTopMenuObject, "TopItem" + i, MenuCommon.MenuType.FusionTop, i);
+			if (i < 4)
+			{
+				wireMenuItem(partyOrganizeRootObject, "Plate_" + i, MenuCommon.MenuType.PartyOrganizeRoot, i);
+				wireMenuItem(alchemyTopMenuObject, "TopItem" + i, MenuCommon.MenuType.AlchemyTop, i);
+			}
+			if (i < 3)
+			{
+				wireMenuItem(overFusionTopMenuObject, "TopItem" + i, MenuCommon.MenuType.OverFusionTop, i);
+				wireMenuItem(mysticTopMenuObject, "TopItem" + i, MenuCommon.MenuType.MysticMain, i);
+			}
+			if (i < 2)
+			{
+				wireMenuItem(skillFusionTopMenuObject, "TopItem" + i, MenuCommon.MenuType.SkillFusionTop, i);
+			}
 		}
-		for (int i = 0; i < 4; i++)
-		{
-			wireMenuItem(partyOrganizeRootObject, "Plate_" + i, MenuCommon.MenuType.PartyOrganizeRoot, i);
-		}
+		wireMenuItem(alchemyRecipeItemTemplate, MenuCommon.MenuType.AlchemyRecipe, -1);
+		wireMenuItem(alchemyItemTemplate, MenuCommon.MenuType.AlchemyDetail, -1);
+		wireMenuItem(alchemyStartButton, MenuCommon.MenuType.AlchemyDetail, -1);
+		wireMenuItem(skillFusionRecipeItemTemplate, MenuCommon.MenuType.SkillFusionRecipe, -1);
+		wireMenuItem(skillFusionMenuObject.transform.Find("MaterialMemoria").gameObject, MenuCommon.MenuType.SkillFusionMain, 0);
+		wireMenuItem(skillFusionMenuObject.transform.Find("PictPrism").gameObject, MenuCommon.MenuType.SkillFusionMain, -2);
+		wireMenuItem(skillFusionMenuObject.transform.Find("SkillFusionButton").gameObject, MenuCommon.MenuType.SkillFusionMain, -1);
+		wireMenuItem(plusUpItemTemplate, MenuCommon.MenuType.PlusFusionMain, -1);
+		wireMenuItem(plusFusionMenuObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.PlusFusionMain, -1);
+		wireMenuItem(plusUpOverLimitObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.PlusFusionOverLimit, -1);
 	}
 	
 	private void Update()

@@ -181,18 +181,18 @@ public class PartyTests
 	{
 		Served(world =>
 		{
-			// The memoria list by HP (highest first), then reversed; the premium tab has none.
+			// The memoria list by HP (highest first), then reversed; the premium tab has the premium one.
 			Do(world, "click FooterButton2", "click TopItem1", "click mFilterSortButtonObject", "click NewSortingWindow/Button5");
-			world.FramesUntil(() => Listed() == "c1,c2");
+			world.FramesUntil(() => Listed() == "pm1,c1,c2,sm1");
 			Do(world, "click mListOrderButtonObject");
-			world.FramesUntil(() => Listed() == "c2,c1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1");
 			Do(world, "click ListTab_2/ON/ListTab");
-			world.FramesUntil(() => Listed() == "");
+			world.FramesUntil(() => Listed() == "pm1");
 			Do(world, "click ListTab_0/ON/ListTab");
-			world.FramesUntil(() => Listed() == "c2,c1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1");
 
 			// A memoria's favourite on its status screen, an item's in its detail window.
-			Do(world, "click CatalogItem0", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
+			Do(world, "click CatalogItem1", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
 			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c2"].Favorite);
 			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton");
 			Assert.Equal("w1", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
