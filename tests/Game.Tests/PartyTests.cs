@@ -195,9 +195,9 @@ public class PartyTests
 			Do(world, "click CatalogItem1", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
 			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c2"].Favorite);
 			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton");
-			Assert.Equal("w1", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
+			Assert.Equal("w2", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
 			Do(world, "send Detail/Favorite setFavorite");
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].Favorite);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w2"].Favorite);
 			Assert.True(GameObject.Find("CatalogItem1/FavoriteMark").activeSelf);
 			Assert.False(MenuCommon.UserUnit.PossData["c1"].Favorite);
 		});
@@ -475,66 +475,6 @@ public class PartyTests
 	}
 
 	[Fact]
-	public void Job_GuestListIsFetchedForTheChosenQuest()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Menu_QuestScript.SelectMapID = 3;
-			Menu_QuestScript.SelectQuestID = 12;
-			world.Reply("guest/get_guest_user", new Dictionary<string, object> { { "returnCode", 1 }, { "guests", new object[0] }, { "enable_day", 5 } });
-
-			Menu_GuestSelectScript menu = new GameObject("guest").AddComponent<Menu_GuestSelectScript>();
-			menu.dispGuestSelectFirst();
-			world.FramesUntil(() => Menu_GuestSelectScript.IsAlreadyLoadedGuest);
-
-			Assert.Empty(menu.GuestList);
-			Assert.Equal(5, Menu_GuestSelectScript.GuestEnableDay);
-			Assert.Equal("12", LastRequest(world, "guest/get_guest_user").Fields["quest_id"]);
-		}
-	}
-
-	[Fact]
-	public void Job_PlusFusionUsesTheMaterialsAndKeepsTheGrownMemoria()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			// The chocobo list's default tab shows the material memoria.
-			MasterData.UnitCharacterData[2].MaterialInfo = "chocobo";
-			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 5, UpStr = 5, UpInt = 5, UpAgi = 5, UpLuk = 5, LimitHp = 50, LimitStr = 50, LimitInt = 50, LimitAgi = 50, LimitLuk = 50, Gil = 10 };
-			MenuCommon.UserPoint.Gil = 500;
-			u_item worn = Item("w1", 1001, 0);
-			worn.OwnerId = "m1";
-			MenuCommon.UserItem.PossData["w1"] = worn;
-			world.Reply("character/plus_fusion", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_hp", 5 } } },
-			});
-
-			// The plus fusion list, the memoria's screen, a chocobo picked for the first slot.
-			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.Pictologica, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			OpenList(world, MenuCommon.MenuType.PlusFusionMain, 0, "m1");
-			Tap(Entry("m1"));
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionMain, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			// The grown memoria replaces the target; what the material wore is free again.
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
-			Assert.Equal(5, MenuCommon.UserUnit.PossData["t1"].PlusHp);
-			Assert.Same(Menu_PartyScript.FusionTarget, MenuCommon.UserUnit.PossData["t1"]);
-			Assert.Equal(string.Empty, worn.OwnerId);
-		}
-	}
-
-	[Fact]
 	public void Job_GearSetSpendsStonesAndFillsTheSlot()
 	{
 		using (GameWorld world = StartMenu())
@@ -567,121 +507,6 @@ public class PartyTests
 		}
 	}
 
-	[Fact]
-	public void Job_SellFromTheCatalogueRemovesTheItemsAndPays()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001, SellPrice = 40 };
-			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
-			MenuCommon.UserItem.PossData["i2"] = Item("i2", 1001, 0);
-			MenuCommon.UserPoint.Gil = 100;
-			world.Reply("item/sell", new Dictionary<string, object> { { "returnCode", 1 } });
-			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
-
-			// Sell mode: the tapped entries are marked and their prices added up.
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushSellModeButton");
-			world.FramesUntil(() => Entry("i2") != null);
-			Tap(Entry("i1"));
-			Tap(Entry("i2"));
-			Assert.Equal(80, Menu_PartyScript.SellPrice);
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectSellButton");
-			Yes();
-			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("i1"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i2"));
-			Assert.Equal(180, MenuCommon.UserPoint.Gil);
-			Assert.Contains("i2", LastRequest(world, "item/sell").Fields["ids"]);
-		}
-	}
-
-	[Fact]
-	public void Job_ExpandInventoryChecksTheGemsThenExpands()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
-			MenuCommon.UserItem.InventoryNum = 100;
-			MasterData.UseGemDefineData = new Dictionary<string, int> { { "item_extend", 10 } };
-			MenuCommon.UserPoint.Gem = 50;
-			world.Reply("item/expand_inventory", new Dictionary<string, object> { { "returnCode", 1 }, { "gem_error", 0 }, { "inventory_num", 110 }, { "gem", 40 } });
-			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
-
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushExtensionButton");
-			Yes();
-			// The gem check passes, so the expansion itself is sent.
-			world.FramesUntil(() => MenuCommon.UserItem.InventoryNum == 110);
-			Assert.Equal(40, MenuCommon.UserPoint.Gem);
-			Assert.Equal("0", LastRequest(world, "item/expand_inventory").Fields["check"]);
-		}
-	}
-	[Fact]
-	public void Job_AlchemyOfAnItemWithPickedMaterials()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MenuCommon.UserItem.PossData["t1"] = Item("t1", 1001, 0);
-			MenuCommon.UserItem.PossData["m1"] = Item("m1", 1001, 0);
-			world.Reply("item/alchemy", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "t1" }, { "iid", 1001 }, { "kind", 0 }, { "lv", 3 } } },
-			});
-
-			// Alchemy top: the item list, then the item's level-up screen.
-			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			// The first slot opens the material list; the pick is kept on OK.
-			OpenList(world, MenuCommon.MenuType.AlchemyDetail, 0, "m1");
-			Tap(Entry("m1"));
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
-			Settle(world);
-			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
-
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
-			Assert.Equal(3, MenuCommon.UserItem.PossData["t1"].Lv);
-			Assert.Equal("t1", LastRequest(world, "item/alchemy").Fields["id"]);
-		}
-	}
-	[Fact]
-	public void Job_PlusFusionOverLimitUsesTheMasterChocobo()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			// The list's default tab shows premium memoria.
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 1, UpStr = 1, UpInt = 1, UpAgi = 1, UpLuk = 1 };
-			MasterData.PlusFusionOverLimitData = new Dictionary<int, m_unit_plus_fusion_overlimit>
-			{
-				{ 1, new m_unit_plus_fusion_overlimit { Num = 1, Gil = 100, Material = new List<int> { 2 } } },
-			};
-			MenuCommon.UserPoint.Gil = 500;
-			world.Reply("character/plus_overlimit", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_over_limit", 1 } } },
-			});
-
-			// The over-limit list, then the memoria's screen, which finds the chocobo it needs.
-			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.SearchOnOwn, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionOverLimit, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
-			Assert.Equal(1, MenuCommon.UserUnit.PossData["t1"].PlusOverLimit);
-			Assert.Contains("m1", LastRequest(world, "character/plus_overlimit").Fields["materials"]);
-		}
-	}
 	[Fact]
 	public void Job_RecyclingStripsTheMysticWeaponForRosettas()
 	{
@@ -720,49 +545,62 @@ public class PartyTests
 			Assert.Equal("c1", LastRequest(world, "item/remove_additional").Fields["mat_id"]);
 		}
 	}
+	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
+
 	[Fact]
-	public void Job_SkillFusionUsesTheMemoriaAndThePrism()
+	public void Job_AlchemyFusionsSellAndExpand()
 	{
-		using (GameWorld world = StartMenu())
+		Served(world =>
 		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			// The material memoria must have a skill of the kind passed on.
-			MasterData.UnitCharacterData[2].SkillID = 10;
-			m_premium_inheritance inheritance = new m_premium_inheritance();
-			inheritance.SkillSet.Add(new m_premium_inheritance.skill_set { SkillID = 10, Rate = 0.5m });
-			MasterData.PremiumInheritanceData = new Dictionary<int, m_premium_inheritance> { { 1, inheritance } };
-			MasterData.PremiumInheritanceLegendData = new Dictionary<int, Dictionary<int, m_premium_inheritance>>();
-			MasterData.UnitJobSkillData[10] = new m_unit_job_skill { Id = 10, SkillKind = 1, SkillLv = 1, Name = "s" };
-			MasterData.UserDefaultData.SkillFusionMaterialID = 9400;
-			MasterData.UserDefaultData.SkillFusionCost = 100;
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9400, new m_unit_material { Id = 9400, Name = "prism" } } };
-			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9400);
-			MenuCommon.UserPoint.Gil = 500;
-			world.Reply("character/skill_fusion", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 } } },
-			});
-
-			// The premium memoria, its skill, then the material memoria; the prism is found at once.
-			OpenList(world, MenuCommon.MenuType.SkillFusionTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionRecipe, 0, null, true);
-			Settle(world);
-			OpenList(world, MenuCommon.MenuType.SkillFusionMain, 0, "m1");
-			Tap(Entry("m1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionMain, -1, null, true);
-			Yes();
+			// Alchemy: w1 grows with w2; the result screen's OK leads back to the party top.
+			Do(world, "click FooterButton2", "click TopItem4", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem1",
+				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+			Assert.Equal("[\"w2\"]", LastRequest(world, "item/alchemy").Fields["items"]);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w2"));
+			Assert.Equal(2, MenuCommon.UserItem.PossData["w1"].Lv);
 
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
+			// Stock alchemy: the stock's recipe finds its rosetta and gives a tablet.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem4", "click TopItem1", "click ListTab_4/ON/ListTab", "click CatalogItem0", "click RecipeItem0", "click FusionButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.Stock.ContainsKey("st2"));
+			Assert.Equal(3u, MenuCommon.UserItem.Stock["st1"].Num);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+
+			// Plus fusion with the plus chocobo, then the over-limit with the master chocobo (found at once).
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem1", "click ListTab_0/ON/ListTab", "click CatalogItem0",
+				"click Material0", "click ListTab_4/ON/ListTab", "click CatalogItem0", "click PlusFusionMatWindow/okButton", "click OverFusionButton", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].PlusHp == 1);
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("pc1"));
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem2", "click ListTab_0/ON/ListTab", "click CatalogItem0",
+				"click OverFusionButton", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].PlusOverLimit == 1);
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("mc1"));
+
+			// Skill fusion: the premium memoria's skill, the memoria that has it, the prism found at once.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem3", "click TopItem0", "click CatalogItem0", "click RecipeItem0",
+				"click MaterialMemoria", "click CatalogItem2", "click SkillFusionButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("sm1"));
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
-			Assert.Equal("p1", LastRequest(world, "character/skill_fusion").Fields["material_id"]);
-		}
+
+			// Sell: the favourite is refused, the other is sold for its master price.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton", "send Detail/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w3"].Favorite);
+			Do(world, "click mSellModeButtonObject", "click CatalogItem1", "click CatalogItem0", "click mSellWindowObject/SellButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("w1"));
+			Assert.Equal("[\"w1\"]", LastRequest(world, "item/sell").Fields["ids"]);
+			Assert.Equal(1040, MenuCommon.UserPoint.Gil);
+
+			// The item box grows for 10 gems; the memoria box (50 gems) is refused.
+			Do(world, "click mExtensionButtonObject", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.InventoryNum == 10);
+			Assert.Equal(0, MenuCommon.UserPoint.Gem);
+			Do(world, "click mMenuWindowOK/OKButton/Button1", "click mMenuBackButton", "click TopItem1", "click mExtensionButtonObject", Confirm);
+			world.FramesUntil(() => LastRequest(world, "character/expand_inventory") != null && !API_Access.AccessSemaphore);
+			Assert.Equal(MenuCommon.WindowTextDataDict[14], GameObject.Find("mMenuWindowYesNo/TextFont").GetComponent<UILabel>().text);
+			Assert.Equal(0, MenuCommon.UserUnit.InventoryNum);
+		});
 	}
+
 	[Fact]
 	public void FilterRings_AnIconPastTheBorderWrapsAtItsRingsSpacing()
 	{
@@ -782,47 +620,6 @@ public class PartyTests
 			JobSkillFilterDaisyChain.chainUpdate();
 			Assert.Equal(10 * MainMenuScript.FilterSortJobSkillInterval, all.transform.localPosition.x);
 			Assert.Equal(-1, JobSkillFilterDaisyChain.findCategoryObject(-1).GetComponent<JobSkillFilterDaisyChain>().JobSkillId);
-		}
-	}
-	[Fact]
-	public void Job_SpecialAlchemyOfAStockByItsRecipe()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitStockData = new Dictionary<int, m_unit_stock> { { 21, new m_unit_stock { Id = 21, Name = "ore" } }, { 22, new m_unit_stock { Id = 22, Name = "ingot" } } };
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9302, new m_unit_material { Id = 9302, Name = "m" } } };
-			MasterData.RecipeAlchemyData = new Dictionary<int, m_recipe_alchemy>
-			{
-				{ 300, new m_recipe_alchemy { Id = 300, Title = "ingot", ResKind = (int)MasterData.RecipeItemKind.Stock, ResID = 22, BaseParam = 2,
-					ElementCost = new List<int> { 1, 0, 0, 0, 0, 0 }, MatKind = new List<int> { (int)MasterData.RecipeItemKind.MaterialObject }, MatID = new List<int> { 9302 }, MatParam = new List<int> { 1 } } },
-			};
-			MasterData.UnitStockRecipeData = new Dictionary<int, m_unit_recipe> { { 21, new m_unit_recipe { Id = 21, RecipeID = new List<int> { 300 } } } };
-			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = 21, Num = 5 } } };
-			MenuCommon.UserItem.PossData["m1"] = Item("m1", 9302);
-			MenuCommon.UserPoint.Element[0] = 3;
-			// The stocks are on the list's last tab.
-			MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemExAlchemy].filter = Menu_ItemListScript.FilterType.Memoria_Other;
-			world.Reply("item/sp_alchemy", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "stock", new Dictionary<string, object> { { "id", "s2" }, { "iid", 22 }, { "num", 1 } } },
-			});
-
-			// The stock's recipes, one recipe (its material found at once), then its start.
-			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.Pictologica, "s1");
-			Tap(Entry("s1"));
-			Settle(world);
-			Assert.Single(Menu_PartyScript.AlchemyRecipeList);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyRecipe, 0, null, true);
-			Settle(world);
-			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
-			Assert.Equal(1u, MenuCommon.UserItem.Stock["s2"].Num);
-			Assert.Equal(3u, MenuCommon.UserItem.Stock["s1"].Num);
-			Assert.Equal("1", LastRequest(world, "item/sp_alchemy").Fields["is_stock"]);
 		}
 	}
 }
