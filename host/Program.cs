@@ -2,6 +2,7 @@
 // loads the first scene, runs frames and reads commands) and no more. It holds no game logic.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -84,62 +85,133 @@ public static class Program
 	/// </summary>
 	public static int Run(string command)
 	{
-		string[] words = command.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return 0;
+		string rest = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0])
 		{
 		case "frames":
-			return words.Length > 1 ? int.Parse(words[1]) : 1;
+			return rest.Length > 0 ? int.Parse(rest) : 1;
 		case "click":
-			if (!Click(words.Length > 1 ? words[1] : "")) Console.WriteLine("host: no active object " + words[1]);
+			if (!Click(rest)) Console.WriteLine("host: no active object " + rest);
+			return 1;
+		case "press":
+			if (!GUI.Buttons.Contains(rest)) { Console.WriteLine("host: no button " + rest + " drawn in the last frame"); return 0; }
+			GUI.Press(rest);
 			return 1;
 		case "send":
-			GameObject target = words.Length > 2 ? GameObject.Find(words[1]) : null;
+			// The object's name is quoted where it holds a space: send "Plate Deposit" method [arg].
+			string name = rest;
+			if (rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0)
+			{
+				name = rest.Substring(1, rest.IndexOf('"', 1) - 1);
+				rest = rest.Substring(name.Length + 2).Trim();
+			}
+			else
+			{
+				name = rest.Split(' ')[0];
+				rest = rest.Substring(name.Length).Trim();
+			}
+			string[] call = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			GameObject target = call.Length > 0 ? Find(name) : null;
 			if (target == null) { Console.WriteLine("host: usage send <object> <method> [arg], object active"); return 0; }
-			if (words.Length > 3) target.SendMessage(words[2], words[3]);
-			else target.SendMessage(words[2]);
+			if (call.Length > 1) target.SendMessage(call[0], call[1]);
+			else target.SendMessage(call[0]);
 			return 1;
 		case "tree":
 			Console.Write(Tree());
 			return 0;
 		default:
-			Console.WriteLine("host: commands are frames N, click <object>, send <object> <method> [arg], tree, quit");
+			Console.WriteLine("host: commands are frames N, click <object>, press <button text>, send <object> <method> [arg], tree, quit");
 			return 0;
 		}
 	}
 
 	/// <summary>
-	/// An NGUI click on the active object with that name or path.
+	/// An NGUI click on the active object with that name or path (name#n: the n-th of that name in tree order).
 	/// </summary>
 	public static bool Click(string name)
 	{
-		GameObject target = GameObject.Find(name);
+		GameObject target = Find(name);
 		if (target == null) return false;
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
 	/// <summary>
-	/// The live objects with their active flags and label texts.
+	/// The active object with that name or path, or with name#n the n-th (from 1) such object in tree order.
+	/// </summary>
+	public static GameObject Find(string name)
+	{
+		int hash = name.LastIndexOf('#');
+		int n;
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) return GameObject.Find(name);
+		string path = name.Substring(0, hash);
+		foreach (Transform t in TreeOrder())
+		{
+			if (t.gameObject.activeInHierarchy && IsAt(t, path) && --n == 0) return t.gameObject;
+		}
+		return null;
+	}
+
+	// Whether the object's path ends with this one (a leading '/' for a root).
+	static bool IsAt(Transform t, string path)
+	{
+		string[] names = path.TrimStart('/').Split('/');
+		for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+		{
+			if (t == null || t.name != names[i]) return false;
+		}
+		return !path.StartsWith("/") || t == null;
+	}
+
+	// Every live object, roots in order, each followed by its children.
+	static List<Transform> TreeOrder()
+	{
+		List<Transform> list = new List<Transform>();
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+		{
+			if (go.transform.parent == null) Add(go.transform, list);
+		}
+		return list;
+	}
+
+	static void Add(Transform t, List<Transform> list)
+	{
+		list.Add(t);
+		foreach (Transform child in t) Add(child, list);
+	}
+
+	/// <summary>
+	/// The live objects with their active flags and label texts (#n where active ones share a name),
+	/// then the OnGUI buttons drawn in the last frame.
 	/// </summary>
 	public static string Tree()
 	{
-		StringBuilder text = new StringBuilder();
-		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+		List<Transform> all = TreeOrder();
+		Dictionary<string, int> count = new Dictionary<string, int>();
+		foreach (Transform t in all)
 		{
-			if (go.transform.parent == null) Tree(go.transform, 0, text);
+			if (t.gameObject.activeInHierarchy) count[t.name] = count.GetValueOrDefault(t.name) + 1;
 		}
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		StringBuilder text = new StringBuilder();
+		foreach (Transform t in all)
+		{
+			int depth = 0;
+			for (Transform p = t.parent; p != null; p = p.parent) depth++;
+			text.Append(new string(' ', depth * 2)).Append(t.gameObject.activeSelf ? "+ " : "- ").Append(t.name);
+			if (t.gameObject.activeInHierarchy && count[t.name] > 1)
+			{
+				seen[t.name] = seen.GetValueOrDefault(t.name) + 1;
+				text.Append('#').Append(seen[t.name]);
+			}
+			UILabel[] labels = t.GetComponents<UILabel>();
+			if (labels.Length > 0) text.Append(" \"").Append(labels[0].text).Append('"');
+			text.AppendLine();
+		}
+		foreach (string button in GUI.Buttons) text.Append("button \"").Append(button).AppendLine("\"");
 		return text.ToString();
-	}
-
-	private static void Tree(Transform t, int depth, StringBuilder text)
-	{
-		UILabel[] labels = t.GetComponents<UILabel>();
-		UILabel label = labels.Length > 0 ? labels[0] : null;
-		text.Append(new string(' ', depth * 2)).Append(t.gameObject.activeSelf ? "+ " : "- ").Append(t.name);
-		if (label != null) text.Append(" \"").Append(label.text).Append('"');
-		text.AppendLine();
-		foreach (Transform child in t) Tree(child, depth + 1, text);
 	}
 
 	private static string FindRoot()

@@ -121,6 +121,8 @@ namespace UnityEngine
 
 		// Text of every control drawn in the last OnGUI pass, in order.
 		public static List<string> Drawn = new List<string>();
+		// Text of the buttons and toggles among them, which Press can press.
+		public static List<string> Buttons = new List<string>();
 
 		public static Color color = Color.white;
 		public static Color backgroundColor = Color.white;
@@ -145,6 +147,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			Drawn.Clear();
+			Buttons.Clear();
 			sPressing = sPressed;
 			sPressed = new HashSet<string>();
 		}
@@ -154,6 +157,7 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			Drawn.Clear();
+			Buttons.Clear();
 			sPressed.Clear();
 			sPressing.Clear();
 			sSkin = null;
@@ -164,6 +168,7 @@ namespace UnityEngine
 		internal static bool Pressed(string kind, string text)
 		{
 			Record(kind, text);
+			Buttons.Add(text ?? "");
 			return enabled && text != null && sPressing.Contains(text);
 		}
 
