@@ -1,4 +1,6 @@
 // Part of the NGUI stand-in: a sprite atlas; holds sprite entries by name and a material, no texture data.
+// A blank atlas (a placeholder's: the art is not here) holds whatever sprite is asked of it by name,
+// and its material, read while unset, is a blank one.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,7 +31,12 @@ public class UIAtlas : MonoBehaviour
 
 	public Material spriteMaterial
 	{
-		get { return mReplacement != null ? mReplacement.spriteMaterial : mMaterial; }
+		get
+		{
+			if (mReplacement != null) return mReplacement.spriteMaterial;
+			if (mMaterial == null && gameObject.isPlaceholder) mMaterial = new Material((Shader)null);
+			return mMaterial;
+		}
 		set
 		{
 			if (mReplacement != null) mReplacement.spriteMaterial = value;
@@ -40,7 +47,7 @@ public class UIAtlas : MonoBehaviour
 	// Tells the widgets to redraw; nothing is drawn here.
 	public void MarkAsDirty() { }
 
-	// The entry with this name, or null (a placeholder atlas has no entries).
+	// The entry with this name, or null; a blank atlas makes one.
 	public Sprite GetSprite(string name)
 	{
 		if (mReplacement != null) return mReplacement.GetSprite(name);
@@ -49,6 +56,9 @@ public class UIAtlas : MonoBehaviour
 		{
 			if (s != null && s.name == name) return s;
 		}
-		return null;
+		if (!gameObject.isPlaceholder) return null;
+		Sprite blank = new Sprite { name = name };
+		spriteList.Add(blank);
+		return blank;
 	}
 }

@@ -27,7 +27,21 @@ public class UISprite : UIWidget
 	protected float mFillAmount = 1.0f;
 	protected bool mInvert = false;
 
-	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+	// A placeholder's atlas, read while unset, is a blank one (as its other editor-wired parts).
+	public UIAtlas atlas
+	{
+		get
+		{
+			if (mAtlas == null && gameObject.isPlaceholder)
+			{
+				GameObject blank = new GameObject(name + "Atlas", true);
+				blank.isPlaceholder = true;
+				mAtlas = blank.AddComponent<UIAtlas>();
+			}
+			return mAtlas;
+		}
+		set { mAtlas = value; }
+	}
 
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
 
@@ -45,6 +59,6 @@ public class UISprite : UIWidget
 	// The atlas entry of the current sprite name, or null when the atlas has none by that name.
 	public UIAtlas.Sprite GetAtlasSprite()
 	{
-		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+		return atlas != null ? atlas.GetSprite(mSpriteName) : null;
 	}
 }

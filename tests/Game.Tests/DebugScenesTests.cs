@@ -305,10 +305,6 @@ public class DebugScenesTests
 			} } });
 			world.Reply("assetbundle/chocobodungeon/CDThemePackTheme000", new Dictionary<string, object>());
 			world.Reply("assetbundle/chocobodungeon/CDCommonPack", new Dictionary<string, object>());
-			// The mini-map atlas prefab's one sprite (as ChocoboTests gives it).
-			UIAtlas atlas = ((GameObject)Resources.Load("Prefab/ChoMMap")).GetComponent<UIAtlas>();
-			atlas.spriteList.Add(new UIAtlas.Sprite { name = "ChoMMap_00" });
-			atlas.spriteMaterial = new Material((Shader)null);
 			Program.LoadFirstScene("ChocoboMapTest");
 			world.FramesUntil(() => GameObject.Find("Chip4_4") != null);
 			Assert.Equal(4321u, MenuCommon.UserCore.NativeUserID);
