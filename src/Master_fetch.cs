@@ -3846,6 +3846,7 @@ public partial class Master_fetch : API_ActionBase {
 		// isFinish alone decides the end of this run. Both branches hand control back to the
 		// download script before cleanup runs.
 		if (this.isFinish) {
+			MenuCommon.SetUserDefault ();
 			this.downloadScript.finishDLMaster ();
 		} else {
 			// Passes the next phase number and the running downloadCount on, so the next group's
