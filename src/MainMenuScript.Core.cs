@@ -368,6 +368,12 @@ public partial class MainMenuScript : MonoBehaviour {
 			footerButton.GetComponent<FooterMenuScript>().itemType = (MenuCommon.MenuType)i;
 			footerButton.GetComponent<UIButtonMessage>().functionName = "pushFooterButton";
 		}
+		// The quest mode tabs (wired in the scene).
+		foreach( string tab in new string[] { "Normal", "Special", "Gil" } ){
+			UIButtonMessage tabMessage = mQuestTabObject.transform.Find( tab ).GetComponent<UIButtonMessage>();
+			tabMessage.target = gameObject;
+			tabMessage.functionName = "push" + tab + "QuestModeTab";
+		}
 		// The quest info's next button (wired in the scene).
 		UIButtonMessage questNext = mQuestNextButtonObject.GetComponent<UIButtonMessage>();
 		questNext.target = gameObject;
