@@ -32,30 +32,111 @@ public class BootTests : IDisposable
 			mWorld.Reply("master/data/" + phase, new Dictionary<string, object> { { "returnData", tables } });
 		}
 		File.Delete(UserData.SaveDataFileName);
-		SeqList.Title.EntryLoading();
-		mWorld.FramesUntil(() => GameObject.Find("StartButton") != null);
-		Program.Click("StartButton");
-		mWorld.FramesUntil(() => GameObject.Find("NameOKButton") != null);
-		GameObject.Find("NameInput").GetComponent<UIInput>().text = "Tester";
-		Program.Click("NameOKButton");
+		Start();
 		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("MainMenu"));
 	}
 
-	[Fact]
-	public void BootsFromTitleToMainMenuWithMasterData()
+	// The README's first boot from the title: the start button, then the name.
+	void Start()
 	{
-		Boot((phase, tables) =>
-		{
-			if (phase == 1) tables["m_unit_weapon"] = new object[] { Weapon(1, "Sword"), Weapon(2, "Rod") };
-			if (phase == 2) tables["m_player_lv"] = new object[] { Row(1, 0, 10), Row(2, 100, 11), Row(3, 300, 12) };
-		});
+		Program.LoadFirstScene(null);
+		mWorld.Host("frames 10", "click StartButton");
+		mWorld.FramesUntil(() => GameObject.Find("NameOKButton") != null);
+		mWorld.Host("send NameInput OnInput Tester", "click NameOKButton");
+	}
 
-		Assert.Equal("Tester", MenuCommon.UserCore.UserName);
-		Assert.Equal("7", MenuCommon.UserCore.MasterDataVersion);
-		Assert.Equal(2, MasterData.UnitWeaponData.Count);
-		Assert.Equal("Rod", MasterData.UnitWeaponData[2].Name);
-		Assert.Equal(3, MasterData.PlayerLvData.Count);
-		Assert.Equal(300, MasterData.PlayerLvData[3].Exp);
+	// Frames until the main menu's home screen has its map list and takes clicks.
+	void WhenHome()
+	{
+		mWorld.FramesUntil(() => GameObject.Find("MapItem10") != null && !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
+		Engine.Frames(2);
+	}
+
+	static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// Paths the server was asked for since the request of that index.
+	List<string> Asked(int from)
+	{
+		List<string> paths = new List<string>();
+		for (int i = from; i < mWorld.Server.Requests.Count; i++) paths.Add(mWorld.Server.Requests[i].Path);
+		return paths;
+	}
+
+	[Fact]
+	public void NewDevice_CreatesTheUserRetriesTheDownloadAndShowsTheServedStartingValues()
+	{
+		mWorld.Served();
+		// The download's phase 2 answers a server error until its reply is mended.
+		string phase2 = Path.Combine(mWorld.Folder, "server", "master", "data", "2.json");
+		string served = File.ReadAllText(phase2);
+		File.WriteAllText(phase2, "{\"errorCode\":1}");
+
+		Program.LoadFirstScene(null);
+		mWorld.Host("frames 10", "click StartButton");
+		mWorld.FramesUntil(() => GameObject.Find("NameOKButton") != null);
+		// An empty name is refused: the window stays and nothing is sent.
+		mWorld.Host("click NameOKButton", "frames 10");
+		Assert.NotNull(GameObject.Find("NameInputWindow"));
+		Assert.DoesNotContain("/info/set_name", Asked(0));
+		mWorld.Host("send NameInput OnInput Tester", "click NameOKButton");
+		mWorld.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
+		Assert.Equal(MenuCommon.WindowTextDataDict[48], Label("UtilityWindow/TextFont"));
+		File.WriteAllText(phase2, served);
+		mWorld.Host("click Button1");
+		WhenHome();
+
+		// The header: the name and the served m_user_default row (rank 1, 10 gems, 3000 gil, 20 stamina).
+		Assert.Equal("Tester", Label("userNameObject"));
+		Assert.Equal("1", Label("mMenuHeaderObject/EXP/TextFont_RankNum"));
+		Assert.Equal("10", Label("mMenuHeaderObject/Gem"));
+		Assert.Equal("3000", Label("mMenuHeaderObject/Gil"));
+		Assert.Equal("20 / 20", Label("mMenuHeaderObject/Stamina_Num"));
+	}
+
+	[Fact]
+	public void SecondStart_OnTheSameDeviceCreatesNoSecondUser()
+	{
+		mWorld.Served();
+		Start();
+		WhenHome();
+		int first = mWorld.Server.Requests.Count;
+
+		// A new run on the same device: the title's start goes straight to the download.
+		Engine.Reset();
+		Program.LoadFirstScene(null);
+		mWorld.Host("frames 10", "click StartButton");
+		WhenHome();
+		List<string> asked = Asked(first);
+		Assert.DoesNotContain("/login/create", asked);
+		Assert.DoesNotContain("/info/set_name", asked);
+		Assert.Contains("/master/data/4", asked);
+		Assert.Equal("20 / 20", Label("mMenuHeaderObject/Stamina_Num"));
+	}
+
+	[Fact]
+	public void QuestTabs_SwitchTheMapListByClick()
+	{
+		mWorld.Served();
+		// A device past the tutorial: the login bonus first, then the quests.
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Start();
+		mWorld.FramesUntil(() => GameObject.Find("Menu_DailyBonus") != null && !MainMenuScript.BodySceneChangeFlag);
+		mWorld.Host("frames 200", "send Menu_DailyBonus pushWindowOK", "frames 30", "click FooterButton1");
+		WhenHome();
+
+		// Special lists no normal map; Gil stays shut below rank 30; Normal lists them again.
+		mWorld.Host("click mQuestTabObject/Special", "frames 30");
+		Assert.Null(GameObject.Find("MapItem10"));
+		Assert.True(GameObject.Find("mQuestTabObject/Special/On") != null && GameObject.Find("mQuestTabObject/Normal/On") == null);
+		mWorld.Host("click mQuestTabObject/Gil", "frames 30");
+		Assert.Equal(MenuCommon.QuestType.Special, MenuCommon.nowQuestCategorie);
+		Assert.NotNull(GameObject.Find("mQuestTabObject/Gil/Lock"));
+		mWorld.Host("click mQuestTabObject/Normal");
+		WhenHome();
+		Assert.NotNull(GameObject.Find("mQuestTabObject/Normal/On"));
 	}
 
 	[Fact]
@@ -92,26 +173,6 @@ public class BootTests : IDisposable
 	private static string[] Quest(int qid, int gid, int lv, string map)
 	{
 		return Row(qid, gid, lv, map, "Q" + qid, "", 5, 10, 1, 1, 1, 0, 0, "", 0);
-	}
-
-	[Fact]
-	public void TableLoaderRetriesAfterFailingReply()
-	{
-		// No reply file: the server answers an error and the loader offers its retry dialog.
-		MenuCommon.InitUserData(false);
-		GameObject go = new GameObject("PlayerLv_fetch");
-		go.AddComponent<PlayerLv_fetch>().startFetch();
-		mWorld.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
-		Assert.Null(MasterData.PlayerLvData);
-
-		mWorld.Reply("master/player_lv", new Dictionary<string, object>
-		{
-			{ "returnData", new object[] { Lv(1, 0, 10), Lv(2, 100, 11) } },
-		});
-		Program.Click("Button1");
-		mWorld.FramesUntil(() => MasterData.PlayerLvData != null);
-		Assert.Equal(2, MasterData.PlayerLvData.Count);
-		Assert.Equal(11, MasterData.PlayerLvData[2].UpStamina);
 	}
 
 	// The served master data of a download phase (data/server/master/data/<phase>.json).
@@ -161,22 +222,8 @@ public class BootTests : IDisposable
 		Assert.Empty(MenuCommon.UserUnit.PossData);
 	}
 
-	private static string[] Weapon(int id, string name)
-	{
-		string[] row = new string[54];
-		for (int i = 0; i < row.Length; i++) row[i] = "0";
-		row[0] = id.ToString();
-		row[2] = name;
-		return row;
-	}
-
 	private static string[] Row(params object[] values)
 	{
 		return Array.ConvertAll(values, v => Convert.ToString(v));
-	}
-
-	private static Dictionary<string, object> Lv(int lv, int exp, int stamina)
-	{
-		return new Dictionary<string, object> { { "lv", lv }, { "exp", exp }, { "up_stamina", stamina } };
 	}
 }

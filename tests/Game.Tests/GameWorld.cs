@@ -87,3 +87,22 @@ public class GameWorld : IDisposable
 		return null;
 	}
 }
+
+public static class ServedReplies
+{
+	/// <summary>
+	/// Gives the world the served replies and master (data/server), as the host serves them.
+	/// </summary>
+	public static void Served(this GameWorld world)
+	{
+		string from = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(from, "Game.sln"))) from = Path.GetDirectoryName(from);
+		from = Path.Combine(from, "data", "server");
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
+		}
+	}
+}
