@@ -1,4 +1,4 @@
-// Stands in for Photon PUN's PhotonPlayer: one member of the local room.
+// Stands in for Photon PUN's PhotonPlayer: one member of the room.
 public class PhotonPlayer
 {
 	private int mId;
@@ -8,7 +8,7 @@ public class PhotonPlayer
 		mId = id;
 	}
 
-	/// <summary>Actor number in the room (1 = this process's own player, then the extra local players); -1 outside a room.</summary>
+	/// <summary>Actor number in the room (1 = its first player, then in the order they joined); -1 outside a room.</summary>
 	public int ID
 	{
 		get { return mId; }

@@ -3,7 +3,7 @@ public class PhotonView : Photon.MonoBehaviour
 {
 	/// <summary>
 	/// The room member this view belongs to. 0 (a scene view) = this process's own player; a test
-	/// may set the ID of an extra local player to give that player its own copy of a view.
+	/// may set the ID of one of PhotonNetwork.ExtraLocalPlayers to give that player its own copy of a view.
 	/// </summary>
 	public int ownerId;
 

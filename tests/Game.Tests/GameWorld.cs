@@ -87,3 +87,16 @@ public class GameWorld : IDisposable
 		return null;
 	}
 }
+
+static class PhotonPort
+{
+	// The run's own Photon stand-in port, free when it starts, so parallel runs don't meet.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void UseAFreePort()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		Environment.SetEnvironmentVariable("GAME_PHOTON_PORT", ((System.Net.IPEndPoint)probe.LocalEndpoint).Port.ToString());
+		probe.Stop();
+	}
+}
