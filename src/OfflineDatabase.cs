@@ -826,3 +826,56 @@ public class OfflineDatabase
 		return ret;
 	}
 }
+
+/// <summary>
+/// One row's INSERT into a local table, its values as parameters (@p0, @p1 ...): a bool is 1 or 0,
+/// a date "yyyy-MM-dd HH:mm:ss", a list its items comma-joined, all in the invariant culture.
+/// </summary>
+public class InsertQuery
+{
+	public readonly string Text;
+	public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
+
+	// columns: the column list as written in the SQL ("`id`,`name`"), values in its order.
+	public InsertQuery(string table, string columns, params object[] values)
+	{
+		string[] names = new string[values.Length];
+		for (int i = 0; i < values.Length; ++i)
+		{
+			names[i] = "@p" + i;
+			Parameters[names[i]] = value(values[i]);
+		}
+		Text = "INSERT INTO `" + table + "` ( " + columns + " ) VALUES ( " + string.Join(",", names) + " )";
+	}
+
+	static object value(object v)
+	{
+		if (v is bool)
+		{
+			return (bool)v ? 1 : 0;
+		}
+		if (v is DateTime)
+		{
+			return ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+		}
+		if (v is IEnumerable && !(v is string))
+		{
+			List<string> items = new List<string>();
+			foreach (object item in (IEnumerable)v)
+			{
+				items.Add(Convert.ToString(item, CultureInfo.InvariantCulture));
+			}
+			return string.Join(",", items);
+		}
+		return v;
+	}
+}
+
+public static class InsertQueryExtension
+{
+	/// <summary>Runs the INSERT through the database's parameter path.</summary>
+	public static void ExecuteNonQuery(this SqliteDatabase db, InsertQuery query)
+	{
+		db.ExecuteNonQuery(query.Text, query.Parameters);
+	}
+}

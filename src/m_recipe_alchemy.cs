@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_recipe_alchemy table row.
@@ -47,17 +46,12 @@ public class m_recipe_alchemy
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_recipe_alchemy` ( ");
-		query.Append("`id`,`title`,`res_kind`,`res_id`,`res_param`,`base_param`,`element_cost`,`enable_count`,`mat_id`,`mat_kind`,`mat_param`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}'",
-			Id, (Title ?? string.Empty).Replace("'", "''"), ResKind, ResID, ResParam, BaseParam, string.Join(",", ElementCost), EnableCount, string.Join(",", MatID), string.Join(",", MatKind), string.Join(",", MatParam));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_recipe_alchemy", "`id`,`title`,`res_kind`,`res_id`,`res_param`,`base_param`,`element_cost`,`enable_count`,`mat_id`,`mat_kind`,`mat_param`",
+			Id, Title, ResKind, ResID, ResParam, BaseParam, ElementCost, EnableCount, MatID, MatKind,
+			MatParam);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_ability table row.
@@ -255,23 +254,25 @@ public class m_unit_ability
 		return EquipJob.Contains(MasterData.UnitJobSkillData[job_skill_id].SkillKind);
 	}
 
-	public string genInsertQuery_GearSlot(int slot)
+	public InsertQuery genInsertQuery_GearSlot(int slot)
 	{
-		return string.Format("INSERT INTO `m_unit_ability_gear_slot` ( `id`,`slot`,`value` ) VALUES ( '{0}', '{1}', '{2}' )", Id, slot, GearSlot[slot].Value);
+		return new InsertQuery("m_unit_ability_gear_slot", "`id`,`slot`,`value`", Id, slot, GearSlot[slot].Value);
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery_Base()
+	public InsertQuery genInsertQuery_Base()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_ability` ( ");
-		query.Append("`id`,`disp_id`,`hp_rate`,`name`,`act_name`,`attack_type`,`rare`,`hp`,`sorcery_type`,`str`,`agi`,`effect_kind`,`int`,`luk`,`def`,`effect_param0`,`str_rate`,`attr1`,`effect_param1`,`agi_rate`,`attr2`,`effect_param2`,`effect_rate`,`attr3`,`effect_param3`,`luk_rate`,`attr4`,`def_rate`,`invoc_count`,`attr5`,`mdef_rate`,`attr6`,`limit_lv`,`attr_fly`,`exp_id`,`effect_grp`,`base_exp`,`short_info`,`sell_price`,`limits`,`short_per_level`,`damage_limit`,`attr7`,`attr8`,`atk_addition`,`damage_type`,`mdef`,`ex_rare`,`int_rate`,`treasure`,`info`,`critical`,`avoid`,`kind`,`is_slot`,`icon_type`,`counter`,`protect`,`slot_free`,`magic_sword`,`special`,`comet_num`,`talisman`,`leader_status`,`disp_name`,`target_job_skill`,`alchemy_element_coefficient`,`alchemy_element_lv`,`alchemy_element_type`,`equip_job`,`gear_slot`,`limits_weapon`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}','{14}','{15}','{16}','{17}','{18}','{19}','{20}','{21}','{22}','{23}','{24}','{25}','{26}','{27}','{28}','{29}','{30}','{31}','{32}','{33}','{34}','{35}','{36}','{37}','{38}','{39}','{40}','{41}','{42}','{43}','{44}','{45}','{46}','{47}','{48}','{49}','{50}','{51}','{52}','{53}','{54}','{55}','{56}','{57}','{58}','{59}','{60}','{61}','{62}','{63}','{64}','{65}','{66}','{67}','{68}','{69}','{70}','{71}'",
-			Id, DispId, HpRate, (Name ?? string.Empty).Replace("'", "''"), (ActName ?? string.Empty).Replace("'", "''"), AttackType, Rare, Hp, SorceryType, Str, Agi, EffectKind, Int, Luk, Def, EffectParam0, StrRate, Attr1, EffectParam1, AgiRate, Attr2, EffectParam2, EffectRate, Attr3, EffectParam3, LukRate, Attr4, DefRate, InvocCount, Attr5, MdefRate, Attr6, LimitLv, AttrFly, ExpId, EffectGrp, BaseExp, (ShortInfo ?? string.Empty).Replace("'", "''"), SellPrice, Limits, ShortPerLevel, DamageLimit, Attr7, Attr8, string.Join(",", AtkAddition), DamageType, Mdef, ExRare, IntRate, (Treasure ? 1 : 0), (Info ?? string.Empty).Replace("'", "''"), Critical, Avoid, Kind, IsSlot, IconType, Counter, (Protect ?? string.Empty).Replace("'", "''"), (SlotFree ? 1 : 0), MagicSword, (Special ? 1 : 0), CometNum, Talisman, (LeaderStatus ? 1 : 0), (DispName ?? string.Empty).Replace("'", "''"), TargetJobSkill, string.Join(",", AlchemyElementCoefficient), string.Join(",", AlchemyElementLv), string.Join(",", AlchemyElementType), string.Join(",", EquipJob), string.Join(",", GearSlot), string.Join(",", LimitsWeapon));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_ability", "`id`,`disp_id`,`hp_rate`,`name`,`act_name`,`attack_type`,`rare`,`hp`,`sorcery_type`,`str`,`agi`,`effect_kind`,`int`,`luk`,`def`,`effect_param0`,`str_rate`,`attr1`,`effect_param1`,`agi_rate`,`attr2`,`effect_param2`,`effect_rate`,`attr3`,`effect_param3`,`luk_rate`,`attr4`,`def_rate`,`invoc_count`,`attr5`,`mdef_rate`,`attr6`,`limit_lv`,`attr_fly`,`exp_id`,`effect_grp`,`base_exp`,`short_info`,`sell_price`,`limits`,`short_per_level`,`damage_limit`,`attr7`,`attr8`,`atk_addition`,`damage_type`,`mdef`,`ex_rare`,`int_rate`,`treasure`,`info`,`critical`,`avoid`,`kind`,`is_slot`,`icon_type`,`counter`,`protect`,`slot_free`,`magic_sword`,`special`,`comet_num`,`talisman`,`leader_status`,`disp_name`,`target_job_skill`,`alchemy_element_coefficient`,`alchemy_element_lv`,`alchemy_element_type`,`equip_job`,`gear_slot`,`limits_weapon`",
+			Id, DispId, HpRate, Name, ActName, AttackType, Rare, Hp, SorceryType, Str, Agi, EffectKind,
+			Int, Luk, Def, EffectParam0, StrRate, Attr1, EffectParam1, AgiRate, Attr2, EffectParam2,
+			EffectRate, Attr3, EffectParam3, LukRate, Attr4, DefRate, InvocCount, Attr5, MdefRate,
+			Attr6, LimitLv, AttrFly, ExpId, EffectGrp, BaseExp, ShortInfo, SellPrice, Limits,
+			ShortPerLevel, DamageLimit, Attr7, Attr8, AtkAddition, DamageType, Mdef, ExRare, IntRate,
+			Treasure, Info, Critical, Avoid, Kind, IsSlot, IconType, Counter, Protect, SlotFree,
+			MagicSword, Special, CometNum, Talisman, LeaderStatus, DispName, TargetJobSkill,
+			AlchemyElementCoefficient, AlchemyElementLv, AlchemyElementType, EquipJob, GearSlot,
+			LimitsWeapon);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_character table row.
@@ -224,17 +223,17 @@ public class m_unit_character
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_character` ( ");
-		query.Append("`id`,`disp_id`,`gid`,`name`,`cid`,`rare`,`hp`,`str`,`agi`,`int`,`luk`,`up_hp`,`up_str`,`up_agi`,`up_int`,`up_luk`,`merge_lv`,`limit_lv`,`exp_id`,`str_mul`,`int_mul`,`def_weapon`,`base_exp`,`int_attack_mul`,`int_recovery_mul`,`int_summon_mul`,`sell_price`,`skill_id`,`plan_skill_id`,`grade_attack`,`grade_recovery`,`grade_summon`,`female`,`selease`,`leader_skill_id`,`over_fusion_limit`,`material_info`,`is_over_fusion_wildcard`,`state_type`,`male`,`plus_hp`,`plus_str`,`plus_int`,`plus_agi`,`plus_luk`,`grade`,`fusion_limits`,`lv_up_no_fusion`,`kind`,`plus_over_fusion`,`unsellable`,`is_plus_over_limit_material`,`is_premium`,`mog_point`,`rem_skill_id`,`str_equip`,`str_weapon`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}','{14}','{15}','{16}','{17}','{18}','{19}','{20}','{21}','{22}','{23}','{24}','{25}','{26}','{27}','{28}','{29}','{30}','{31}','{32}','{33}','{34}','{35}','{36}','{37}','{38}','{39}','{40}','{41}','{42}','{43}','{44}','{45}','{46}','{47}','{48}','{49}','{50}','{51}','{52}','{53}','{54}','{55}','{56}'",
-			Id, DispId, Gid, (Name ?? string.Empty).Replace("'", "''"), Cid, Rare, Hp, Str, Agi, Int, Luk, UpHp, UpStr, UpAgi, UpInt, UpLuk, MergeLv, LimitLv, ExpId, StrMul, IntMul, DefWeapon, BaseExp, IntAttackMul, IntRecoveryMul, IntSummonMul, SellPrice, SkillID, PlanSkillID, GradeAttack, GradeRecovery, GradeSummon, (Female ? 1 : 0), Selease, LeaderSkillID, OverFusionLimit, (MaterialInfo ?? string.Empty).Replace("'", "''"), (IsOverFusionWildcard ? 1 : 0), StateType, (Male ? 1 : 0), PlusHp, PlusStr, PlusInt, PlusAgi, PlusLuk, Grade, FusionLimits, (LvUpNoFusion ? 1 : 0), Kind, PlusOverFusion, (Unsellable ? 1 : 0), (IsPlusOverLimitMaterial ? 1 : 0), (IsPremium ? 1 : 0), MogPoint, string.Join(",", RemSkillID), string.Join(",", StrEquip), string.Join(",", StrWeapon));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_character", "`id`,`disp_id`,`gid`,`name`,`cid`,`rare`,`hp`,`str`,`agi`,`int`,`luk`,`up_hp`,`up_str`,`up_agi`,`up_int`,`up_luk`,`merge_lv`,`limit_lv`,`exp_id`,`str_mul`,`int_mul`,`def_weapon`,`base_exp`,`int_attack_mul`,`int_recovery_mul`,`int_summon_mul`,`sell_price`,`skill_id`,`plan_skill_id`,`grade_attack`,`grade_recovery`,`grade_summon`,`female`,`selease`,`leader_skill_id`,`over_fusion_limit`,`material_info`,`is_over_fusion_wildcard`,`state_type`,`male`,`plus_hp`,`plus_str`,`plus_int`,`plus_agi`,`plus_luk`,`grade`,`fusion_limits`,`lv_up_no_fusion`,`kind`,`plus_over_fusion`,`unsellable`,`is_plus_over_limit_material`,`is_premium`,`mog_point`,`rem_skill_id`,`str_equip`,`str_weapon`",
+			Id, DispId, Gid, Name, Cid, Rare, Hp, Str, Agi, Int, Luk, UpHp, UpStr, UpAgi, UpInt, UpLuk,
+			MergeLv, LimitLv, ExpId, StrMul, IntMul, DefWeapon, BaseExp, IntAttackMul, IntRecoveryMul,
+			IntSummonMul, SellPrice, SkillID, PlanSkillID, GradeAttack, GradeRecovery, GradeSummon,
+			Female, Selease, LeaderSkillID, OverFusionLimit, MaterialInfo, IsOverFusionWildcard,
+			StateType, Male, PlusHp, PlusStr, PlusInt, PlusAgi, PlusLuk, Grade, FusionLimits,
+			LvUpNoFusion, Kind, PlusOverFusion, Unsellable, IsPlusOverLimitMaterial, IsPremium,
+			MogPoint, RemSkillID, StrEquip, StrWeapon);
 	}
 }

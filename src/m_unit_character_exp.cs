@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_character_exp table row.
@@ -15,17 +14,11 @@ public class m_unit_character_exp
 	public float CurveCoefficient { get; set; }
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_character_exp` ( ");
-		query.Append("`id`,`total_coefficient`,`curve_coefficient`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}'",
+		return new InsertQuery("m_unit_character_exp", "`id`,`total_coefficient`,`curve_coefficient`",
 			Id, TotalCoefficient, CurveCoefficient);
-		query.Append(" )");
-		return query.ToString();
 	}
 }

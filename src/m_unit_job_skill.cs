@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_job_skill table row.
@@ -100,17 +99,12 @@ public class m_unit_job_skill
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_job_skill` ( ");
-		query.Append("`id`,`skill_kind`,`name`,`skill_lv`,`param0`,`param3`,`param1`,`param4`,`param5`,`param6`,`limit_break`,`param2`,`info`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}'",
-			Id, SkillKind, (Name ?? string.Empty).Replace("'", "''"), SkillLv, Param0, Param3, Param1, Param4, Param5, Param6, LimitBreak, Param2, (Info ?? string.Empty).Replace("'", "''"));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_job_skill", "`id`,`skill_kind`,`name`,`skill_lv`,`param0`,`param3`,`param1`,`param4`,`param5`,`param6`,`limit_break`,`param2`,`info`",
+			Id, SkillKind, Name, SkillLv, Param0, Param3, Param1, Param4, Param5, Param6, LimitBreak,
+			Param2, Info);
 	}
 }

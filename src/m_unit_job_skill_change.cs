@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_job_skill_change table row.
@@ -36,17 +35,11 @@ public class m_unit_job_skill_change
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_job_skill_change` ( ");
-		query.Append("`id`,`base_skill_id`,`change_abi_id`,`change_skill_id`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}'",
+		return new InsertQuery("m_unit_job_skill_change", "`id`,`base_skill_id`,`change_abi_id`,`change_skill_id`",
 			Id, BaseSkillId, ChangeAbiId, ChangeSkillId);
-		query.Append(" )");
-		return query.ToString();
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_job_skill_memento_info table row.
@@ -32,17 +31,11 @@ public class m_unit_job_skill_memento_info
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_job_skill_memento_info` ( ");
-		query.Append("`job_skill_id`,`memento`,`info`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}'",
-			JobSkillID, (int)Memento, (Info ?? string.Empty).Replace("'", "''"));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_job_skill_memento_info", "`job_skill_id`,`memento`,`info`",
+			JobSkillID, (int)Memento, Info);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_leader_skill table row.
@@ -44,17 +43,11 @@ public class m_unit_leader_skill
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_leader_skill` ( ");
-		query.Append("`id`,`in_param`,`name`,`skill_lv`,`in_num`,`out_param`,`weapon`,`out_type`,`out_exp_id`,`up_limit`,`info`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}'",
-			Id, InParam, (Name ?? string.Empty).Replace("'", "''"), SkillLv, InNum, OutParam, Weapon, OutType, OutExpId, UpLimit, (Info ?? string.Empty).Replace("'", "''"));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_leader_skill", "`id`,`in_param`,`name`,`skill_lv`,`in_num`,`out_param`,`weapon`,`out_type`,`out_exp_id`,`up_limit`,`info`",
+			Id, InParam, Name, SkillLv, InNum, OutParam, Weapon, OutType, OutExpId, UpLimit, Info);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_leader_skill_exp table row.
@@ -23,17 +22,11 @@ public class m_unit_leader_skill_exp
 	public int Lv10 { get; set; }
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_leader_skill_exp` ( ");
-		query.Append("`id`,`lv1`,`lv2`,`lv3`,`lv4`,`lv5`,`lv6`,`lv7`,`lv8`,`lv9`,`lv10`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}'",
+		return new InsertQuery("m_unit_leader_skill_exp", "`id`,`lv1`,`lv2`,`lv3`,`lv4`,`lv5`,`lv6`,`lv7`,`lv8`,`lv9`,`lv10`",
 			Id, Lv1, Lv2, Lv3, Lv4, Lv5, Lv6, Lv7, Lv8, Lv9, Lv10);
-		query.Append(" )");
-		return query.ToString();
 	}
 }

@@ -13,20 +13,19 @@ public class m_unit_leader_skill_replace_text
 	public int Max { get; set; }
 	public string Text { get; set; }
 
-	public string genInsertQuery_Leader(int no)
+	public InsertQuery genInsertQuery_Leader(int no)
 	{
 		return genInsertQuery("m_unit_leader_skill_replace_text", no);
 	}
 
-	public string genInsertQuery_Premium(int no)
+	public InsertQuery genInsertQuery_Premium(int no)
 	{
 		return genInsertQuery("m_unit_premium_skill_replace_text", no);
 	}
 
 	// インサートクエリを作る (no: row number, the list has no id of its own)
-	string genInsertQuery(string table, int no)
+	InsertQuery genInsertQuery(string table, int no)
 	{
-		return string.Format("INSERT INTO `{0}` ( `no`,`min`,`max`,`text` ) VALUES ( '{1}', '{2}', '{3}', '{4}' )",
-			table, no, Min, Max, (Text ?? string.Empty).Replace("'", "''"));
+		return new InsertQuery(table, "`no`,`min`,`max`,`text`", no, Min, Max, Text);
 	}
 }

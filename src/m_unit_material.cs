@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_material table row.
@@ -47,17 +46,12 @@ public class m_unit_material
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_material` ( ");
-		query.Append("`id`,`disp_id`,`name`,`rare`,`drop_place`,`skill_fusion_ratio`,`job_skill_lv_up_material`,`base_exp`,`sell_price`,`ex_rare`,`treasure`,`info`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}'",
-			Id, DispId, (Name ?? string.Empty).Replace("'", "''"), Rare, (DropPlace ?? string.Empty).Replace("'", "''"), SkillFusionRatio, JobSkillLvUpMaterial, BaseExp, SellPrice, ExRare, (Treasure ? 1 : 0), (Info ?? string.Empty).Replace("'", "''"));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_material", "`id`,`disp_id`,`name`,`rare`,`drop_place`,`skill_fusion_ratio`,`job_skill_lv_up_material`,`base_exp`,`sell_price`,`ex_rare`,`treasure`,`info`",
+			Id, DispId, Name, Rare, DropPlace, SkillFusionRatio, JobSkillLvUpMaterial, BaseExp,
+			SellPrice, ExRare, Treasure, Info);
 	}
 }

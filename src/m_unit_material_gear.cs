@@ -81,25 +81,25 @@ public class m_unit_material_gear
 		return RowUp != 0 || ColUp != 0 || AdUp != 0;
 	}
 
-	public string genInsertQuery_Base()
+	public InsertQuery genInsertQuery_Base()
 	{
-		return string.Format("INSERT INTO `m_unit_material_gear` ( `id`,`set_cost`,`remove_cost` ) VALUES ( '{0}', '{1}', '{2}' )", MaterialId, SetCost, RemoveCost);
+		return new InsertQuery("m_unit_material_gear", "`id`,`set_cost`,`remove_cost`", MaterialId, SetCost, RemoveCost);
 	}
 
-	public string genInsertQuery_Element()
+	public InsertQuery genInsertQuery_Element()
 	{
-		return string.Format("INSERT INTO `m_unit_material_gear_element` ( `id`,`attr1`,`attr2`,`attr3`,`attr4`,`attr5`,`attr6`,`attr7`,`attr8`,`attr_fly` ) VALUES ( '{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}', '{8}', '{9}' )",
+		return new InsertQuery("m_unit_material_gear_element", "`id`,`attr1`,`attr2`,`attr3`,`attr4`,`attr5`,`attr6`,`attr7`,`attr8`,`attr_fly`",
 			MaterialId, Element[0], Element[1], Element[2], Element[3], Element[4], Element[5], Element[6], Element[7], Fly);
 	}
 
-	public string genInsertQuery_Status()
+	public InsertQuery genInsertQuery_Status()
 	{
-		return string.Format("INSERT INTO `m_unit_material_gear_status` ( `id`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,`critical`,`avoid` ) VALUES ( '{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}', '{8}', '{9}' )",
+		return new InsertQuery("m_unit_material_gear_status", "`id`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,`critical`,`avoid`",
 			MaterialId, Hp, Str, Int, Agi, Luk, Def, Mdef, Cri, Avoid);
 	}
 
-	public string genInsertQuery_Support()
+	public InsertQuery genInsertQuery_Support()
 	{
-		return string.Format("INSERT INTO `m_unit_material_gear_support` ( `id`,`row_up`,`col_up`,`ad_up` ) VALUES ( '{0}', '{1}', '{2}', '{3}' )", MaterialId, RowUp, ColUp, AdUp);
+		return new InsertQuery("m_unit_material_gear_support", "`id`,`row_up`,`col_up`,`ad_up`", MaterialId, RowUp, ColUp, AdUp);
 	}
 }

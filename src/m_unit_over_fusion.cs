@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_over_fusion table row.
@@ -22,17 +21,11 @@ public class m_unit_over_fusion
 	public List<int> Mat { get; set; }
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_over_fusion` ( ");
-		query.Append("`id`,`up_hp`,`up_str`,`up_agi`,`up_int`,`up_luk`,`gil`,`mat`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}'",
-			Id, UpHP, UpStr, UpAgi, UpInt, UpLuk, Gil, string.Join(",", Mat));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_over_fusion", "`id`,`up_hp`,`up_str`,`up_agi`,`up_int`,`up_luk`,`gil`,`mat`",
+			Id, UpHP, UpStr, UpAgi, UpInt, UpLuk, Gil, Mat);
 	}
 }

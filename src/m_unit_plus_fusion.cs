@@ -23,7 +23,8 @@ public class m_unit_plus_fusion
 	public int Gil { get; set; }
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る: its caller hands it on through string.Format, which takes text, so the
+	/// values (whole numbers only) are written in it, in the invariant culture.
 	/// </summary>
 	public string genInsertQuery()
 	{
@@ -31,7 +32,7 @@ public class m_unit_plus_fusion
 		query.Append("INSERT INTO `m_unit_plus_fusion` ( ");
 		query.Append("`limit_hp`,`limit_str`,`limit_int`,`limit_agi`,`limit_luk`,`up_hp`,`up_str`,`up_agi`,`up_int`,`up_luk`,`gil`");
 		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}'",
+		query.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}'",
 			LimitHp, LimitStr, LimitInt, LimitAgi, LimitLuk, UpHp, UpStr, UpAgi, UpInt, UpLuk, Gil);
 		query.Append(" )");
 		return query.ToString();

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_premium_skill table row.
@@ -50,17 +49,12 @@ public class m_unit_premium_skill
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_premium_skill` ( ");
-		query.Append("`id`,`memento`,`name`,`rate`,`skill_id`,`cid`,`gauge_max`,`param0`,`param1`,`damage_area`,`attr`,`str_rate`,`agi_rate`,`luk_rate`,`attr_fly`,`text`,`param2`,`damage_limit`,`damage_type`,`int_rate`,`damage_num`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}','{14}','{15}','{16}','{17}','{18}','{19}','{20}'",
-			Id, string.Join(",", Memento), (Name ?? string.Empty).Replace("'", "''"), Rate, SkillId, Cid, GaugeMax, string.Join(",", Param0), string.Join(",", Param1), DamageArea, string.Join(",", Attr), string.Join(",", StrRate), string.Join(",", AgiRate), string.Join(",", LukRate), AttrFly, (Text ?? string.Empty).Replace("'", "''"), Param2, DamageLimit, DamageType, string.Join(",", IntRate), string.Join(",", DamageNum));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_premium_skill", "`id`,`memento`,`name`,`rate`,`skill_id`,`cid`,`gauge_max`,`param0`,`param1`,`damage_area`,`attr`,`str_rate`,`agi_rate`,`luk_rate`,`attr_fly`,`text`,`param2`,`damage_limit`,`damage_type`,`int_rate`,`damage_num`",
+			Id, Memento, Name, Rate, SkillId, Cid, GaugeMax, Param0, Param1, DamageArea, Attr, StrRate,
+			AgiRate, LukRate, AttrFly, Text, Param2, DamageLimit, DamageType, IntRate, DamageNum);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// m_unit_recipe table row.
@@ -16,17 +15,11 @@ public class m_unit_recipe
 	public List<int> RecipeID { get; set; }
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery_Weapon()
+	public InsertQuery genInsertQuery_Weapon()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_weapon_recipe` ( ");
-		query.Append("`id`,`recipe_id`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}'",
-			Id, string.Join(",", RecipeID));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_weapon_recipe", "`id`,`recipe_id`",
+			Id, RecipeID);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 /// <summary>
 /// m_unit_stock table row.
@@ -53,17 +52,12 @@ public class m_unit_stock
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `m_unit_stock` ( ");
-		query.Append("`id`,`disp_id`,`name`,`rare`,`trade_category`,`limits`,`ex_rare`,`treasure`,`info`,`is_stamina_rec`,`valid_end`,`valid_start`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}'",
-			Id, DispId, (Name ?? string.Empty).Replace("'", "''"), Rare, TradeCategory, Limits, ExRare, (Treasure ? 1 : 0), (Info ?? string.Empty).Replace("'", "''"), (IsStaminaRec ? 1 : 0), (ValidEnd.HasValue ? ValidEnd.Value.ToString("yyyy-MM-dd HH:mm:ss") : string.Empty), (ValidStart.HasValue ? ValidStart.Value.ToString("yyyy-MM-dd HH:mm:ss") : string.Empty));
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("m_unit_stock", "`id`,`disp_id`,`name`,`rare`,`trade_category`,`limits`,`ex_rare`,`treasure`,`info`,`is_stamina_rec`,`valid_end`,`valid_start`",
+			Id, DispId, Name, Rare, TradeCategory, Limits, ExRare, Treasure, Info, IsStaminaRec,
+			ValidEnd, ValidStart);
 	}
 }

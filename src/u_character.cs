@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Master
 {
@@ -603,23 +602,14 @@ namespace Master
 		}
 
 		/// <summary>
-		/// インサートクエリを作る (every value a quoted literal, quotes doubled)
+		/// インサートクエリを作る (values as parameters)
 		/// </summary>
-		public string genInsertQuery()
+		public InsertQuery genInsertQuery()
 		{
-			StringBuilder query = new StringBuilder();
-			query.Append("INSERT INTO `u_character` ( ");
-			query.Append("`id`,`uid`,`cid`,`rare`,`exp`,`lv`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,`skill_id`,");
-			query.Append("`plus_hp`,`plus_str`,`plus_inte`,`plus_agi`,`plus_luk`,`plus_over_limit`,`over_fusion_num`,`weapon_type`,");
-			query.Append("`favorite`,`frog`,`leader_skill_id`,`leader_skill_lv`,`premium_skill_id`,`reg_date`");
-			query.Append(" ) VALUES ( ");
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}',",
-				(Id ?? string.Empty).Replace("'", "''"), Uid, Cid, Rare, Exp, Lv, Hp, Str, Int, Agi, Luk, Def, Mdef, SkillID);
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}',", PlusHp, PlusStr, PlusInt, PlusAgi, PlusLuk, PlusOverLimit, OverFusionNum, WeaponType);
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}'", Favorite ? 1 : 0, Frog, LeaderSkillId, LeaderSkillLv, PremiumSkillID,
-				RegDate.HasValue ? RegDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : string.Empty);
-			query.Append(" )");
-			return query.ToString();
+			return new InsertQuery("u_character", "`id`,`uid`,`cid`,`rare`,`exp`,`lv`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,`skill_id`,`plus_hp`,`plus_str`,`plus_inte`,`plus_agi`,`plus_luk`,`plus_over_limit`,`over_fusion_num`,`weapon_type`,`favorite`,`frog`,`leader_skill_id`,`leader_skill_lv`,`premium_skill_id`,`reg_date`",
+				Id, Uid, Cid, Rare, Exp, Lv, Hp, Str, Int, Agi, Luk, Def, Mdef, SkillID, PlusHp, PlusStr,
+				PlusInt, PlusAgi, PlusLuk, PlusOverLimit, OverFusionNum, WeaponType, Favorite, Frog,
+				LeaderSkillId, LeaderSkillLv, PremiumSkillID, RegDate);
 		}
 	}
 }

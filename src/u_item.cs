@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Master
 {
@@ -568,24 +567,14 @@ namespace Master
 		}
 
 		/// <summary>
-		/// インサートクエリを作る (every value a quoted literal, quotes doubled)
+		/// インサートクエリを作る (values as parameters)
 		/// </summary>
-		public string genInsertQuery()
+		public InsertQuery genInsertQuery()
 		{
-			StringBuilder query = new StringBuilder();
-			query.Append("INSERT INTO `u_item` ( ");
-			query.Append("`id`,`uid`,`iid`,`kind`,`exp`,`lv`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,");
-			query.Append("`attr1`,`attr2`,`attr3`,`attr4`,`attr5`,`attr6`,`attr7`,`attr8`,`attr_fly`,");
-			query.Append("`owner_id`,`equip_slot`,`reg_date`,`favorite`,`kill_count`,`element_attach_lv1`,`element_attach_lv2`,`element_attach_lv3`,`gear`,`additional`");
-			query.Append(" ) VALUES ( ");
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}',",
-				(Id ?? string.Empty).Replace("'", "''"), Uid, Iid, Kind, Exp, Lv, Hp, Str, Int, Agi, Luk, Def, Mdef);
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}',", Attr1, Attr2, Attr3, Attr4, Attr5, Attr6, Attr7, Attr8, AttrFly);
-			query.AppendFormat("'{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}'",
-				(OwnerId ?? string.Empty).Replace("'", "''"), EquipSlot, RegDate.HasValue ? RegDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : string.Empty,
-				Favorite ? 1 : 0, KillCount, ElementAttachLv1, ElementAttachLv2, ElementAttachLv3, string.Join(",", Gear), string.Join(",", LearningAdditional));
-			query.Append(" )");
-			return query.ToString();
+			return new InsertQuery("u_item", "`id`,`uid`,`iid`,`kind`,`exp`,`lv`,`hp`,`str`,`inte`,`agi`,`luk`,`def`,`mdef`,`attr1`,`attr2`,`attr3`,`attr4`,`attr5`,`attr6`,`attr7`,`attr8`,`attr_fly`,`owner_id`,`equip_slot`,`reg_date`,`favorite`,`kill_count`,`element_attach_lv1`,`element_attach_lv2`,`element_attach_lv3`,`gear`,`additional`",
+				Id, Uid, Iid, Kind, Exp, Lv, Hp, Str, Int, Agi, Luk, Def, Mdef, Attr1, Attr2, Attr3, Attr4,
+				Attr5, Attr6, Attr7, Attr8, AttrFly, OwnerId, EquipSlot, RegDate, Favorite, KillCount,
+				ElementAttachLv1, ElementAttachLv2, ElementAttachLv3, Gear, LearningAdditional);
 		}
 	}
 }

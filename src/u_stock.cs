@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// u_stock table row.
@@ -68,17 +67,11 @@ public class u_stock
 	}
 
 	/// <summary>
-	/// インサートクエリを作る (every value a quoted literal, quotes doubled; lists comma-joined)
+	/// インサートクエリを作る (values as parameters)
 	/// </summary>
-	public string genInsertQuery()
+	public InsertQuery genInsertQuery()
 	{
-		StringBuilder query = new StringBuilder();
-		query.Append("INSERT INTO `u_stock` ( ");
-		query.Append("`id`,`iid`,`num`");
-		query.Append(" ) VALUES ( ");
-		query.AppendFormat("'{0}','{1}','{2}'",
-			(Id ?? string.Empty).Replace("'", "''"), Iid, Num);
-		query.Append(" )");
-		return query.ToString();
+		return new InsertQuery("u_stock", "`id`,`iid`,`num`",
+			Id, Iid, Num);
 	}
 }
