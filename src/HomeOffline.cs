@@ -15,9 +15,14 @@ public class HomeOffline : BodyMenuBase {
 		// Awake overwrites both statics, so they point at the most recently awakened home screen.
 		HomeOfflineObj = gameObject;
 		HomeTarget = this;
-		// Scene files are not written: the root takes its scene's name (the menu finds it so) and an anchor.
+		// Scene files are not written: the root takes its scene's name (the menu finds it so), an
+		// anchor and the buttons of the three screens.
 		gameObject.name = "Offline_Home";
-		new GameObject("Anchor", typeof(UIAnchor)).transform.parent = transform;
+		GameObject anchor = new GameObject("Anchor", typeof(UIAnchor));
+		anchor.transform.parent = transform;
+		TitleOffline.addButton("PictlogicaButton", anchor, gameObject, "selectPictlogica");
+		TitleOffline.addButton("MemoriaListButton", anchor, gameObject, "selectMemoriaList");
+		TitleOffline.addButton("ItemListButton", anchor, gameObject, "selectItemList");
 	}
 
 	/// <summary>

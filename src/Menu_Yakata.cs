@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Mission list (scene "Menu_Yakata"): one button per mission of the master, with its state from
-/// the server; a button opens the mission on Menu_YakataQuest.
+/// Mission list (scene "Menu_Yakata"): one button per mission of the server's reply, with its
+/// state; a button opens the mission on Menu_YakataQuest.
 /// </summary>
 public class Menu_Yakata : BodyMenuBase
 {
@@ -41,20 +41,44 @@ public class Menu_Yakata : BodyMenuBase
 	void statusSuccess(Dictionary<string, object> ret_data)
 	{
 		MainMenuScript.closeMenuInputMask();
-		// {"yakata": [{"id", "stat", "new"}]}; a mission the reply leaves out keeps its state.
+		// {"yakata": [mission]}: the user's missions with their state, the table the mission
+		// screen reads (MasterData.YakataData).
+		MasterData.YakataData = new Dictionary<int, m_yakata>();
 		if (ret_data.ContainsKey("yakata") && ret_data["yakata"] is Dictionary<string, object>[])
 		{
 			foreach (Dictionary<string, object> d in (Dictionary<string, object>[])ret_data["yakata"])
 			{
-				int id = Convert.ToInt32(d["id"]);
-				if (MasterData.YakataData.ContainsKey(id))
+				m_yakata m = new m_yakata();
+				m.Id = Convert.ToInt32(d["id"]);
+				m.SortId = toInt(d, "sort_id");
+				m.Title = d.ContainsKey("title") ? Convert.ToString(d["title"]) : string.Empty;
+				m.Info = d.ContainsKey("info") ? Convert.ToString(d["info"]) : string.Empty;
+				m.MissionAchieveType = toInt(d, "achieve_type");
+				m.RewardGil = toInt(d, "reward_gil");
+				m.RewardGem = toInt(d, "reward_gem");
+				// Six reward slots (type and id; an id of -1 or a slot left out is empty) and the
+				// element amounts.
+				for (int i = 0; i < m_yakata.RewardMax; i++)
 				{
-					MasterData.YakataData[id].Stat = (m_yakata.Status)Convert.ToInt32(d["stat"]);
-					MasterData.YakataData[id].IsNew = d.ContainsKey("new") && Convert.ToInt32(d["new"]) == 1;
+					m.RewardType[i] = toInt(d, "reward_type", i);
+					m.RewardId[i] = toInt(d, "reward_id", i, -1);
+					m.RewardElement[i] = toInt(d, "reward_element", i);
 				}
+				m.Stat = (m_yakata.Status)toInt(d, "stat");
+				m.IsNew = toInt(d, "new") == 1;
+				MasterData.YakataData[m.Id] = m;
 			}
 		}
 		makeList();
+	}
+
+	// A number of the mission, or the index-th of its list; empty when left out.
+	static int toInt(Dictionary<string, object> d, string key, int index = -1, int empty = 0)
+	{
+		if (!d.ContainsKey(key)) return empty;
+		if (index < 0) return Convert.ToInt32(d[key]);
+		System.Collections.IList list = d[key] as System.Collections.IList;
+		return list != null && index < list.Count ? Convert.ToInt32(list[index]) : empty;
 	}
 
 	void statusFailure(Dictionary<string, object> ret_data)
@@ -89,6 +113,7 @@ public class Menu_Yakata : BodyMenuBase
 			MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
 			item.type = MenuCommon.MenuType.YakataTop;
 			item.id = list[i].Id;
+			obj.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
 			obj.transform.Find("Title").GetComponent<UILabel>().text = list[i].Title;
 			obj.transform.Find("Clear").gameObject.SetActive(list[i].Stat != m_yakata.Status.None);
 			obj.transform.Find("New").gameObject.SetActive(list[i].IsNew);

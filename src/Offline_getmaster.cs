@@ -51,6 +51,7 @@ public class Offline_getmaster : API_ActionBase
 
 	private void retry()
 	{
+		Utility.HideUtilityWindow();
 		startFetch(offlineConvert);
 	}
 }

@@ -38,8 +38,8 @@ public class TitleOffline : MonoBehaviour
 
 		offlineGuide = new GameObject("OfflineGuide");
 		offlineGuide.transform.parent = parent;
-		addButton("OfflineConvertButton", offlineGuide, "pushOfflineConvert");
-		offlineStartButton = addButton("OfflineStartButton", offlineGuide, "pushOfflineStart");
+		addButton("OfflineConvertButton", offlineGuide, gameObject, "pushOfflineConvert");
+		offlineStartButton = addButton("OfflineStartButton", offlineGuide, gameObject, "pushOfflineStart");
 
 		// The converter is woken only once its menu is set, so the menu is this one.
 		GameObject convert = new GameObject("OfflineConvert");
@@ -56,13 +56,14 @@ public class TitleOffline : MonoBehaviour
 		dispOfflineGuide();
 	}
 
-	private GameObject addButton(string name, GameObject parent, string function_name)
+	// A button under parent whose click sends function_name to target (HomeOffline makes its own so too).
+	public static GameObject addButton(string name, GameObject parent, GameObject target, string function_name)
 	{
 		GameObject button = new GameObject(name);
 		button.transform.parent = parent.transform;
 		button.AddComponent<BoxCollider>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = gameObject;
+		message.target = target;
 		message.functionName = function_name;
 		return button;
 	}
