@@ -109,6 +109,7 @@ public class Menu_QuestScript : BodyMenuBase
 		itemTemplate.SetActive(false);
 		questInfoWindow.SetActive(false);
 		dailyMissionBanner.gameObject.SetActive(false);
+		dailyMissionBanner.GetComponent<UIButtonMessage>().functionName = "selectItem";
 	}
 
 	public override GameObject Initialize()
