@@ -117,6 +117,9 @@ public class Friend_Main : BodyMenuBase
 		invitePanel = newPart<Friend_Invite>("Invite");
 		mailListPanel = newPart<Friend_MailList>("MailList");
 		mailWindow = newPart<Friend_MailWindow>("MailWindow");
+		// The mail's two buttons send to the mail window (setData names their functions).
+		mailWindow.okBtn.GetComponent<UIButtonMessage>().target = mailWindow.gameObject;
+		mailWindow.dlBtn.GetComponent<UIButtonMessage>().target = mailWindow.gameObject;
 		itemWindow = newPart<Friend_ItemWindow>("ItemWindow");
 		mailItemListWindow = newPart<Friend_MailItemListWindow>("MailItemListWindow");
 	}
