@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One product row of the gem shop list: children "Title" and "Price".
+/// One product row of the gem shop list: children "Title" and "Price"; a click buys the product.
 /// </summary>
 public class ShopItem : MonoBehaviour
 {
@@ -11,5 +11,10 @@ public class ShopItem : MonoBehaviour
 	{
 		transform.Find("Title").GetComponent<UILabel>().text = title;
 		transform.Find("Price").GetComponent<UILabel>().text = price;
+	}
+
+	void OnClick()
+	{
+		GetComponentInParent<ShopScript>().purchase(ID);
 	}
 }
