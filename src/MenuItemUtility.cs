@@ -1544,11 +1544,6 @@ public class MenuItemUtility : MonoBehaviour
                             {
                                 MainMenuScript.changeBodyMenu("Menu_Endless", Menu_Endless.GoMyself, "startEntry", null, true, true);
                             }
-                            else if (Menu_QuestScript.IsMultiSelect)
-                            {
-                                // 協力クエスト: パーティからマッチングへ
-                                MainMenuScript.MainMenuScriptObject.SendMessage("pushMultiQuestNextButton");
-                            }
                             else
                             {
                                 MainMenuScript.QuestStageInitialize();

@@ -47,6 +47,10 @@ public class Menu_Root : MonoBehaviour
 				SetUpRanking(main.goTop, main.goNormal);
 				TopRow(main.goTop).GetComponent<Menu_EndlessRankingTopData>().charaDat = PartySlots(TopRow(main.goTop));
 			}
+			else if (name == "Multi_Matching")
+			{
+				SetUpPartyRow(go.GetComponent<MultiPlayMenu.Menu_MultiMatching>().PTListOrgObj);
+			}
 			mPrefabs[name] = go;
 		}
 		go.SetActive(true);
@@ -91,6 +95,24 @@ public class Menu_Root : MonoBehaviour
 			slots[i] = row.transform.Find("Chara" + i).gameObject;
 		}
 		return slots;
+	}
+
+	// The co-op lobby's party row: four memoria slots of five over-fusion icons each, five support slots.
+	static void SetUpPartyRow(GameObject row)
+	{
+		MultiPlayMenu.Menu_MultiPartyData data = row.GetComponent<MultiPlayMenu.Menu_MultiPartyData>();
+		data.goCharaDataArray = PartySlots(row);
+		data.goSupportCharaDataArray = new GameObject[5];
+		for (int i = 0; i < 5; ++i)
+		{
+			data.goSupportCharaDataArray[i] = row.transform.Find("Support" + i).gameObject;
+			foreach (GameObject chara in data.goCharaDataArray)
+			{
+				MultiPlayMenu.Mrnu_MultiCharaData slot = chara.GetComponent<MultiPlayMenu.Mrnu_MultiCharaData>();
+				if (slot.usOverFusionIconArray == null) slot.usOverFusionIconArray = new UISprite[5];
+				slot.usOverFusionIconArray[i] = chara.transform.Find("OverFusion" + i).GetComponent<UISprite>();
+			}
+		}
 	}
 
 	/// <summary>

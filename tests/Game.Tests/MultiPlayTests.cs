@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using MultiPlayMenu;
 using PffMultiPlay;
@@ -445,7 +447,6 @@ public class MultiPlayTests : IDisposable
 
 		// The other player's party and ready arrive through the lobby's view; this player's own
 		// ready completes the count and starts the quest.
-		WireRow(lobby);
 		PhotonView view2 = new GameObject("OtherLobby").AddComponent<PhotonView>();
 		view2.ownerId = 2;
 		view2.viewID = 1;
@@ -571,6 +572,140 @@ public class MultiPlayTests : IDisposable
 		mWorld.FramesUntil(() => Request("multiplay/close") != null);
 		Assert.Equal("room7", Request("multiplay/close").Fields["room_id"]);
 		Assert.Equal("3", Request("multiplay/close").Fields["master_id"]);
+	}
+
+	// ---- from the host start: the served replies and master (data/server), devices past the tutorial ----
+
+	// The other player: a second host on a device of its own, sharing this run's Photon port.
+	sealed class OtherHost : IDisposable
+	{
+		readonly Process mProcess;
+		readonly List<string> mLines = new List<string>();
+		public readonly string Device = Path.Combine(Path.GetTempPath(), "game-test-other-" + Guid.NewGuid().ToString("N"));
+
+		public OtherHost()
+		{
+			Directory.CreateDirectory(Device);
+			File.WriteAllText(Path.Combine(Device, "tutorialdata2.dat"), "{\"Progress\":11}");
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
+			info.WorkingDirectory = Root();
+			info.RedirectStandardInput = info.RedirectStandardOutput = true;
+			info.Environment["GAME_PERSISTENT_DATA"] = Device;
+			mProcess = Process.Start(info);
+			mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };
+			mProcess.BeginOutputReadLine();
+		}
+
+		// Types the commands as a user does, again while an object isn't there yet, until the output shows the line.
+		public void Do(string commands, string until)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			int from = Count;
+			mProcess.StandardInput.WriteLine(commands);
+			while (!Printed(until, from))
+			{
+				lock (mLines) Assert.True(DateTime.Now < end, "the other host never printed " + until + ":\n" + string.Join("\n", mLines.Skip(Math.Max(0, mLines.Count - 40))));
+				if (Printed("host: no active object", from) || Printed("host: usage", from))
+				{
+					from = Count;
+					mProcess.StandardInput.WriteLine("frames 10");
+					mProcess.StandardInput.WriteLine(commands);
+				}
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		public bool Printed(string text, int from = 0)
+		{
+			lock (mLines) return mLines.Skip(from).Any(l => l.Contains(text));
+		}
+
+		int Count { get { lock (mLines) return mLines.Count; } }
+
+		public void Dispose()
+		{
+			if (!mProcess.HasExited)
+			{
+				mProcess.StandardInput.WriteLine("quit");
+				if (!mProcess.WaitForExit(10000)) mProcess.Kill();
+			}
+			try { Directory.Delete(Device, true); } catch (IOException) { }
+		}
+	}
+
+	static string Root()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+		return dir;
+	}
+
+	// The README's commands from the start to the co-op quest's lobby, each group with the line it leads to.
+	static readonly string[][] ToLobby =
+	{
+		new[] { "frames 10\nclick StartButton", "scene: Menu_DownLoading" },
+		new[] { "frames 10\nsend NameInput OnInput Tester\nclick NameOKButton", "scene: Menu_DailyBonus" },
+		new[] { "frames 200\nsend Menu_DailyBonus pushWindowOK", "scene: Menu_Others" },
+		new[] { "frames 30\nclick FooterButton1", "scene: Menu_Quest" },
+		new[] { "frames 30\nsend MainMenu pushSpecialQuestModeTab\nframes 30\nclick MapItem-7", "quest/getbgid" },
+		new[] { "frames 30\nclick QuestItem1", "quest/getinfomation" },
+		new[] { "frames 30\nclick mQuestNextButtonObject", "scene: Menu_Party" },
+		new[] { "frames 30\nsend MainMenu pushMultiQuestNextButton", "OnJoinedRoom" },
+	};
+
+	// This player: the same commands in this process, on the served replies.
+	void ServedToLobby()
+	{
+		string served = Path.Combine(Root(), "data", "server");
+		foreach (string file in Directory.GetFiles(served, "*.json", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(mWorld.Folder, "server", Path.GetRelativePath(served, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy, true);
+		}
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Program.LoadFirstScene(null);
+		foreach (string[] step in ToLobby)
+		{
+			foreach (string command in step[0].Split('\n'))
+			{
+				if (command.StartsWith("frames")) mWorld.Host(command);
+				else Do(command);
+			}
+		}
+		mWorld.FramesUntil(() => PhotonNetwork.inRoom);
+	}
+
+	// A host command, typed once the menu is idle and its object is there.
+	void Do(string command)
+	{
+		string[] words = command.Split(' ');
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && GameObject.Find(words[1]) != null);
+		mWorld.Host(command, "frames 5");
+	}
+
+	[Fact]
+	public void Job_TwoHostsMatchShareTheirPartiesAndPlayTheQuestTogether()
+	{
+		PhotonNetwork.ExtraLocalPlayers = 0;
+		using (OtherHost other = new OtherHost())
+		{
+			foreach (string[] step in ToLobby) other.Do(step[0], step[1]);
+			ServedToLobby();
+
+			// The room the matching named holds both; each sent its party, the rows show both.
+			mWorld.FramesUntil(() => GameObject.Find("Contents1/goPartyData") != null);
+			Assert.Equal("room1", PhotonNetwork.room.name);
+			Assert.Equal(2, PhotonNetwork.room.playerCount);
+			Assert.Equal("101", Request("multiplay/matching").Fields["qid"]);
+			Assert.Equal(2, PffmpDefine.PlayerIDs.Count);
+
+			// Both ready: each starts the quest.
+			Do("click mMultiReadyButton");
+			other.Do("click mMultiReadyButton", "quest/start");
+			mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
+			Assert.True(GameResData.questData.isMulti);
+		}
 	}
 
 	// ---- the co-op battle in the quest scene ----
