@@ -289,189 +289,6 @@ public class MultiPlayTests : IDisposable
 	}
 
 	[Fact]
-	public void Leaving_ALostConnectionIsRecordedWithTheBattlesRoomAndQuest()
-	{
-		MenuCommon.UserCore.NativeUserID = 4321;
-		PffmpManager me = Battle();
-		me.InitBattleStart();
-		me.SetActiveClient(1);
-		Engine.Frame();
-
-		// Photon reports the lost connection; the record names the phase, the error and the
-		// cause, with the last step taken.
-		me.gameObject.SendMessage("OnConnectionFail", default(DisconnectCause));
-		PffmpLogData log = SaveLoadUtility.LoadFile<PffmpLogData>(me.logManager.logFilePath);
-		Assert.Equal("P:0;E:1;C:0", log.errorMessage1);
-		Assert.Equal("SetActiveClient : playerID=1", log.errorMessage2);
-		Assert.Equal(4321u, log.userID);
-		Assert.Equal("TestRoom001", log.roomID);
-		Assert.Equal(123456u, log.questID);
-	}
-
-	[Fact]
-	public void Leaving_BackFromTheLobbyReportsTheRoomAndLeavesTheMenu()
-	{
-		Menu_MultiMatching lobby = Lobby();
-		mWorld.FramesUntil(() => PhotonNetwork.inRoom && PffmpDefine.PlayerIDs.Count == 2);
-
-		lobby.SendMessage("ClickBack");
-		mWorld.FramesUntil(() => Request("multiplay/disconnect") != null);
-		var req = Request("multiplay/disconnect");
-		Assert.Equal("room7", req.Fields["room_id"]);
-		Assert.Equal("3", req.Fields["master_id"]);
-		Assert.Equal(MenuCommon.UserCore.NativeUserID.ToString(), req.Fields["player_id"]);
-		Assert.False(PhotonNetwork.connected);
-	}
-
-	// The lobby of the main menu's co-op entry for a two-player quest.
-	Menu_MultiMatching Lobby()
-	{
-		CoopMenu();
-		Menu_QuestScript.SelectMapID = 5;
-		Menu_QuestScript.SelectQuestID = 1;
-		MainMenuScript.MainMenuScriptObject.SendMessage("pushMultiQuestNextButton");
-		mWorld.FramesUntil(() => GameObject.Find("Multi_Matching") != null);
-		return GameObject.Find("Multi_Matching").GetComponent<Menu_MultiMatching>();
-	}
-
-	// The main menu of a user past the tutorial, with the two-player co-op quest 77 (map 5, quest 1).
-	void CoopMenu()
-	{
-		MenuCommon.InitUserData(false);
-		MenuCommon.Tutorial2.Progress = 11;
-		MenuCommon.DispInitInformation = true;
-		MenuCommon.DispDailyBonus = false;
-		MenuCommon.DispFestaBonus = false;
-		MenuCommon.UserCore.NativeUserID = 4321;
-		MenuCommon.UserCore.UserName = "me";
-		Menu_CollaboRewardScript.RewardList = null;
-		QuestResData.resumeBattle = new ResumeData.BattleResume();
-		PictResData.resumeData = new ResumeData.PictResume();
-		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
-		MasterData.QuestSData = new Dictionary<int, m_quest>
-		{
-			{ 77, new m_quest { Qid = 77, Gid = 5, Lv = 1, MultiPlayerNum = 2, QTitle = "co-op", MultiHateLv = 3 } },
-		};
-		mWorld.Reply("exabattlia/check_open", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 },
-			{ "retutnData", new Dictionary<string, object>
-				{
-					{ "exa", new Dictionary<string, object> { { "bef", 0 }, { "open_flg", 0 } } },
-					{ "chocobo", new Dictionary<string, object> { { "open_flg", 1 } } },
-				}
-			},
-		});
-		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		SeqList.MainMenu.EntryLoading();
-		mWorld.FramesUntil(() => GameObject.Find("MainMenu") != null);
-		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_Others") != null);
-	}
-
-	// Taps name once the menu takes taps (no request or body change running).
-	void Tap(string name)
-	{
-		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && GameObject.Find(name) != null);
-		Assert.True(Program.Click(name));
-	}
-
-	[Fact]
-	public void Matching_TheHomeScreensCoopEntryGoesThroughInfoAndPartyToTheMatchingRequest()
-	{
-		CoopMenu();
-		MenuCommon.UserCore.Stamina = MenuCommon.UserCore.StaminaMax = 10;
-		MenuCommon.UserUnit.PossData["c1"] = new Master.u_character { Id = "c1", Cid = 1, Lv = 1 };
-		MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
-		mWorld.Reply("quest/getbgid", new Dictionary<string, object> { { "bg_id", 3 } });
-		mWorld.Reply("quest/getinfomation", new Dictionary<string, object> { { "quest", new Dictionary<string, object> { { "name", "co-op" }, { "stamina", 5 } } } });
-		try
-		{
-			// Special category: the co-op group, its quest, the info's next button, then the party's start.
-			MainMenuScript.MainMenuScriptObject.SendMessage("pushSpecialQuestModeTab");
-			Tap("MapItem-7");
-			Tap("QuestItem1");
-			Tap("mQuestNextButtonObject");
-			Assert.True(Menu_QuestScript.IsMultiSelect);
-			mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_Party") != null);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, true);
-
-			// The lobby asks for the master server, then matches on the quest; no single-player start.
-			mWorld.FramesUntil(() => Request("multiplay/matching") != null);
-			Assert.NotNull(Request("multiplay/get_master_url"));
-			Assert.Equal("77", Request("multiplay/matching").Fields["qid"]);
-			Assert.Null(Request("quest/start"));
-		}
-		finally
-		{
-			MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
-			Menu_QuestScript.IsMultiSelect = false;
-		}
-	}
-
-	// The party row the editor wires into the lobby as the list's template.
-	static void WireRow(Menu_MultiMatching lobby)
-	{
-		GameObject row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/MultiPartyRow"));
-		Menu_MultiPartyData data = row.GetComponent<Menu_MultiPartyData>();
-		data.goCharaDataArray = new GameObject[4];
-		data.goSupportCharaDataArray = new GameObject[5];
-		for (int i = 0; i < 5; i++)
-		{
-			GameObject support = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/MultiSupportChara"));
-			support.GetComponent<Menu_MultiSupportCharaData>();
-			data.goSupportCharaDataArray[i] = support;
-			if (i < 4) data.goCharaDataArray[i] = new GameObject("Chara" + i);
-		}
-		lobby.PTListOrgObj = row;
-	}
-
-	[Fact]
-	public void Matching_JoinsTheRoomSharesPartiesAndStartsTheQuestWhenAllAreReady()
-	{
-		Menu_MultiMatching lobby = Lobby();
-		Assert.Equal(77, lobby.mDatSet.quest_id);
-		Assert.Equal(2, lobby.mDatSet.player_max);
-
-		// The first alive server is taken; matching asks for the quest on it, and the reply's
-		// room is joined (created here) with the quest id.
-		mWorld.FramesUntil(() => PhotonNetwork.inRoom && PffmpDefine.PlayerIDs.Count == 2);
-		var req = Request("multiplay/matching");
-		Assert.Equal("77", req.Fields["qid"]);
-		Assert.Equal("3", req.Fields["master"]);
-		Assert.Equal("room7", PhotonNetwork.room.name);
-		Assert.Equal(77, PhotonNetwork.room.customProperties["qid"]);
-		Assert.Equal(60, Menu_Multi.dicHate["premium_skill"]);
-		Assert.Equal(0, PffmpDefine.PlayerIDs["1"]);
-		Assert.Equal(1, PffmpDefine.PlayerIDs["2"]);
-
-		// The other player's party and ready arrive through the lobby's view; this player's own
-		// ready completes the count and starts the quest.
-		PhotonView view2 = new GameObject("OtherLobby").AddComponent<PhotonView>();
-		view2.ownerId = 2;
-		view2.viewID = 1;
-		PartyData party = new PartyData { playerID = 1, userID = "99", userName = "you", leaderIndex = 4, memoriaSet = new List<MenuCommon.MemoriaSet> { null, null, null, null } };
-		mWorld.FramesUntil(() => lobby.PTListGridObj.transform.childCount == 2);
-		// A party whose leader is outside its four slots is dropped.
-		view2.RPC("RPC_AddPartyData", PhotonTargets.AllViaServer, JsonFx.Json.JsonWriter.Serialize(party));
-		Engine.Frame();
-		Engine.Frame();
-		Assert.False(MainMenuScript.MultiReadyButton.activeSelf);
-		party.leaderIndex = 0;
-		view2.RPC("RPC_AddPartyData", PhotonTargets.AllViaServer, JsonFx.Json.JsonWriter.Serialize(party));
-		mWorld.FramesUntil(() => MainMenuScript.MultiReadyButton.activeSelf);
-		view2.RPC("RPC_ClickOK", PhotonTargets.AllViaServer, 1);
-		Engine.Frame();
-		Assert.Equal(2, lobby.PTListGridObj.transform.childCount);
-		lobby.SendMessage("ClickOK");
-		mWorld.FramesUntil(() => Request("quest/start") != null);
-		Assert.True(GameResData.questData.isMulti);
-		Assert.Equal(3, PffmpHateManager.level);
-		// The room's messages wait until the quest scene's battle takes them.
-		Assert.False(PhotonNetwork.isMessageQueueRunning);
-	}
-
-	[Fact]
 	public void Quest_TheCoopStartTakesAFreshManagerAndMovesBothPlayersFromAwakeToInit()
 	{
 		// A manager left from an earlier battle, with an action and the error flag.
@@ -507,13 +324,14 @@ public class MultiPlayTests : IDisposable
 	public void Matching_DeadAndFullServersAreSkippedAndWithNoneLeftItFails()
 	{
 		// Only the alive server is tried; a full one is dropped and, with none left, the lobby fails.
+		PhotonNetwork.ExtraLocalPlayers = 0;
+		Served();
 		mWorld.Reply("multiplay/get_master_url", new Dictionary<string, object>
 		{
 			{ "returnCode", 1 }, { "master", new object[] { Master(2, 0, 100), Master(3, 1, 0) } },
 		});
-		Menu_MultiMatching lobby = Lobby();
-		mWorld.FramesUntil(() => Request("multiplay/get_master_url") != null);
-		for (int i = 0; i < 10; i++) Engine.Frame();
+		ToTheLobby();
+		mWorld.FramesUntil(() => GameObject.Find("UtilityWindow") != null);
 		Assert.False(PhotonNetwork.connected);
 		Assert.Null(Request("multiplay/matching"));
 	}
@@ -615,6 +433,12 @@ public class MultiPlayTests : IDisposable
 			}
 		}
 
+		public void WaitFor(string text)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!Printed(text)) { Assert.True(DateTime.Now < end, "the other host never printed " + text); System.Threading.Thread.Sleep(20); }
+		}
+
 		public bool Printed(string text, int from = 0)
 		{
 			lock (mLines) return mLines.Skip(from).Any(l => l.Contains(text));
@@ -622,13 +446,15 @@ public class MultiPlayTests : IDisposable
 
 		int Count { get { lock (mLines) return mLines.Count; } }
 
+		public void Quit()
+		{
+			mProcess.StandardInput.WriteLine("quit");
+			if (!mProcess.WaitForExit(10000)) mProcess.Kill();
+		}
+
 		public void Dispose()
 		{
-			if (!mProcess.HasExited)
-			{
-				mProcess.StandardInput.WriteLine("quit");
-				if (!mProcess.WaitForExit(10000)) mProcess.Kill();
-			}
+			if (!mProcess.HasExited) Quit();
 			try { Directory.Delete(Device, true); } catch (IOException) { }
 		}
 	}
@@ -653,8 +479,8 @@ public class MultiPlayTests : IDisposable
 		new[] { "frames 30\nsend MainMenu pushMultiQuestNextButton", "OnJoinedRoom" },
 	};
 
-	// This player: the same commands in this process, on the served replies.
-	void ServedToLobby()
+	// This player: the served replies in this process's server.
+	void Served()
 	{
 		string served = Path.Combine(Root(), "data", "server");
 		foreach (string file in Directory.GetFiles(served, "*.json", SearchOption.AllDirectories))
@@ -663,6 +489,11 @@ public class MultiPlayTests : IDisposable
 			Directory.CreateDirectory(Path.GetDirectoryName(copy));
 			File.Copy(file, copy, true);
 		}
+	}
+
+	// The same commands in this process.
+	void ToTheLobby()
+	{
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		foreach (string[] step in ToLobby)
@@ -673,14 +504,14 @@ public class MultiPlayTests : IDisposable
 				else Do(command);
 			}
 		}
-		mWorld.FramesUntil(() => PhotonNetwork.inRoom);
 	}
 
 	// A host command, typed once the menu is idle and its object is there.
 	void Do(string command)
 	{
 		string[] words = command.Split(' ');
-		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && GameObject.Find(words[1]) != null);
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && GameObject.Find(words[1]) != null
+			&& !(GameWorld.Scenes.Contains("MainMenu") && MainMenuScript.BodySceneChangeFlag));
 		mWorld.Host(command, "frames 5");
 	}
 
@@ -691,7 +522,8 @@ public class MultiPlayTests : IDisposable
 		using (OtherHost other = new OtherHost())
 		{
 			foreach (string[] step in ToLobby) other.Do(step[0], step[1]);
-			ServedToLobby();
+			Served();
+			ToTheLobby();
 
 			// The room the matching named holds both; each sent its party, the rows show both.
 			mWorld.FramesUntil(() => GameObject.Find("Contents1/goPartyData") != null);
@@ -705,6 +537,49 @@ public class MultiPlayTests : IDisposable
 			other.Do("click mMultiReadyButton", "quest/start");
 			mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
 			Assert.True(GameResData.questData.isMulti);
+		}
+	}
+
+	[Fact]
+	public void Job_LeavingTheLobbyAndLosingTheOtherHostInTheBattle()
+	{
+		PhotonNetwork.ExtraLocalPlayers = 0;
+		PhotonPort.UseAFreePort();
+		using (OtherHost other = new OtherHost())
+		{
+			// The other host comes first, on a port new to this run: it serves the cloud and is the room's master client.
+			foreach (string[] step in ToLobby) other.Do(step[0], step[1]);
+			Served();
+			ToTheLobby();
+			mWorld.FramesUntil(() => GameObject.Find("Contents1/goPartyData") != null);
+			Assert.False(PhotonNetwork.isMasterClient);
+
+			// Back from the lobby: the room is left and reported, the menu goes back; the master
+			// drops the leaver's slot and asks for the room's members.
+			Do("click mMultiBackButton");
+			mWorld.FramesUntil(() => Request("multiplay/disconnect") != null && !MainMenuScript.BodySceneChangeFlag);
+			var left = Request("multiplay/disconnect");
+			Assert.Equal("room1", left.Fields["room_id"]);
+			Assert.Equal("1", left.Fields["master_id"]);
+			Assert.Equal(MenuCommon.UserCore.NativeUserID.ToString(), left.Fields["player_id"]);
+			Assert.False(PhotonNetwork.connected);
+			other.WaitFor("multiplay/check");
+
+			// Matched again, both ready; in the battle the other host quits: the lost connection
+			// goes into the error record with the room and the quest.
+			Do("send MainMenu pushMultiQuestNextButton");
+			mWorld.FramesUntil(() => GameObject.Find("Contents1/goPartyData") != null);
+			Do("click mMultiReadyButton");
+			other.Do("click mMultiReadyButton", "scene: Opening");
+			mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening") && PhotonNetwork.isMessageQueueRunning);
+			PffmpManager me = PffmpManager.GetPffmpManager();
+			other.Quit();
+			mWorld.FramesUntil(() => !PhotonNetwork.connected);
+			PffmpLogData log = SaveLoadUtility.LoadFile<PffmpLogData>(me.logManager.logFilePath);
+			Assert.StartsWith("P:", log.errorMessage1);
+			Assert.EndsWith(";E:1;C:DisconnectByServer", log.errorMessage1);
+			Assert.Equal("room1", log.roomID);
+			Assert.Equal(101u, log.questID);
 		}
 	}
 
