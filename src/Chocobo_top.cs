@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Entrance request: reads the player's dungeon state (records, time left, run in progress,
-/// missions, bought options, difficulties) and hands it to ChocoboEntrance.finishTopAPI.
+/// missions, bought options, difficulties, the memoria its party takes) and hands it to
+/// ChocoboEntrance.finishTopAPI.
 /// </summary>
 public class Chocobo_top : ChocoboApiBase
 {
@@ -32,6 +33,13 @@ public class Chocobo_top : ChocoboApiBase
 			option.OptionID = getInt(row, "option_id");
 			option.Num = getInt(row, "num");
 			user_option[option.OptionID] = option;
+		}
+		// The user's memoria as the dungeon keeps them, which its party list shows.
+		MenuCommon.UserUnit.Chocobo.Clear();
+		foreach (Dictionary<string, object> row in getRows(ret_data, "memoria"))
+		{
+			u_character chara = new u_character(row);
+			MenuCommon.UserUnit.Chocobo[chara.Id] = chara;
 		}
 		Dictionary<int, int> mission_progress = new Dictionary<int, int>();
 		foreach (Dictionary<string, object> row in getRows(ret_data, "mission_progress"))

@@ -10,11 +10,13 @@ public class Dungeon_floorstart : ChocoboApiBase
 	public static Dictionary<string, object> map_data;
 
 	private int leaderIndex = -1;
+	private bool isNext;
 
 	public void start(bool is_next, string[] party = null, int leader_index = -1, Dictionary<int, int> option = null, int difficult = -1)
 	{
 		result = 0;
 		leaderIndex = leader_index;
+		isNext = is_next;
 		postData.Add("is_next", is_next ? 1 : 0);
 		if (party != null)
 		{
@@ -45,6 +47,11 @@ public class Dungeon_floorstart : ChocoboApiBase
 	protected override void onSuccess(Dictionary<string, object> ret_data)
 	{
 		map_data = ret_data;
+		// A run entered from the menu starts its quest data, as a quest start does.
+		if (!isNext)
+		{
+			MainMenuScript.QuestStageInitialize();
+		}
 		// The leader of a resumed run comes with the reply; a new run keeps the one it sent.
 		ChocoboCommon.LeaderIndex = getInt(ret_data, "leader_index", leaderIndex != -1 ? leaderIndex : ChocoboCommon.LeaderIndex);
 		Dictionary<string, object> floor = ret_data.ContainsKey("map_data") ? ret_data["map_data"] as Dictionary<string, object> : null;

@@ -22,6 +22,7 @@ public class Menu_ChocoboParty : BodyMenuBase
 	public static GameObject ChocoboEditObj;
 
 	public EasyMemberView[] memberView = new EasyMemberView[4];
+	GameObject nextButton;
 
 	// The body scene of this screen has this class as its root.
 	static Menu_ChocoboParty()
@@ -32,6 +33,22 @@ public class Menu_ChocoboParty : BodyMenuBase
 	void Awake()
 	{
 		ChocoboEditObj = gameObject;
+		// The scene's four slots and its next button, each sending its press here.
+		for (int i = 0; i < memberView.Length; i++)
+		{
+			memberView[i] = makeButton("Member" + i, "selectMember").AddComponent<EasyMemberView>();
+		}
+		nextButton = makeButton("NextButton", "selectNext");
+	}
+
+	GameObject makeButton(string name, string function)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = transform;
+		UIButtonMessage message = obj.AddComponent<UIButtonMessage>();
+		message.target = gameObject;
+		message.functionName = function;
+		return obj;
 	}
 
 	public override GameObject Initialize()
@@ -39,11 +56,13 @@ public class Menu_ChocoboParty : BodyMenuBase
 		return gameObject;
 	}
 
-	// Reached by changeBodyMenu.
-	private void chocoboPartyEdit()
+	// Reached by changeBodyMenu: from the entrance's main panel (true) the back button returns
+	// there; from its start panel (false) the next button goes on to the difficulty or the main panel.
+	private void chocoboPartyEdit(bool from_main)
 	{
 		MainMenuScript.changeCategory(MenuCommon.MenuType.Chocobo);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton, MenuCommon.UI2.None);
+		MainMenuScript.setUI(from_main ? MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton : MenuCommon.UI.Categorie, MenuCommon.UI2.None);
+		nextButton.SetActive(!from_main);
 		updateMember();
 	}
 
@@ -66,24 +85,20 @@ public class Menu_ChocoboParty : BodyMenuBase
 		}
 	}
 
-	// A slot: pick its memoria from the list.
-	public void selectMember(int index)
+	// A slot's press: pick its memoria from the list.
+	private void selectMember(GameObject slot)
 	{
 		SoundDrv.PlaySe("se1001");
-		ChocoboEdit.TempPartySelectIndex = index;
+		ChocoboEdit.TempPartySelectIndex = System.Array.IndexOf(memberView, slot.GetComponent<EasyMemberView>());
 		MainMenuScript.changeBodyMenu("Menu_ItemList", Menu_ItemListScript.MenuItemListScriptObject, "setItemList",
 			new Menu_ItemListScript.ItemListCategoryIndexSet(MenuCommon.ItemCatalogCategory.ChocoboDungeonCharacter), false, true);
 	}
 
-	// A filled slot becomes the leader.
-	public void selectLeader(int index)
+	// The next button: the difficulties when the master has them, else the default dungeon's panel.
+	private void selectNext()
 	{
-		if (string.IsNullOrEmpty(ChocoboEdit.TempParty[index]))
-		{
-			return;
-		}
 		SoundDrv.PlaySe("se1001");
-		ChocoboEdit.TempLeaderIndex = index;
-		updateMember();
+		MainMenuScript.changeBodyMenu("ChocoboEntrance", ChocoboEntrance.chocoboEntranceObj,
+			MasterData.ChocoboDifficultData.Count > 0 ? "gotoSelectDifficult" : "gotoEntranceMain", null, false, true);
 	}
 }

@@ -258,6 +258,13 @@ public class Menu_ExaBattlia : BodyMenuBase
 			rewardItem.Add(buf);
 		}
 
+		// eP packs of the eP window (the endless entrance reply fills the same list)
+		ePShopList.Clear();
+		foreach (Dictionary<string, object> d in ToArray(data, "shop_ep"))
+		{
+			ePShopList.Add(new ePShop { id = ToInt(d, "id"), ep = ToInt(d, "ep"), price = ToInt(d, "price") });
+		}
+
 		personalAchiveCmpList.Clear();
 		foreach (Dictionary<string, object> d in ToArray(data, "personal_achieve"))
 		{

@@ -47,10 +47,35 @@ public class Menu_Root : MonoBehaviour
 				SetUpRanking(main.goTop, main.goNormal);
 				TopRow(main.goTop).GetComponent<Menu_EndlessRankingTopData>().charaDat = PartySlots(TopRow(main.goTop));
 			}
+			else if (name == "Endless_Entrance")
+			{
+				// The entry button: the party before the quest (the item that opens it with nothing else).
+				GameObject entry = new GameObject("EntryButton", typeof(MenuItemUtility), typeof(UIButtonMessage));
+				entry.transform.parent = go.transform;
+				entry.GetComponent<MenuItemUtility>().type = MenuCommon.MenuType.YakataQuest;
+				entry.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
+			}
+			else if (name == "Endless_EventInfo")
+			{
+				// The event info's lists: its reply's rankings and reward kinds, as their own screens show them.
+				foreach (System.Type list in new[] { typeof(Menu_EndlessRankingList), typeof(Menu_EndlessMissionList) })
+				{
+					GameObject part = new GameObject(list.Name, list);
+					part.transform.parent = go.transform;
+					SetUpScroll(part.GetComponent(list));
+				}
+			}
 			mPrefabs[name] = go;
 		}
 		go.SetActive(true);
 		go.SendMessage("OnStart", SendMessageOptions.DontRequireReceiver);
+		if (name == "Endless_EventInfo")
+		{
+			foreach (Transform part in go.transform)
+			{
+				part.SendMessage("OnStart", SendMessageOptions.DontRequireReceiver);
+			}
+		}
 	}
 
 	// A list panel's scroll root carries its draggable setting from the start, so the setting is

@@ -82,6 +82,10 @@ public class QuestInitialize : MonoBehaviour {
 		if (QuestResData.partyBonus == null)
 			QuestResData.partyBonus = new QuestResData.PartyBonusData();
 
+		// The scene's picross UI root and its camera (ChocoboMap.MapResize finds it by name).
+		GameObject picrossCamera = new GameObject("Camera", typeof(Camera));
+		picrossCamera.transform.parent = new GameObject("UI Root (Picross)").transform;
+
 		QuestResData.partyBonus.Initialize (GameResData.questData.isChocoboDungeon);
 
 		// 貼り付けのラインリセット.
