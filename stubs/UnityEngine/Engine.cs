@@ -317,6 +317,9 @@ namespace UnityEngine
 			{
 				if (mb.mDestroyed) return;
 				if (!ReferenceEquals(f.GetValue(mb), null)) continue;
+				// A script of the object's parents (a part's panel, as the editor wires it) is that script.
+				Component parentScript = ParentScript(owner, f.FieldType);
+				if (parentScript != null) { f.SetValue(mb, parentScript); continue; }
 				// A placeholder's own scripts get objects and engine parts only, no scripts of their own.
 				if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)) continue;
 				GameObject go = new GameObject(f.Name, true);
@@ -334,6 +337,19 @@ namespace UnityEngine
 				}
 				f.SetValue(mb, value);
 			}
+		}
+
+		static Component ParentScript(GameObject owner, Type type)
+		{
+			if (!typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+			for (Transform t = owner.mTransform.mParent; t != null; t = t.mParent)
+			{
+				foreach (Component c in t.mGameObject.mComponents)
+				{
+					if (!c.mDestroyed && type.IsInstanceOfType(c)) return c;
+				}
+			}
+			return null;
 		}
 
 		// ---- coroutines ----
