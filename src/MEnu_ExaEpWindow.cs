@@ -174,7 +174,6 @@ public enum eStatus {
 		tmp0.transform.localPosition = new Vector3(1000, 200*shop.id, 0);
 		tmp0.transform.localScale = new Vector3(1, 1, 1);
 		tmp0.name = "Contents"+shop.id;
-		tmp0.GetComponent<Menu_ExaEpShopDragContents>().epWindow = this;
 		tmp0.GetComponent<Menu_ExaEpShopDragContents>().setData(shop);
 	}
 
