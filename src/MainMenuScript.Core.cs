@@ -90,7 +90,6 @@ public partial class MainMenuScript : MonoBehaviour {
 	public GameObject mMenuWindowOK;
 	public GameObject mMenuWindowYesNo;
 	public GameObject mMenuWindowDetailOK;
-	public GameObject mMenuWindowDetailYesNo;
 	public GameObject mDispNumObject;
 	public GameObject mDispPictNumObject;
 	public GameObject mLabyrinthStoneObject;
@@ -339,7 +338,6 @@ public partial class MainMenuScript : MonoBehaviour {
 		menuWindowList.Add( (int)MenuCommon.WindowType.YES_NO, mMenuWindowYesNo );
 		menuWindowDetailList.Clear();
 		menuWindowDetailList.Add( (int)MenuCommon.WindowDetailType.OK, mMenuWindowDetailOK );
-		menuWindowDetailList.Add( (int)MenuCommon.WindowDetailType.YES_NO, mMenuWindowDetailYesNo );
 		headerCharacters.Clear();
 		for( int i = 0; i < 4; i++ ){
 			headerCharacters.Add( i, newPart<MainMenuCharacterScript>( "HeaderCharacter" + i ).gameObject );
