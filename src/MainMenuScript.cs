@@ -100,6 +100,10 @@ public partial class MainMenuScript : MonoBehaviour {
 				menuStart();
 				dispMenuInputMaskAlpha();
 				exaCheckFlag = true;
+				// The saved board loads as the board list starts one.
+				PictResData.mondaiData.id = PictResData.resumeData.MondaiId;
+				PictResData.prs = null;
+				StartCoroutine( PictLoad.LoadAssets() );
 				DeployMenuScript.DeployMenuScriptObject.readOnMenuDeployScene( "Prs_PicrossMain" );
 			}
 		} // 中断データ、中断データの再現処理
