@@ -236,10 +236,11 @@ public class Menu_PictScript : BodyMenuBase {
 
         IList<int> keys = MenuCommon.PlateDataDict.Keys;
         // Requires at least one plate, since keys[0] fails on an empty list. The first and last
-        // grid positions are built at once; with a single plate both calls build index 0 and two
-        // items are created.
+        // grid positions are built at once; a single plate is both, and is built once.
         dragSetting.disableExceptObject.Add( loadPlate( MenuCommon.PlateDataDict[keys[ 0 ]], 0 ) );
-        dragSetting.disableExceptObject.Add( loadPlate( MenuCommon.PlateDataDict[keys[ itemCount - 1 ]], itemCount - 1 ) );
+        if( itemCount > 1 ) {
+            dragSetting.disableExceptObject.Add( loadPlate( MenuCommon.PlateDataDict[keys[ itemCount - 1 ]], itemCount - 1 ) );
+        }
         is_loaded[ 0 ] = true;
         is_loaded[ itemCount - 1 ] = true;
         scrollReset();
