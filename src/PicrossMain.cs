@@ -303,7 +303,7 @@ public class PicrossMain : MonoBehaviour
             gobjQuestionController.GetComponent<PrsQuestionController>().SetHintLine(x, y);
 
             playRoulette = false;
-            GameStart(x, y);
+            GameStart(y, x);
             gobjInputBtn.GetComponent<PrsInputBtn>().Initialize();
             SetMenuBtnEnable(true);
             gobjQuestionController.GetComponent<PrsQuestionController>().OnUpdateUndo();
