@@ -5,6 +5,8 @@ using PrsEditor;
 /// <summary>
 /// Input on the picross board: taps on cells and the fill/cross mode buttons. Filling a cell the
 /// answer leaves blank is a mistake: it counts a penalty and the cell is crossed instead.
+/// The board's cells are its children Cell<x>_<y> (a click is the cell's touch); their labels
+/// show the marks (# filled, x crossed).
 /// </summary>
 public class PrsInputBtn : MonoBehaviour
 {
@@ -15,6 +17,8 @@ public class PrsInputBtn : MonoBehaviour
 	bool mIsEnable;
 	bool mIsEnd;
 	eAnalizeState mMode = eAnalizeState.Nuri;
+	Prs_Play mBoard;
+	UILabel[,] mCells = new UILabel[0, 0];
 
 	public void Initialize()
 	{
@@ -74,11 +78,11 @@ public class PrsInputBtn : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tap message with "x,y".
+	/// A cell's click: the touch of its place on the board.
 	/// </summary>
-	void OnTap(string pos)
+	void OnCellTap(GameObject cell)
 	{
-		string[] xy = pos.Split(',');
+		string[] xy = cell.name.Substring(4).Split('_');
 		Tap(int.Parse(xy[0]), int.Parse(xy[1]));
 	}
 
@@ -106,5 +110,44 @@ public class PrsInputBtn : MonoBehaviour
 		PrsQuestionController question = FindObjectOfType<PrsQuestionController>();
 		question.SetPaint(x, y, next);
 		question.OnUpdateUndo();
+	}
+
+	void Update()
+	{
+		Prs_Play prs = PictResData.prs;
+		if (prs == null) { return; }
+		if (prs != mBoard)
+		{
+			mBoard = prs;
+			MakeCells(prs.Width, prs.Height);
+		}
+		for (int y = 0; y < prs.Height; ++y)
+		{
+			for (int x = 0; x < prs.Width; ++x)
+			{
+				eAnalizeState state = prs.GetState(x, y);
+				mCells[x, y].text = state == eAnalizeState.Nuri ? "#" : state == eAnalizeState.Batu ? "x" : ".";
+			}
+		}
+	}
+
+	// The cells of a board of that size (made again only for another size).
+	void MakeCells(int width, int height)
+	{
+		if (mCells.GetLength(0) == width && mCells.GetLength(1) == height) { return; }
+		foreach (UILabel label in mCells) { Destroy(label.gameObject); }
+		mCells = new UILabel[width, height];
+		for (int y = 0; y < height; ++y)
+		{
+			for (int x = 0; x < width; ++x)
+			{
+				GameObject cell = new GameObject("Cell" + x + "_" + y);
+				cell.transform.parent = transform;
+				mCells[x, y] = cell.AddComponent<UILabel>();
+				UIButtonMessage button = cell.AddComponent<UIButtonMessage>();
+				button.target = gameObject;
+				button.functionName = "OnCellTap";
+			}
+		}
 	}
 }

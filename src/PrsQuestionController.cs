@@ -56,7 +56,7 @@ public class PrsQuestionController : MonoBehaviour
 		mHintV = new UILabel[mPrs.Width];
 		for (int x = 0; x < mPrs.Width; ++x)
 		{
-			mHintV[x] = MakeHintLabel("HintV" + x, mPrs.analizeV[x].hints, "\n");
+			mHintV[x] = MakeHintLabel("HintV" + x, mPrs.analizeV[x].hints, " ");
 		}
 		UpdateHintColor();
 	}
