@@ -134,6 +134,8 @@ public static class Program
 	{
 		GameObject target = Find(name);
 		if (target == null) return false;
+		// A click is a touch: the mouse button is down in the next frame too.
+		Input.Tap();
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}

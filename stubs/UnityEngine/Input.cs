@@ -10,6 +10,7 @@ namespace UnityEngine
 		static bool[] sMouse = new bool[3];
 		static bool[] sPrevMouse = new bool[3];
 		static Vector3 sMousePosition;
+		static bool sTapped;
 
 		// ---- host side ----
 
@@ -27,6 +28,14 @@ namespace UnityEngine
 			sMouse[button] = down;
 		}
 
+		// A touch: the button goes down for the next frame only (up before it if it was down).
+		public static void Tap()
+		{
+			sPrevMouse[0] = false;
+			sMouse[0] = true;
+			sTapped = true;
+		}
+
 		// ---- game side ----
 
 		public static Vector3 mousePosition { get { return sMousePosition; } }
@@ -42,6 +51,8 @@ namespace UnityEngine
 		{
 			sPrevKeys = new HashSet<KeyCode>(sKeys);
 			sPrevMouse = (bool[])sMouse.Clone();
+			if (sTapped) sMouse[0] = false;
+			sTapped = false;
 		}
 
 		internal static void ResetState()
@@ -51,6 +62,7 @@ namespace UnityEngine
 			sMouse = new bool[3];
 			sPrevMouse = new bool[3];
 			sMousePosition = Vector3.zero;
+			sTapped = false;
 		}
 	}
 
