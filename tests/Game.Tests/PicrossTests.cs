@@ -51,7 +51,7 @@ public class PicrossTests : IDisposable
 		return line;
 	}
 
-	// ---- job 2: line analysis ----
+	// ---- the line analysis the hints and the board rest on ----
 
 	[Fact]
 	public void SingleLineFixesTheOverlapOfItsHints()
@@ -141,7 +141,7 @@ public class PicrossTests : IDisposable
 		Assert.False(line.hints.isCorrect);
 	}
 
-	// ---- job 1: battle puzzles ----
+	// ---- the battle puzzles (job 5) ----
 
 	static GameObject BattlePuzzle(int difficulty, bool isExa = false)
 	{
@@ -354,7 +354,7 @@ public class PicrossTests : IDisposable
 		}
 	}
 
-	// ---- job 3: a picross board in play ----
+	// ---- a board opened as the list opens it, offline ----
 
 	class Loader : MonoBehaviour
 	{
@@ -389,84 +389,6 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void BoardAutosavesResumesAndClearsOnline()
-	{
-		using (GameWorld world = new GameWorld())
-		{
-			MenuCommon.isOffline = false;
-			world.Reply("pictlogica/update", new Dictionary<string, object> {
-				{ "returnCode", 1 },
-				{ "returnData", new Dictionary<string, object> {
-					{ "pictlogica", new Dictionary<string, object> { { "pid", 1 }, { "record", 95 }, { "status", 1 }, { "perfect", 0 }, { "last_play", "2026-12-13 12:00:00" } } },
-					{ "reward", 0 } } } });
-			MenuCommon.PlateDataDict.Clear();
-			GameObject main = OpenBoard(world, 1);
-			Assert.True(UnityEngine.Object.FindObjectOfType<PrsWindowController>().GetWindowEnabled(PrsWindowController.eWindowType.HintRoulette));
-			main.SendMessage("OnRouletteBtnNo");
-			Engine.Frames(2);
-			PrsInputBtn input = UnityEngine.Object.FindObjectOfType<PrsInputBtn>();
-			input.Tap(0, 0);
-			input.Tap(1, 0);
-			// A wrong fill is a mistake and is crossed.
-			Assert.Equal(1, PictResData.penaltyCount);
-			Assert.Equal(eAnalizeState.Batu, PictResData.prs.GetState(0, 0));
-			Engine.Frames(200);
-			ResumeData.PictResume saved = SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName);
-			Assert.True(saved.IsPlaying);
-			Assert.Equal((int)eAnalizeState.Nuri, saved.NuriData[0][1]);
-			Assert.True(saved.PlayTime > 5.0f);
-
-			// Leave and come back: the board, mistakes and time come back from the save.
-			UnityEngine.Object.DestroyImmediate(main.transform.parent.gameObject);
-			main = OpenBoard(world, 1);
-			Engine.Frames(2);
-			Assert.True(PictResData.resumeBack);
-			Assert.Equal(eAnalizeState.Nuri, PictResData.prs.GetState(1, 0));
-			Assert.Equal(1, PictResData.penaltyCount);
-			Assert.True(UnityEngine.Object.FindObjectOfType<PrsTimerScript>().GetTime() >= saved.PlayTime);
-
-			FillAnswer();
-			world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<PrsResultWindow>() != null);
-			Assert.True(MenuCommon.PlateDataDict[1].IsClear);
-			Assert.Equal(95, MenuCommon.PlateDataDict[1].ClearRecord);
-			Assert.True(PictResData.isFirstPlay);
-			Assert.False(PictResData.isPerfect);
-			Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
-			Assert.Contains(world.Server.Requests, r => r.Path.EndsWith("pictlogica/update") && r.Fields["penalty"] == "1");
-		}
-	}
-
-	[Fact]
-	public void RouletteOpensALineAndGiveUpEndsTheBoard()
-	{
-		using (GameWorld world = new GameWorld())
-		{
-			MenuCommon.isOffline = false;
-			GameObject main = OpenBoard(world, 1);
-			main.SendMessage("OnRouletteBtnYes");
-			Engine.Frames(40);
-			Input.SetMouse(Vector3.zero, true);
-			Engine.Frame();
-			Input.SetMouse(Vector3.zero, false);
-			world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<PrsInputBtn>() != null && UnityEngine.Object.FindObjectOfType<PrsInputBtn>().IsEnable());
-			PrsCursorController cursor = UnityEngine.Object.FindObjectOfType<PrsCursorController>();
-			for (int i = 0; i < 5; ++i)
-			{
-				Assert.NotEqual(eAnalizeState.Non, PictResData.prs.GetState(cursor.X, i));
-				Assert.NotEqual(eAnalizeState.Non, PictResData.prs.GetState(i, cursor.Y));
-			}
-
-			main.SendMessage("OnPause");
-			Assert.True(UnityEngine.Object.FindObjectOfType<PrsWindowController>().GetWindowEnabled(PrsWindowController.eWindowType.Pause));
-			Assert.False(UnityEngine.Object.FindObjectOfType<PrsInputBtn>().IsEnable());
-			main.SendMessage("OnGiveup");
-			main.SendMessage("OnGiveupOk");
-			Assert.True(PictResData.isGiveUp);
-			Assert.False(UnityEngine.Object.FindObjectOfType<PrsWindowController>().GetWindowEnabled(PrsWindowController.eWindowType.Giveup));
-		}
-	}
-
-	[Fact]
 	public void OfflineClearKeepsThePerfectRecordInTheDatabase()
 	{
 		using (GameWorld world = new GameWorld())
@@ -492,224 +414,209 @@ public class PicrossTests : IDisposable
 		}
 	}
 
-	// ---- jobs 4 and 5: the plate top, the picross-board list and its start ----
+	// ---- the plate jobs from the host start, on the served replies ----
 
-	static Dictionary<string, object> Ok(Dictionary<string, object> data)
-	{
-		return new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", data } };
-	}
+	// Plate 1's answer (Resources/Mondai/Pict_Job_001.txt), rows top down.
+	const string c_board1 = ".#.#./#####/#####/.###./..#..";
 
-	static void StartMenu(GameWorld world)
+	static readonly string[] SingleDraw = { "click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#1 selectButton", "frames 10", "click YesButton/Button1", "frames 200" };
+	static readonly string[] OpenBoard1 = { "send PlateWindow OnOk", "frames 100", "click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem0", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100" };
+
+	// The served replies; a new device past the tutorial started as the host starts it, through the
+	// title and the login bonus to the plate top. Replies given beside are written over the served ones.
+	static void Start(GameWorld world, params (string path, object reply)[] replies)
 	{
-		MenuCommon.InitUserData(false);
-		MenuCommon.Tutorial2.Progress = 11;
-		MenuCommon.DispInitInformation = true;
-		MenuCommon.DispDailyBonus = false;
-		MenuCommon.DispFestaBonus = false;
-		Menu_CollaboRewardScript.RewardList = null;
-		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
-		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-		for (int key = 0; key < 160; ++key)
+		string from = Served();
+		foreach (string file in Directory.GetFiles(from, "*.json", SearchOption.AllDirectories))
 		{
-			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
-			MenuCommon.WindowTextDataDict[key] = "window" + key;
+			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
 		}
-		world.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
-		world.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
-		world.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		SeqList.MainMenu.EntryLoading();
-		world.FramesUntil(() => GameObject.Find("MainMenu") != null);
-		world.FramesUntil(() => MainMenuScript.mainMenuScript.ExaCheckFlag && !MainMenuScript.BodySceneChangeFlag && !MainMenuScript.MenuUINumUpdate);
-		WaitBody(world, "Menu_Others");
+		foreach ((string path, object reply) r in replies) { world.Reply(r.path, r.reply); }
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Program.LoadFirstScene(null);
+		world.Host("frames 10", "click StartButton", "frames 10", "send NameInput OnInput Tester", "click NameOKButton", "frames 200", "send Menu_DailyBonus pushWindowOK", "frames 30", "click FooterButton0", "frames 60");
 	}
 
-	static void WaitBody(GameWorld world, string scene)
+	// The served replies' folder, data/server.
+	static string Served()
 	{
-		// Until the slide-in ends too: the input mask holds taps off until then.
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(scene) != null && GameObject.Find(scene).activeInHierarchy);
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) { dir = Path.GetDirectoryName(dir); }
+		return Path.Combine(dir, "data", "server");
+	}
+
+	// The board's cells as the host shows them, rows top down.
+	static string Board()
+	{
+		int size = PictResData.prs.Width;
+		string[] rows = new string[size];
+		for (int y = 0; y < size; ++y)
+		{
+			for (int x = 0; x < size; ++x) { rows[y] += GameObject.Find("Cell" + x + "_" + y).GetComponent<UILabel>().text; }
+		}
+		return string.Join("/", rows);
+	}
+
+	static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static GameServer.GameServerStandIn.ReceivedRequest Sent(GameWorld world, string path)
+	{
+		return world.Server.Requests.Last(r => r.Path.EndsWith(path));
 	}
 
 	[Fact]
-	public void PlateTopShowsCountsAndTheMogBonusThenTheListStartsABoard()
+	public void Job4_PlateTopAndASingleDrawThenTooLittleGil()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			MenuCommon.isOffline = false;
-			world.Reply("plate/check_mog_bonus", Ok(new Dictionary<string, object>()));
-			world.Reply("info/pictlogica_achieve", Ok(new Dictionary<string, object>()));
-			world.Reply("pictlogica/check", Ok(new Dictionary<string, object> { { "result", 1 } }));
-			StartMenu(world);
-			// The bonus end is read from the top of the reply.
-			world.Reply("plate/check_mog_bonus", new Dictionary<string, object> { { "returnCode", 1 }, { "limited", DateTime.Now.AddDays(2).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") } });
-			MasterData.PictlogicaData = new Dictionary<int, m_pictlogica>
+			Start(world, ("plate/check_mog_bonus", new Dictionary<string, object> { { "returnCode", 1 }, { "limited", DateTime.Now.AddDays(2).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") } }));
+			Assert.Equal("のこり2日", Label("entranceMogBonusLabel"));
+			Assert.Equal("0", Label("textPlateNum"));
+
+			world.Host(SingleDraw);
+			Assert.Equal("5", Sent(world, "plate/get").Fields["type"]);
+			Assert.Equal("Hero", Label("PlateWindow/textCharaName"));
+			Assert.Equal("Sword", Label("PlateWindow/textWeaponName"));
+			Assert.Equal(0, MenuCommon.UserPoint.Gil);
+			Assert.True(MenuCommon.PlateDataDict.ContainsKey(1));
+
+			// Back on the draw screen, the server refuses a draw the gil can't pay.
+			world.Reply("plate/get", new Dictionary<string, object> { { "returnCode", 31 } });
+			world.Host("send PlateWindow OnOk", "frames 100", "send buttonTemplate(Clone)#1 selectButton", "frames 10", "click YesButton/Button1", "frames 30");
+			Assert.Equal("Not enough gil.", Label("mMenuWindowOK/TextFont"));
+		}
+	}
+
+	[Fact]
+	public void Job4_TenDrawStopsAtEachNewMemoria()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			string bonus = File.ReadAllText(Path.Combine(Served(), "login_bonus", "get.json"));
+			Start(world, ("login_bonus/get", JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(bonus.Replace("\"gil\":1000", "\"gil\":10000"))));
+			world.Host("click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#2 selectButton", "frames 10", "click YesButton/Button1", "frames 300");
+			Assert.Equal("Hero", Label("CharaResult/textCharaName"));
+			world.Host("send CharaResult OnOk", "frames 300");
+			Assert.Equal("Mage", Label("CharaResult/textCharaName"));
+			world.Host("send CharaResult OnOk", "frames 900");
+			MenuPlateItem[] items = GameObject.Find("MenuPlateController").GetComponentsInChildren<MenuPlateItem>();
+			Assert.Equal(new[] { true, true, false, false, false, false, false, false, false, false }, items.Select(i => i.gobjNew.activeSelf));
+			Assert.All(items, i => Assert.True(i.gobjRareNum.activeSelf));
+			Assert.Equal(1000, MenuCommon.UserPoint.Gil);
+
+			world.Host("send MenuPlateController OnMemoriaOk", "frames 100");
+			Assert.Null(GameObject.Find("Enshutu_PlateChain"));
+			Assert.NotNull(GameObject.Find("Menu_NewPlate"));
+		}
+	}
+
+	[Fact]
+	public void Job1_ABoardFromTheListIsFilledCrossedAndSolved()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			Start(world);
+			world.Host(SingleDraw);
+			world.Host(OpenBoard1);
+			Assert.Equal("1", Sent(world, "pictlogica/check").Fields["pid"]);
+			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5", "click Cell0_0", "send gobjInputBtn OnBatuBtn", "click Cell0_3", "send gobjInputBtn OnNuriBtn");
+			// A fill where the answer is blank is a mistake, and is crossed.
+			Assert.Equal("x..../...../...../x..../.....", Board());
+			Assert.Equal(1, PictResData.penaltyCount);
+
+			string[] rows = c_board1.Split('/');
+			for (int y = 0; y < 5; ++y)
 			{
-				{ 1, new m_pictlogica { Id = 1, DispId = 1, Title = "a", Size = 5, ItemType = 7, ItemNum = 10, PerfectItemNum = 20 } },
-				{ 2, new m_pictlogica { Id = 2, DispId = 2, Title = "b", Size = 10, ElementId = 3, ElementNum = 4, GilNum = 50 } },
-			};
-			MenuCommon.PlateDataDict.Clear();
-			MenuCommon.PlateDataDict[1] = new PlateData { PictId = 1, DispId = 1, IsClear = true, IsPerfect = true, ClearRecord = 30 };
-			MenuCommon.PlateDataDict[2] = new PlateData { PictId = 2, DispId = 2 };
+				for (int x = 0; x < 5; ++x)
+				{
+					if (rows[y][x] == '#') { world.Host("click Cell" + x + "_" + y); }
+				}
+			}
+			world.Host("frames 150");
+			Assert.Equal("1", Sent(world, "pictlogica/update").Fields["penalty"]);
+			Assert.Contains("FIRST CLEAR", Label("gobjResultWindow"));
 
-			FooterMenuScript.footerFunc(MenuCommon.MenuType.Plate);
-			WaitBody(world, "Menu_Plate");
-			Menu_PlateScript top = Menu_PlateScript.MenuPlateScriptObject.GetComponent<Menu_PlateScript>();
-			world.FramesUntil(() => top.textPlateNum.text == "2");
-			Assert.Equal("1", top.textClearNum.text);
-			Assert.Equal("のこり2日", top.entranceMogBonusLabel.text);
-
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.Pictologica, null, true);
-			WaitBody(world, "Menu_Pict_Check");
-			world.FramesUntil(() => Menu_PictScript.ItemListObject.transform.childCount == 2);
-			Transform cleared = Menu_PictScript.ItemListObject.transform.Find("PictItem0");
-			Assert.Equal("No.001", cleared.Find("Number").GetComponent<UILabel>().text);
-			Assert.Equal("Menu_GoldClear_0", cleared.Find("PictClearIcon").GetComponent<UISprite>().spriteName);
-			Assert.Equal("Gil", cleared.Find("OpenItem/ItemOpenIcon").GetComponent<UISprite>().spriteName);
-			Transform open = Menu_PictScript.ItemListObject.transform.Find("PictItem1");
-			Assert.True(open.Find("New").gameObject.activeSelf);
-			Assert.False(open.GetComponent<PictItemTap>().IsManagedTarget);
-
-			// A tap on the second plate, then its start: the check, then the board screen.
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Pictlogica, 2, null, true);
-			Assert.Equal(2, PictResData.mondaiData.id);
-			Menu_PictScript.MenuPictScriptObject.SendMessage("playPictlogica");
-			world.FramesUntil(() => GameObject.Find("PicrossMain") != null && PictResData.prs != null);
-			Assert.Contains(world.Server.Requests, r => r.Path.EndsWith("pictlogica/check") && r.Fields["pid"] == "2");
-			Assert.Equal(10, PictResData.prs.Width);
+			// The result's button, the reward's, then the list: the plate cleared, its reward taken by a tap.
+			world.Host("send gobjResultWindow pushConfirmButton", "frames 30", "send gobjResultWindow pushConfirmItemGetBtn", "frames 100");
+			Transform plate = GameObject.Find("PictItem0").transform;
+			Assert.True(plate.Find("PictClearIcon").gameObject.activeSelf);
+			Assert.True(plate.Find("OpenItem").gameObject.activeSelf);
+			world.Host("click PictItem0", "frames 60");
+			Assert.Equal("1", Sent(world, "pictlogica/collect_all").Fields["pid"]);
+			Assert.False(GameObject.Find("PictItem0").transform.Find("OpenItem").gameObject.activeSelf);
+			Assert.Equal(95, MenuCommon.PlateDataDict[1].ClearRecord);
 		}
 	}
 
 	[Fact]
-	public void ListStartIsRefusedWithoutEnergy()
+	public void ListStartIsRefusedWhenTheCheckSaysNo()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			MenuCommon.isOffline = false;
-			world.Reply("plate/check_mog_bonus", Ok(new Dictionary<string, object>()));
-			world.Reply("info/pictlogica_achieve", Ok(new Dictionary<string, object>()));
-			world.Reply("pictlogica/check", Ok(new Dictionary<string, object> { { "result", 0 } }));
-			StartMenu(world);
-			MasterData.PictlogicaData = new Dictionary<int, m_pictlogica> { { 1, new m_pictlogica { Id = 1, DispId = 1, Title = "a", Size = 5 } } };
-			MenuCommon.PlateDataDict.Clear();
-			MenuCommon.PlateDataDict[1] = new PlateData { PictId = 1, DispId = 1 };
-			FooterMenuScript.footerFunc(MenuCommon.MenuType.Plate);
-			WaitBody(world, "Menu_Plate");
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.Pictologica, null, true);
-			WaitBody(world, "Menu_Pict_Check");
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Pictlogica, 1, null, true);
-			Menu_PictScript.MenuPictScriptObject.SendMessage("playPictlogica");
-			world.FramesUntil(() => Pictlogica_check.errorCode == 0 && !Pictlogica_check.isErrorCancel);
-			Engine.Frames(5);
+			Start(world, ("pictlogica/check", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> { { "result", 0 } } } }));
+			world.Host(SingleDraw);
+			world.Host(OpenBoard1);
 			Assert.Null(GameObject.Find("PicrossMain"));
-		}
-	}
-
-	// The main menu, then the plate top's draw screen with one gil page; answers its button for a
-	// single or a ten draw.
-	static NewPlateButtonTemplate OpenDrawScreen(GameWorld world, bool chain)
-	{
-		MenuCommon.isOffline = false;
-		world.Reply("plate/check_mog_bonus", Ok(new Dictionary<string, object>()));
-		world.Reply("info/pictlogica_achieve", Ok(new Dictionary<string, object>()));
-		world.Reply("plate/new_information", new Dictionary<string, object> { { "returnCode", 1 }, { "plate_list", new object[] {
-			new Dictionary<string, object> { { "type", 0 }, { "set_id", 1 }, { "asset_bundle", "b" }, { "banner_name", "b" }, { "is_daily", 0 }, { "is_daily_chain", 0 }, { "is_exa", 0 }, { "is_endless", 0 }, { "adv", 0 } } } } });
-		StartMenu(world);
-		MasterData.UserDefaultData = new m_user_default { SearchGil = 100, SearchGilChain = 1000 };
-		MenuCommon.UserPoint.Gil = 5000;
-		MainMenuScript.freePlateState = 0;
-		MasterData.PictlogicaData = new Dictionary<int, m_pictlogica>();
-		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-		MasterData.UnitWeaponData = new Dictionary<int, m_unit_weapon> { { 101, new m_unit_weapon { Id = 101, Name = "sword" } } };
-		MenuCommon.PlateDataDict.Clear();
-		FooterMenuScript.footerFunc(MenuCommon.MenuType.Plate);
-		WaitBody(world, "Menu_Plate");
-		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.PlateDeposit, null, true);
-		WaitBody(world, "Menu_NewPlate");
-		string num = chain ? "10回" : "1回";
-		Predicate<NewPlateButtonTemplate> button = b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == num;
-		world.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), button));
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), button);
-	}
-
-	static Dictionary<string, object> DrawnMemoria(int cid)
-	{
-		MasterData.UnitCharacterData[cid] = new m_unit_character { Id = cid, DispId = cid, Gid = cid, Cid = cid, Rare = 3, Grade = cid % 3, Name = "memoria" + cid };
-		MasterData.PictlogicaData[cid] = new m_pictlogica { Id = cid, DispId = cid, Title = "p", Size = 5 };
-		return new Dictionary<string, object> { { "id", "c" + cid }, { "cid", cid }, { "listId", cid }, { "weapon_id", 101 }, { "rare", 3 }, { "lv", 1 }, { "hp", 100 + cid }, { "str", 1 }, { "inte", 1 }, { "agi", 1 }, { "luk", 1 } };
-	}
-
-	[Fact]
-	public void SingleDrawFromTheDrawScreenShowsTheNewMemoria()
-	{
-		using (GameWorld world = new GameWorld())
-		{
-			NewPlateButtonTemplate single = OpenDrawScreen(world, false);
-			PictResData.mondaiData.grpId = 0;
-			world.Reply("plate/get", Ok(new Dictionary<string, object> { { "character", DrawnMemoria(7) },
-				{ "pictlogica", new Dictionary<string, object> { { "pid", 7 }, { "record", -1 }, { "status", 0 } } },
-				{ "gem", 0 }, { "color", 1 }, { "gil", 4900 }, { "mog_nut", 0 } }));
-			// The gil button, its confirmation, then the draw.
-			single.SendMessage("selectButton");
-			Menu_NewPlate.NewPlateObj.SendMessage("playGil");
-			world.FramesUntil(() => GameObject.Find("Enshutu_Plate") != null);
-			Engine.Frames(3);
-			MenuPlateWindow window = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>();
-			Assert.Equal("5", world.Server.Requests.Last(r => r.Path.EndsWith("plate/get")).Fields["type"]);
-			Assert.Equal("memoria7", window.textCharaName.text);
-			Assert.Equal("007", window.textCharaId.text);
-			Assert.Equal("107", window.textParamHp.text);
-			Assert.Equal("Menu_Job_007_0", window.sprCharacter.spriteName);
-			Assert.Equal("Menu_BG_2", window.sprBg.spriteName);
-			Assert.True(PictResData.isNew);
-			Assert.True(MenuCommon.PlateDataDict.ContainsKey(7));
-			Assert.Equal(4900, MenuCommon.UserPoint.Gil);
-			Assert.Equal(0, PictResData.plateColor);
+			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
 		}
 	}
 
 	[Fact]
-	public void TenDrawFromTheDrawScreenShowsItsPlates()
+	public void Job2_ABoardLeftInProgressResumesAtTheNextStart()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			NewPlateButtonTemplate ten = OpenDrawScreen(world, true);
-			object[] chars = new object[10], picts = new object[10];
-			string[] colors = new string[10];
-			for (int i = 0; i < 10; ++i)
-			{
-				int cid = i + 1;
-				chars[i] = DrawnMemoria(cid);
-				// Plate 5 is the one memoria not had yet.
-				if (cid != 5) { MenuCommon.PlateDataDict[cid] = new PlateData { PictId = cid, DispId = cid }; }
-				picts[i] = new Dictionary<string, object> { { "pid", cid }, { "record", -1 }, { "status", 0 } };
-				colors[i] = (i % 3).ToString();
-			}
-			world.Reply("plate/chain", Ok(new Dictionary<string, object> { { "character", chars }, { "pictlogica", picts }, { "color", colors }, { "gem", 0 }, { "gil", 4000 } }));
+			Start(world);
+			world.Host(SingleDraw);
+			world.Host(OpenBoard1);
+			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5", "click Cell0_0", "click Cell1_0", "frames 400");
+			Prs_Play left = PictResData.prs;
 
-			// The ten-draw button, its confirmation, then the draw.
-			ten.SendMessage("selectButton");
-			Assert.True(MainMenuScript.IsMenuWindowDisplay);
-			Menu_NewPlate.NewPlateObj.SendMessage("playGilChain");
-			world.FramesUntil(() => GameObject.Find("Enshutu_PlateChain") != null && UnityEngine.Object.FindObjectOfType<MenuPlateWindow>() != null && UnityEngine.Object.FindObjectOfType<MenuPlateWindow>().gameObject.activeInHierarchy);
-			Assert.Equal(4000, MenuCommon.UserPoint.Gil);
-			Assert.True(Plate_chain.mIsGilChain);
-			// The new memoria stops the plates with its card.
-			MenuPlateWindow card = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>();
-			Assert.Equal("memoria5", card.textCharaName.text);
-			Engine.Frames(120);
-			card.SendMessage("OnOk");
-			MenuPlateItem[] items = GameObject.Find("Enshutu_PlateChain").GetComponentsInChildren<MenuPlateItem>();
-			world.FramesUntil(() => items[9].gobjRareNum.activeSelf);
-			for (int i = 0; i < 10; ++i)
-			{
-				Assert.Equal("Menu_GradeIcon_" + ((i + 1) % 3), items[i].gobjRareNum.GetComponent<UISprite>().spriteName);
-				Assert.Equal(i == 4, items[i].gobjNew.activeSelf);
-			}
-			Assert.True(MenuCommon.PlateDataDict.ContainsKey(5));
+			// The host ended and started again on the same device: the board is built again from the save.
+			Engine.Reset();
+			Program.LoadFirstScene(null);
+			world.Host("frames 10", "click StartButton", "frames 200");
+			Assert.NotSame(left, PictResData.prs);
+			Assert.Equal("x#.../...../...../...../.....", Board());
+			Assert.Equal(1, PictResData.penaltyCount);
+			Assert.True(UnityEngine.Object.FindObjectOfType<PrsTimerScript>().GetTime() > 5.0f);
+		}
+	}
 
-			// Back to the draw screen, which reloads.
-			items[0].gobjMsgObject.SendMessage("OnMemoriaOk");
-			world.FramesUntil(() => GameObject.Find("Enshutu_PlateChain") == null);
-			Assert.True(GameObject.Find("Menu_NewPlate").activeInHierarchy);
+	[Fact]
+	public void Job3_HintsTheRouletteAndGivingUp()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			Start(world);
+			world.Host(SingleDraw);
+			world.Host(OpenBoard1);
+			// The roulette: the moogle stops where the touch finds it; its row and column are solved.
+			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "click TouchToStart", "frames 200");
+			// The line hints of plate 1, as counted by hand from its file.
+			Assert.Equal(new[] { "1 1", "5", "5", "3", "1" }, Enumerable.Range(0, 5).Select(y => Label("HintH" + y)));
+			Assert.Equal(new[] { "2", "4", "4", "4", "2" }, Enumerable.Range(0, 5).Select(x => Label("HintV" + x)));
+			PictMoogleHint moogle = GameObject.Find("PicrossMain").GetComponent<PicrossMain>().gobjMoogleHint.GetComponent<PictMoogleHint>();
+			int fx = moogle.GetFixLineX(), fy = moogle.GetFixLineY();
+			string[] rows = c_board1.Split('/'), board = Board().Split('/');
+			for (int y = 0; y < 5; ++y)
+			{
+				for (int x = 0; x < 5; ++x)
+				{
+					char cell = (x == fx || y == fy) ? (rows[y][x] == '#' ? '#' : 'x') : '.';
+					Assert.Equal(cell, board[y][x]);
+				}
+			}
+
+			world.Host("send PicrossMain OnPause", "send PicrossMain OnGiveup", "send PicrossMain OnGiveupOk", "frames 20", "click gobjGiveup", "frames 100");
+			Assert.Null(GameObject.Find("PicrossMain"));
+			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
+			Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
 		}
 	}
 
