@@ -420,7 +420,6 @@ public class PicrossTests : IDisposable
 	const string c_board1 = ".#.#./#####/#####/.###./..#..";
 
 	static readonly string[] SingleDraw = { "click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#1 selectButton", "frames 10", "click YesButton/Button1", "frames 200" };
-	static readonly string[] OpenBoard1 = { "send PlateWindow OnOk", "frames 100", "click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem0", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100" };
 
 	// The served replies; a new device past the tutorial started as the host starts it, through the
 	// title and the login bonus to the plate top. Replies given beside are written over the served ones.
@@ -437,6 +436,14 @@ public class PicrossTests : IDisposable
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		world.Host("frames 10", "click StartButton", "frames 10", "send NameInput OnInput Tester", "click NameOKButton", "frames 200", "send Menu_DailyBonus pushWindowOK", "frames 30", "click FooterButton0", "frames 60");
+	}
+
+	// The single draw, then its plate's board from the list.
+	static void StartOnBoard1(GameWorld world, params (string path, object reply)[] replies)
+	{
+		Start(world, replies);
+		world.Host(SingleDraw);
+		world.Host("send PlateWindow OnOk", "frames 100", "click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem0", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100");
 	}
 
 	// The served replies' folder, data/server.
@@ -520,9 +527,7 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			Start(world);
-			world.Host(SingleDraw);
-			world.Host(OpenBoard1);
+			StartOnBoard1(world);
 			Assert.Equal("1", Sent(world, "pictlogica/check").Fields["pid"]);
 			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5", "click Cell0_0", "send gobjInputBtn OnBatuBtn", "click Cell0_3", "send gobjInputBtn OnNuriBtn");
 			// A fill where the answer is blank is a mistake, and is crossed.
@@ -558,9 +563,7 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			Start(world, ("pictlogica/check", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> { { "result", 0 } } } }));
-			world.Host(SingleDraw);
-			world.Host(OpenBoard1);
+			StartOnBoard1(world, ("pictlogica/check", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> { { "result", 0 } } } }));
 			Assert.Null(GameObject.Find("PicrossMain"));
 			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
 		}
@@ -571,9 +574,7 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			Start(world);
-			world.Host(SingleDraw);
-			world.Host(OpenBoard1);
+			StartOnBoard1(world);
 			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5", "click Cell0_0", "click Cell1_0", "frames 400");
 			Prs_Play left = PictResData.prs;
 
@@ -593,9 +594,7 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			Start(world);
-			world.Host(SingleDraw);
-			world.Host(OpenBoard1);
+			StartOnBoard1(world);
 			// The roulette: the moogle stops where the touch finds it; its row and column are solved.
 			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "click TouchToStart", "frames 200");
 			// The line hints of plate 1, as counted by hand from its file.
