@@ -421,7 +421,14 @@ public class EnemyController : MonoBehaviour
 	public void SetScene(bool isEnable)
 	{
 		mIsScene = isEnable;
-		foreach (GameObject o in gobjEnemys) if (o != null) o.SetActive(isEnable && o.GetComponent<Enemy>().IsLiveOrTransparencyOrDeadRevival());
+		foreach (GameObject o in gobjEnemys)
+		{
+			if (o == null) continue;
+			Enemy e = o.GetComponent<Enemy>();
+			// A dying enemy stays until its death has played out (its Update ends it).
+			bool isLive = e.IsLiveOrTransparencyOrDeadRevival();
+			o.SetActive(isEnable && isLive || !isLive && !e.mIsEnd);
+		}
 	}
 	public void SetEnemyInOut(bool isIn){ SetScene(isIn); }
 	public void SetOutAll(bool isOut){ foreach (GameObject o in gobjEnemys) if (o != null) o.SetActive(!isOut); }
