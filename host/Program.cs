@@ -118,11 +118,17 @@ public static class Program
 			if (call.Length > 1) target.SendMessage(call[0], call[1]);
 			else target.SendMessage(call[0]);
 			return 1;
+		case "tap":
+			// A touch of the screen: down for one frame, then up.
+			Input.SetMouse(Vector3.zero, true);
+			Engine.Frame();
+			Input.SetMouse(Vector3.zero, false);
+			return 1;
 		case "tree":
 			Console.Write(Tree());
 			return 0;
 		default:
-			Console.WriteLine("host: commands are frames N, click <object>, press <button text>, send <object> <method> [arg], tree, quit");
+			Console.WriteLine("host: commands are frames N, click <object>, press <button text>, send <object> <method> [arg], tap, tree, quit");
 			return 0;
 		}
 	}

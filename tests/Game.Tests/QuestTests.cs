@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Analize;
 using Master;
@@ -43,48 +44,173 @@ public class QuestTests
 		GameResData.leaderSkill.Initialize();
 	}
 
-	// ---- a battle turn in the quest scene ----
+	//== Jobs from the host start, on the served replies and master (data/server) ==
 
-	// What the quest menu leaves for the quest scene: one member (atk 100, HP 500) and waves of
-	// one monster each (HP given, 10 gil a wave); the master tables the download brings, empty.
-	static Dictionary<PropertyInfo, object> QuestFromMenu(params int[] waveHp)
+	// The served replies, as the host serves them.
+	internal static void Served(GameWorld world)
 	{
-		Dictionary<PropertyInfo, object> saved = EmptyMaster();
-		MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1 };
-		MenuCommon.InitUserData(false);
-		QuestResData.resumeBattle = new ResumeData.BattleResume();
-		QuestResData.resumeQuest = new ResumeData.QuestResume();
-		QuestResData.leaderId = 0;
-		GameResData.PlayerWorkInit();
-		GameResData.questData = new GameResData.QuestData(waveHp.Length);
-		GameResData.questData.questTitle = "Q1";
-		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
+		string from = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(from, "Game.sln"))) from = Path.GetDirectoryName(from);
+		from = Path.Combine(from, "data", "server");
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 		{
-			GameResData.CharaStatus st = GameResData.player[i];
-			st.Initialize();
-			st.enable = i == 0;
-			st.cid = st.masterId = st.enable ? 1 : -1;
-			st.jobId = st.enable ? 0 : -1;
-			st.lv = 1;
-			st.hp = st.maxHp = 500;
-			st.atk = st.strength = st.baseStr = 100;
+			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
 		}
-		CharacterLoader.LoadRequestAll(0);
-		LeaderSkill.CheckSkillAwake(false);
-		GameResData.questMonsterDataList = new List<GameResData.QuestMonsterParam>();
-		GameResData.enemyPosData = new List<GameResData.EnemyPositionData> { new GameResData.EnemyPositionData() };
-		GameResData.questBattleData = new GameResData.QuestBattleData[waveHp.Length];
-		for (int i = 0; i < waveHp.Length; i++)
-		{
-			GameResData.questMonsterDataList.Add(new GameResData.QuestMonsterParam { grapId = 1, name = "Mon", maxHp = waveHp[i], hp = waveHp[i] });
-			GameResData.questBattleData[i] = new GameResData.QuestBattleData();
-			GameResData.questBattleData[i].enemyId[0] = i;
-			GameResData.questBattleData[i].positionId[0] = 0;
-			GameResData.questBattleData[i].gil = 10;
-		}
-		MasterData.UnitMonsterData[1] = new m_unit_monster { Id = 1, Atk = 10 };
-		return saved;
 	}
+
+	// Host commands, each typed once the menu is idle and its object is there.
+	internal static void Do(GameWorld world, params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			string[] words = command.Split(' ');
+			world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null
+				&& (words.Length < 2 || words[0] == "frames" || GameObject.Find(words[1]) != null), 40);
+			world.Host(command, "frames 5");
+		}
+	}
+
+	// The host start of a device (past the tutorial, or new): the title, the user's creation, the
+	// download, the login bonus closed.
+	internal static GameWorld BootHost(bool pastTutorial = true)
+	{
+		GameWorld world = new GameWorld();
+		Served(world);
+		if (pastTutorial) File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Program.LoadFirstScene(null);
+		Do(world, "click StartButton", "send NameInput OnInput Tester", "click NameOKButton");
+		if (pastTutorial) Do(world, "send Menu_DailyBonus pushWindowOK");
+		return world;
+	}
+
+	// The party's route: weapon w1 to memoria c1, c1 into the party's leader slot.
+	internal static void SetLeader(GameWorld world)
+	{
+		Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
+		Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0");
+		world.FramesUntil(() => MenuCommon.UserUnit.getCurrentParty().chara[0] == "c1");
+	}
+
+	// The quest route to quest 2 of map 10 and its guest, into the quest scene's first board.
+	internal static QuestionController StartQuest(GameWorld world)
+	{
+		Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
+		return NextBoard(world);
+	}
+
+	// Waits for a new board that takes input.
+	internal static QuestionController NextBoard(GameWorld world)
+	{
+		QuestionController question = null;
+		world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable() && !question.IsComplate(), 40);
+		return question;
+	}
+
+	// The board's answer, clicked cell by cell.
+	internal static void Solve(GameWorld world, QuestionController question)
+	{
+		for (int y = 0; y < question.prs.Height; y++)
+		{
+			for (int x = 0; x < question.prs.Width; x++)
+			{
+				if (question.prs.IsAnswerNuri(x, y)) world.Host("click Cell" + x + "_" + y);
+			}
+		}
+	}
+
+	internal static GameServer.GameServerStandIn.ReceivedRequest LastRequest(GameWorld world, string path)
+	{
+		List<GameServer.GameServerStandIn.ReceivedRequest> requests = new List<GameServer.GameServerStandIn.ReceivedRequest>(world.Server.Requests);
+		return requests.FindLast(r => r.Path.EndsWith(path));
+	}
+
+	static string WindowText()
+	{
+		return MainMenuScript.mainMenuScript.mMenuWindowOK.GetComponentInChildren<UILabel>().text;
+	}
+
+	[Fact]
+	public void Job1_QuestStartFromTheListRefusedWithoutALeaderOrStaminaThenIntoTheQuestScene()
+	{
+		using (GameWorld world = BootHost())
+		{
+			// No leader yet: the party's start is refused and nothing is sent.
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
+			Assert.Equal("Set a party leader first.", WindowText());
+			Assert.DoesNotContain(world.Server.Requests, r => r.Path.EndsWith("quest/start"));
+			Do(world, "click OKButton/Button1");
+
+			SetLeader(world);
+			Assert.Equal(20, MenuCommon.UserCore.Stamina);
+			// A quest that costs more than the stamina maximum is refused at its information.
+			world.Reply("quest/getinfomation", D("quest", D("name", "Quest", "stamina", 25, "battle_num", 2)));
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject");
+			Assert.Equal("This quest can't be taken on.", WindowText());
+			Do(world, "click OKButton/Button1");
+
+			// The served information (stamina 5): the guest, the party, the start.
+			Served(world);
+			QuestionController question = StartQuest(world);
+			GameServer.GameServerStandIn.ReceivedRequest start = LastRequest(world, "quest/start");
+			Assert.Equal("2", start.Fields["lv"]);
+			Assert.Equal("g1", start.Fields["guest_char_id"]);
+			Assert.Equal(15, MenuCommon.UserCore.Stamina);
+			Assert.Equal(2, GameResData.questBattleData.Length);
+			Assert.Equal("c1", GameResData.player[0].id);
+			Assert.True(GameResData.player[4].enable);
+			Assert.NotNull(question.prs);
+		}
+	}
+
+	// Plays the board in play and waits for the next one (or the last monster's fall).
+	internal static void Turn(GameWorld world, QuestionController question)
+	{
+		Solve(world, question);
+		world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate() || GameResData.enemy[0].hp == 0 && GameResData.enemy[0].kind == 1, 40);
+	}
+
+	[Fact]
+	public void Job2_TheBattleByCellClicksThroughTwoWavesAndTheBossOperationToTheResult()
+	{
+		using (GameWorld world = BootHost())
+		{
+			SetLeader(world);
+			QuestionController question = StartQuest(world);
+			Assert.Equal(600, HpController.GetNowHp());		// c1 with its weapon, 350, and the guest, 250
+			// Wave 1 (HP 300): the leader (str 100) and the guest (60) strike at the power memento's
+			// 150%; the monster's blow (atk 30) too.
+			Turn(world, question);
+			Assert.Equal(60f, GameResData.enemy[0].hp);
+			Assert.Equal(555, HpController.GetNowHp());
+			// The wave falls to the leader's blow; the boss of wave 2 (HP 600) comes.
+			Turn(world, question);
+			Assert.Equal(1, GameResData.enemy[0].kind);
+			Assert.Equal(600f, GameResData.enemy[0].hp);
+			Turn(world, question);
+			Assert.Equal(360f, GameResData.enemy[0].hp);
+			Assert.Equal(555, HpController.GetNowHp());
+			// Under half its HP, its operation strikes twice (2 x 40 x 150%).
+			Turn(world, question);
+			Assert.Equal(435, HpController.GetNowHp());
+			Turn(world, question);
+			Assert.Equal(0f, GameResData.enemy[0].hp);
+
+			// The clear waits for a tap; the result shows both waves' gil and element, added to the user's.
+			int gil = MenuCommon.UserPoint.Gil;
+			world.FramesUntil(() => { world.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
+			QuestClearMain result = null;
+			world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<QuestClearMain>()) != null && result.labelGil.text != "");
+			Assert.Equal("50", result.labelGil.text);
+			Assert.Equal("1", result.labelElement[0].text);
+			Assert.Equal(gil + 50, MenuCommon.UserPoint.Gil);
+			world.Host("tap");
+			Assert.Equal("MainMenu", GameWorld.Scenes[GameWorld.Scenes.Count - 1]);
+		}
+	}
+
+	//== Rules the jobs rest on ==
 
 	// The master tables the download brings, empty (the previous ones are kept for EndQuest).
 	static Dictionary<PropertyInfo, object> EmptyMaster()
@@ -110,27 +236,6 @@ public class QuestTests
 		foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
 		GameResData.partyNum = 0;
 		GameResData.questBattleData = null;
-	}
-
-	static void Tap()
-	{
-		Input.SetMouse(Vector3.zero, true);
-		Engine.Frame();
-		Input.SetMouse(Vector3.zero, false);
-		Engine.Frame();
-	}
-
-	// Answers the board the way the input does, cell by cell.
-	static void Answer(QuestionController question)
-	{
-		PrsEditor.Prs_Play prs = question.prs;
-		for (int y = 0; y < prs.Height; y++)
-		{
-			for (int x = 0; x < prs.Width; x++)
-			{
-				question.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? eAnalizeState.Nuri : eAnalizeState.Batu);
-			}
-		}
 	}
 
 	static Dictionary<string, object> D(params object[] kv)
@@ -159,87 +264,6 @@ public class QuestTests
 	{
 		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(name) != null);
 		return GameObject.Find(name);
-	}
-
-	static void TapWhenIdle(GameWorld world, string name)
-	{
-		Assert.True(Program.Click(WhenIdle(world, name).name));
-	}
-
-	[Fact]
-	public void Job1_QuestListInfoGuestAndPartyToTheStartReplyAndTheBattle()
-	{
-		Dictionary<PropertyInfo, object> saved = null;
-		using (GameWorld world = new GameWorld())
-		{
-			try
-			{
-				saved = EmptyMaster();
-				MenuUser(world);
-				MenuCommon.UserCore.Stamina = MenuCommon.UserCore.StaminaMax = 10;
-				MenuCommon.UserCore.StaminaInterval = 600;
-				MasterData.QuestRData[1] = new m_quest { Qid = 1, Gid = 10, Lv = 1, GTitle = "Map", QTitle = "Q1", Stamina = 5 };
-				MasterData.QuestRData[2] = new m_quest { Qid = 2, Gid = 10, Lv = 2, GTitle = "Map", QTitle = "Q2", Stamina = 5 };
-				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1, Cid = 1, Gid = 1, DefWeapon = 1, StrMul = 1 };
-				MasterData.UnitWeaponData[1] = new m_unit_weapon { Id = 1, Str = 20, Hp = 50 };
-				MenuCommon.UserUnit.PossData["c1"] = new u_character { Id = "c1", Cid = 1, Lv = 1, Hp = 300, Str = 80 };
-				MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
-				world.Reply("quest/getbgid", D("bg_id", 3));
-				world.Reply("quest/getinfomation", D("quest", D("name", "Q2", "stamina", 5, "battle_num", 1, "text_op", "Go")));
-				world.Reply("guest/get_guest_user", D("returnCode", 1, "guests", new object[] {
-					D("uid", 2, "name", "G", "memoria", D("id", "g1", "cid", 1, "lv", 1, "hp", 200, "str", 40)) }));
-				// The start reply: the route (battle 12, then 11), its battle master and each wave's gil.
-				MasterData.BattleMonsterPositionData[1] = new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 };
-				string[] noElement = { "0", "0", "0", "0", "0", "0" };
-				world.Reply("quest/start", D("stamina", 5,
-					"battle_master", D("m_quest_battle", new object[] { D("bid", 11, "kind", 1, "monster0", 5, "position0", 4, "monster2", 6), D("bid", 12, "monster0", 5) },
-									   "m_unit_monster", new object[] { D("id", 5, "hp", 900, "atk", 7) }),
-					"dropData", D("questRoot", new[] { "12", "11" }, "dropData", new object[] { new object[0], new object[0] }, "dropSteal", new object[] { new object[0], new object[0] },
-								  "gilData", new[] { 10, 40 }, "eleData", new object[] { noElement, noElement })));
-
-				// The home screen lists the map; the map lists its quests, the quest shows its information.
-				SeqList.MainMenu.EntryLoading();
-				TapWhenIdle(world, "MapItem10");
-				TapWhenIdle(world, "QuestItem2");
-				TapWhenIdle(world, "mQuestNextButtonObject");
-				Assert.Equal(10, Menu_QuestScript.SelectMapID);
-				Assert.Equal(2, Menu_QuestScript.SelectQuestID);
-				Assert.Equal(5, Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().InfoData.Stamina);
-
-				// The guest, then the party's start: Quest_start's reply brings the battle and the stamina.
-				WhenIdle(world, "GuestItem0").SendMessage("guestClick");
-				WhenIdle(world, "Menu_Party");
-				TapWhenIdle(world, "QuestStartButton");
-				QuestionController question = null;
-				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable(), 40);
-				Assert.Equal(5, MenuCommon.UserCore.Stamina);
-				Assert.Equal("Q2", GameResData.questData.questTitle);
-				// One wave a route entry, in route order; monster 6 has no master row, place 4 is unknown (place 1).
-				GameResData.QuestBattleData wave = GameResData.questBattleData[1];
-				Assert.Equal(2, GameResData.questBattleData.Length);
-				Assert.Equal(1, wave.kind);
-				Assert.Equal(40, wave.gil);
-				Assert.Equal(-1, wave.enemyId[2]);
-				Assert.Equal(10, GameResData.enemyPosData[wave.positionId[0]].x);
-
-				// The member's status: its own, with the default weapon's; the guest in slot 4.
-				Assert.Equal(350f, GameResData.player[0].maxHp);
-				Assert.Equal(100f, GameResData.player[0].atk);
-				Assert.Equal(1, GameResData.player[0].equipMainWeapon.id);
-				Assert.True(GameResData.player[4].enable);
-				Assert.Equal(250f, GameResData.player[4].maxHp);
-				Assert.Equal(900f, GameResData.enemy[0].hp);
-
-				// The battle runs: an answered puzzle lands the party's attack.
-				Answer(question);
-				world.FramesUntil(() => GameResData.enemy[0].hp < 900);
-			}
-			finally
-			{
-				EndQuest(saved);
-				Menu_GuestSelectScript.guestDataInit();
-			}
-		}
 	}
 
 	// The entries of the quest screen's list, in order.
@@ -288,7 +312,7 @@ public class QuestTests
 
 				// The daily mission entry shows the mission's banner in the state the check replies.
 				MainMenuScript.MainMenuScriptObject.SendMessage("pushNormalQuestModeTab");
-				TapWhenIdle(world, "MapItem-3");
+				Do(world, "click MapItem-3");
 				DailyMissionBanner banner = Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().dailyMissionBanner;
 				world.FramesUntil(() => banner.gameObject.activeSelf);
 				Assert.Equal(Menu_DailyQuest.DailyQuestState.Accept, Menu_DailyQuest.State);
@@ -346,90 +370,6 @@ public class QuestTests
 		finally
 		{
 			EndQuest(saved);
-		}
-	}
-
-	[Fact]
-	public void BattleTurn_AnsweredPuzzleLandsTheAttackThenTheQuestClearsToItsResult()
-	{
-		Dictionary<PropertyInfo, object> saved = null;
-		using (GameWorld world = new GameWorld())
-		{
-			try
-			{
-				saved = QuestFromMenu(150, 100);
-				SeqList.Opening.EntryLoading();
-				QuestionController question = null;
-				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.IsInputEnable());
-				Assert.Equal(500, HpController.GetNowHp());
-
-				// Turn 1: the member's attack animation keys its hit; 100 of the monster's 150 go.
-				Answer(question);
-				world.FramesUntil(() => GameResData.enemy[0].hp < 150);
-				Assert.Equal(50f, GameResData.enemy[0].hp);
-
-				// The monster strikes back, and the next puzzle comes.
-				world.FramesUntil(() => HpController.GetNowHp() < 500 && question.IsInputEnable() && !question.IsComplate());
-				// Turn 2 ends the wave; the next wave's monster comes in whole.
-				Answer(question);
-				world.FramesUntil(() => GameResData.enemy[0].hp == 100f);
-				// Turn 3: the last wave falls, the quest clears and a tap goes to its result.
-				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate());
-				Answer(question);
-				world.FramesUntil(() => GameResData.enemy[0].hp == 0);
-				world.FramesUntil(() => { Tap(); return GameWorld.Scenes.Contains("QuestClear"); });
-				QuestClearMain result = null;
-				world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<QuestClearMain>()) != null && result.labelGil.text != "");
-				Assert.Equal("20", result.labelGil.text);	// both waves' gil
-				Assert.Equal(20, MenuCommon.UserPoint.Gil);
-				Assert.Contains("Q1", result.labelTitle.text);
-				Tap();
-				Assert.Contains("MainMenu", GameWorld.Scenes);
-			}
-			finally
-			{
-				EndQuest(saved);
-			}
-		}
-	}
-
-	[Fact]
-	public void TutorialQuest_ScriptGivesItsPuzzleAndHoldsTheBattleUntilTheMessageIsRead()
-	{
-		Dictionary<PropertyInfo, object> saved = null;
-		using (GameWorld world = new GameWorld())
-		{
-			try
-			{
-				saved = QuestFromMenu(500);
-				GameResData.questData.lv = 1;
-				GameResData.questData.isTutorialQuest = true;
-				SeqList.Opening.EntryLoading();
-				QuestionController question = null;
-				world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.prs != null);
-				// The script's board (Mondai/Pict_Debug00: a frame) and its first message.
-				for (int x = 0; x < 5; x++) Assert.True(question.prs.IsAnswerNuri(x, 0));
-				Assert.False(question.prs.IsAnswerNuri(2, 2));
-				// The quest's step 0 message, then the script's.
-				world.FramesUntil(() => TutorialCommon.IsActive() && GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text == "Fill the squares the numbers ask for.");
-
-				// Answered while the message is open, the battle waits for it.
-				Answer(question);
-				Engine.Frames(60);
-				Assert.Equal(500f, GameResData.enemy[0].hp);
-				Assert.True(Program.Click("Next"));
-				Assert.True(Program.Click("Next"));
-				Assert.False(TutorialCommon.IsActive());
-				world.FramesUntil(() => GameResData.enemy[0].hp < 500);
-				// The next board is the script's again.
-				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate());
-				Assert.False(question.prs.IsAnswerNuri(2, 2));
-				Assert.True(question.prs.IsAnswerNuri(0, 0));
-			}
-			finally
-			{
-				EndQuest(saved);
-			}
 		}
 	}
 
@@ -740,133 +680,4 @@ public class QuestTests
 		Assert.Single(QuestResData.dropData.dropItem);
 	}
 
-	// Plays the tutorial quest now in the scene: reads its messages, answers its boards and taps
-	// through its clear and result back to the menu.
-	static void PlayTutorialQuest(GameWorld world)
-	{
-		world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
-		world.FramesUntil(() =>
-		{
-			if (TutorialCommon.IsActive()) Program.Click("TutorialCommon/Next");
-			QuestionController question = UnityEngine.Object.FindObjectOfType<QuestionController>();
-			if (question != null && question.prs != null && question.IsInputEnable() && !question.IsComplate()) Answer(question);
-			if (GameResData.enemy != null && GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0) Tap();
-			return UnityEngine.Object.FindObjectOfType<QuestClearMain>() != null;
-		}, 60);
-		Tap();
-		world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuScript>() != null && TutorialCommon.IsActive(), 40);
-	}
-
-	static string TutorialText()
-	{
-		return GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text;
-	}
-
-	[Fact]
-	public void Job7_TutorialQuestsMoveTheProgressThroughTheGuestStepsToThePlateStep()
-	{
-		Dictionary<PropertyInfo, object> saved = null;
-		using (GameWorld world = new GameWorld())
-		{
-			try
-			{
-				saved = EmptyMaster();
-				MenuUser(world);
-				// A user in the tutorial with a leader of its own (a fresh device has none).
-				MenuCommon.Tutorial2.Progress = 0;
-				for (int lv = 1; lv <= 3; lv++) MasterData.QuestRData[lv] = new m_quest { Qid = lv, Gid = 701, Lv = lv, GTitle = "Tutorial", QTitle = "T" + lv };
-				MasterData.UnitCharacterData[1] = new m_unit_character { Id = 1, Cid = 1, Gid = 1, DefWeapon = 1, StrMul = 1 };
-				MasterData.UnitWeaponData[1] = new m_unit_weapon { Id = 1, Str = 20, Hp = 50 };
-				MasterData.BattleMonsterPositionData[1] = new m_battle_monster_position { Id = 1, PosX = 10, PosY = 20 };
-				MenuCommon.UserUnit.PossData["c1"] = new u_character { Id = "c1", Cid = 1, Lv = 1, Hp = 300, Str = 80 };
-				MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
-				world.Reply("quest/getbgid", D("bg_id", 3));
-				world.Reply("quest/getinfomation", D("quest", D("name", "T", "stamina", 0, "battle_num", 1, "text_op", "")));
-				world.Reply("guest/get_guest_user", D("returnCode", 1, "guests", new object[] {
-					D("uid", 2, "name", "G", "memoria", D("id", "g1", "cid", 1, "lv", 1, "hp", 200, "str", 40)) }));
-				string[] noElement = { "0", "0", "0", "0", "0", "0" };
-				world.Reply("quest/start", D("stamina", 0,
-					"battle_master", D("m_quest_battle", new object[] { D("bid", 1, "monster0", 5, "position0", 1) },
-									   "m_unit_monster", new object[] { D("id", 5, "hp", 50, "atk", 1) }),
-					"dropData", D("questRoot", new[] { "1" }, "dropData", new object[] { new object[0] }, "dropSteal", new object[] { new object[0] },
-								  "gilData", new[] { 10 }, "eleData", new object[] { noElement })));
-
-				// Quest 1 below step 5: the party, no guest; its start is step 5, its result ends at 6.
-				SeqList.MainMenu.EntryLoading();
-				world.FramesUntil(() => GameObject.Find("TutorialCommon/Message") != null && TutorialCommon.IsActive());
-				Program.Click("TutorialCommon/Next");
-				TapWhenIdle(world, "MapItem-999");
-				TapWhenIdle(world, "QuestItem1");
-				TapWhenIdle(world, "mQuestNextButtonObject");
-				TapWhenIdle(world, "QuestStartButton");
-				world.FramesUntil(() => GameWorld.Scenes.Contains("Quest") || UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
-				Assert.Equal(5, MenuCommon.Tutorial2.Progress);
-				Assert.True(GameResData.questData.isTutorialQuest);
-				PlayTutorialQuest(world);
-				Assert.Equal(6, MenuCommon.Tutorial2.Progress);
-				Assert.Equal("Tutorial 6_0", TutorialText());
-				Program.Click("TutorialCommon/Next");
-
-				// Quests 2 and 3 at steps 6 and 7: the guest choice shows its step's block 5.
-				for (int lv = 2; lv <= 3; lv++)
-				{
-					int step = MenuCommon.Tutorial2.Progress;
-					TapWhenIdle(world, "MapItem-999");
-					TapWhenIdle(world, "QuestItem" + lv);
-					TapWhenIdle(world, "mQuestNextButtonObject");
-					WhenIdle(world, "GuestItem0");
-					Assert.Equal("Tutorial " + step + "_5", TutorialText());
-					Program.Click("TutorialCommon/Next");
-					GameObject.Find("GuestItem0").SendMessage("guestClick");
-					TapWhenIdle(world, "QuestStartButton");
-					world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
-					Assert.Equal(lv == 2 ? 6 : 8, MenuCommon.Tutorial2.Progress);
-					Assert.True(GameResData.player[4].enable);		// the tutorial's guest
-					PlayTutorialQuest(world);
-				}
-				Assert.Equal(9, MenuCommon.Tutorial2.Progress);
-				Assert.Equal("Tutorial 9_0", TutorialText());
-				Program.Click("TutorialCommon/Next");
-
-				// Step 9: the plate's Mog draw moves to 10; when its scene ends, step 10's message
-				// shows over the quest screen, and once read the tutorial is over (11).
-				world.Reply("plate/check_mog_bonus", D("returnCode", 1, "returnData", D()));
-				world.Reply("info/pictlogica_achieve", D("returnCode", 1, "returnData", D()));
-				world.Reply("plate/new_information", D("returnCode", 1, "plate_list", new object[] {
-					D("type", 1, "set_id", 1, "asset_bundle", "b", "banner_name", "b", "is_daily", 0, "is_daily_chain", 0, "is_exa", 0, "is_endless", 0, "adv", 0) }));
-				world.Reply("plate/get", D("returnCode", 50, "needGem", 0));
-				MasterData.UserDefaultData = new m_user_default();
-				MasterData.UseGemDefineData = new Dictionary<string, int> { { "plate_moogle_search", 5 }, { "plate_moogle_chain", 50 } };
-				MasterData.PictlogicaData = new Dictionary<int, m_pictlogica> { { 1, new m_pictlogica { Id = 1, DispId = 1, Title = "p", Size = 5 } } };
-				TapWhenIdle(world, "FooterButton0");
-				Assert.True(WhenIdle(world, "Plate Deposit/TutorialSelectCursor").activeSelf);
-				Program.Click("TutorialCommon/Next");
-				MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Plate, (int)MenuCommon.MenuScreenList.PlateDeposit, null, true);
-				world.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == "1回"));
-				Array.Find(UnityEngine.Object.FindObjectsOfType<NewPlateButtonTemplate>(), b => b.gameObject.activeInHierarchy && b.buttonNum != null && b.buttonNum.text == "1回").SendMessage("selectButton");
-				// The price check, then the tutorial's OK window draws.
-				world.FramesUntil(() => GameObject.Find("mMenuWindowOK") != null && !API_Access.AccessSemaphore);
-				world.Reply("plate/get", D("returnCode", 1, "returnData", D("character", D("id", "c2", "cid", 1, "listId", 1, "weapon_id", 1, "rare", 3, "lv", 1, "hp", 100, "str", 1, "inte", 1, "agi", 1, "luk", 1),
-					"pictlogica", D("pid", 1, "record", -1, "status", 0), "gem", 0, "color", 1, "gil", 0, "mog_nut", 0)));
-				Menu_NewPlate.NewPlateObj.SendMessage("playGem");
-				Assert.Equal(10, MenuCommon.Tutorial2.Progress);
-				MenuPlateWindow card = null;
-				world.FramesUntil(() => (card = UnityEngine.Object.FindObjectOfType<MenuPlateWindow>()) != null && card.gameObject.activeInHierarchy);
-				Engine.Frames(3);
-				card.SendMessage("OnOk");
-				world.FramesUntil(() => TutorialCommon.GetTutoId() == 10 && TutorialCommon.IsActive());
-				WhenIdle(world, "MapItem-999");		// the quest screen under it
-				Assert.Equal("Tutorial 10_0", TutorialText());
-				Program.Click("TutorialCommon/Next");
-				world.FramesUntil(() => MenuCommon.Tutorial2.Progress == 11);
-				Assert.False(MainMenuScript.IsTutorial);
-				Assert.Contains(world.Server.Requests, r => r.Path.EndsWith("login_bonus/get"));
-			}
-			finally
-			{
-				EndQuest(saved);
-				Menu_GuestSelectScript.guestDataInit();
-			}
-		}
-	}
 }
