@@ -90,7 +90,6 @@ public partial class MainMenuScript : MonoBehaviour {
 	public GameObject mMenuWindowOK;
 	public GameObject mMenuWindowYesNo;
 	public GameObject mMenuWindowDetailOK;
-	public GameObject mMenuWindowDetailYesNo;
 	public GameObject mDispNumObject;
 	public GameObject mDispPictNumObject;
 	public GameObject mLabyrinthStoneObject;
@@ -339,7 +338,6 @@ public partial class MainMenuScript : MonoBehaviour {
 		menuWindowList.Add( (int)MenuCommon.WindowType.YES_NO, mMenuWindowYesNo );
 		menuWindowDetailList.Clear();
 		menuWindowDetailList.Add( (int)MenuCommon.WindowDetailType.OK, mMenuWindowDetailOK );
-		menuWindowDetailList.Add( (int)MenuCommon.WindowDetailType.YES_NO, mMenuWindowDetailYesNo );
 		headerCharacters.Clear();
 		for( int i = 0; i < 4; i++ ){
 			headerCharacters.Add( i, newPart<MainMenuCharacterScript>( "HeaderCharacter" + i ).gameObject );
@@ -367,6 +365,12 @@ public partial class MainMenuScript : MonoBehaviour {
 			GameObject footerButton = mFooterObject.transform.Find( "FooterButton" + i ).gameObject;
 			footerButton.GetComponent<FooterMenuScript>().itemType = (MenuCommon.MenuType)i;
 			footerButton.GetComponent<UIButtonMessage>().functionName = "pushFooterButton";
+		}
+		// The quest mode tabs (wired in the scene).
+		foreach( string tab in new string[] { "Normal", "Special", "Gil" } ){
+			UIButtonMessage tabMessage = mQuestTabObject.transform.Find( tab ).GetComponent<UIButtonMessage>();
+			tabMessage.target = gameObject;
+			tabMessage.functionName = "push" + tab + "QuestModeTab";
 		}
 		// The quest info's next button (wired in the scene).
 		UIButtonMessage questNext = mQuestNextButtonObject.GetComponent<UIButtonMessage>();

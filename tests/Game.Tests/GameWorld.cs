@@ -87,3 +87,35 @@ public class GameWorld : IDisposable
 		return null;
 	}
 }
+
+static class PhotonPort
+{
+	// The run's own Photon stand-in port, free when it starts, so parallel runs don't meet.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void UseAFreePort()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		Environment.SetEnvironmentVariable("GAME_PHOTON_PORT", ((System.Net.IPEndPoint)probe.LocalEndpoint).Port.ToString());
+		probe.Stop();
+	}
+}
+
+public static class ServedReplies
+{
+	/// <summary>
+	/// Gives the world the served replies and master (data/server), as the host serves them.
+	/// </summary>
+	public static void Served(this GameWorld world)
+	{
+		string from = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(from, "Game.sln"))) from = Path.GetDirectoryName(from);
+		from = Path.Combine(from, "data", "server");
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to, true);
+		}
+	}
+}
