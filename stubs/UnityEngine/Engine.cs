@@ -320,8 +320,8 @@ namespace UnityEngine
 				// A script of the object's parents (a part's panel, as the editor wires it) is that script.
 				Component parentScript = ParentScript(owner, f.FieldType);
 				if (parentScript != null) { f.SetValue(mb, parentScript); continue; }
-				// A placeholder's own scripts get objects and engine parts only, no scripts of their own.
-				if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)) continue;
+				// A placeholder's own scripts get objects and engine and plug-in parts only, no scripts of their own.
+				if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != typeof(MonoBehaviour).Assembly) continue;
 				GameObject go = new GameObject(f.Name, true);
 				go.isPlaceholder = true;
 				go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
