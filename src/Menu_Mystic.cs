@@ -47,6 +47,26 @@ public class Menu_Mystic : BodyMenuBase
 	void Awake()
 	{
 		menuMysticScriptObject = gameObject;
+		// The entry's idol effects, one a category of the abilities (rows the editor filled).
+		AdditionalItem item = additionalTemplate.GetComponent<AdditionalItem>();
+		int categories = 0;
+		foreach (m_mystic_additional row in MasterData.MysticAdditionalData.Values)
+		{
+			categories = Mathf.Max(categories, row.Category + 1);
+		}
+		item.IdolEffect = new ParticleSystem[categories];
+		for (int i = 0; i < categories; i++)
+		{
+			GameObject effect = new GameObject("IdolEffect" + i);
+			effect.transform.parent = additionalTemplate.transform;
+			item.IdolEffect[i] = effect.AddComponent<ParticleSystem>();
+		}
+		// The detail window's set shown with the materials (rows the editor filled): their slots.
+		MysticDetail detail = MainMenuScript.mainMenuScript.windowManager.mysticDetail.GetComponent<MysticDetail>();
+		if (detail.MatSet == null)
+		{
+			detail.MatSet = new GameObject[] { detail.MaterialParent };
+		}
 		additionalTemplate.SetActive(false);
 		recipeTemplate.SetActive(false);
 	}
