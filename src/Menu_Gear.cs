@@ -37,6 +37,13 @@ public class Menu_Gear : BodyMenuBase {
 	void Awake() {
 		MenuGearObj = this.gameObject;
 		MenuGear = this;
+		// The gear slot template's item icon (a part of its prefab).
+		GearSlotTemplate slot = gearMain.gearSlotTemplate;
+		if (slot.itemIcon == null) {
+			GameObject icon = new GameObject("itemIcon");
+			icon.transform.parent = slot.transform;
+			slot.itemIcon = icon.AddComponent<ItemIcon>();
+		}
 	}
 
 	public override GameObject Initialize() {

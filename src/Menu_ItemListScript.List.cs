@@ -269,6 +269,12 @@ public partial class Menu_ItemListScript : BodyMenuBase
 			{
 				continue;
 			}
+			// The gear list holds gear only, less the gear already set in this edit.
+			if (catalogCategory == MenuCommon.ItemCatalogCategory.SelectSetGear && (item.Kind != (int)MasterData.ItemKind.Material
+				|| MasterData.UnitMaterialData[item.Iid].GearData == null || Menu_Gear.gearEditTempEquips.Contains(pair.Key)))
+			{
+				continue;
+			}
 			sorted.Add(new SortClass_Item {
 				Id = pair.Key, DispId = item.getDispID(), Lv = item.getSortLv(), Kind = item.Kind, Iid = item.Iid,
 				Rare = item.getRare(), ExRare = item.getExRare(), AlcExp = item.getAlchemyExp(false),
