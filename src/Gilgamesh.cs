@@ -33,6 +33,12 @@ public class Gilgamesh : BodyMenuBase {
 
 	void Awake() {
 		gilgameshScriptObject = this.gameObject;
+		// The maximum banner sits in its own frame of the scene, which Start shows or hides.
+		if (MaximumAnim.transform.parent == transform) {
+			GameObject frame = new GameObject("Maximum");
+			frame.transform.parent = transform;
+			MaximumAnim.transform.parent = frame.transform;
+		}
 		isMaximum = false;
 		isOKPushed = false;
 	}

@@ -208,6 +208,48 @@ public partial class Menu_PartyScript : BodyMenuBase
 		scrollReset();
 	}
 
+	/// <summary>
+	/// The EX recipes of FusionTarget, from its master recipe list: one row a recipe; a row's tap
+	/// (FusionRecipe) opens it, the weapon mastery's the mastery screen.
+	/// </summary>
+	private void setFusionRecipeList()
+	{
+		MainMenuScript.setSubCategoryName("EXフュージョン", false);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		recipeListObject.transform.localPosition = Vector3.zero;
+		recipeListObject.SetActive(true);
+		for (int i = recipeListParent.transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(recipeListParent.transform.GetChild(i).gameObject);
+		}
+
+		FusionRecipeList = new List<m_recipe_fusion>();
+		foreach (int recipe_id in MasterData.UnitCharacterRecipeData[FusionTarget.getMasterID()].RecipeID)
+		{
+			if (MasterData.RecipeFusionData.ContainsKey(recipe_id))
+			{
+				FusionRecipeList.Add(MasterData.RecipeFusionData[recipe_id]);
+			}
+		}
+		MatInitFlag = false;
+
+		recipeItemTemplate.SetActive(true);
+		for (int i = 0; i < FusionRecipeList.Count; i++)
+		{
+			GameObject item = Instantiate(recipeItemTemplate) as GameObject;
+			item.transform.parent = recipeListParent.transform;
+			item.name = "RecipeItem" + i;
+			item.transform.localPosition = new Vector3(RecipeItemBasePosition.x, RecipeItemBasePosition.y + RecipeItemSetOffsetHeight * i, RecipeItemBasePosition.z);
+			item.transform.localScale = recipeItemTemplate.transform.localScale;
+			item.GetComponent<MenuItemUtility>().id = i;
+			item.transform.Find("RecipeName").GetComponent<UILabel>().text = FusionRecipeList[i].Title;
+		}
+		recipeItemTemplate.SetActive(false);
+		scrollReset();
+	}
+
 	/// <summary>True while no material slot holds anything.</summary>
 	public static bool isMaterialBoxBlank()
 	{

@@ -506,6 +506,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 				wireMenuItem(skillFusionTopMenuObject, "TopItem" + i, MenuCommon.MenuType.SkillFusionTop, i);
 			}
 		}
+		wireMenuItem(recipeItemTemplate, MenuCommon.MenuType.FusionRecipe, -1);
 		wireMenuItem(alchemyRecipeItemTemplate, MenuCommon.MenuType.AlchemyRecipe, -1);
 		wireMenuItem(alchemyItemTemplate, MenuCommon.MenuType.AlchemyDetail, -1);
 		wireMenuItem(alchemyStartButton, MenuCommon.MenuType.AlchemyDetail, -1);

@@ -28,6 +28,15 @@ public class WeaponMasteryMaterial : MonoBehaviour
 	public void Initialize(int weapon, u_character target_memoria)
 	{
 		target = target_memoria;
+		// The screen's ten material icons (rows the editor filled).
+		if (materialIcons == null)
+		{
+			materialIcons = new UISprite[10];
+			for (int i = 0; i < materialIcons.Length; i++)
+			{
+				materialIcons[i] = transform.Find("Material" + i).GetComponent<UISprite>();
+			}
+		}
 		if (WeaponMasteryTop.SelectMastery == null || WeaponMasteryTop.SelectMastery.Weapon != weapon)
 		{
 			WeaponMasteryTop.SelectMastery = WeaponMasteryTop.getMastery(target, weapon);

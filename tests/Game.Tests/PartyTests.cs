@@ -183,13 +183,13 @@ public class PartyTests
 		{
 			// The memoria list by HP (highest first), then reversed; the premium tab has the premium one.
 			Do(world, "click FooterButton2", "click TopItem1", "click mFilterSortButtonObject", "click NewSortingWindow/Button5");
-			world.FramesUntil(() => Listed() == "pm1,c1,c2,sm1");
+			world.FramesUntil(() => Listed() == "gg1,pm1,c1,c2,sm1");
 			Do(world, "click mListOrderButtonObject");
-			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
 			Do(world, "click ListTab_2/ON/ListTab");
 			world.FramesUntil(() => Listed() == "pm1");
 			Do(world, "click ListTab_0/ON/ListTab");
-			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
 
 			// A memoria's favourite on its status screen, an item's in its detail window.
 			Do(world, "click CatalogItem1", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
