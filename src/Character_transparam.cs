@@ -2,21 +2,21 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Parameter transfer between two memoria. The post names both memoria, the trade prism and the
-/// optional skill moves. On success both memoria take the previewed values (or the reply's
-/// "base" and "mat"), the job skill levels take the previewed levels, the prism is used up and
-/// the gil is paid (the reply's "gil" total when given).
+/// optional skill moves. On success both memoria are the reply's "base" and "mat" (the previews
+/// are marked copies for the screens), the job skill levels take the previewed levels, the prism
+/// is used up and the gil is paid (the reply's "gil" total when given).
 /// </summary>
 public class Character_transparam : MenuApiAction
 {
-	private u_character baseAfter;
-	private u_character matAfter;
+	private string baseId;
+	private string matId;
 	private u_item material;
 	private Menu_TransParam.TransParamLv levels;
 
 	public void startTrans(u_character base_memoria, u_character mat_memoria, u_character base_after, u_character mat_after, u_item mat_item, bool js_change, bool ps_change, Menu_TransParam.TransParamLv trans_lv)
 	{
-		baseAfter = base_after;
-		matAfter = mat_after;
+		baseId = base_memoria.Id;
+		matId = mat_memoria.Id;
 		material = mat_item;
 		levels = trans_lv;
 
@@ -31,18 +31,12 @@ public class Character_transparam : MenuApiAction
 
 	protected override void onSuccess(Dictionary<string, object> ret_data)
 	{
-		if (readCharacter(ret_data, "base") == null)
-		{
-			MenuCommon.UserUnit.PossData[baseAfter.Id] = baseAfter;
-		}
-		if (readCharacter(ret_data, "mat") == null)
-		{
-			MenuCommon.UserUnit.PossData[matAfter.Id] = matAfter;
-		}
+		readCharacter(ret_data, "base");
+		readCharacter(ret_data, "mat");
 		if (levels != null)
 		{
-			MenuCommon.UserUnit.JobSkillLv[baseAfter.Id] = new Dictionary<int, int>(levels.baseTransSkillLv);
-			MenuCommon.UserUnit.JobSkillLv[matAfter.Id] = new Dictionary<int, int>(levels.matTransSkillLv);
+			MenuCommon.UserUnit.JobSkillLv[baseId] = new Dictionary<int, int>(levels.baseTransSkillLv);
+			MenuCommon.UserUnit.JobSkillLv[matId] = new Dictionary<int, int>(levels.matTransSkillLv);
 		}
 		MenuCommon.UserItem.PossData.Remove(material.Id);
 		MenuCommon.UserPoint.Gil = readInt(ret_data, "gil", MenuCommon.UserPoint.Gil - MasterData.FusionDefineData.TransParamGil);

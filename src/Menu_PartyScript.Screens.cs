@@ -163,16 +163,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// </summary>
 	private void setAlchemyRecipeMenu_Stock()
 	{
-		MainMenuScript.setSubCategoryName("錬金", false);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
-		allPartyMenuObjectDisable();
-		alchemyRecipeListObject.transform.localPosition = Vector3.zero;
-		alchemyRecipeListObject.SetActive(true);
-		for (int i = alchemyRecipeListParent.transform.childCount - 1; i >= 0; i--)
-		{
-			Destroy(alchemyRecipeListParent.transform.GetChild(i).gameObject);
-		}
+		openRecipeList("錬金", alchemyRecipeListObject, alchemyRecipeListParent);
 
 		AlchemyRecipeList = new List<m_recipe_alchemy>();
 		if (AlchemyTargetStock.isPossibleAlchemyRecipe())
@@ -214,16 +205,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// </summary>
 	private void setFusionRecipeList()
 	{
-		MainMenuScript.setSubCategoryName("EXフュージョン", false);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
-		allPartyMenuObjectDisable();
-		recipeListObject.transform.localPosition = Vector3.zero;
-		recipeListObject.SetActive(true);
-		for (int i = recipeListParent.transform.childCount - 1; i >= 0; i--)
-		{
-			Destroy(recipeListParent.transform.GetChild(i).gameObject);
-		}
+		openRecipeList("EXフュージョン", recipeListObject, recipeListParent);
 
 		FusionRecipeList = new List<m_recipe_fusion>();
 		foreach (int recipe_id in MasterData.UnitCharacterRecipeData[FusionTarget.getMasterID()].RecipeID)
@@ -248,6 +230,21 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
 		recipeItemTemplate.SetActive(false);
 		scrollReset();
+	}
+
+	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
+	private void openRecipeList(string name, GameObject list, GameObject parent)
+	{
+		MainMenuScript.setSubCategoryName(name, false);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		list.transform.localPosition = Vector3.zero;
+		list.SetActive(true);
+		for (int i = parent.transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(parent.transform.GetChild(i).gameObject);
+		}
 	}
 
 	/// <summary>True while no material slot holds anything.</summary>

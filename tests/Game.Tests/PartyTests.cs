@@ -248,61 +248,6 @@ public class PartyTests
 		return found;
 	}
 
-	// A possessed memoria of master row cid (the row is made too).
-	static u_character Chara(string id, int cid)
-	{
-		u_character chara = Chara(id);
-		chara.Cid = cid;
-		MasterData.UnitCharacterData[cid] = new m_unit_character { Id = cid, Cid = cid, Gid = cid };
-		MenuCommon.UserUnit.PossData[id] = chara;
-		return chara;
-	}
-
-	// The catalogue entry showing item, memoria or stock id.
-	static GameObject Entry(string id)
-	{
-		foreach (CatalogItemOption option in Object.FindObjectsOfType(typeof(CatalogItemOption)))
-		{
-			if ((option.ItemData != null && option.ItemData.Id == id) || (option.CharacterStatus != null && option.CharacterStatus.Id == id)
-				|| (option.StockData != null && option.StockData.Id == id))
-			{
-				return option.gameObject;
-			}
-		}
-		return null;
-	}
-
-	// A catalogue entry's button (the entry prefab's type is the catalogue).
-	static void Tap(GameObject entry)
-	{
-		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Catalog, entry.GetComponent<MenuItemUtility>().id, entry, true);
-	}
-
-	// The yes button of the menu's confirm window.
-	static void Yes()
-	{
-		Transform yes = MainMenuScript.mainMenuScript.mMenuWindowYesNo.transform.Find("YesButton/Button1");
-		// A window that consumes something rare waits for its check box.
-		if (!yes.GetComponent<UIButtonMessage>().enabled)
-		{
-			MainMenuScript.MainMenuScriptObject.SendMessage("pushPremiumCheckBox");
-		}
-		yes.SendMessage("OnClick");
-	}
-
-	// A menu button that opens a list, then waits for entry id in it.
-	static void OpenList(GameWorld world, MenuCommon.MenuType type, int item, string id)
-	{
-		MenuItemUtility.itemPushFunc(type, item, null, true);
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Entry(id) != null);
-	}
-
-	// Waits until the menu has settled on its new screen.
-	static void Settle(GameWorld world)
-	{
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !API_Access.AccessSemaphore);
-	}
-
 	//== ジョブ from the host start: the served replies and master (data/server), a device past the tutorial ==
 
 	// The host start: the title, the user's creation and the master download, the login bonus
@@ -337,7 +282,7 @@ public class PartyTests
 	{
 		string[] words = command.Split(' ');
 		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null
-			&& (words[0] == "frames" || GameObject.Find(words[1]) != null));
+			&& (words[0] == "frames" || Program.Find(words[1]) != null));
 		world.Host(command, "frames 5");
 	}
 
@@ -395,156 +340,6 @@ public class PartyTests
 		});
 	}
 
-	[Fact]
-	public void Job_MysticUnlockUsesTheRosettasAndLearnsTheAbility()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			u_item weapon = Item("w1", 1001, 0);
-			u_item rosetta = Item("r1", Define.IID_ROSETTA);
-			MenuCommon.UserItem.PossData["w1"] = weapon;
-			MenuCommon.UserItem.PossData["r1"] = rosetta;
-			Menu_Mystic.SelectMysticWeapon = weapon;
-			Menu_Mystic.SelectAdditional = new Menu_Mystic.Additional { AdditionalData = new m_mystic_additional { Id = 7, Type = m_mystic_additional.AdditionalType.ElementAttach, Lv = 1, RosettaNum = 1 } };
-			Menu_Mystic.AdditionalMaterial = new List<u_item> { rosetta };
-			Menu_Mystic.MysticOption = (int)MysticDetail_ElementAttach.AttachElement.Ice;
-			world.Reply("item/set_additional", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			new GameObject("mystic").AddComponent<Menu_Mystic>().SendMessage("confirmAdditionalWindow");
-			world.FramesUntil(() => weapon.LearningAdditional.Contains(7));
-
-			Assert.Equal((int)MysticDetail_ElementAttach.AttachElement.Ice, weapon.ElementAttachLv1);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("r1"));
-			Assert.Equal("7", LastRequest(world, "item/set_additional").Fields["additional_id"]);
-		}
-	}
-
-	[Fact]
-	public void Job_ParameterTransferKeepsThePreviewsAndPays()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.FusionDefineData = new m_fusion_define { TransParamGil = 500 };
-			MenuCommon.UserPoint.Gil = 2000;
-			u_character base_after = Chara("b1");
-			base_after.PlusHp = 30;
-			u_character mat_after = Chara("m1");
-			MenuCommon.UserUnit.PossData["b1"] = Chara("b1");
-			MenuCommon.UserUnit.PossData["m1"] = Chara("m1");
-			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9000);
-			Menu_TransParam.baseMemoria = MenuCommon.UserUnit.PossData["b1"];
-			Menu_TransParam.matMemoria = MenuCommon.UserUnit.PossData["m1"];
-			Menu_TransParam.matItem = MenuCommon.UserItem.PossData["p1"];
-			Menu_TransParam.TransParam = new Menu_TransParam.TransParamLv();
-			Menu_TransParam.TransParam.baseTransSkillLv[3] = 4;
-			world.Reply("character/trans_param", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			Menu_TransParam menu = new GameObject("trans").AddComponent<Menu_TransParam>();
-			menu.setPreviewData(base_after, mat_after, true, false);
-			menu.startTransParam();
-			world.FramesUntil(() => MenuCommon.UserPoint.Gil == 1500);
-
-			Assert.Same(base_after, MenuCommon.UserUnit.PossData["b1"]);
-			Assert.Equal(4, MenuCommon.UserUnit.JobSkillLv["b1"][3]);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
-			Assert.Equal("1", LastRequest(world, "character/trans_param").Fields["job_skill"]);
-		}
-	}
-
-	[Fact]
-	public void Job_WeaponMasteryKeepsTheServersMastery()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.GilgameshDefineData = new m_gilgamesh_define { LerningMax = 100, SkillMax = 50 };
-			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9100);
-			WeaponMasteryTop.SelectMastery = WeaponMasteryTop.getMastery(Chara("c1"), 2);
-			world.Reply("character/weapon_mastery", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "mastery", new Dictionary<string, object> { { "id", "c1" }, { "weapon", 2 }, { "lerning", 40 }, { "skill", 0 }, { "exp", 0 } } },
-			});
-
-			new GameObject("mastery").AddComponent<Character_weaponmastery>().startMastery("c1", WeaponMasteryTop.SelectMastery, new List<string> { "g1" });
-			world.FramesUntil(() => WeaponMasteryMaterial.UpdatedMastery != null && WeaponMasteryMaterial.UpdatedMastery.Lerning == 40);
-
-			Assert.Equal(WeaponMasteryMaterial.MasteryType.Lerning, WeaponMasteryMaterial.UpdatedMasteryType);
-			Assert.Equal(40, MenuCommon.UserUnit.Mastery["c1"][2].Lerning);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
-		}
-	}
-
-	[Fact]
-	public void Job_GearSetSpendsStonesAndFillsTheSlot()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>
-			{
-				{ 9002, new m_unit_material { Id = 9002, GearData = new m_unit_material_gear { SetCost = 3, RemoveCost = 2, RowUp = 5 } } },
-			};
-			u_item ability = Item("a1", 5000, (int)MasterData.SlotItemKind.Ability);
-			MenuCommon.UserItem.PossData["a1"] = ability;
-			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9002);
-			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = Define.IID_LABYRINTH_STONE, Num = 10 } } };
-			Menu_Gear.gearAbility = ability;
-			Menu_Gear.gearEditSlot = 4;
-			Menu_Gear.gearEditSelectItem = MenuCommon.UserItem.PossData["g1"];
-			world.Reply("item/set_gear", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			// The editor records the possessed gear set into slot 4: three stones.
-			GearMain gear = new GameObject("gear").AddComponent<GearMain>();
-			gear.Initialize();
-			gear.updateCheck();
-			Assert.Equal(3, gear.calcCost());
-
-			gear.SendMessage("execSetGear");
-			world.FramesUntil(() => ability.Gear[4] == 9002);
-
-			Assert.Equal(7u, MenuCommon.UserItem.getStock(Define.IID_LABYRINTH_STONE));
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
-			Assert.Contains("g1", LastRequest(world, "item/set_gear").Fields["set"]);
-		}
-	}
-
-	[Fact]
-	public void Job_RecyclingStripsTheMysticWeaponForRosettas()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MasterData.MysticAdditionalData = new Dictionary<int, m_mystic_additional> { { 7, new m_mystic_additional { Id = 7, RosettaNum = 1 } } };
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
-			foreach (int iid in new[] { Define.IID_RECYCLE, Define.IID_ROSETTA, Define.IID_ROSETTA_HIGH })
-			{
-				MasterData.UnitMaterialData[iid] = new m_unit_material { Id = iid, Name = "m" + iid };
-			}
-			u_item weapon = Item("w1", 1001, 0);
-			weapon.LearningAdditional.Add(7);
-			MenuCommon.UserItem.PossData["w1"] = weapon;
-			MenuCommon.UserItem.PossData["c1"] = Item("c1", Define.IID_RECYCLE);
-			world.Reply("item/remove_additional", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "w1" }, { "iid", 1001 }, { "kind", 0 } } },
-				{ "items", new object[] { new Dictionary<string, object> { { "id", "r1" }, { "iid", Define.IID_ROSETTA }, { "kind", 3 } } } },
-			});
-
-			// The recycle list, the weapon's screen (the recycle stone is found), then its button.
-			OpenList(world, MenuCommon.MenuType.MysticMain, (int)MenuCommon.MenuScreenList.SearchOnOwn, "w1");
-			Tap(Entry("w1"));
-			Settle(world);
-			Menu_PartyScript.MenuPartyScriptObject.SendMessage("pushMysticRecycle");
-			Yes();
-			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r1"));
-
-			// The stone is used up, the weapon has no additional left and the rosetta is an item the
-			// mystic screen can spend.
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("c1"));
-			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
-			Assert.Equal(3, MenuCommon.UserItem.PossData["r1"].Kind);
-			Assert.Equal("c1", LastRequest(world, "item/remove_additional").Fields["mat_id"]);
-		}
-	}
 	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
 
 	[Fact]
@@ -598,6 +393,44 @@ public class PartyTests
 			world.FramesUntil(() => LastRequest(world, "character/expand_inventory") != null && !API_Access.AccessSemaphore);
 			Assert.Equal(MenuCommon.WindowTextDataDict[14], GameObject.Find("mMenuWindowYesNo/TextFont").GetComponent<UILabel>().text);
 			Assert.Equal(0, MenuCommon.UserUnit.InventoryNum);
+		});
+	}
+
+	[Fact]
+	public void Job_MysticGearTransferAndMastery()
+	{
+		Served(world =>
+		{
+			// The mystic tree of w1: the ability takes the rosetta; the recycle stone takes it off again.
+			Do(world, "click FooterButton2", "click TopItem4", "click TopItem2", "click TopItem0", "click CatalogItem0", "send Additional7 pushItem", "click Button_Yes/Button");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].LearningAdditional.Contains(7));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem0", "send Menu_Party pushMysticRecycle", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r2"));
+			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("rc1"));
+
+			// Gear: the ability's one slot takes the gear for three labyrinth stones.
+			Do(world, "click TopItem4", "click TopItem3", "click ListTab_1/ON/ListTab", "click CatalogItem0", "send gearSlotTemplate(Clone)#1 selectSlot", "click CatalogItem0",
+				"send gearMain selectStart", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["a1"].Gear[4] == 9600);
+			Assert.Equal(7u, MenuCommon.UserItem.getStock(Define.IID_LABYRINTH_STONE));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
+
+			// Parameter transfer: c2's plus values go to pm1 for the trade prism and 500 gil.
+			Do(world, "send Menu_GearResult selectOK", "click TopItem3", "click TopItem4", "click CatalogItem0", "send transParamMain selectMove", "click ListTab_0/ON/ListTab", "click CatalogItem1",
+				"send transParamMain selectConfirmButton", "send transParamMain selectExecButton", "send transParamConfirm selectConfirmButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["pm1"].PlusHp == 2);
+			Assert.Equal(0, MenuCommon.UserUnit.PossData["c2"].PlusHp);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("tp1"));
+			Assert.Equal(500, MenuCommon.UserPoint.Gil);
+
+			// Weapon mastery: Gilgamesh's EX recipe is the mastery; a gift raises the sword's learning.
+			Do(world, "click TopItem3", "click TopItem1", "click CatalogItem4", "click RecipeItem0", "click Mastery0", "send weaponMasteryMaterial pushSelectMaterial",
+				"click CatalogItem0", "click mSelectMaterialObject/OKButton", "send weaponMasteryMaterial pushStart");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Gilgamesh"));
+			Assert.Equal(40, MenuCommon.UserUnit.Mastery["gg1"][0].Lerning);
+			Assert.Equal("[\"w1\"]", LastRequest(world, "character/weapon_mastery").Fields["items"]);
 		});
 	}
 
