@@ -15,11 +15,15 @@ using Xunit;
 [Collection("engine")]
 public class PicrossTests : IDisposable
 {
-	// A board left unfinished must not send a later main menu back into it.
+	// The master tables as they were before the test (a download or a test's own rows).
+	readonly Dictionary<PropertyInfo, object> mMaster = typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static).Where(p => p.CanWrite).ToDictionary(p => p, p => p.GetValue(null));
+
+	// A board left unfinished must not send a later main menu back into it; the master is not left to the others.
 	public void Dispose()
 	{
 		if (PictResData.resumeData != null) { PictResData.resumeData.IsPlaying = false; }
 		MenuCommon.isOffline = false;
+		foreach (KeyValuePair<PropertyInfo, object> p in mMaster) { p.Key.SetValue(null, p.Value); }
 	}
 
 	// '#' filled, 'x' crossed, '.' unknown.
@@ -284,17 +288,14 @@ public class PicrossTests : IDisposable
 	[Fact]
 	public void BattleRowsSendTheirMembersOutInTheOrderTheyAreCompleted()
 	{
-		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
 		using (GameWorld world = new GameWorld())
 		{
 			try
 			{
 				// The quest menu's hand-over (as QuestTests sets it): members in slots 0 and 2, one monster.
-				foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
+				foreach (PropertyInfo p in mMaster.Keys)
 				{
-					if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
-					saved[p] = p.GetValue(null);
-					p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+					if (p.PropertyType.IsGenericType) { p.SetValue(null, Activator.CreateInstance(p.PropertyType)); }
 				}
 				MasterData.BattlePictlogicaData = null;
 				MasterData.PictNgQuestionData = null;
@@ -346,7 +347,6 @@ public class PicrossTests : IDisposable
 			}
 			finally
 			{
-				foreach (KeyValuePair<PropertyInfo, object> p in saved) p.Key.SetValue(null, p.Value);
 				foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
 				GameResData.partyNum = 0;
 				GameResData.questBattleData = null;
