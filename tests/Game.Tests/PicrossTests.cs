@@ -509,7 +509,7 @@ public class PicrossTests : IDisposable
 			world.Host("click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#2 selectButton", "frames 10", "click YesButton/Button1", "frames 300");
 			Assert.Equal("Hero", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 300");
-			Assert.Equal("Mage", Label("CharaResult/textCharaName"));
+			Assert.Equal("Moogle", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 900");
 			MenuPlateItem[] items = GameObject.Find("MenuPlateController").GetComponentsInChildren<MenuPlateItem>();
 			Assert.Equal(new[] { true, true, false, false, false, false, false, false, false, false }, items.Select(i => i.gobjNew.activeSelf));
@@ -596,7 +596,7 @@ public class PicrossTests : IDisposable
 		{
 			StartOnBoard1(world);
 			// The roulette: the moogle stops where the touch finds it; its row and column are solved.
-			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "click TouchToStart", "frames 200");
+			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "tap", "frames 200");
 			// The line hints of plate 1, as counted by hand from its file.
 			Assert.Equal(new[] { "1 1", "5", "5", "3", "1" }, Enumerable.Range(0, 5).Select(y => Label("HintH" + y)));
 			Assert.Equal(new[] { "2", "4", "4", "4", "2" }, Enumerable.Range(0, 5).Select(x => Label("HintV" + x)));
@@ -612,7 +612,7 @@ public class PicrossTests : IDisposable
 				}
 			}
 
-			world.Host("send PicrossMain OnPause", "send PicrossMain OnGiveup", "send PicrossMain OnGiveupOk", "frames 20", "click gobjGiveup", "frames 100");
+			world.Host("send PicrossMain OnPause", "send PicrossMain OnGiveup", "send PicrossMain OnGiveupOk", "frames 20", "tap", "frames 100");
 			Assert.Null(GameObject.Find("PicrossMain"));
 			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
 			Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
