@@ -509,7 +509,7 @@ public class PicrossTests : IDisposable
 			world.Host("click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#2 selectButton", "frames 10", "click YesButton/Button1", "frames 300");
 			Assert.Equal("Hero", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 300");
-			Assert.Equal("Moogle", Label("CharaResult/textCharaName"));
+			Assert.Equal("Mage", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 900");
 			MenuPlateItem[] items = GameObject.Find("MenuPlateController").GetComponentsInChildren<MenuPlateItem>();
 			Assert.Equal(new[] { true, true, false, false, false, false, false, false, false, false }, items.Select(i => i.gobjNew.activeSelf));
