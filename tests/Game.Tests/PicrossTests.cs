@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Analize;
 using Analize.Single;
 using PrsEditor;
@@ -425,17 +426,18 @@ public class PicrossTests : IDisposable
 	// title and the login bonus to the plate top. Replies given beside are written over the served ones.
 	static void Start(GameWorld world, params (string path, object reply)[] replies)
 	{
-		string from = Served();
-		foreach (string file in Directory.GetFiles(from, "*.json", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to, true);
-		}
+		QuestTests.Served(world);
 		foreach ((string path, object reply) r in replies) { world.Reply(r.path, r.reply); }
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		world.Host("frames 10", "click StartButton", "frames 10", "send NameInput OnInput Tester", "click NameOKButton", "frames 200", "send Menu_DailyBonus pushWindowOK", "frames 30", "click FooterButton0", "frames 60");
+	}
+
+	// A served reply as the test changes it.
+	static object ServedReply(GameWorld world, string path, Func<string, string> change)
+	{
+		QuestTests.Served(world);
+		return JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(change(File.ReadAllText(Path.Combine(world.Folder, "server", path + ".json"))));
 	}
 
 	// The single draw, then its plate's board from the list.
@@ -444,14 +446,6 @@ public class PicrossTests : IDisposable
 		Start(world, replies);
 		world.Host(SingleDraw);
 		world.Host("send PlateWindow OnOk", "frames 100", "click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem0", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100");
-	}
-
-	// The served replies' folder, data/server.
-	static string Served()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.sln"))) { dir = Path.GetDirectoryName(dir); }
-		return Path.Combine(dir, "data", "server");
 	}
 
 	// The board's cells as the host shows them, rows top down.
@@ -504,8 +498,7 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			string bonus = File.ReadAllText(Path.Combine(Served(), "login_bonus", "get.json"));
-			Start(world, ("login_bonus/get", JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(bonus.Replace("\"gil\":1000", "\"gil\":10000"))));
+			Start(world, ("login_bonus/get", ServedReply(world, "login_bonus/get", bonus => bonus.Replace("\"gil\":1000", "\"gil\":10000"))));
 			world.Host("click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#2 selectButton", "frames 10", "click YesButton/Button1", "frames 300");
 			Assert.Equal("Hero", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 300");
@@ -616,6 +609,20 @@ public class PicrossTests : IDisposable
 			Assert.Null(GameObject.Find("PicrossMain"));
 			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
 			Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
+		}
+	}
+
+	[Fact]
+	public void Job5_WithTheFeverRateAtAHundredAQuestsBoardsAreFeverBoards()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The fever rate (the eighth column of each m_battle_pictlogica row) at 100.
+			Start(world, ("master/data/2", ServedReply(world, "master/data/2", master => Regex.Replace(master, @"^\[(\d+(,\d+){6}),\d+,(\d+,\d+)\]", "[$1,100,$3]", RegexOptions.Multiline))));
+			QuestTests.SetLeader(world);
+			QuestTests.StartQuest(world);
+			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("5", Label("HintRow" + i)));
+			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("5", Label("HintCol" + i)));
 		}
 	}
 
