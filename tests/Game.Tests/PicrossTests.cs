@@ -494,7 +494,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_TenDrawStopsAtEachNewMemoria()
+	public void Job4_TenDrawStopsAtEachNewMemoriaThenTheListOpensEachPlatesBoard()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -512,6 +512,11 @@ public class PicrossTests : IDisposable
 			world.Host("send MenuPlateController OnMemoriaOk", "frames 100");
 			Assert.Null(GameObject.Find("Enshutu_PlateChain"));
 			Assert.NotNull(GameObject.Find("Menu_NewPlate"));
+
+			// The list's second plate opens its own board, the 10x10 of plate 2.
+			world.Host("click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem1", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100");
+			Assert.Equal("2", Sent(world, "pictlogica/check").Fields["pid"]);
+			Assert.Equal(10, PictResData.prs.Width);
 		}
 	}
 
