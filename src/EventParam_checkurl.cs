@@ -14,6 +14,16 @@ public class EventParam_checkurl : MonoBehaviour
 	// Set when the app is opened from an event link; cleared once checked.
 	public static string SchemeParam = null;
 
+	// The engine hands on the link that opened the app (absoluteURL) once the app has started.
+	[RuntimeInitializeOnLoadMethod]
+	static void takeLaunchLink()
+	{
+		if (!string.IsNullOrEmpty(Application.absoluteURL))
+		{
+			SchemeParam = Application.absoluteURL;
+		}
+	}
+
 	MainMenuScript mMenu;
 	FooterMenuScript mFooter;
 

@@ -58,6 +58,9 @@ namespace UnityEngine
 		}
 
 		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
+
+		// The link that opened the app: the host's setting GAME_LAUNCH_URL, empty when none.
+		public static string absoluteURL { get { return Environment.GetEnvironmentVariable("GAME_LAUNCH_URL") ?? string.Empty; } }
 		public static string streamingAssetsPath { get { return Path.Combine(Resources.RootPath, "StreamingAssets"); } }
 
 		public static string temporaryCachePath

@@ -94,6 +94,7 @@ namespace UnityEngine.SceneManagement
 				}
 				sLoadTime = Time.time;
 			}
+			bool first = LoadedSceneNames.Count == 0;
 			Scene s = new Scene();
 			s.mName = sceneName;
 			s.mIndex = LoadedSceneNames.Count;
@@ -104,6 +105,25 @@ namespace UnityEngine.SceneManagement
 			{
 				try { h(s, mode); }
 				catch (Exception ex) { Debug.LogException(ex); }
+			}
+			if (first) RuntimeInitialize();
+		}
+
+		// After the app's first scene (the first since the engine started), the game's
+		// [RuntimeInitializeOnLoadMethod] methods run.
+		static void RuntimeInitialize()
+		{
+			string engine = typeof(Application).Assembly.GetName().Name;
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (!Array.Exists(a.GetReferencedAssemblies(), n => n.Name == engine)) continue;
+				foreach (Type t in a.GetTypes())
+				{
+					foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					{
+						if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) m.Invoke(null, null);
+					}
+				}
 			}
 		}
 
