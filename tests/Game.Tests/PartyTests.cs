@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Master;
 using UnityEngine;
 using Xunit;
@@ -163,13 +164,43 @@ public class PartyTests
 		Assert.True(Menu_ItemListScript.passItemFilter(setting, Item("a", 5000, (int)MasterData.SlotItemKind.Ability)));
 	}
 
-	[Fact]
-	public void CatalogueKinds_MemoriaListsAndItemLists()
+	// The memoria of the list entries, in list order.
+	static string Listed()
 	{
-		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.CharacterList));
-		Assert.True(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.TransParamMoveCharacter));
-		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.ItemList));
-		Assert.False(Menu_ItemListScript.isCharacterCategory(MenuCommon.ItemCatalogCategory.SelectSetGear));
+		List<string> ids = new List<string>();
+		for (int i = 0; GameObject.Find("CatalogItem" + i) != null; i++)
+		{
+			CatalogItemOption option = GameObject.Find("CatalogItem" + i).GetComponent<CatalogItemOption>();
+			ids.Add(option.CharacterStatus != null ? option.CharacterStatus.Id : option.ItemData.Id);
+		}
+		return string.Join(",", ids);
+	}
+
+	[Fact]
+	public void Job_ListsSortFilterAndSetFavourites()
+	{
+		Served(world =>
+		{
+			// The memoria list by HP (highest first), then reversed; the premium tab has none.
+			Do(world, "click FooterButton2", "click TopItem1", "click mFilterSortButtonObject", "click NewSortingWindow/Button5");
+			world.FramesUntil(() => Listed() == "c1,c2");
+			Do(world, "click mListOrderButtonObject");
+			world.FramesUntil(() => Listed() == "c2,c1");
+			Do(world, "click ListTab_2/ON/ListTab");
+			world.FramesUntil(() => Listed() == "");
+			Do(world, "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => Listed() == "c2,c1");
+
+			// A memoria's favourite on its status screen, an item's in its detail window.
+			Do(world, "click CatalogItem0", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c2"].Favorite);
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton");
+			Assert.Equal("w1", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
+			Do(world, "send Detail/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].Favorite);
+			Assert.True(GameObject.Find("CatalogItem1/FavoriteMark").activeSelf);
+			Assert.False(MenuCommon.UserUnit.PossData["c1"].Favorite);
+		});
 	}
 
 	//== ジョブ: the main menu running, the part's requests answered by the server stand-in ==
@@ -272,53 +303,96 @@ public class PartyTests
 		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !API_Access.AccessSemaphore);
 	}
 
-	[Fact]
-	public void Job_PartySwitchAndEquipmentAreSentAndKept()
+	//== ジョブ from the host start: the served replies and master (data/server), a device past the tutorial ==
+
+	// The host start: the title, the user's creation and the master download, the login bonus
+	// (two memoria c1, c2, a support s1, two weapons w1, w2), then its OK.
+	static GameWorld StartServed()
 	{
-		using (GameWorld world = StartMenu())
+		GameWorld world = new GameWorld();
+		foreach (string file in Directory.GetFiles(ServedFolder(), "*.json", SearchOption.AllDirectories))
 		{
-			u_user_party party = MenuCommon.UserUnit.getParty(1);
-			party.chara[0] = "c1";
-			MenuCommon.UserUnit.PossData["c1"] = Chara("c1");
-			MenuCommon.UserItem.PossData["w1"] = Item("w1", 1001, 0);
-			world.Reply("party/switch_party", new Dictionary<string, object> { { "returnCode", 1 } });
-			world.Reply("item/set_equip", new Dictionary<string, object> { { "returnCode", 1 } });
+			string copy = Path.Combine(world.Folder, "server", Path.GetRelativePath(ServedFolder(), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Program.LoadFirstScene(null);
+		Do(world, "click StartButton");
+		Do(world, "send NameInput OnInput Tester");
+		Do(world, "click NameOKButton");
+		Do(world, "send Menu_DailyBonus pushWindowOK");
+		return world;
+	}
 
-			GameObject receiver = new GameObject("receiver");
-			new GameObject("switch").AddComponent<Party_switchparty>().startSwitch(1, null, false, receiver, false);
-			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 1);
-			Assert.Equal("1", LastRequest(world, "party/switch_party").Fields["pid"]);
+	static string ServedFolder()
+	{
+		string dir = System.AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "data", "server");
+	}
 
-			// The weapon goes into slot 0 of c1, in the item and in the party's slot list.
-			new GameObject("equip").AddComponent<Item_setequip>().startSet("w1", "c1", 0, false, false);
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
-			Assert.Equal("w1", MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
+	// A host command, typed once the menu is idle and its object is there.
+	static void Do(GameWorld world, string command)
+	{
+		string[] words = command.Split(' ');
+		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null
+			&& (words[0] == "frames" || GameObject.Find(words[1]) != null));
+		world.Host(command, "frames 5");
+	}
 
-			// Unequipping empties both again.
-			new GameObject("remove").AddComponent<Item_setequip>().startSet("w1", string.Empty, 0, false, false);
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == string.Empty);
-			Assert.Equal(string.Empty, MenuCommon.UserUnit.getCurrentParty().equip[0][0]);
+	static void Do(GameWorld world, params string[] commands)
+	{
+		foreach (string command in commands) Do(world, command);
+	}
+
+	// Runs a job from the host start; the master tables (static) the boot loaded are put back after it.
+	static void Served(System.Action<GameWorld> job)
+	{
+		Dictionary<System.Reflection.PropertyInfo, object> master = new Dictionary<System.Reflection.PropertyInfo, object>();
+		foreach (System.Reflection.PropertyInfo table in typeof(MasterData).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+		{
+			if (table.CanRead && table.CanWrite) master[table] = table.GetValue(null);
+		}
+		try
+		{
+			using (GameWorld world = StartServed()) job(world);
+		}
+		finally
+		{
+			foreach (KeyValuePair<System.Reflection.PropertyInfo, object> table in master) table.Key.SetValue(null, table.Value);
 		}
 	}
 
 	[Fact]
-	public void Job_CatalogueFavouriteIsSentAndShown()
+	public void Job_EquipJoinLeadSupportAndSwitchThenStartAQuest()
 	{
-		using (GameWorld world = StartMenu())
+		Served(world =>
 		{
-			u_character chara = Chara("c1");
-			MenuCommon.UserUnit.PossData["c1"] = chara;
-			Menu_PartyScript.SelectStatusDetail = chara;
-			world.Reply("character/set_favorite", new Dictionary<string, object> { { "returnCode", 1 } });
+			// A weapon for each memoria: the memoria list, its quick menu, its status, the weapon slot, the weapon.
+			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
+			Do(world, "click mMenuBackButton", "click CatalogItem1", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem1");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w2"].OwnerId == "c2");
+			Assert.Equal("c1", MenuCommon.UserItem.PossData["w1"].OwnerId);
 
-			FavoriteSetting_Character setting = new GameObject("favorite").AddComponent<FavoriteSetting_Character>();
-			setting.SendMessage("setFavorite");
-			world.FramesUntil(() => chara.Favorite);
+			// Both join the party; the second leads it, the support memoria fills support slot 0.
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0", "click Plate_1", "click CatalogItem1");
+			Do(world, "send Menu_Party pushEditLeaderExtension1", "send Menu_Party selectEditSupport", "click Support0", "click CatalogItem0", "click CloseButton");
+			u_user_party party = MenuCommon.UserUnit.getParty(0);
+			world.FramesUntil(() => party.support[0] == "s1");
+			Assert.Equal(new[] { "c1", "c2", "", "" }, party.chara.ToArray());
+			Assert.Equal(1, party.LeaderIndex);
+			Assert.Equal("1", LastRequest(world, "party/set_leader_index").Fields["index"]);
 
-			Assert.True(setting.onIcon.activeSelf);
-			Assert.False(setting.offIcon.activeSelf);
-			Assert.Equal("1", LastRequest(world, "character/set_favorite").Fields["favorite"]);
-		}
+			// Another preset is empty; back on the first, a quest starts with its leader and a guest.
+			Do(world, "click ListTab_1/ON/ListTab");
+			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 1);
+			Do(world, "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => MenuCommon.UserUnit.CurrentPartyNo == 0);
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
+			Assert.Equal("g1", LastRequest(world, "quest/start").Fields["guest_char_id"]);
+		});
 	}
 
 	[Fact]
