@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -246,98 +247,6 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void GilQuest_InfoPanelOpensFromTheBuyWindowWithEveryQuestOfTheMap()
-	{
-		Dictionary<int, m_quest> savedS = MasterData.QuestSData, savedR = MasterData.QuestRData;
-		try
-		{
-			// A gil map of two quests, not opened by the user.
-			MasterData.QuestRData = new Dictionary<int, m_quest>();
-			MasterData.QuestSData = new Dictionary<int, m_quest>
-			{
-				{ 1, new m_quest { Qid = 1, Gid = 900, Lv = 1, GTitle = "GilMap", LimitedType = (int)MasterData.SpecialQuestLimitedType.Gil } },
-				{ 2, new m_quest { Qid = 2, Gid = 900, Lv = 2, GTitle = "GilMap", LimitedType = (int)MasterData.SpecialQuestLimitedType.Gil } },
-			};
-			MenuCommon.UserCore.Rank = 30;
-			mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-			mWorld.Reply("quest/getinfomation", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "quest", new Dictionary<string, object> { { "name", "Q" }, { "stamina", 4 }, { "gil_min", 100 }, { "gil_max", 300 }, { "element", new[] { 0, 2, 0, 0, 5, 0 } } } },
-			});
-			StartMenu();
-			MainMenuScript.MainMenuScriptObject.SendMessage("pushGilQuestModeTab");
-			mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("MapItem900") != null);
-			GameObject.Find("MapItem900").SendMessage("OnClick");
-			MainMenuScript menu = MainMenuScript.mainMenuScript;
-			Assert.True(menu.GilQuestBuyWindow.gameObject.activeSelf);
-
-			// The window's info button fetches each quest of the map; the panel pages them.
-			menu.GilQuestBuyWindow.SendMessage("pushInfo");
-			GilQuestInfoManager panel = menu.GilQuestInfomationManager;
-			mWorld.FramesUntil(() => panel.gameObject.activeSelf && !API_Access.AccessSemaphore);
-			Assert.False(menu.GilQuestBuyWindow.gameObject.activeSelf);
-			Assert.Equal("GilMap", panel.questTitle.text);
-			Assert.Equal(2, panel.infoRoot.childCount);
-			GilQuestInfo page = panel.infoRoot.GetChild(1).GetComponent<GilQuestInfo>();
-			Assert.Equal(1000f, page.transform.localPosition.x);
-			Assert.Equal("4", page.staminaNum.text);
-			// The two elements given sit packed from the first slot.
-			Assert.True(page.elementObject[1].activeSelf && page.elementObject[4].activeSelf);
-			Assert.False(page.elementObject[0].activeSelf);
-			// The reward tab is open by default and comes back after the story tab.
-			Assert.True(page.rewardInfo.activeSelf && !page.storyWindow.activeSelf);
-			page.SendMessage("pushStoryTab");
-			page.SendMessage("pushRewardTab");
-			Assert.True(page.rewardInfo.activeSelf && !page.storyWindow.activeSelf);
-			Assert.Equal(Menu_QuestScript.QuestInfoElementBasePosition.x + Menu_QuestScript.QuestInfo_ItemInterval, page.elementObject[4].transform.localPosition.x);
-
-			// Closing the panel brings the buy window back.
-			panel.closeInfo();
-			Assert.False(panel.gameObject.activeSelf);
-			Assert.True(menu.GilQuestBuyWindow.gameObject.activeSelf);
-		}
-		finally
-		{
-			MasterData.QuestSData = savedS;
-			MasterData.QuestRData = savedR;
-		}
-	}
-
-	[Fact]
-	public void Shop_TopGemShopAndFunds()
-	{
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		mWorld.Reply("shop/information", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "gem_open", 1 }, { "sale", 0 },
-			{ "scrip_category", new object[] { new Dictionary<string, object> { { "id", 1 }, { "notif", 1 } }, new Dictionary<string, object> { { "id", 2 }, { "notif", 0 } } } },
-		});
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		Footer(MenuCommon.MenuType.Shop);
-		WaitBody("Menu_Shop");
-
-		// The banner follows gem_open; one of the two categories is new.
-		Shop_Main shop = Shop_Main.GobjMyself.GetComponent<Shop_Main>();
-		mWorld.FramesUntil(() => Shop_Main.scripCategoryData.Count == 2);
-		Assert.True(shop.shopTop.goGemBanner.activeSelf);
-		Assert.Equal(1, ScripShop_Category.notifCount);
-
-		// The banner opens the gem shop on top of the shop top; Back returns to it.
-		shop.TapGemShop();
-		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !shop.shopTop.gameObject.activeSelf);
-		MainMenuScript.mainMenuScript.pushBackButton();
-		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && shop.shopTop.gameObject.activeSelf);
-
-		GameObject funds = Menu_Funds.DispMenuFunds(shop.gameObject, true, MenuCommon.UserPoint.Gem, false, 0, 0);
-		Assert.Equal(MenuCommon.UserPoint.Gem.ToString(), funds.GetComponent<Menu_Funds>().gemNum.text);
-		Assert.False(funds.GetComponent<Menu_Funds>().epWindow.activeSelf);
-		Menu_Funds.HideMenuFunds();
-		Assert.False(funds.activeSelf);
-	}
-
-	[Fact]
 	public void Windows_OneMenuWindowAtATimeAndItsButtonsCarryTheMessages()
 	{
 		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
@@ -390,159 +299,192 @@ public class MainMenuTests : IDisposable
 		Assert.Null(MenuCommon.UserCore.StaminaUseTime);
 	}
 
-	[Fact]
-	public void Friends_RequestsMailMultiDeleteAndGifts()
+	//== Jobs from the host start: the served replies and master (data/server), a device past the tutorial ==
+
+	// The host start as the README runs it: the title, the user's creation and the download, the
+	// login bonus's OK. change: the served files to change first (path -> reply).
+	void Boot(Dictionary<string, object> change = null)
 	{
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		mWorld.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 1 } });
-		mWorld.Reply("friend/list", new Dictionary<string, object>
+		mWorld.Served();
+		if (change != null)
 		{
-			{ "returnCode", 1 }, { "friend", new object[0] }, { "request", new object[0] },
-			{ "invite", new Dictionary<string, object> { { "code", "ABC" }, { "rem_num", 3 }, { "scheme_line", "l" }, { "scheme_twitter", "t" }, { "scheme_mail", "m" } } },
-		});
-		mWorld.Reply("mail/list", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "now_page", 1 }, { "next_page", 1 },
-			{ "mail", new object[] { Mail(1, 0, null), Mail(2, 1, null), Mail(3, 2, "[{\"id\":7,\"c\":7,\"i\":0,\"q\":5,\"f\":0}]") } },
-		});
-		mWorld.Reply("mail/delete", new Dictionary<string, object> { { "returnCode", 1 } });
-		mWorld.Reply("mail/get_gift", new Dictionary<string, object> { { "returnCode", 1 }, { "gem", 55 } });
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		// The periodic check has seen new mail.
-		mWorld.FramesUntil(() => Friend_MailCheck.haveMail);
-
-		Footer(MenuCommon.MenuType.Friend);
-		WaitBody("Menu_Friend");
-		mWorld.FramesUntil(() => Friend_Main.inviteDat.code == "ABC");
-		Assert.Equal(3, Friend_Main.inviteDat.rem_num);
-
-		Friend_Main.GobjMyself.SendMessage("pushMailList");
-		mWorld.FramesUntil(() => Friend_Main.mailList.Count == 3 && !MainMenuScript.BodySceneChangeFlag);
-
-		// Two mails picked in delete mode go in one request.
-		Friend_Main.Mail giftMail = Friend_Main.mailList[2];
-		Friend_Main.deleteIdList.Clear();
-		Friend_Main.deleteIdList.Add(1);
-		Friend_Main.deleteIdList.Add(2);
-		Friend_Main.GobjMyself.SendMessage("deleteMultiMail");
-		mWorld.FramesUntil(() => Friend_Main.multi_delete || Friend_Main.deleteIdList.Count == 0);
-		Assert.Empty(Friend_Main.deleteIdList);
-
-		// Gifts of a mail are claimed by id and update the points.
-		mWorld.FramesUntil(() => !API_Access.AccessSemaphore);
-		// The mail's gift list (as its window opens it), then its get button.
-		Friend_Main.selectMailDat = giftMail;
-		MainMenuScript.changeBodyMenu("Menu_Friend", Friend_Main.GobjMyself, "setGiftList", null, false, true, false, false);
-		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Friend_Main.GobjMyself.GetComponent<Friend_Main>().mailItemListWindow.gameObject.activeSelf);
-		Friend_Main.GobjMyself.GetComponent<Friend_Main>().mailItemListWindow.SendMessage("GetItemButton");
-		mWorld.FramesUntil(() => MenuCommon.UserPoint.Gem == 55);
-	}
-
-	static Dictionary<string, object> Mail(int id, int state, string gifts)
-	{
-		Dictionary<string, object> mail = new Dictionary<string, object>
-		{
-			{ "id", id }, { "state", state }, { "title", "t" + id }, { "from_name", "f" }, { "reg_date", "2026-12-01 10:00:00" },
-			{ "gift_num", gifts == null ? 0 : 1 },
-		};
-		if (gifts != null)
-		{
-			mail.Add("gift_script", gifts);
+			foreach (KeyValuePair<string, object> reply in change) mWorld.Reply(reply.Key, reply.Value);
 		}
-		return mail;
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		File.Delete(UserData.SaveDataFileName);
+		Program.LoadFirstScene(null);
+		Host("click StartButton", "send NameInput OnInput Tester", "click NameOKButton");
+		mWorld.Host("frames 200");
+		Host("send Menu_DailyBonus pushWindowOK");
 	}
 
-	[Fact]
-	public void Collabo_RewardUrlGoesToTheWindow()
+	// Host commands, each typed once the menu is idle and its object is there.
+	void Host(params string[] commands)
 	{
-		mWorld.Reply("collaboration/accept_reward", new Dictionary<string, object> { { "returnCode", 1 }, { "url", "http://127.0.0.1/reward" }, { "message", "thanks" } });
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		Menu_EventRewardWindow window = new GameObject("Menu_EventRewardWindow").AddComponent<Menu_EventRewardWindow>();
-		window.eventId = 4;
-		window.SendMessage("pushGetReward");
-		mWorld.FramesUntil(() => window.AccessURL != null);
-		Assert.Equal("http://127.0.0.1/reward", window.AccessURL);
-		Assert.Equal("thanks", window.messageLabel.text);
-	}
-
-	[Fact]
-	public void Collabo_LinkRewardsShowTheirWindowsBeforeTheHomeScreen()
-	{
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		mWorld.Reply("event_param/check_url", new Dictionary<string, object>
+		foreach (string command in commands)
 		{
-			{ "returnCode", 1 },
-			{ "reward", new object[] { new Dictionary<string, object> { { "kind", (int)Define.eItemType.gem }, { "id", 0 }, { "num", 3 }, { "message", "m" }, { "message2", "m2" } } } },
-		});
-		// The app was opened from an event link: the start sequence checks it and queues its rewards.
-		EventParam_checkurl.SchemeParam = "collabo=4";
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		WaitBody("Menu_CollaboReward");
-		CollaboRewardOverlayWindow window = Menu_CollaboRewardScript.MenuCollaboRewardScriptObject.GetComponent<Menu_CollaboRewardScript>().overlayWindow;
-		Assert.Equal("m", window.Label1.text);
-		Assert.Equal("m2", window.Label2.text);
-		Assert.True(window.windowPanel.gameObject.activeSelf);
+			string name = command.Split(' ')[1];
+			mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && GameObject.Find(name) != null);
+			mWorld.Host(command, "frames 5");
+		}
+		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
+	}
 
-		// The window's OK: no reward left, so the list is cleared and the news follow.
-		Menu_CollaboRewardScript.MenuCollaboRewardScriptObject.SendMessage("pushWindowOK");
-		Assert.Null(Menu_CollaboRewardScript.RewardList);
-		WaitBody("Menu_Others");
-		Assert.Null(EventParam_checkurl.SchemeParam);
+	static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// The fields of the last request to path.
+	Dictionary<string, string> Sent(string path)
+	{
+		GameServer.GameServerStandIn.ReceivedRequest last = null;
+		foreach (GameServer.GameServerStandIn.ReceivedRequest r in mWorld.Server.Requests) if (r.Path == "/" + path) last = r;
+		Assert.NotNull(last);
+		return last.Fields;
 	}
 
 	[Fact]
-	public void DailyQuest_CheckReplyFillsTheQuestAndItsRewards()
+	public void Job_FriendsDetailRemovalAndRequests()
 	{
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
+		Boot();
+		Host("click FooterButton4", "send Menu_Friend pushFriendList");
+		Assert.Equal("Alice", Label("FriendItem0/userName"));
+		Host("send FriendItem0 frienfInfoClick");
+		mWorld.FramesUntil(() => GameObject.Find("Menu_Party") != null && Label("mSubCategoryObject/SubCategoryLabel") == "Hero");
+		Host("click mMenuBackButton", "send FriendItem0 friendDeleteClick", "click mMenuWindowYesNo/YesButton/Button1");
+		mWorld.FramesUntil(() => GameObject.Find("FriendItem0") == null);
+		Assert.Equal("2001", Sent("friend/delete")["uid"]);
+
+		// The first request is agreed; the list fetched after it holds the other one, which is refused.
+		Host("click mMenuBackButton", "send Menu_Friend pushRequestList");
+		Assert.Equal("Bob", Label("Agree/userName"));
+		Dictionary<string, object> list = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(File.ReadAllText(Path.Combine(mWorld.Folder, "server", "friend", "list.json")));
+		list["request"] = new object[] { ((Dictionary<string, object>[])list["request"])[1] };
+		mWorld.Reply("friend/list", list);
+		Host("send Agree agreeClick", "click mMenuWindowYesNo/YesButton/Button1");
+		mWorld.FramesUntil(() => Label("Agree/userName") == "Carol");
+		Assert.Equal("2002", Sent("friend/agree")["uid"]);
+		Host("send Agree deleteClick", "click mMenuWindowYesNo/YesButton/Button1");
+		mWorld.FramesUntil(() => Sent("friend/refuse")["uid"] == "2003");
+	}
+
+	[Fact]
+	public void Job_MailReadItsPresentAndSeveralDeleted()
+	{
+		Boot();
+		Host("click FooterButton4", "send Menu_Friend pushMailList");
+		Assert.Equal("A present", Label("MailItem1/Title"));
+		Host("send MailItem1 ClicItem");
+		Assert.Equal("20 gems for you.", Label("MailWindow/Body"));
+		Assert.Equal("2", Sent("mail/read")["mail_id"]);
+		Host("click dlBtn");
+		mWorld.FramesUntil(() => Label("mMenuHeaderObject/Gem") == "30");
+		Assert.Equal("×20", Label("ItemWindow/qcIw/Num"));
+
+		// Back on the list, the delete mode takes two mails in one request.
+		Host("click qcIw/OKButton", "click mSellModeButtonObject", "send MailItem0 ClicItem", "send MailItem2 ClicItem", "click mDeleteWindowObject/DeleteButton");
+		mWorld.FramesUntil(() => mWorld.Server.Requests[mWorld.Server.Requests.Count - 1].Path == "/mail/list");
+		Assert.Equal("1,3", Sent("mail/delete")["mail_ids"]);
+	}
+
+	[Fact]
+	public void Job_GemShopListsTheStoreProductsAndAPurchaseIsUnpaid()
+	{
+		Boot();
+		Host("click FooterButton3", "send ShopTop ClickGemShop");
+		Assert.Equal("50 gems", Label("ShopItem1/Title"));
+		Assert.Equal("600 yen", Label("ShopItem1/Price"));
+		Assert.NotNull(GameObject.Find("Link2"));
+		Host("click ShopItem1");
+		Assert.Equal("The purchase was not paid.", Label("UtilityWindow/TextFont"));
+		Assert.False(GameObject.Find("GemShop").GetComponent<ShopScript>().IsPurchaseEnd);
+		Host("click UtilityWindow/Button1");
+		Assert.True(GameObject.Find("GemShop").GetComponent<ShopScript>().IsPurchaseEnd);
+		Assert.Equal("10", Label("mMenuHeaderObject/Gem"));
+	}
+
+	[Fact]
+	public void Job_LaunchLinkGivesTheCollaborationRewardBeforeTheHome()
+	{
+		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", "collabo=4");
+		try
+		{
+			Boot();
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", null);
+		}
+		Assert.Equal("collabo=4", Sent("event_param/check_url")["param"]);
+		// The reward window holds the menu's change until its OK.
+		mWorld.FramesUntil(() => GameObject.Find("Menu_CollaboReward/overlayWindow/windowPanel") != null);
+		Assert.Equal("Collaboration reward!", Label("Menu_CollaboReward/overlayWindow/Label1"));
+		mWorld.Host("send Menu_CollaboReward pushWindowOK");
+		// No reward left: the list is cleared and the menu goes on to its next screen.
+		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && GameObject.Find("Menu_CollaboReward") == null);
+		Assert.Null(Menu_CollaboRewardScript.RewardList);
+	}
+
+	[Fact]
+	public void Job_DailyQuestAcceptedThenItsRewardAfterAFailedReply()
+	{
+		Boot();
+		Host("click FooterButton1", "click MapItem-3", "click dailyMissionBanner");
+		Assert.Equal("受注", Label("buttonLabelObject"));
+		Host("click buttonMessageObject");
+		Assert.Equal("進行中", Label("buttonLabelObject"));
+		Assert.Equal("In progress.", Label("lowerLabelObject"));
+
+		// The quest cleared: its reward answers an error first, then the served reply on retry.
 		mWorld.Reply("daily_quest/check", new Dictionary<string, object>
 		{
-			{ "returnCode", 1 }, { "state", 2 }, { "text", "t" }, { "text2", "t2" },
-			{ "reward", new Dictionary<string, object> { { "add_gil", 100 }, { "add_ep", 5 }, { "add_ele", new[] { 1, 0, 0, 0, 0, 2 } }, { "add_mat", new[] { 0, 0, 0 } }, { "add_gem", 3 } } },
+			{ "returnCode", 1 }, { "state", 3 }, { "text", "Clear Q1 of Map." }, { "text2", "Cleared." },
+			{ "reward", new Dictionary<string, object> { { "add_gil", 100 }, { "add_ep", 5 }, { "add_ele", new[] { 0, 2, 0, 0, 0, 0 } }, { "add_mat", new[] { 0, 0, 0 } }, { "add_gem", 3 } } },
 		});
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		WaitBody("Menu_Others");
-
-		// A mission banner opens the daily quest screen, which asks for the quest of the day.
-		MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
-		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck", null, false, true);
-		mWorld.FramesUntil(() => Menu_DailyQuest.RewardGil == 100);
-		Assert.Equal(Menu_DailyQuest.DailyQuestState.Accept, Menu_DailyQuest.State);
-		Assert.Equal(5, Menu_DailyQuest.RewardEp);
-		Assert.Equal(3, Menu_DailyQuest.RewardGem);
-
-		// Two elements are shown packed to the front; with no known material the gem takes the
-		// first material slot.
-		Menu_DailyQuest screen = GameObject.Find("Menu_DailyQuest").GetComponent<Menu_DailyQuest>();
-		Assert.Equal("Element_5", screen.rewardElementObject[1].transform.Find("ElementIcon").GetComponent<UISprite>().spriteName);
-		Assert.False(screen.rewardElementObject[2].activeSelf);
-		Assert.True(screen.rewardMaterialObject[0].activeSelf);
-		Assert.False(screen.rewardMaterialObject[1].activeSelf);
+		string reward = File.ReadAllText(Path.Combine(mWorld.Folder, "server", "daily_quest", "reward.json"));
+		mWorld.Reply("daily_quest/reward", new Dictionary<string, object> { { "returnCode", 0 } });
+		Host("click FooterButton1", "click MapItem-3", "click dailyMissionBanner", "click buttonMessageObject");
+		Assert.Equal(MenuCommon.WindowTextDataDict[48], Label("UtilityWindow/TextFont"));
+		File.WriteAllText(Path.Combine(mWorld.Folder, "server", "daily_quest", "reward.json"), reward);
+		Host("click UtilityWindow/Button1");
+		mWorld.FramesUntil(() => Label("mMenuHeaderObject/Gem") == "13");
+		Assert.Equal("1100", Label("mMenuHeaderObject/Gil"));
 	}
 
 	[Fact]
-	public void Missions_StatusListAndRewardClaim()
+	public void Job_MissionsListAndAMissionsReward()
 	{
-		m_yakata yakata = new m_yakata { Id = 5, SortId = 1, Title = "M5", Info = "i" };
-		MasterData.YakataData = new Dictionary<int, m_yakata> { { 5, yakata } };
-		mWorld.Reply("yakata/status", new Dictionary<string, object> { { "returnCode", 1 }, { "yakata", new object[] { new Dictionary<string, object> { { "id", 5 }, { "stat", 1 } } } } });
-		mWorld.Reply("yakata/get_reward", new Dictionary<string, object> { { "returnCode", 1 }, { "gil", 900 } });
-		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		MenuCommon.DispInitInformation = true;
-		StartMenu();
-		WaitBody("Menu_Others");
+		Boot();
+		Host("click FooterButton1", "click MapItem-4");
+		Assert.Equal("Reach rank 10", Label("Yakata2/Title"));
+		Assert.False(GameObject.Find("Yakata2").transform.Find("Clear").gameObject.activeSelf);
+		Host("click Yakata1");
+		Assert.Equal("Clear any quest once.", Label("txtMissionInfoObject"));
+		Assert.Equal("Sword", Label("DropItem0/Name"));
+		Host("click buttonMessageObject");
+		mWorld.FramesUntil(() => Label("mMenuHeaderObject/Gil") == "1500");
+		Assert.Equal("1", Sent("yakata/get_reward")["id"]);
+		Assert.Equal(m_yakata.Status.GotReward, MasterData.YakataData[1].Stat);
+	}
 
-		MainMenuScript.changeBodyMenu("Menu_Yakata", Menu_Yakata.MenuQuestScriptObject, "startCheck", null, false, true);
-		WaitBody("Menu_Yakata");
-		mWorld.FramesUntil(() => yakata.Stat == m_yakata.Status.Clear);
+	[Fact]
+	public void Job_GilQuestTabOpensAtRankThirty()
+	{
+		// The served master's default user at rank 30.
+		string master = File.ReadAllText(Path.Combine(ServedFolder(), "master", "data", "2.json")).Replace("[1,0,1,10,0,3000", "[1,0,30,10,0,3000");
+		Boot(new Dictionary<string, object> { { "master/data/2", JsonFx.Json.JsonReader.Deserialize(master) } });
+		Host("click FooterButton1", "click mQuestTabObject/Gil");
+		Assert.Equal("Gil field", Label("MapItem30/Title"));
+		Assert.Null(GameObject.Find("MapItem10"));
+		Host("click MapItem30");
+		Assert.True(MainMenuScript.mainMenuScript.GilQuestBuyWindow.gameObject.activeSelf);
+	}
 
-		Menu_YakataQuest.YakataSelectId = 5;
-		new GameObject("yakata_getreward_apiobj").AddComponent<Yakata_getreward>().startGet(5, new GameObject("Menu_YakataQuest").AddComponent<Menu_YakataQuest>());
-		mWorld.FramesUntil(() => yakata.Stat == m_yakata.Status.GotReward);
-		Assert.Equal(900, MenuCommon.UserPoint.Gil);
+	static string ServedFolder()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "data", "server");
 	}
 }
