@@ -106,6 +106,11 @@ public class OfflineTests : IDisposable
 		Assert.Equal(2, MenuCommon.UserUnit.PossData.Count);
 		Assert.Equal("2", HomeOffline.HomeTarget.pictNumLabel.text);
 		Assert.Equal("O'Neil", MenuCommon.UserCore.UserName);
+
+		// The home's item list holds the converted weapon.
+		mWorld.Host("click ItemListButton");
+		mWorld.FramesUntil(() => GameObject.Find("CatalogItem0") != null);
+		Assert.Equal("i1", GameObject.Find("CatalogItem0").GetComponent<CatalogItemOption>().ItemData.Id);
 	}
 
 	[Fact]
@@ -116,7 +121,7 @@ public class OfflineTests : IDisposable
 		memoria.filter = Menu_ItemListScript.FilterType.Memoria_None;
 		memoria.sort = Menu_ItemListScript.SortType.Memoria_Id;
 		memoria.is_reverse = false;
-		GameObject.Find("Offline_Home").SendMessage("selectMemoriaList");
+		mWorld.Host("click MemoriaListButton");
 		mWorld.FramesUntil(() => Listed() == "c1,c2");
 
 		// The sort window's fifth choice is HP (highest first); the order button reverses it.
@@ -144,19 +149,18 @@ public class OfflineTests : IDisposable
 	public void BoardPlayedFromTheListKeepsItsRecordInTheDatabase()
 	{
 		StartOffline();
-		GameObject.Find("Offline_Home").SendMessage("selectPictlogica");
+		mWorld.Host("click PictlogicaButton");
 		mWorld.FramesUntil(() => GameObject.Find("PictItem2") != null);
 		Program.Click("PictItem2");
 		Program.Click("Button1");
 		mWorld.FramesUntil(() => GameObject.Find("PicrossMain") != null && PictResData.prs != null);
 		GameObject main = GameObject.Find("PicrossMain");
-		main.SendMessage("OnRouletteBtnNo");
-		PrsInputBtn input = UnityEngine.Object.FindObjectOfType<PrsInputBtn>();
+		mWorld.Host("send PicrossMain OnRouletteBtnNo", "frames 5");
 		for (int y = 0; y < PictResData.prs.Height; ++y)
 		{
 			for (int x = 0; x < PictResData.prs.Width; ++x)
 			{
-				if (PictResData.prs.IsAnswerNuri(x, y) && PictResData.prs.GetState(x, y) != eAnalizeState.Nuri) { input.Tap(x, y); }
+				if (PictResData.prs.IsAnswerNuri(x, y) && PictResData.prs.GetState(x, y) != eAnalizeState.Nuri) { mWorld.Host("click Cell" + x + "_" + y); }
 			}
 		}
 		mWorld.FramesUntil(() => UnityEngine.Object.FindObjectOfType<PrsResultWindow>() != null);
@@ -174,8 +178,18 @@ public class OfflineTests : IDisposable
 	[Fact]
 	public void ReadsBackWhatTheConversionWrote()
 	{
+		// Written on a machine whose culture writes decimals with a comma.
 		ReplyMasterAndUser(2);
-		ConvertFromTitle();
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			ConvertFromTitle();
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 		MasterData.UnitWeaponData = null;
 		MenuCommon.PlateDataDict.Clear();
 
@@ -210,6 +224,9 @@ public class OfflineTests : IDisposable
 		Program.Click("Button1");
 		mWorld.FramesUntil(() => File.Exists(UserData.OfflineConvertedFileName));
 		Assert.Equal(2, Query("m_unit_character").Rows.Count);
+		// The window went with the retry: the guide is back on its own.
+		Assert.Null(GameObject.Find("UtilityWindow"));
+		Assert.NotNull(GameObject.Find("OfflineStartButton"));
 	}
 
 	[Fact]
