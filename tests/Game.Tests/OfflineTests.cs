@@ -32,6 +32,8 @@ public class OfflineTests : IDisposable
 	{
 		mWorld.Dispose();
 		MenuCommon.isOffline = false;
+		// An offline board keeps its resume flag in memory (online the menu would resume it).
+		if (PictResData.resumeData != null) PictResData.resumeData.IsPlaying = false;
 	}
 
 	[Fact]
