@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Posts one request to the game server and hands the decoded JSON reply to a callback.
 /// The post values are sent as form fields (text; lists and dictionaries as JSON). A reply is an
-/// error when it carries "errorCode", or a "returnCode" other than 1; it then goes to failure,
+/// error when it carries a "returnCode" other than 1, or "errorCode" without a returnCode (an
+/// errorCode beside returnCode 1 is a refusal the success callback reads); it then goes to failure,
 /// as does a time-out ({"isTimeout": true}) or a failed transfer ({"returnCode": -1,
 /// "errorMessage": ...}). Everything else goes to success. The component may be reused.
 /// </summary>
@@ -176,7 +177,7 @@ public class API_Access : MonoBehaviour
 
 	static bool isSuccessReply(Dictionary<string, object> ret)
 	{
-		if (ret.ContainsKey("errorCode"))
+		if (ret.ContainsKey("errorCode") && !ret.ContainsKey("returnCode"))
 		{
 			return false;
 		}

@@ -13,6 +13,14 @@ public class BootTests : IDisposable
 {
 	private readonly GameWorld mWorld = new GameWorld();
 
+	public BootTests()
+	{
+		// Each test is a new run of the program on a new device, in the one process the tests
+		// share: what a run starts with (the normal quests, the device's unfinished board: none).
+		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+		PictResData.resumeData = SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName);
+	}
+
 	public void Dispose()
 	{
 		mWorld.Dispose();
@@ -137,6 +145,39 @@ public class BootTests : IDisposable
 		mWorld.Host("click mQuestTabObject/Normal");
 		WhenHome();
 		Assert.NotNull(GameObject.Find("mQuestTabObject/Normal/On"));
+	}
+
+	[Fact]
+	public void Stamina_AQuestTakesItAndOneCostingMoreThanLeftOffersTheRecovery()
+	{
+		mWorld.Served();
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Start();
+		QuestTests.Do(mWorld, "send Menu_DailyBonus pushWindowOK");
+		QuestTests.SetLeader(mWorld);
+		// The served quest costs 5 of the 20: entered, its start leaves 15.
+		QuestTests.StartQuest(mWorld);
+		Assert.Equal(15, MenuCommon.UserCore.Stamina);
+		mWorld.Host("click MenuBtn", "send GiveupScene OnYes");
+		QuestTests.Do(mWorld, "send Menu_DailyBonus pushWindowOK", "click FooterButton1");
+
+		// A quest that costs 18: the recovery for 5 gems is offered.
+		mWorld.Reply("quest/getinfomation", new Dictionary<string, object> { { "quest", new Dictionary<string, object> { { "name", "Quest" }, { "stamina", 18 }, { "battle_num", 2 } } } });
+		QuestTests.Do(mWorld, "click MapItem10", "click QuestItem1", "click mQuestNextButtonObject");
+		Assert.Equal(string.Format(MenuCommon.WindowTextDataDict[38], 5, 10), Label("mMenuWindowYesNo/TextFont"));
+		// Too few gems: the server refuses and the stamina stays.
+		string recovery = Path.Combine(mWorld.Folder, "server", "param", "stamina_recovery.json");
+		string served = File.ReadAllText(recovery);
+		mWorld.Reply("param/stamina_recovery", new Dictionary<string, object> { { "returnCode", 1 }, { "errorCode", 1 } });
+		QuestTests.Do(mWorld, "click YesButton/Button1", "frames 10");
+		Assert.Equal(MenuCommon.WindowTextDataDict[14], Label("mMenuWindowOK/TextFont"));
+		Assert.Equal(15, MenuCommon.UserCore.Stamina);
+		// Enough gems (the served reply): recovered to 20 for 5 of the 10 gems.
+		File.WriteAllText(recovery, served);
+		QuestTests.Do(mWorld, "click OKButton/Button1", "click mQuestNextButtonObject", "click YesButton/Button1", "frames 10");
+		Assert.Equal(MenuCommon.WindowTextDataDict[42], Label("mMenuWindowOK/TextFont"));
+		Assert.Equal("20 / 20", Label("mMenuHeaderObject/Stamina_Num"));
+		Assert.Equal("5", Label("mMenuHeaderObject/Gem"));
 	}
 
 	[Fact]
