@@ -70,6 +70,8 @@ public static class DebugSceneParts
 		GameObject obj = Hidden(copyBase.transform, "PlayerChara", typeof(BattleCharaCommon), typeof(PlayerChara));
 		PlayerChara chara = obj.GetComponent<PlayerChara>();
 		chara.gobjCharaPosition = CharaView(obj.transform, "CharaPosition");
+		// Its tap area, which the attack turns off.
+		chara.gobjCharaPosition.AddComponent<BoxCollider>();
 		chara.gobjJobSkill = Child(obj.transform, "JobSkill", typeof(JobSkillController));
 		chara.gobjPremiumSkill = Child(obj.transform, "PremiumSkill", typeof(JobSkillController));
 		chara.gobjSkillName = Child(obj.transform, "SkillName", typeof(PlayerJobSkill));

@@ -15,10 +15,15 @@ public class BootTests : IDisposable
 
 	public BootTests()
 	{
-		// Each test is a new run of the program on a new device, in the one process the tests
-		// share: what a run starts with (the normal quests, the device's unfinished board: none).
+		NewRun();
+	}
+
+	// Each test is a new run of the program on a new device, in the one process the tests share:
+	// what a run starts with (the normal quests, no unfinished board).
+	internal static void NewRun()
+	{
 		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
-		PictResData.resumeData = SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName);
+		PictResData.resumeData = new ResumeData.PictResume();
 	}
 
 	public void Dispose()

@@ -171,37 +171,32 @@ public class DebugScenesTests
 
 	// ---- 3. battle debug panel ----
 
-	// A quest scene whose QuestMain has started its initialization (the battle's own start-up is
-	// not reached here), which makes the panel beside it.
-	static QuestMain Quest()
+	// A quest from the host start (the quest tests' route): its QuestMain makes the panel beside
+	// it. The debug switches start as a new run has them.
+	static GameWorld Quest()
 	{
-		MenuCommon.InitUserData(false);
-		QuestResData.resumeBattle = new ResumeData.BattleResume();
-		GameResData.questData = new GameResData.QuestData(1);
-		Menu_PartyScript.IsEndless = false;
 		FFPrsDebug.gaugeofs = 0;
 		FFPrsDebug.maskNum = 0;
 		FFPrsDebug.invincibleMode = 0;
 		FFPrsDebug.isOperationList = false;
 		FFPrsDebug.operationEntryList = null;
-		SeqList.Opening.EntryLoading();
-		Engine.Frames(3);
-		QuestMain main = UnityEngine.Object.FindObjectOfType<QuestMain>();
-		main.Initialize();
-		Engine.Frames(3);
-		return main;
+		BootTests.NewRun();
+		GameWorld world = QuestTests.BootHost();
+		QuestTests.SetLeader(world);
+		QuestTests.StartQuest(world);
+		return world;
 	}
 
 	[Fact]
 	public void DebugPanel_DrivesTheQuestsDebugHandlers()
 	{
-		using (new GameWorld())
+		using (GameWorld world = Quest())
 		{
-			QuestMain main = Quest();
+			QuestMain main = UnityEngine.Object.FindObjectOfType<QuestMain>();
 			GameObject panel = GameObject.Find("QuestDebugWindow");
 
 			// The window opens over the puzzle (input off) and its OK gives the input back.
-			panel.SendMessage("OnDebugWindowBtn");
+			world.Host("send QuestDebugWindow OnDebugWindowBtn");
 			Assert.True(panel.GetComponent<QuestDebugWindow>().gobjWindow.activeSelf);
 			Assert.False(main.gobjInput.GetComponent<PrsInput>().IsActive());
 			panel.SendMessage("OnDebugWindowOk");
@@ -238,9 +233,8 @@ public class DebugScenesTests
 	[Fact]
 	public void DebugPanel_KeepsTwentyOperationsAndCountsFrames()
 	{
-		using (new GameWorld())
+		using (Quest())
 		{
-			Quest();
 			// The log is hidden (and not started) until its button turns it on.
 			QuestDebugWindow.SetEntryOperation("ignored");
 			Assert.Null(FFPrsDebug.operationEntryList);
