@@ -15,9 +15,17 @@ public class CharaHpGauge : MonoBehaviour
 		mHp = Mathf.Clamp(hp, 0, mMaxHp);
 		mIsEnd = false;
 		gameObject.SetActive(true);
+		ShowHp();
 	}
 
-	public void SetHp(int hp){ mHp = Mathf.Clamp(hp, 0, mMaxHp); }
+	public void SetHp(int hp){ mHp = Mathf.Clamp(hp, 0, mMaxHp); ShowHp(); }
+
+	// The gauge's figures, "now / max", on its label.
+	private void ShowHp()
+	{
+		UILabel label = GetComponent<UILabel>() ?? gameObject.AddComponent<UILabel>();
+		label.text = mHp + " / " + mMaxHp;
+	}
 	public int GetHp(){ return mHp; }
 	public float GetRate(){ return (float)mHp / mMaxHp; }
 

@@ -22,6 +22,14 @@ public class HpController : MonoBehaviour
 	public GameObject gobjQuestMain;
 
 	public static int GetNowHp(){ return s_nowHp; }
+
+	// The party gauge's figures, "now / max", on its label.
+	void Update()
+	{
+		UILabel label = GetComponent<UILabel>() ?? gameObject.AddComponent<UILabel>();
+		label.text = s_nowHp + " / " + s_maxHp;
+	}
+
 	public static int GetMaxHp(){ return s_maxHp; }
 	public static float GetHpRate(){ return s_maxHp <= 0 ? 0f : (float)s_nowHp / s_maxHp; }
 

@@ -77,6 +77,8 @@ public class QuestTests
 	internal static GameWorld BootHost(bool pastTutorial = true)
 	{
 		GameWorld world = new GameWorld();
+		// A login bonus an earlier test left unshown (a new process starts without it).
+		MenuCommon.DispDailyBonus = MenuCommon.DispFestaBonus = false;
 		Served(world);
 		if (pastTutorial) File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
@@ -207,6 +209,75 @@ public class QuestTests
 			Assert.Equal(gil + 50, MenuCommon.UserPoint.Gil);
 			world.Host("tap");
 			Assert.Equal("MainMenu", GameWorld.Scenes[GameWorld.Scenes.Count - 1]);
+		}
+	}
+
+	// Plays the tutorial quest now in the scene: its messages read, its boards clicked, its clear
+	// and result tapped through to the menu's next message.
+	static void PlayTutorialQuest(GameWorld world)
+	{
+		world.FramesUntil(() =>
+		{
+			if (TutorialCommon.IsActive()) world.Host("click TutorialCommon/Next");
+			QuestionController question = UnityEngine.Object.FindObjectOfType<QuestionController>();
+			if (question != null && question.prs != null && question.IsInputEnable() && !question.IsComplate()) Solve(world, question);
+			if (GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0) world.Host("tap");
+			return UnityEngine.Object.FindObjectOfType<QuestClearMain>() != null;
+		}, 60);
+		world.Host("tap");
+		world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuScript>() != null && TutorialCommon.IsActive(), 40);
+	}
+
+	static string TutorialText()
+	{
+		return GameObject.Find("TutorialCommon/Message").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void Job4_TheTutorialsFirstQuestIsRefusedOnANewDeviceThenWithALeaderItsQuestsRunToStep9()
+	{
+		using (GameWorld world = BootHost(false))
+		{
+			// A new device: step 0's message, the tutorial map's first quest, its party: no leader.
+			world.FramesUntil(() => TutorialCommon.IsActive());
+			Do(world, "click TutorialCommon/Next", "click MapItem-999", "click QuestItem1", "click mQuestNextButtonObject", "click QuestStartButton");
+			Assert.Equal("Set a party leader first.", WindowText());
+			Assert.Equal(0, MenuCommon.Tutorial2.Progress);
+			Do(world, "click OKButton/Button1");
+
+			// The test gives the user a leader (no reply of the tutorial does): quest 1 is step 5,
+			// its result 6; the script's board and messages run in it.
+			MenuCommon.UserUnit.PossData["c1"] = new u_character { Id = "c1", Cid = 1, Lv = 1, Hp = 300, Str = 80 };
+			MenuCommon.UserUnit.getCurrentParty().chara[0] = "c1";
+			Do(world, "click QuestStartButton");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"), 40);
+			Assert.Equal(5, MenuCommon.Tutorial2.Progress);
+			Assert.True(GameResData.questData.isTutorialQuest);
+			QuestionController question = null;
+			world.FramesUntil(() => (question = UnityEngine.Object.FindObjectOfType<QuestionController>()) != null && question.prs != null);
+			Assert.False(question.prs.IsAnswerNuri(2, 2));		// Mondai/Pict_Debug00: a frame
+			PlayTutorialQuest(world);
+			Assert.Equal(6, MenuCommon.Tutorial2.Progress);
+			Assert.Equal("Tutorial 6_0", TutorialText());
+			world.Host("click TutorialCommon/Next");
+
+			// Quests 2 and 3 at steps 6 and 7 take the guest; the guest choice shows its step's block 5.
+			for (int lv = 2; lv <= 3; lv++)
+			{
+				int step = MenuCommon.Tutorial2.Progress;
+				Do(world, "click MapItem-999", "click QuestItem" + lv, "click mQuestNextButtonObject");
+				world.FramesUntil(() => GameObject.Find("GuestItem0") != null && TutorialCommon.IsActive());
+				Assert.Equal("Tutorial " + step + "_5", TutorialText());
+				world.Host("click TutorialCommon/Next");
+				Do(world, "send GuestItem0 guestClick", "click QuestStartButton");
+				world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
+				Assert.Equal(lv == 2 ? 6 : 8, MenuCommon.Tutorial2.Progress);
+				Assert.Equal("g1", LastRequest(world, "quest/start").Fields["guest_char_id"]);
+				PlayTutorialQuest(world);
+			}
+			Assert.Equal(9, MenuCommon.Tutorial2.Progress);
+			Assert.Equal("Tutorial 9_0", TutorialText());
+			Do(world, "frames 1");		// the menu's requests end with the test
 		}
 	}
 
