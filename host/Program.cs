@@ -120,9 +120,7 @@ public static class Program
 			return 1;
 		case "tap":
 			// A touch of the screen: down for one frame, then up.
-			Input.SetMouse(Vector3.zero, true);
-			Engine.Frame();
-			Input.SetMouse(Vector3.zero, false);
+			Input.Tap();
 			return 1;
 		case "tree":
 			Console.Write(Tree());
@@ -140,6 +138,8 @@ public static class Program
 	{
 		GameObject target = Find(name);
 		if (target == null) return false;
+		// A click is a touch: the mouse button is down in the next frame too.
+		Input.Tap();
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
