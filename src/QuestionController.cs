@@ -146,7 +146,13 @@ public class QuestionController : MonoBehaviour
 			state = eAnalizeState.Batu;
 		}
 		mPrs.SetState(x, y, state);
-		if (state == eAnalizeState.Nuri) { QuestResData.paintNum++; }
+		if (state == eAnalizeState.Nuri)
+		{
+			QuestResData.paintNum++;
+			// A filled panel charges the party's command abilities by one (BattleController.AddCACount).
+			BattleController battle = FindObjectOfType<BattleController>();
+			if (battle != null) { battle.AddCACount(1); }
+		}
 		// Row y is the member in slot y: rows are kept in the order they first match their hints.
 		if (!mLineOrder.Contains(y) && mPrs.analizeH[y].hints.isCorrect) { mLineOrder.Add(y); }
 		return state;

@@ -94,7 +94,8 @@ public class AttackEffectController : MonoBehaviour
 		foreach (Transform t in transform)
 		{
 			AttackEffect e = t.GetComponent<AttackEffect>();
-			if (e == null || !e.IsSetEffect(name)) continue;
+			// the effect prefab joined under that name, or a prefab holding such an effect
+			if (e == null || t.name != name && !e.IsSetEffect(name)) continue;
 			e.SetStartRoot(isLeft, target);
 			return;
 		}

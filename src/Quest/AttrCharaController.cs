@@ -40,6 +40,24 @@ public class AttrCharaController : MonoBehaviour
 			mIsHideGauge[i] = false;
 		}
 		InitPremiumGauge(true, false);
+		// The members' places on the bar (Chara<i>): a touch opens the member's detail window.
+		for (int i = 0; i < CHARA_MAX; i++)
+		{
+			if (transform.Find("Chara" + i) != null) continue;
+			GameObject chara = new GameObject("Chara" + i);
+			chara.transform.parent = transform;
+			UIButtonMessage button = chara.AddComponent<UIButtonMessage>();
+			button.target = gameObject;
+			button.functionName = "OnCharaTouch";
+		}
+	}
+
+	// A member's place touched (PlayerCharaController.SetCharacterTouch, as the character's button).
+	void OnCharaTouch(GameObject chara)
+	{
+		int id = int.Parse(chara.name.Substring(5));
+		if (!mIsBoxCollider || GameResData.player[id] == null || !GameResData.player[id].enable) return;
+		PlayerCharaController.SetCharacterTouch(id);
 	}
 
 	private static GameResData.CharaPremiumData Prem(int id)

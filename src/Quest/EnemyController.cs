@@ -425,9 +425,9 @@ public class EnemyController : MonoBehaviour
 		{
 			if (o == null) continue;
 			Enemy e = o.GetComponent<Enemy>();
-			// A dying enemy stays until its death has played out (its Update ends it).
-			bool isLive = e.IsLiveOrTransparencyOrDeadRevival();
-			o.SetActive(isEnable && isLive || !isLive && !e.mIsEnd);
+			// Live enemies stay (targets of the abilities used between turns); a dying one stays
+			// until its death has played out (its Update ends it).
+			o.SetActive(e.IsLiveOrTransparencyOrDeadRevival() || !e.mIsEnd);
 		}
 	}
 	public void SetEnemyInOut(bool isIn){ SetScene(isIn); }

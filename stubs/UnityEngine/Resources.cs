@@ -119,10 +119,12 @@ namespace UnityEngine
 				go.isPlaceholder = true;
 				go.mResourcePath = path;
 				// A SpriteStudio control prefab (name ending "_Control") holds its animation (the
-				// SpriteStudio root) as a child object.
-				if (name.EndsWith("_Control"))
+				// SpriteStudio root) as a child object; so does an effect prefab kept with its
+				// timing data (its start effect, AbiStart, the one its AttackEffect plays first).
+				bool isEffect = !name.EndsWith("_Control") && ReadData(path + ".ssae.json") != null;
+				if (name.EndsWith("_Control") || isEffect)
 				{
-					GameObject anim = new GameObject(name.Substring(0, name.Length - "_Control".Length), true);
+					GameObject anim = new GameObject(isEffect ? "AbiStart" : name.Substring(0, name.Length - "_Control".Length), true);
 					anim.mTransform.SetParent(go.mTransform, false);
 					anim.AddComponent(typeof(Script_SpriteStudio_Root));
 				}
