@@ -46,7 +46,7 @@ public class QuestEndTests
 		using (GameWorld world = QuestTests.BootHost())
 		{
 			QuestionController question = StartQuest(world, Strong);
-			// The monster's blow (1000 x 150%) takes the party's 600: the wipe is saved, the game over shows.
+			// The monster's blow (1000 x 150%) takes the party's 720: the wipe is saved, the game over shows.
 			WaitGameOver(world, question);
 			Assert.Equal(0, HpController.GetNowHp());
 			Assert.Equal(0, SavedBattle().nowHp);
@@ -54,7 +54,7 @@ public class QuestEndTests
 
 			// Continue: the party stands again whole, and the next board comes.
 			world.Host("send GameOver OnContinue");
-			Assert.Equal(600, HpController.GetNowHp());
+			Assert.Equal(720, HpController.GetNowHp());
 			Assert.Equal(1, QuestResData.continueNum);
 			question = QuestTests.NextBoard(world);
 			Assert.True(SavedBattle().IsPlaying);
@@ -120,7 +120,7 @@ public class QuestEndTests
 		{
 			QuestionController question = StartQuest(world);
 			QuestTests.Turn(world, question);
-			Assert.Equal(555, SavedBattle().nowHp);
+			Assert.Equal(675, SavedBattle().nowHp);
 			Assert.Equal(60, SavedBattle().monsterHp[0]);
 			Assert.True(SavedBattle().IsPlaying);
 

@@ -46,20 +46,6 @@ public class QuestTests
 
 	//== Jobs from the host start, on the served replies and master (data/server) ==
 
-	// The served replies, as the host serves them.
-	internal static void Served(GameWorld world)
-	{
-		string from = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(from, "Game.sln"))) from = Path.GetDirectoryName(from);
-		from = Path.Combine(from, "data", "server");
-		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to, true);
-		}
-	}
-
 	// Host commands, each typed once the menu is idle and its object is there.
 	internal static void Do(GameWorld world, params string[] commands)
 	{
@@ -79,7 +65,7 @@ public class QuestTests
 		GameWorld world = new GameWorld();
 		// A login bonus an earlier test left unshown (a new process starts without it).
 		MenuCommon.DispDailyBonus = MenuCommon.DispFestaBonus = false;
-		Served(world);
+		world.Served();
 		if (pastTutorial) File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		Do(world, "click StartButton", "send NameInput OnInput Tester", "click NameOKButton");
@@ -153,7 +139,7 @@ public class QuestTests
 			Do(world, "click OKButton/Button1");
 
 			// The served information (stamina 5): the guest, the party, the start.
-			Served(world);
+			world.Served();
 			QuestionController question = StartQuest(world);
 			GameServer.GameServerStandIn.ReceivedRequest start = LastRequest(world, "quest/start");
 			Assert.Equal("2", start.Fields["lv"]);
@@ -174,28 +160,36 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job2_TheBattleByCellClicksThroughTwoWavesAndTheBossOperationToTheResult()
+	public void Job2_TheBattleByCellClicksWithTheLeaderSkillAndAnAbilityThroughTwoWavesToTheResult()
 	{
 		using (GameWorld world = BootHost())
 		{
 			SetLeader(world);
 			QuestionController question = StartQuest(world);
-			Assert.Equal(600, HpController.GetNowHp());		// c1 with its weapon, 350, and the guest, 250
+			// The leader's skill (HP +20%) on the party's HP: c1 with its weapon, 350, and the guest, 250.
+			Assert.Equal(720, HpController.GetNowHp());
 			// Wave 1 (HP 300): the leader (str 100) and the guest (60) strike at the power memento's
 			// 150%; the monster's blow (atk 30) too.
 			Turn(world, question);
 			Assert.Equal(60f, GameResData.enemy[0].hp);
-			Assert.Equal(555, HpController.GetNowHp());
+			Assert.Equal(675, HpController.GetNowHp());
+			// Its filled panels charged the guest's ability (Fire, 3 panels).
+			Assert.True(GameResData.player[4].abilityData[0].isReady);
 			// The wave falls to the leader's blow; the boss of wave 2 (HP 600) comes.
 			Turn(world, question);
 			Assert.Equal(1, GameResData.enemy[0].kind);
 			Assert.Equal(600f, GameResData.enemy[0].hp);
 			Turn(world, question);
 			Assert.Equal(360f, GameResData.enemy[0].hp);
-			Assert.Equal(555, HpController.GetNowHp());
+			Assert.Equal(675, HpController.GetNowHp());
+			// The guest's place opens its window; its ability (int 50 x 100%) strikes the boss.
+			world.Host("click Chara4", "click UseButton");
+			world.FramesUntil(() => GameResData.enemy[0].hp == 310f);
+			Assert.False(GameResData.player[4].abilityData[0].isReady);
 			// Under half its HP, its operation strikes twice (2 x 40 x 150%).
 			Turn(world, question);
-			Assert.Equal(435, HpController.GetNowHp());
+			Assert.Equal(70f, GameResData.enemy[0].hp);
+			Assert.Equal(555, HpController.GetNowHp());
 			Turn(world, question);
 			Assert.Equal(0f, GameResData.enemy[0].hp);
 
