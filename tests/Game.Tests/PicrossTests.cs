@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Analize;
 using Analize.Single;
 using PrsEditor;
@@ -15,11 +16,15 @@ using Xunit;
 [Collection("engine")]
 public class PicrossTests : IDisposable
 {
-	// A board left unfinished must not send a later main menu back into it.
+	// The master tables as they were before the test (a download or a test's own rows).
+	readonly Dictionary<PropertyInfo, object> mMaster = typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static).Where(p => p.CanWrite).ToDictionary(p => p, p => p.GetValue(null));
+
+	// A board left unfinished must not send a later main menu back into it; the master is not left to the others.
 	public void Dispose()
 	{
 		if (PictResData.resumeData != null) { PictResData.resumeData.IsPlaying = false; }
 		MenuCommon.isOffline = false;
+		foreach (KeyValuePair<PropertyInfo, object> p in mMaster) { p.Key.SetValue(null, p.Value); }
 	}
 
 	// '#' filled, 'x' crossed, '.' unknown.
@@ -284,17 +289,14 @@ public class PicrossTests : IDisposable
 	[Fact]
 	public void BattleRowsSendTheirMembersOutInTheOrderTheyAreCompleted()
 	{
-		Dictionary<PropertyInfo, object> saved = new Dictionary<PropertyInfo, object>();
 		using (GameWorld world = new GameWorld())
 		{
 			try
 			{
 				// The quest menu's hand-over (as QuestTests sets it): members in slots 0 and 2, one monster.
-				foreach (PropertyInfo p in typeof(MasterData).GetProperties(BindingFlags.Public | BindingFlags.Static))
+				foreach (PropertyInfo p in mMaster.Keys)
 				{
-					if (!p.CanWrite || !p.PropertyType.IsGenericType) continue;
-					saved[p] = p.GetValue(null);
-					p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+					if (p.PropertyType.IsGenericType) { p.SetValue(null, Activator.CreateInstance(p.PropertyType)); }
 				}
 				MasterData.BattlePictlogicaData = null;
 				MasterData.PictNgQuestionData = null;
@@ -346,7 +348,6 @@ public class PicrossTests : IDisposable
 			}
 			finally
 			{
-				foreach (KeyValuePair<PropertyInfo, object> p in saved) p.Key.SetValue(null, p.Value);
 				foreach (GameResData.CharaStatus st in GameResData.player) st.Initialize();
 				GameResData.partyNum = 0;
 				GameResData.questBattleData = null;
@@ -425,17 +426,18 @@ public class PicrossTests : IDisposable
 	// title and the login bonus to the plate top. Replies given beside are written over the served ones.
 	static void Start(GameWorld world, params (string path, object reply)[] replies)
 	{
-		string from = Served();
-		foreach (string file in Directory.GetFiles(from, "*.json", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(world.Folder, "server", Path.GetRelativePath(from, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to, true);
-		}
+		QuestTests.Served(world);
 		foreach ((string path, object reply) r in replies) { world.Reply(r.path, r.reply); }
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		world.Host("frames 10", "click StartButton", "frames 10", "send NameInput OnInput Tester", "click NameOKButton", "frames 200", "send Menu_DailyBonus pushWindowOK", "frames 30", "click FooterButton0", "frames 60");
+	}
+
+	// A served reply as the test changes it.
+	static object ServedReply(GameWorld world, string path, Func<string, string> change)
+	{
+		QuestTests.Served(world);
+		return JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(change(File.ReadAllText(Path.Combine(world.Folder, "server", path + ".json"))));
 	}
 
 	// The single draw, then its plate's board from the list.
@@ -444,14 +446,6 @@ public class PicrossTests : IDisposable
 		Start(world, replies);
 		world.Host(SingleDraw);
 		world.Host("send PlateWindow OnOk", "frames 100", "click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem0", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100");
-	}
-
-	// The served replies' folder, data/server.
-	static string Served()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.sln"))) { dir = Path.GetDirectoryName(dir); }
-		return Path.Combine(dir, "data", "server");
 	}
 
 	// The board's cells as the host shows them, rows top down.
@@ -500,12 +494,11 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_TenDrawStopsAtEachNewMemoria()
+	public void Job4_TenDrawStopsAtEachNewMemoriaThenTheListOpensEachPlatesBoard()
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			string bonus = File.ReadAllText(Path.Combine(Served(), "login_bonus", "get.json"));
-			Start(world, ("login_bonus/get", JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(bonus.Replace("\"gil\":1000", "\"gil\":10000"))));
+			Start(world, ("login_bonus/get", ServedReply(world, "login_bonus/get", bonus => bonus.Replace("\"gil\":1000", "\"gil\":10000"))));
 			world.Host("click Plate Deposit", "frames 60", "send buttonTemplate(Clone)#2 selectButton", "frames 10", "click YesButton/Button1", "frames 300");
 			Assert.Equal("Hero", Label("CharaResult/textCharaName"));
 			world.Host("send CharaResult OnOk", "frames 300");
@@ -519,6 +512,11 @@ public class PicrossTests : IDisposable
 			world.Host("send MenuPlateController OnMemoriaOk", "frames 100");
 			Assert.Null(GameObject.Find("Enshutu_PlateChain"));
 			Assert.NotNull(GameObject.Find("Menu_NewPlate"));
+
+			// The list's second plate opens its own board, the 10x10 of plate 2.
+			world.Host("click FooterButton0", "frames 60", "click Plate Pictlogica", "frames 60", "click PictItem1", "frames 10", "click mMenuWindowDetailOK/YesButton/Button1", "frames 100");
+			Assert.Equal("2", Sent(world, "pictlogica/check").Fields["pid"]);
+			Assert.Equal(10, PictResData.prs.Width);
 		}
 	}
 
@@ -596,7 +594,7 @@ public class PicrossTests : IDisposable
 		{
 			StartOnBoard1(world);
 			// The roulette: the moogle stops where the touch finds it; its row and column are solved.
-			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "click TouchToStart", "frames 200");
+			world.Host("send PicrossMain OnRouletteBtnYes", "frames 40", "tap", "frames 200");
 			// The line hints of plate 1, as counted by hand from its file.
 			Assert.Equal(new[] { "1 1", "5", "5", "3", "1" }, Enumerable.Range(0, 5).Select(y => Label("HintH" + y)));
 			Assert.Equal(new[] { "2", "4", "4", "4", "2" }, Enumerable.Range(0, 5).Select(x => Label("HintV" + x)));
@@ -612,10 +610,24 @@ public class PicrossTests : IDisposable
 				}
 			}
 
-			world.Host("send PicrossMain OnPause", "send PicrossMain OnGiveup", "send PicrossMain OnGiveupOk", "frames 20", "click gobjGiveup", "frames 100");
+			world.Host("send PicrossMain OnPause", "send PicrossMain OnGiveup", "send PicrossMain OnGiveupOk", "frames 20", "tap", "frames 100");
 			Assert.Null(GameObject.Find("PicrossMain"));
 			Assert.NotNull(GameObject.Find("Menu_Pict_Check"));
 			Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
+		}
+	}
+
+	[Fact]
+	public void Job5_WithTheFeverRateAtAHundredAQuestsBoardsAreFeverBoards()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The fever rate (the eighth column of each m_battle_pictlogica row) at 100.
+			Start(world, ("master/data/2", ServedReply(world, "master/data/2", master => Regex.Replace(master, @"^\[(\d+(,\d+){6}),\d+,(\d+,\d+)\]", "[$1,100,$3]", RegexOptions.Multiline))));
+			QuestTests.SetLeader(world);
+			QuestTests.StartQuest(world);
+			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("5", Label("HintRow" + i)));
+			Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("5", Label("HintCol" + i)));
 		}
 	}
 
