@@ -297,6 +297,8 @@ public partial class QuestMain : MonoBehaviour {
             GameObject objResource = Resources.Load("Prefab/ChocoboItemUI") as GameObject;
             gobjChocoboItemUI = Instantiate(objResource);
             if (gobjChocoboItemUI.GetComponent<ChocoboUI>() == null) gobjChocoboItemUI.AddComponent<ChocoboUI>();
+            // The prefab's popup time of the starting items (their window closes when its tween ends).
+            ChocoboUI.Instance.defaultItemWindow.scaleAnimationTime = 0.2f;
             gobjChocoboItemUI.transform.localPosition = new Vector3(0, 0, 0);
             gobjChocoboItemUI.transform.localScale = Vector3.one;
             gobjChocoboItemUI.GetComponentInChildren<Camera>().depth = 9;
@@ -553,7 +555,7 @@ public partial class QuestMain : MonoBehaviour {
         QuestResData.chocoboUpdate = new bool[5][];
         for (int i = 0; i < 5; i++)
         {
-            QuestResData.chocoboUpdate[i] = new bool[9];
+            QuestResData.chocoboUpdate[i] = new bool[10];
             QuestResData.chocoboUpdate[i][0] = true;
 
             // Slot 0 of every player's saved debuffs is overwritten by the trap, replacing
