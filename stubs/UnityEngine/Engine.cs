@@ -300,7 +300,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					Type ft = f.FieldType;
+					Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 					if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)) l.Add(f);
 				}
 			}
@@ -308,7 +308,8 @@ namespace UnityEngine
 			return l;
 		}
 
-		// Gives null editor-wired fields blank placeholder objects under the script's object.
+		// Gives null editor-wired fields, and the null rows of wired arrays, blank placeholder objects
+		// under the script's object.
 		static void FillWiredFields(MonoBehaviour mb)
 		{
 			GameObject owner = mb.mGameObject;
@@ -316,27 +317,39 @@ namespace UnityEngine
 			foreach (FieldInfo f in WiredFields(mb.GetType()))
 			{
 				if (mb.mDestroyed) return;
-				if (!ReferenceEquals(f.GetValue(mb), null)) continue;
-				// A script of the object's parents (a part's panel, as the editor wires it) is that script.
-				Component parentScript = ParentScript(owner, f.FieldType);
-				if (parentScript != null) { f.SetValue(mb, parentScript); continue; }
-				// A placeholder's own scripts get objects and engine parts only, no scripts of their own.
-				if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)) continue;
-				GameObject go = new GameObject(f.Name, true);
-				go.isPlaceholder = true;
-				go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
-				go.mTransform.SetParent(owner.mTransform, false);
-				go.mIsAsset = false;
-				Register(go);
-				object value = go;
-				if (f.FieldType == typeof(Transform)) value = go.mTransform;
-				else if (f.FieldType != typeof(GameObject))
+				object value = f.GetValue(mb);
+				if (value is Array rows)
 				{
-					try { value = go.AddComponent(f.FieldType); }
-					catch (Exception ex) { Debug.LogException(ex); continue; }
+					for (int i = 0; i < rows.Length; i++)
+					{
+						if (ReferenceEquals(rows.GetValue(i), null)) rows.SetValue(Placeholder(owner, f.FieldType.GetElementType(), f.Name + i), i);
+					}
 				}
-				f.SetValue(mb, value);
+				else if (ReferenceEquals(value, null) && !f.FieldType.IsArray)
+				{
+					value = Placeholder(owner, f.FieldType, f.Name);
+					if (value != null) f.SetValue(mb, value);
+				}
 			}
+		}
+
+		static object Placeholder(GameObject owner, Type type, string name)
+		{
+			// A script of the object's parents (a part's panel, as the editor wires it) is that script.
+			Component parentScript = ParentScript(owner, type);
+			if (parentScript != null) return parentScript;
+			// A placeholder's own scripts get objects and engine parts only, no scripts of their own.
+			if (owner.mPlaceholderDepth == 2 && typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+			GameObject go = new GameObject(name, true);
+			go.isPlaceholder = true;
+			go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
+			go.mTransform.SetParent(owner.mTransform, false);
+			go.mIsAsset = false;
+			Register(go);
+			if (type == typeof(Transform)) return go.mTransform;
+			if (type == typeof(GameObject)) return go;
+			try { return go.AddComponent(type); }
+			catch (Exception ex) { Debug.LogException(ex); return null; }
 		}
 
 		static Component ParentScript(GameObject owner, Type type)
