@@ -22,7 +22,7 @@ public class Menu_ChocoboParty : BodyMenuBase
 	public static GameObject ChocoboEditObj;
 
 	public EasyMemberView[] memberView = new EasyMemberView[4];
-	GameObject nextButton;
+	public GameObject nextButton;
 
 	// The body scene of this screen has this class as its root.
 	static Menu_ChocoboParty()
@@ -33,22 +33,19 @@ public class Menu_ChocoboParty : BodyMenuBase
 	void Awake()
 	{
 		ChocoboEditObj = gameObject;
-		// The scene's four slots and its next button, each sending its press here.
-		for (int i = 0; i < memberView.Length; i++)
+		// The scene's buttons: each slot sends itself to selectMember, the next button selectNext.
+		foreach (EasyMemberView slot in memberView)
 		{
-			memberView[i] = makeButton("Member" + i, "selectMember").AddComponent<EasyMemberView>();
+			wire(slot.gameObject, "selectMember");
 		}
-		nextButton = makeButton("NextButton", "selectNext");
+		wire(nextButton, "selectNext");
 	}
 
-	GameObject makeButton(string name, string function)
+	void wire(GameObject button, string function)
 	{
-		GameObject obj = new GameObject(name);
-		obj.transform.parent = transform;
-		UIButtonMessage message = obj.AddComponent<UIButtonMessage>();
+		UIButtonMessage message = button.GetComponent<UIButtonMessage>();
 		message.target = gameObject;
 		message.functionName = function;
-		return obj;
 	}
 
 	public override GameObject Initialize()
@@ -70,10 +67,6 @@ public class Menu_ChocoboParty : BodyMenuBase
 	{
 		for (int i = 0; i < memberView.Length; i++)
 		{
-			if (memberView[i] == null)
-			{
-				continue;
-			}
 			MenuCommon.MemoriaSet memoria = null;
 			string id = ChocoboEdit.TempParty[i];
 			if (!string.IsNullOrEmpty(id) && MenuCommon.UserUnit.PossData.ContainsKey(id))
