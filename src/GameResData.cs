@@ -565,7 +565,7 @@ public class GameResData
 			id = string.Empty;
 			cid = 0;
 			jobId = 0;
-			masterId = 0;
+			masterId = -1;	// no memoria (the battle's checks read -1)
 			lv = 0;
 			kind = 0;
 			weaponType = 0;

@@ -36,6 +36,8 @@ public class MenuExaOpeningScript : MonoBehaviour {
     //--------------------------------------------------------------------
 
     void Awake() {
+        // The scene's object, as the quest's initialize finds it.
+        gameObject.name = "ExOpeningMain";
         Application.targetFrameRate = 60;
         gobjFadeObject.transform.localPosition = Vector3.zero;
         mFadeAlpha = 0;

@@ -1612,6 +1612,8 @@ public class Menu_ExaEntry : MonoBehaviour
     /// </summary>
     void entryBtnUpDate(int totalEp)
     {
+        // The cost the party's start asks to confirm.
+        Menu_ExaBattlia.useFriendPoint = totalEp;
         // eP is held in FriendPoint. A cost above it turns the label red and disables the button.
         if (totalEp > MenuCommon.UserPoint.FriendPoint)
         {

@@ -48,6 +48,8 @@ public class QuestInitialize : MonoBehaviour {
 	float mMultiStartCnt = 0;
 	void Awake()
 	{
+		// The scene's object, as the exa opening finds it.
+		gameObject.name = "Initialize";
 		mIsInitialize = true;
 
 		Application.targetFrameRate = 60;

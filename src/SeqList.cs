@@ -18,6 +18,7 @@ public class SeqList
 	public static readonly SeqList QuestClear		= new SeqList("QuestClear", "QuestClearMain");
 	public static readonly SeqList ChocoboResult	= new SeqList("ChocoboResult", "ChocoboResult");
 	public static readonly SeqList Exa_OP			= new SeqList("Exa_OP", "MenuExaOpeningScript");
+	public static readonly SeqList Exa_QuestMain	= new SeqList("QuestMain", "QuestInitialize");	// the battle the exa opening loads under itself
 	public static readonly SeqList Exa_Success		= new SeqList("Exa_Success", "MenuExaSuccessScene");
 	public static readonly SeqList Endless_OP		= new SeqList("Endless_OP", "QuestInitialize");
 	public static readonly SeqList Endless_End		= new SeqList("Endless_End", "Menu_EndlessEnd");

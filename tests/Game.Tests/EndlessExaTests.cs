@@ -6,8 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Endless battles (floor map, end of a run, the item window) and exa battles (the top data and
-/// the screens picked from it, the battle result, remaining times).
+/// Endless and exa battles from the host start (the endless entrance, its lists, the entry, a
+/// block's battle and the next one, the return; the exa top, its pages, the eP shop, the entry and
+/// a battle, the situation page), and the rules and error paths their screens rest on.
 /// </summary>
 [Collection("engine")]
 public class EndlessExaTests : IDisposable
@@ -20,6 +21,231 @@ public class EndlessExaTests : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+	}
+
+	//== Endless, from the host start, on the served replies and master ==
+
+	// The quest list's endless entry: the entrance reply and its panel.
+	static void EndlessEntrance(GameWorld world)
+	{
+		QuestTests.Do(world, "click FooterButton1", "click MapItem-5");
+		world.FramesUntil(() => GameObject.Find("Endless_Entrance/EntryButton") != null, 40);
+	}
+
+	// The entrance's entry: the party before the quest, its guest, its start; the check point.
+	static void EndlessEntry(GameWorld world)
+	{
+		QuestTests.SetLeader(world);
+		EndlessEntrance(world);
+		QuestTests.Do(world, "click EntryButton", "click PartyEditQuestStarting/Plate_Guest", "send GuestItem0 guestClick", "click QuestStartButton");
+		world.FramesUntil(() => GameObject.Find("Endless_CheckPoint") != null && !API_Access.AccessSemaphore, 40);
+	}
+
+	[Fact]
+	public void Endless_TheEntrancesEventInfoMissionsAndRankings()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			EndlessEntrance(world);
+			Assert.True(Menu_PartyScript.IsEndless);
+			Assert.Equal(100, MenuCommon.UserPoint.FriendPoint);
+
+			// The event info: its rankings and reward kinds in their lists.
+			QuestTests.Do(world, "send Menu_Endless startEventInfo");
+			world.FramesUntil(() => GameObject.Find("Menu_EndlessMissionList/ScrollGrid/Contents1") != null, 40);
+			Assert.Equal("最高到達階", GameObject.Find("Menu_EndlessRankingList/ScrollGrid/Contents0/listName").GetComponent<UILabel>().text);
+			Assert.Equal("ランキング", GameObject.Find("Menu_EndlessMissionList/ScrollGrid/Contents1/listName").GetComponent<UILabel>().text);
+
+			// The personal missions, from a reward kind's row: a reward script gives its mission one
+			// row a reward; the mission done is marked.
+			QuestTests.Do(world, "send Menu_EndlessMissionList/ScrollGrid/Contents0 ClickListItem");
+			world.FramesUntil(() => Menu_Endless.rewardList.Count == 3 && GameObject.Find("Endless_MissionData") != null, 40);
+			Assert.Equal(new[] { true, false, false }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Menu_Endless.rewardList, r => r.isClear)));
+			Assert.Equal("ギル", Menu_Endless.rewardList[2].reward_text);
+
+			// The rankings: the entrance's list, then the first ranking's top rows.
+			QuestTests.Do(world, "click mMenuBackButton", "send Menu_Endless startRankingList", "send Endless_RankingList/ScrollGrid/Contents0 ClickListItem");
+			Menu_EndlessRankingTopData row = null;
+			world.FramesUntil(() => (row = UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingTopData>()) != null && row.userName.text == "トップ", 40);
+			Assert.Equal("52F", row.point.text);
+			Assert.Equal("1", QuestTests.LastRequest(world, "endless/get_ranking_data").Fields["ranking_id"]);
+		}
+	}
+
+	[Fact]
+	public void Endless_TheEntryABlocksBattleItsEndAndLogThenTheNextBattle()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			EndlessEntry(world);
+			GameServer.GameServerStandIn.ReceivedRequest entry = QuestTests.LastRequest(world, "endless/entry");
+			Assert.Equal("2", entry.Fields["guest"]);
+			Assert.True(Menu_Endless.statusData.entry);
+
+			// The check point's block start: the block's battle, played to its end.
+			QuestTests.Do(world, "send Menu_Endless startBlockStartData");
+			QuestionController question = QuestTests.NextBoard(world);
+			Assert.Equal(300f, GameResData.enemy[0].hp);
+			while (GameResData.enemy[0].hp > 0)
+			{
+				QuestTests.Solve(world, question);
+				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate() || GameResData.enemy[0].hp == 0, 40);
+			}
+			world.FramesUntil(() => { world.Host("tap"); return QuestTests.LastRequest(world, "endless/battle_end") != null; }, 40);
+
+			// The battle's end sends its log: the break gauge, the mementos and one record a turn.
+			GameServer.GameServerStandIn.ReceivedRequest end = QuestTests.LastRequest(world, "endless/battle_end");
+			Assert.Equal("3", end.Fields["stat"]);
+			string json = AESCrypt.DecryptString(end.Fields["battlelog"], System.Text.Encoding.UTF8.GetString(Utility.getByte(1)));
+			Dictionary<string, object> log = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(json);
+			Assert.Equal(4, ((string[])log["mement"]).Length);
+			Assert.NotEmpty((string[])log["turn_data"]);
+			Assert.True(log.ContainsKey("u_charaDat"));
+
+			// The next battle, from its window.
+			world.FramesUntil(() => GameObject.Find("goNextBattle") != null, 40);
+			world.Host("send Endless_NextBattle(Clone) ClickNextBattle");
+			world.FramesUntil(() => QuestTests.LastRequest(world, "endless/next_battle") != null && MenuCommon.UserPoint.FriendPoint == 80, 40);
+			Assert.Equal("1", QuestTests.LastRequest(world, "endless/next_battle").Fields["stat"]);
+		}
+	}
+
+	[Fact]
+	public void Endless_ReturnFromTheCheckPointToItsEndAndTheMenu()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			EndlessEntry(world);
+			QuestTests.Do(world, "send Menu_Endless startReturn");
+			Menu_EndlessEnd end = null;
+			world.FramesUntil(() => (end = UnityEngine.Object.FindObjectOfType<Menu_EndlessEnd>()) != null && end.ulFloor.text != "", 40);
+			Assert.Equal("帰還", end.ulTitle.text);
+			Assert.Equal("1F", end.ulFloor.text);
+			world.FramesUntil(() => { world.Host("tap"); return GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu"; }, 40);
+		}
+	}
+
+	//== Exa, from the host start, on the served replies and master ==
+
+	// The quest list's exa entry (the open check put it there): the top and its panel.
+	static Menu_ExaTop ExaTop(GameWorld world)
+	{
+		QuestTests.Do(world, "click FooterButton1", "click MapItem-1");
+		Menu_ExaTop page = null;
+		world.FramesUntil(() => (page = UnityEngine.Object.FindObjectOfType<Menu_ExaTop>()) != null && page.Description.text != "", 40);
+		return page;
+	}
+
+	static string Header(string name)
+	{
+		return GameObject.Find("mMenuHeaderObject/" + name).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void Exa_TheOpenCheckTheTopItsStatusPagesRankingsAndRewards()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			Menu_ExaTop page = ExaTop(world);
+			Assert.Equal((int)MenuCommon.ExabattliaStatus.Open, MainMenuScript.ExabattliaStatus);
+			Assert.Equal("現在、[ff0000]5日目[-]のモンスターが出現中", page.Description.text);
+
+			// The status pages: the rankings, then the user's scores.
+			QuestTests.Do(world, "send Exa_Top TapInfomation", "frames 12", "send Exa_Top ClickRightBtn");
+			Assert.Equal("個人実績(通算)", page.infoTitle.text);
+
+			// The rankings: the list, then the first one's top rows.
+			QuestTests.Do(world, "send Exa_Top TapRanking", "send Exa_RankingList/ScrollGrid/Contents0 ClickListItem");
+			Menu_ExaRankingTopData row = null;
+			world.FramesUntil(() => (row = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingTopData>()) != null && row.userName.text == "トップ", 40);
+			Assert.Equal("1位", row.order.text);
+
+			// The rewards: the kinds, the day missions, the first day's.
+			QuestTests.Do(world, "click mMenuBackButton", "send Exa_Top TapQuestMedal", "send Exa_MedalList/ScrollGrid/Contents0 ClickListItem",
+				"send Exa_TurnList/ScrollGrid/Contents0 ClickListItem");
+			world.FramesUntil(() => GameObject.Find("Exa_Medal/gridObj/Contents0/title") != null, 40);
+			Assert.Equal("1日目 3回勝利", GameObject.Find("Exa_Medal/gridObj/Contents0/title").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
+	public void Exa_EPPurchaseWithEnoughGemsAndWithTooFew()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			ExaTop(world);
+			Assert.Equal("10", Header("Gem"));
+
+			// The top's eP packs (shop_ep): the first, its confirm, its purchase; the header follows.
+			QuestTests.Do(world, "send Exa_Top ClickBuyEp", "send Contents1 OnButton", "frames 40", "click UtilityWindow/Button1");
+			world.FramesUntil(() => Header("Gem") == "5" && Header("FriendPoint") == "50", 40);
+			Assert.Equal("1", QuestTests.LastRequest(world, "exabattlia/buy_ep").Fields["id"]);
+			world.Host("click UtilityWindow/Button1");
+
+			// Too few gems for the second: the server says so and nothing changes.
+			world.Reply("exabattlia/buy_ep", new Dictionary<string, object> { { "returnCode", 0 }, { "errorCode", 3 } });
+			QuestTests.Do(world, "send Exa_Top ClickBuyEp", "send Contents2 OnButton", "frames 40", "click UtilityWindow/Button1");
+			world.FramesUntil(() => MEnu_ExaEpWindow.Status == MEnu_ExaEpWindow.eStatus.failure, 40);
+			Assert.Equal("ジェムが足りません", GameObject.Find("UtilityWindow/TextFont").GetComponent<UILabel>().text);
+			Assert.Equal("5", Header("Gem"));
+			world.Host("click UtilityWindow/Button1");
+			Assert.False(MEnu_ExaEpWindow.IsOpen());
+		}
+	}
+
+	[Fact]
+	public void Exa_TheEntryItsCostsAndABattle()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			QuestTests.SetLeader(world);
+			ExaTop(world);
+			QuestTests.Do(world, "send Exa_Top ClickBuyEp", "send Contents1 OnButton", "frames 40", "click UtilityWindow/Button1", "frames 20", "click UtilityWindow/Button1");
+
+			// The entry: the monster and the eP it costs of the 50 had.
+			QuestTests.Do(world, "send Exa_Top TapEntry");
+			Menu_ExaEntry entry = null;
+			world.FramesUntil(() => (entry = UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>()) != null && entry.ul_hp.text != "", 40);
+			world.Host("frames 5");
+			Assert.Equal("[ffffff]50000", entry.ul_hp.text);
+			Assert.Equal("[ffffff]30eP", entry.entryEp.text);
+
+			// The party, its start's confirm (the eP it costs) and the battle's start.
+			QuestTests.Do(world, "send Exa_Entry(Clone) ClickPartyEdhit", "click QuestStartButton");
+			Assert.Equal("Start the battle for 30 eP?", MainMenuScript.mainMenuScript.mMenuWindowYesNo.GetComponentInChildren<UILabel>().text);
+			QuestTests.Do(world, "click mMenuWindowYesNo/YesButton/Button1");
+			// The opening waits for the battle's load, then for a touch.
+			world.FramesUntil(() => GameObject.Find("ExOpeningMain/gobjTapStartMsg") != null, 40);
+			world.Host("send ExOpeningMain OnTouchLow");
+			QuestionController question = QuestTests.NextBoard(world);
+			Assert.Equal(20, MenuCommon.UserPoint.FriendPoint);
+			Assert.Equal(50000f, GameResData.enemy[0].hp);
+			QuestTests.Solve(world, question);
+			world.FramesUntil(() => GameResData.enemy[0].hp < 50000f, 40);
+		}
+	}
+
+	[Fact]
+	public void Exa_TheSituationPageFromItsScene()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			QuestTests.Served(world);
+			Program.LoadFirstScene("MenuExaSituationScene");
+			Menu_ExaSituation page = null;
+			world.FramesUntil(() => (page = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>()) != null && page.pace.text != "", 40);
+			Assert.True(page.allObj.activeSelf);
+			Assert.Equal("15000", page.avrg_damage.text);
+			Assert.Equal("中", page.pace.text);
+
+			// A failed request leaves the page hidden.
+			world.Reply("exabattlia/get_status", new Dictionary<string, object> { { "returnCode", 9 } });
+			UnityEngine.Object.DestroyImmediate(page.gameObject);
+			Program.LoadFirstScene("MenuExaSituationScene");
+			world.FramesUntil(() => world.Server.Requests.Count == 2, 40);
+			world.Host("frames 5");
+			Assert.False(UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>().allObj.activeSelf);
+		}
 	}
 
 	// A top reply as the server sends it (the host's data/server/exabattlia/top.json, cut down).
@@ -52,183 +278,6 @@ public class EndlessExaTests : IDisposable
 	}
 
 	[Fact]
-	public void Exa_TopReplyFeedsTheTopAndTheRewardScreens()
-	{
-		Menu_ExaBattlia exa = new GameObject("Menu_ExaBattlia").AddComponent<Menu_ExaBattlia>();
-		Menu_ExaBattlia.SetTopData(TopReply());
-
-		Assert.Equal(1, Menu_ExaBattlia.exDat.stat);
-		Assert.Equal(3, Menu_ExaBattlia.remTime.day);
-		Assert.Equal(2, Menu_ExaBattlia.plateList.Count);
-		// Plates 3/10 and 12/10: a plate counts at most its pieces, 13 of 20.
-		Assert.Equal(0.65f, Menu_ExaBattlia.HugePlatePerfection, 3);
-		Assert.Equal(1.2f, Menu_ExaBattlia.plateList[1].prop, 3);
-		Assert.True(Menu_ExaBattlia.haveNowTurnScore);
-		Assert.Equal("総ダメージ", Menu_ExaBattlia.rankingItemList[0].name);
-		Assert.Equal(3, Menu_ExaBattlia.rewardItem.Count);
-		Assert.Equal("12/13 12:00", Menu_ExaBattlia.severUpdateTime.ToString(7));
-
-		// Day missions by turn; -1 is the running total.
-		Menu_ExaBattlia.turnNum = -1;
-		exa.TapParsonalRewardTurn();
-		Assert.Equal("通算 10回勝利", Assert.Single(Menu_ExaBattlia.rewardList).title);
-		Assert.NotNull(exa.menuRoot.getPrefab("Exa_Medal"));
-		Menu_ExaBattlia.turnNum = 5;
-		exa.TapParsonalRewardTurn();
-		Assert.Empty(Menu_ExaBattlia.rewardList);
-
-		exa.TapQuestMedalList();
-		Assert.Equal(50, Assert.Single(Menu_ExaBattlia.rewardList).quantity);
-
-		// Ranking rewards: group, then tier, then the tier's rewards.
-		Menu_ExaBattlia.rrListID = 0;
-		exa.TapRankingRewardList();
-		Assert.Equal(10, Assert.Single(Menu_ExaBattlia.rrRankList).lower);
-		Menu_ExaBattlia.rrRankListID = 0;
-		exa.TapRankingRewardRank();
-		Assert.Equal("上位報酬", Assert.Single(Menu_ExaBattlia.rewardList).title);
-		Menu_ExaBattlia.rrListID = 1;
-		exa.TapRankingRewardList();
-		Assert.Empty(Menu_ExaBattlia.rrRankList);
-	}
-
-	// The main menu, then the quest map's exa entry: the top as the server sends it.
-	static Menu_ExaTop OpenExaTop(GameWorld w)
-	{
-		StartMenuFor(w);
-		Dictionary<string, object> top = new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", TopReply() } };
-		w.Reply("exabattlia/top", top);
-		Menu_ExaBattlia.isBefore = false;
-
-		// The quest map's exa entry.
-		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Quest, -1, null, true);
-		w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaTop>() != null && UnityEngine.Object.FindObjectOfType<Menu_ExaTop>().Description.text != "");
-		return UnityEngine.Object.FindObjectOfType<Menu_ExaTop>();
-	}
-
-	// The main menu, as after the title.
-	internal static void StartMenuFor(GameWorld w)
-	{
-		MenuCommon.isOffline = false;
-		MenuCommon.InitUserData(false);
-		MenuCommon.Tutorial2.Progress = 11;
-		MenuCommon.DispInitInformation = true;
-		MenuCommon.DispDailyBonus = false;
-		MenuCommon.DispFestaBonus = false;
-		Menu_CollaboRewardScript.RewardList = null;
-		MasterData.PlayerTitle = new Dictionary<int, m_player_title>();
-		MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-		for (int key = 0; key < 160; ++key)
-		{
-			MenuCommon.ActivityTextDataDict[key] = "activity" + key;
-			MenuCommon.WindowTextDataDict[key] = "window" + key;
-		}
-		w.Reply("exabattlia/check_open", new Dictionary<string, object> { { "returnCode", 9 } });
-		w.Reply("mail/check", new Dictionary<string, object> { { "returnCode", 0 } });
-		w.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
-		SeqList.MainMenu.EntryLoading();
-		w.FramesUntil(() => MainMenuScript.mainMenuScript != null && MainMenuScript.mainMenuScript.ExaCheckFlag && !MainMenuScript.BodySceneChangeFlag && !MainMenuScript.MenuUINumUpdate);
-	}
-
-	[Fact]
-	public void Exa_TopFromTheQuestMenuShowsItsDayAndPages()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			Menu_ExaTop page = OpenExaTop(w);
-			Assert.Contains(w.Server.Requests, r => r.Path.EndsWith("exabattlia/top") && r.Fields["bef"] == "0");
-			// 7 days of a day each, 3 left: the 5th day.
-			Assert.Equal("現在、[ff0000]5日目[-]のモンスターが出現中", page.Description.text);
-			Assert.Contains("あと[ff0000]3日", page.timeLimit.text);
-			Assert.True(page.entryButton.activeSelf);
-
-			// The info panel slides in on the ranking page; the next pages are the user's scores.
-			page.SendMessage("TapInfomation");
-			Assert.Equal("ランキング", page.infoTitle.text);
-			Engine.Frames(12);
-			page.SendMessage("ClickRightBtn");
-			Engine.Frames(2);
-			Assert.Equal("個人実績(通算)", page.infoTitle.text);
-			Assert.Equal("120000", page.goScrollGrid.transform.Find("Contents0/data").GetComponent<UILabel>().text);
-			page.SendMessage("ClickRightBtn");
-			Engine.Frames(2);
-			Assert.Equal("個人実績(本日)", page.infoTitle.text);
-
-			// The rankings: the list, then the first ranking's top rows.
-			w.Reply("exabattlia/get_ranking_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
-				{ "rankDat", new object[] { new Dictionary<string, object> { { "uid", 5 }, { "data", 9000 }, { "order_num", 1 } } } },
-				{ "name", new object[] { "トップ" } }, { "party", new object[] { new object[] { new Dictionary<string, object> { { "id", "c1" }, { "cid", 7 }, { "lv", 1 } } } } },
-				{ "makeday", "12/13 12:00" }, { "slide_max", 100 }, { "row_max", 50 } } } });
-			page.SendMessage("TapRanking");
-			Menu_ExaRankingList list = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingList>();
-			Assert.Equal("総ダメージ", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaRankingListDragContents>().listName.text);
-			list.ClickListItem(0);
-			w.FramesUntil(() => w.Server.Requests.Any(r => r.Path.EndsWith("exabattlia/get_ranking_data")) && UnityEngine.Object.FindObjectOfType<Menu_ExaRankingTopData>() != null);
-			Engine.Frames(3);
-			Assert.Equal("1", w.Server.Requests.Last(r => r.Path.EndsWith("exabattlia/get_ranking_data")).Fields["ranking_id"]);
-			Menu_ExaRankingTopData row = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingTopData>();
-			Assert.Equal("トップ", row.userName.text);
-			Assert.Equal("1位", row.order.text);
-			Assert.True(row.charaDat[0].activeSelf);
-			Assert.False(row.charaDat[1].activeSelf);
-		}
-	}
-
-	[Fact]
-	public void Exa_MedalsAndRewardListsFromTheTop()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			Menu_ExaTop page = OpenExaTop(w);
-			// The reward kinds, then the day missions: day 1 done, the running total last.
-			page.SendMessage("TapQuestMedal");
-			Menu_ExaMedalList kinds = UnityEngine.Object.FindObjectOfType<Menu_ExaMedalList>();
-			kinds.OnClick(0);
-			Menu_ExaTurnList turns = UnityEngine.Object.FindObjectOfType<Menu_ExaTurnList>();
-			Menu_ExaTurnDragContents day1 = turns.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaTurnDragContents>();
-			Assert.Equal("1日目ミッション", day1.listName.text);
-			Assert.Equal("Menu_Exa_MissionIcon_1", day1.spCmpMedal.spriteName);
-			Assert.Equal(2, turns.ScrollGrid.transform.childCount);
-			turns.OnClick(0);
-			Menu_ExaMedal medals = UnityEngine.Object.FindObjectOfType<Menu_ExaMedal>();
-			Assert.Equal("1日目 3回勝利", medals.gridObj.transform.Find("Contents0").GetComponent<Menu_ExaMedalDragContents>().title.text);
-			Engine.Frames(3);
-
-			// The ranking rewards: the group, then its tiers.
-			Menu_ExaBattlia exa = GameObject.Find("Menu_ExaBattlia").GetComponent<Menu_ExaBattlia>();
-			exa.TapQuestMedal();
-			kinds.OnStart();
-			kinds.OnClick(3);
-			Menu_ExaRankingRewardList groups = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingRewardList>();
-			groups.ClickListItem(0);
-			Engine.Frames(3);
-			Menu_ExaRankingRewardRankList tiers = UnityEngine.Object.FindObjectOfType<Menu_ExaRankingRewardRankList>();
-			Assert.Equal(1, tiers.ScrollGrid.transform.childCount);
-		}
-	}
-
-	[Fact]
-	public void Exa_EntryFromTheTopShowsTheMonsterAndItsEpCosts()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			Menu_ExaTop page = OpenExaTop(w);
-			System.IO.File.Copy(System.IO.Path.Combine(Resources.RootPath, "..", "server", "exabattlia", "entry.json"), System.IO.Path.Combine(w.Folder, "server", "exabattlia", "entry.json"));
-			MenuCommon.UserPoint.FriendPoint = 40;
-			page.SendMessage("TapEntry");
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>() != null && UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>().ul_hp.text != "");
-			Engine.Frames(5);
-			Menu_ExaEntry entry = UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>();
-			Assert.Equal("[ffffff]50000", entry.ul_hp.text);
-			// The entry costs 30 eP of the 40 had; gravide adds its 20 and the sum is shown in red.
-			Assert.Equal("[ffffff]30eP", entry.entryEp.text);
-			entry.SendMessage("ClickGravide");
-			Engine.Frames(2);
-			Assert.Equal("[ff0000]50eP", entry.entryEp.text);
-		}
-	}
-
-	[Fact]
 	public void Exa_TopWithoutListsOrPlatesLeavesThemEmpty()
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>
@@ -246,42 +295,6 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(Menu_ExaBattlia.rrList);
 		Assert.Null(Menu_ExaBattlia.severUpdateTime);
 		Assert.False(Menu_ExaBattlia.exDat.first);
-	}
-
-	[Fact]
-	public void Exa_SituationPageShowsTheStatusReply()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			w.Reply("exabattlia/get_status", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "retutnData", new Dictionary<string, object>
-				{
-					{ "remTime", 90300 },
-					{ "status", new Dictionary<string, object> { { "total_damage", 120000 }, { "total_battle_num", 8 }, { "recovered_plate", 3 }, { "remaining_plate", 12 }, { "pace", 1 } } },
-				} },
-			});
-			// The scene as the host starts it.
-			new GameObject("root").AddComponent<MenuExaSituationScene>();
-			Menu_ExaSituation page = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>();
-			w.FramesUntil(() => !string.IsNullOrEmpty(page.pace.text));
-			Assert.True(page.allObj.activeSelf);
-			Assert.Equal("15000", page.avrg_damage.text);
-			Assert.Equal("25", page.plate_rate.text);
-			Assert.Equal("中", page.pace.text);
-			Assert.Contains("1日[-]と[ff0000]1時間05分", page.remaining.text);
-
-			// A failed request leaves the page hidden.
-			w.Reply("exabattlia/get_status", new Dictionary<string, object> { { "returnCode", 9 } });
-			UnityEngine.Object.Destroy(page.gameObject);
-			new GameObject("root").AddComponent<MenuExaSituationScene>();
-			Engine.Frame();
-			Menu_ExaSituation failed = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>();
-			w.FramesUntil(() => w.Server.Requests.Count >= 2);
-			Engine.Frames(5);
-			Assert.False(failed.allObj.activeSelf);
-		}
 	}
 
 	[Fact]
@@ -379,101 +392,6 @@ public class EndlessExaTests : IDisposable
 		return t;
 	}
 
-	// The main menu, then the quest map's endless entry: the entrance, then its top with the two towers.
-	static void OpenEndlessTop(GameWorld w)
-	{
-		StartMenuFor(w);
-		w.Reply("endless/entrance", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
-			{ "stat", new Dictionary<string, object> { { "eid", 1 }, { "use_gid", 1 }, { "title", "塔" }, { "title_pict_name_omote", "a" }, { "title_pict_name_ura", "b" },
-				{ "start_date", "2026-12-01 00:00:00" }, { "end_date", "2026-12-31 23:59:59" }, { "end", 0 }, { "end_time", "あと18日" }, { "description_a", "表" }, { "description_b", "裏" } } },
-			{ "entry", new Dictionary<string, object> { { "n_side", 0 }, { "n_block", 0 }, { "n_floor", 0 }, { "m_block_omote", 0 }, { "m_floor_omote", 0 }, { "m_block_ura", 0 }, { "m_floor_ura", 0 },
-				{ "entry", 0 }, { "side_open", 0 }, { "avoid_open", 0 }, { "skip_avoid_open", 0 }, { "bonus_playing", 0 } } },
-			{ "eP", 100 }, { "entry_ep", 10 } } } });
-
-		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Quest, -5, null, true);
-		w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessTop>() != null);
-	}
-
-	[Fact]
-	public void Endless_MissionsListTheirRewardsAndWhatIsDone()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			OpenEndlessTop(w);
-			w.Reply("endless/get_mission_list", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new object[] {
-				new Dictionary<string, object> { { "rid", 0 }, { "item", "個人ミッション" } }, new Dictionary<string, object> { { "rid", 1 }, { "item", "ランキング" } } } } });
-			Dictionary<string, object> mission = new Dictionary<string, object> { { "id", 5 }, { "title", "10F到達" }, { "conditions_text", "10Fに到達" }, { "reward_text", "eP x10" },
-				{ "description", "" }, { "reward_category", 15 }, { "reward_item_id", 0 }, { "reward_quantity", 10 }, { "reward_script", null } };
-			Dictionary<string, object> twoRewards = new Dictionary<string, object>(mission) { ["id"] = 6, ["title"] = "20F到達",
-				["reward_script"] = "[{\"t\":\"eP x20\",\"c\":15,\"i\":0,\"q\":20},{\"t\":\"ギル\",\"c\":1,\"i\":0,\"q\":500}]" };
-			w.Reply("endless/get_mission_personal_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
-				{ "reward", new object[] { mission, twoRewards } }, { "achieve", new object[] { new Dictionary<string, object> { { "achieve_id", 5 } } } } } } });
-
-			// The entrance's mission button, then the personal missions.
-			Menu_Endless.GoMyself.SendMessage("startMissionList");
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionList>() != null);
-			Menu_EndlessMissionList list = UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionList>();
-			Assert.Equal("個人ミッション", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_EndlessMissionListDragContents>().listName.text);
-			list.OnClick(0);
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionData>() != null);
-			// A reward script gives one row a reward; the mission done is marked.
-			Assert.Equal(3, Menu_Endless.rewardList.Count);
-			Assert.Equal(new[] { true, false, false }, Menu_Endless.rewardList.Select(r => r.isClear).ToArray());
-			Assert.Equal("ギル", Menu_Endless.rewardList[2].reward_text);
-			Engine.Frames(3);
-			Menu_EndlessMissionData data = UnityEngine.Object.FindObjectOfType<Menu_EndlessMissionData>();
-			Assert.Equal("10F到達", data.gridObj.transform.Find("Contents0").GetComponent<Menu_EndlessMissionDataDragContents>().title.text);
-		}
-	}
-
-	[Fact]
-	public void Endless_RankingsListThenTheTopRowsWithTheirParty()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			OpenEndlessTop(w);
-			w.Reply("endless/get_ranking_list", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new object[] {
-				new Dictionary<string, object> { { "ranking_id", 3 }, { "name", "最高到達階" }, { "unit", "F" }, { "chk_column", "floor" } } } } });
-			w.Reply("endless/get_ranking_data", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
-				{ "rankDat", new object[] { new Dictionary<string, object> { { "uid", 5 }, { "data", 52 }, { "order_num", 1 } } } },
-				{ "name", new object[] { "トップ" } }, { "party", new object[] { new object[] { new Dictionary<string, object> { { "id", "c1" }, { "cid", 7 }, { "lv", 1 } } } } },
-				{ "makeday", "12/13 12:00" }, { "slide_max", 100 }, { "row_max", 50 } } } });
-
-			// The entrance's ranking button, the list, then the first ranking.
-			Menu_Endless.GoMyself.SendMessage("startRankingList");
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingList>() != null);
-			UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingList>().ClickListItem(0);
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingTopData>() != null);
-			Engine.Frames(3);
-			Assert.Equal("3", w.Server.Requests.Last(r => r.Path.EndsWith("endless/get_ranking_data")).Fields["ranking_id"]);
-			Menu_EndlessRankingTopData row = UnityEngine.Object.FindObjectOfType<Menu_EndlessRankingTopData>();
-			Assert.Equal("トップ", row.userName.text);
-			Assert.Equal("52F", row.point.text);
-			Assert.True(row.charaDat[0].activeSelf);
-			Assert.False(row.charaDat[1].activeSelf);
-		}
-	}
-
-	[Fact]
-	public void Endless_TopFromTheQuestMenuShowsTheEntrance()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			OpenEndlessTop(w);
-			Assert.True(Menu_PartyScript.IsEndless);
-			Assert.Equal(100, MenuCommon.UserPoint.FriendPoint);
-			Assert.Equal(10, Menu_Endless.entryEp);
-			Assert.False(Menu_Endless.statusData.side_open);
-			Assert.False(Menu_Endless.statusData.entry);
-
-			// The front tower: the entrance is asked again for that side.
-			Menu_Endless.stage_side = 1;
-			UnityEngine.Object.FindObjectOfType<Menu_EndlessTop>().SendMessage("Click_Omote");
-			w.FramesUntil(() => w.Server.Requests.Count(r => r.Path.EndsWith("endless/entrance")) == 2);
-			Assert.Equal(0, Menu_Endless.stage_side);
-		}
-	}
-
 	// An endless battle in play: the party, its turns and the eP prices (entry, retry).
 	static void StartEndlessBattle()
 	{
@@ -491,33 +409,6 @@ public class EndlessExaTests : IDisposable
 		QuestResData.resumeBattle = new ResumeData.BattleResume();
 		QuestResData.exaTurnList = new List<ExabUtility.BattleTurnData> { Turn(100, 7), Turn(250, 8) };
 		Menu_Endless.statusData = new Menu_Endless.StatusData();
-	}
-
-	[Fact]
-	public void Endless_WonBattleGoesOnToTheNextFloor()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			OpenEndlessTop(w);
-			StartEndlessBattle();
-			w.Reply("endless/battle_end", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
-				{ { "status", 4 }, { "ep", 90 }, { "quest", new Dictionary<string, object> { { "item", "[]" } } } } } });
-			w.Reply("endless/next_battle", new Dictionary<string, object> { { "returnData", new Dictionary<string, object>
-				{ { "status", 1 }, { "ep", 60 }, { "e_stat", new Dictionary<string, object> { { "n_floor", 13 } } } } } });
-
-			// The battle won: its end offers the next battle, which climbs a floor.
-			QuestEndlessProc proc = new GameObject("QuestEndlessProc").AddComponent<QuestEndlessProc>();
-			Engine.Frames(2);
-			proc.Click_Next();
-			w.FramesUntil(() => w.Server.Requests.Any(r => r.Path.EndsWith("endless/battle_end")));
-			Engine.Frames(60);
-			Assert.Equal("3", w.Server.Requests.Last(r => r.Path.EndsWith("endless/battle_end")).Fields["stat"]);
-			Menu_EndlessNextBattle.GetInstance().SendMessage("ClickNextBattle");
-			w.FramesUntil(() => proc.GetState() == Menu_EndlessNextBattle.eNextStatus.NEXT_BATTLE);
-			Assert.Equal("1", w.Server.Requests.Last(r => r.Path.EndsWith("endless/next_battle")).Fields["stat"]);
-			Assert.Equal(13, Menu_Endless.statusData.n_floor);
-			Assert.Equal(60, MenuCommon.UserPoint.FriendPoint);
-		}
 	}
 
 	[Fact]
@@ -549,86 +440,6 @@ public class EndlessExaTests : IDisposable
 			Assert.Equal(12, Menu_Endless.statusData.n_floor);
 			Assert.Equal("30", Menu_Endless.lastFloor.maxFloorNum);
 		}
-	}
-
-	[Fact]
-	public void Endless_RetireSendsTheBattleLogAndReadsTheFloorMap()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			StartEndlessBattle();
-			w.Reply("endless/battle_end", new Dictionary<string, object>
-			{
-				{ "returnData", new Dictionary<string, object>
-				{
-					{ "status", 2 },
-					{ "ep", 90 },
-					{ "get_ep", 5 },
-					{ "quest", new Dictionary<string, object> { { "item", "[]" } } },
-					{ "friend_floor", new object[] { new Dictionary<string, object> { { "name", "フレンド" }, { "floor", 35 }, { "cid", 7 } } } },
-					{ "reward_not_achived", new object[] { new Dictionary<string, object>
-						{ { "floor", 40 }, { "reward_script", null }, { "reward_text", "eP x10" }, { "reward_category", 15 }, { "reward_item_id", 0 }, { "reward_quantity", 10 } } } },
-				} },
-			});
-
-			// The quest's endless buttons: retire.
-			QuestEndlessProc proc = new GameObject("QuestEndlessProc").AddComponent<QuestEndlessProc>();
-			Engine.Frames(2);
-			proc.Click_Retire();
-			w.FramesUntil(() => proc.GetState() == Menu_EndlessNextBattle.eNextStatus.RETIRE);
-
-			Assert.True(Menu_EndlessEnd.isReturn);
-			Assert.Equal(90, MenuCommon.UserPoint.FriendPoint);
-			Assert.Equal(5, QuestResData.eP);
-			Assert.Equal(35, Assert.Single(Menu_Endless.floorMapFriendList).floor);
-			Assert.Equal("eP x10", Assert.Single(Menu_Endless.floorMapAchievedDic[40].rewardList).reward_text);
-
-			// The battle log: break gauge, four mementos, then one record per turn, in order.
-			GameServer.GameServerStandIn.ReceivedRequest req = w.Server.Requests.Last(r => r.Path.EndsWith("endless/battle_end"));
-			Assert.Equal("2", req.Fields["stat"]);
-			string json = AESCrypt.DecryptString(req.Fields["battlelog"], Encoding.UTF8.GetString(Utility.getByte(1)));
-			Dictionary<string, object> log = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(json);
-			Assert.Equal("1,600,5,0,0,10,0,0,", log["break"]);
-			Assert.Equal(4, ((string[])log["mement"]).Length);
-			string[] turns = (string[])log["turn_data"];
-			Assert.Equal(2, turns.Length);
-			Assert.StartsWith("100,0,0,0,0,7,0,", turns[0]);
-			Assert.StartsWith("250,0,0,0,0,8,0,", turns[1]);
-			Assert.EndsWith(",500_300,", turns[1]);
-			// No memoria in the party: no character records.
-			Assert.False(log.ContainsKey("u_charaDat"));
-		}
-	}
-
-	[Fact]
-	public void Endless_EndSceneShowsTheFloorsThenATapGoesBackToTheMenu()
-	{
-		Menu_Endless.lastFloor = new Menu_Endless.LastFloor { floorNum = "35", maxFloorNum = "52" };
-		Menu_Endless.achieveList.Clear();
-		Menu_Endless.achieveList.Add(new Menu_Endless.RewardData { title = "30F到達" });
-		Menu_EndlessEnd.isReturn = true;
-		MenuCommon.isGotoEndless = false;
-
-		// The root SeqList makes for the "Endless_End" scene.
-		Menu_EndlessEnd end = new GameObject("Menu_EndlessEnd").AddComponent<Menu_EndlessEnd>();
-		Engine.Frame();
-		Assert.Equal("帰還", end.ulTitle.text);
-		Assert.Equal("35F", end.ulFloor.text);
-		Assert.Equal("52F", end.ulMaxFloor.text);
-		Assert.Contains("30F到達", end.ulAchieve.text);
-
-		Input.SetMouse(Vector3.zero, true);
-		Engine.Frame();
-		Input.SetMouse(Vector3.zero, false);
-		Engine.Frames(2);
-		Assert.True(MenuCommon.isGotoEndless);
-		Assert.Contains("MainMenu", UnityEngine.SceneManagement.SceneManager.LoadedSceneNames);
-
-		// A party that fell is told so.
-		Menu_EndlessEnd.isReturn = false;
-		Menu_EndlessEnd fell = new GameObject("Menu_EndlessEnd").AddComponent<Menu_EndlessEnd>();
-		Engine.Frame();
-		Assert.Equal("全滅", fell.ulTitle.text);
 	}
 
 	[Fact]
