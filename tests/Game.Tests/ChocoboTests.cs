@@ -32,12 +32,13 @@ public class ChocoboTests
 		return map;
 	}
 
-	// One step on the pad (pressed for a frame, then released).
+	// One step on the pad (pressed for a frame, then released), with time for what the step starts.
 	static void Step(GameWorld world, string move, int count = 1)
 	{
 		for (int i = 0; i < count; i++)
 		{
-			world.Host("send mapPad " + move, "frames 1", "send mapPad BtnRelease", "frames 40");
+			world.FramesUntil(() => !API_Access.AccessSemaphore, 40);
+			world.Host("send mapPad " + move, "frames 1", "send mapPad BtnRelease", "frames 60");
 		}
 	}
 
@@ -99,15 +100,15 @@ public class ChocoboTests
 	}
 
 	[Fact]
-	public void Job_ABattleOnTheMapWonThenTheExitAndItsResult()
+	public void Job_ABattleOnTheMapWonThenTheStairsTheExitAndItsResult()
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{
 			Entrance(world);
 			ChocoboMap map = EnterFloor(world);
-			// Walking into the enemy starts its battle.
-			Step(world, "MoveD", 4);
+			// The README's route: past the alarm, the trap and the item, into the enemy's battle.
 			Step(world, "MoveR", 4);
+			Step(world, "MoveD", 4);
 			world.FramesUntil(() => Count(world, "chocobo/battle_start") == 1, 40);
 			Assert.Equal(44, GameResData.chocoboData.bid);
 			QuestionController question = QuestTests.NextBoard(world);
@@ -121,9 +122,21 @@ public class ChocoboTests
 			Assert.Equal("0", QuestTests.LastRequest(world, "chocobo/battle_end").Fields["stat"]);
 			Assert.Null(map.GetMapEnemy(6, 6));
 
+			// The stairs, once confirmed, start the next floor: the served floor as floor 2.
+			Dictionary<string, object> next = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(System.IO.File.ReadAllText(System.IO.Path.Combine(world.Folder, "server", "chocobo", "floor_start.json")));
+			Dictionary<string, object> floor = (Dictionary<string, object>)next["map_data"];
+			((Dictionary<string, object>)floor["u_map"])["floor"] = 2;
+			floor["disp_floor"] = 2;
+			world.Reply("chocobo/floor_start", next);
+			Step(world, "MoveD", 2);
+			Step(world, "MoveR");
+			world.FramesUntil(() => GameObject.Find("UtilityWindow/Button1") != null, 40);
+			world.Host("click UtilityWindow/Button1");
+			world.FramesUntil(() => Count(world, "chocobo/floor_start") == 2 && map.NowFloor() == 2 && ChocoboMiniMap.btnEnable, 40);
+			Assert.Equal("1", QuestTests.LastRequest(world, "chocobo/floor_start").Fields["is_next"]);
+
 			// The exit, once confirmed, ends the run on its result; its pages lead back to the menu.
-			Step(world, "MoveL", 3);
-			Step(world, "MoveD");
+			Step(world, "MoveD", 5);
 			world.FramesUntil(() => GameObject.Find("UtilityWindow/Button1") != null, 40);
 			world.Host("click UtilityWindow/Button1");
 			ChocoboResult result = null;
