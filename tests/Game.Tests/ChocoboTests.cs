@@ -17,7 +17,7 @@ public class ChocoboTests
 	// list, the next button to the main panel.
 	static void Entrance(GameWorld world)
 	{
-		QuestTests.Do(world, "click FooterButton1", "click MapItem-8", "send entranceStart selectChocoboPartyEdit",
+		QuestTests.Do(world, "click FooterButton1", "click mQuestTabObject/Normal", "click MapItem-8", "send entranceStart selectChocoboPartyEdit",
 			"click memberView0", "click CatalogItem0");
 	}
 
@@ -156,11 +156,11 @@ public class ChocoboTests
 			Dictionary<string, object> top = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(System.IO.File.ReadAllText(System.IO.Path.Combine(world.Folder, "server", "chocobo", "top.json")));
 			top["is_playing"] = 1;
 			world.Reply("chocobo/top", top);
-			QuestTests.Do(world, "click FooterButton1", "click MapItem-8", "click mMenuWindowYesNo/NoButton/Button2", "click mMenuWindowYesNo/YesButton/Button1");
+			QuestTests.Do(world, "click FooterButton1", "click mQuestTabObject/Normal", "click MapItem-8", "click mMenuWindowYesNo/NoButton/Button2", "click mMenuWindowYesNo/YesButton/Button1");
 			world.FramesUntil(() => Count(world, "chocobo/cancel") == 1 && ChocoboEntrance.chocoboEntrance.entranceStart.gameObject.activeSelf, 40);
 
 			// Back in: yes goes on with the run, whose floor the server keeps (no party is sent).
-			QuestTests.Do(world, "click FooterButton1", "click MapItem-8", "click mMenuWindowYesNo/YesButton/Button1");
+			QuestTests.Do(world, "click FooterButton1", "click mQuestTabObject/Normal", "click MapItem-8", "click mMenuWindowYesNo/YesButton/Button1");
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"), 40);
 			GameServer.GameServerStandIn.ReceivedRequest start = QuestTests.LastRequest(world, "chocobo/floor_start");
 			Assert.Equal("0", start.Fields["is_next"]);

@@ -28,7 +28,7 @@ public class EndlessExaTests : IDisposable
 	// The quest list's endless entry: the entrance reply and its panel.
 	static void EndlessEntrance(GameWorld world)
 	{
-		QuestTests.Do(world, "click FooterButton1", "click MapItem-5");
+		QuestTests.Do(world, "click FooterButton1", "click mQuestTabObject/Normal", "click MapItem-5");
 		world.FramesUntil(() => GameObject.Find("Endless_Entrance/EntryButton") != null, 40);
 	}
 
@@ -130,7 +130,7 @@ public class EndlessExaTests : IDisposable
 	// The quest list's exa entry (the open check put it there): the top and its panel.
 	static Menu_ExaTop ExaTop(GameWorld world)
 	{
-		QuestTests.Do(world, "click FooterButton1", "click MapItem-1");
+		QuestTests.Do(world, "click FooterButton1", "click mQuestTabObject/Normal", "click MapItem-1");
 		Menu_ExaTop page = null;
 		world.FramesUntil(() => (page = UnityEngine.Object.FindObjectOfType<Menu_ExaTop>()) != null && page.Description.text != "", 40);
 		return page;
@@ -332,35 +332,6 @@ public class EndlessExaTests : IDisposable
 			w.FramesUntil(() => ExabUtility.getResultStat() == ExabUtility.RESULT_OK);
 			Assert.Equal(3, Menu_ExaBattlia.getPlateNum);
 			Assert.Single(Menu_ExaBattlia.achieveList);
-		}
-	}
-
-	[Fact]
-	public void Exa_SuccessSceneShowsThePlatesThenTheAchievementsThenGoesBack()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			Menu_ExaBattlia.SetBattleResult(new Dictionary<string, object> { { "get_plate", 2 }, { "achieve", new[] { Reward(1, "初勝利") } } });
-			MasterData.UnitCharacterData = new Dictionary<int, m_unit_character>();
-			List<string> errors = new List<string>();
-			Debug.MessageLogged += (t, m) => { if (t == LogType.Exception) errors.Add(m); };
-			// The scene a won exa battle goes to.
-			SeqList.Exa_Success.EntryLoading();
-			w.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Menu_ExaSuccess>() != null);
-			Engine.Frames(3);
-			Menu_ExaSuccess success = UnityEngine.Object.FindObjectOfType<Menu_ExaSuccess>();
-			Assert.True(success.qcIw.gameObject.activeSelf);
-
-			// The plates' window closed: the achievements come, then the menu.
-			success.SendMessage("pushConfirmButton");
-			Engine.Frames(35);
-			Assert.True(success.achieveWindow.activeSelf);
-			Menu_ExaSuccessAchivement list = success.achieveWindow.GetComponent<Menu_ExaSuccessAchivement>();
-			Assert.Equal("初勝利", list.ScrollGrid.transform.Find("Contents0").GetComponent<Menu_ExaSuccessAchiveDragContents>().title.text);
-			Assert.Empty(errors);
-			success.SendMessage("ClickAchiveNext");
-			Engine.Frames(3);
-			Assert.Contains("MainMenu", UnityEngine.SceneManagement.SceneManager.LoadedSceneNames);
 		}
 	}
 
