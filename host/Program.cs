@@ -96,7 +96,8 @@ public static class Program
 			if (!Click(rest)) Console.WriteLine("host: no active object " + rest);
 			return 1;
 		case "press":
-			if (!GUI.Buttons.Contains(rest)) { Console.WriteLine("host: no button " + rest + " drawn in the last frame"); return 0; }
+			// <text>#<n>: the n-th button drawn with that text.
+			if (!GUI.Buttons.Contains(rest) && !GUI.Buttons.Contains(rest.Substring(0, Math.Max(0, rest.LastIndexOf('#'))))) { Console.WriteLine("host: no button " + rest + " drawn in the last frame"); return 0; }
 			GUI.Press(rest);
 			return 1;
 		case "send":

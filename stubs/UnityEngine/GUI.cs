@@ -169,7 +169,8 @@ namespace UnityEngine
 		{
 			Record(kind, text);
 			Buttons.Add(text ?? "");
-			return enabled && text != null && sPressing.Contains(text);
+			// "text#n" presses the n-th control drawn with that text.
+			return enabled && text != null && (sPressing.Contains(text) || sPressing.Contains(text + "#" + Buttons.FindAll(b => b == text).Count));
 		}
 
 		public static void Label(Rect position, string text) { Record("Label", text); }

@@ -336,60 +336,55 @@ public class MultiPlayTests : IDisposable
 		Assert.Null(Request("multiplay/matching"));
 	}
 
-	[Fact]
-	public void Scenes_MatchingTestJoinsAndTheBattleTestStepsThePhases()
+	// An OnGUI test scene given to the host, on a device holding a user, with the served replies.
+	void Scene(string root)
 	{
+		PhotonNetwork.ExtraLocalPlayers = 0;
+		Served();
 		SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
-		mWorld.Reply("bridge/people_login_create", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
-		});
-		Program.LoadFirstScene("MultiMatchingTest");
-		foreach (string button in new[] { "LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM" })
-		{
-			mWorld.FramesUntil(() => GUI.Drawn.Contains(button));
-			GUI.Press(button);
-			Engine.Frame();
-		}
-		mWorld.FramesUntil(() => GUI.Drawn.Contains("SEQ CHANGE BATTLE") && PffmpDefine.PlayerIDs.Count == 2);
-		Assert.Equal("127.0.0.1", WebApiTest.photon_master_url);
-		Assert.Equal("room7", PhotonNetwork.room.name);
-		Assert.Equal(4321u, MenuCommon.UserCore.NativeUserID);
+		Program.LoadFirstScene(root);
+	}
 
-		// The battle test scene takes over the room; the master calls the other player, and once
-		// both answered the phase moves on to Init.
-		GUI.Press("SEQ CHANGE BATTLE");
-		mWorld.FramesUntil(() => GUI.Drawn.Contains("Existence Call"));
-		PffmpManager me = PffmpManager.GetPffmpManager();
-		Other();
-		// The other client answers as its own player.
-		GUI.Press("Existence Call");
-		mWorld.FramesUntil(() => GUI.Drawn.Contains("Phase.Init"));
-		Assert.True(me.phaseManager.GetPlayer(1).isExistence);
-		Assert.Equal(ePffmpPhase.Init, me.GetPhase(1));
-		Assert.Equal(1000, me.phaseManager.GetPlayer(0).hp);
+	// The host's press of each button, once it is drawn.
+	void Press(params string[] buttons)
+	{
+		foreach (string button in buttons)
+		{
+			string text = button.EndsWith("#2") ? button.Substring(0, button.Length - 2) : button;
+			mWorld.FramesUntil(() => GUI.Buttons.Contains(text));
+			mWorld.Host("press " + button, "frames 2");
+		}
 	}
 
 	[Fact]
-	public void Scenes_PhotonTestJoinsTheRoomAndReportsItClosedOnLeaving()
+	public void Scenes_TheMatchingTestJoinsAndTheBattleTestStepsThePhases()
 	{
-		SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
-		mWorld.Reply("bridge/people_login_create", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
-		});
-		Program.LoadFirstScene("PhotonTest");
-		foreach (string button in new[] { "LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM", "DISCONNECT PHOTON" })
-		{
-			mWorld.FramesUntil(() => GUI.Drawn.Contains(button));
-			if (button == "DISCONNECT PHOTON") Assert.Equal("room7", PhotonNetwork.room.name);
-			GUI.Press(button);
-			Engine.Frame();
-		}
-		// Leaving reports the room closed.
+		Scene("MultiMatchingTest");
+		Press("LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM");
+		mWorld.FramesUntil(() => GUI.Buttons.Contains("SEQ CHANGE BATTLE"));
+		Assert.Equal("room1", PhotonNetwork.room.name);
+		Assert.Equal(0, PffmpDefine.PlayerIDs["1"]);
+
+		// The battle test scene takes over the room: the master's existence call, its party's
+		// init, the game start with the alliance HP, the players' battle start by turns.
+		Press("SEQ CHANGE BATTLE", "Existence Call", "Game Init#2", "Game Start", "Phase Start", "Set Active : Player 0", "Phase End", "Next Phase");
+		PffmpManager me = PffmpManager.GetPffmpManager();
+		mWorld.FramesUntil(() => GUI.Drawn.Contains("Phase.BattleStartEnemy"));
+		Assert.Equal(1000, me.allianceManager.hp);
+		Assert.Equal("user01", me.phaseManager.GetPlayer(0).userName);
+	}
+
+	[Fact]
+	public void Scenes_ThePhotonTestJoinsTheRoomAndReportsItClosedOnLeaving()
+	{
+		Scene("PhotonTest");
+		Press("LOGIN CREATE", "GET MASTER URL", "CONNECT MASTER", "MATCHING", "JOIN OR CREATE ROOM");
+		mWorld.FramesUntil(() => PhotonNetwork.inRoom);
+		Assert.Equal("room1", PhotonNetwork.room.name);
+		Press("DISCONNECT PHOTON");
 		mWorld.FramesUntil(() => Request("multiplay/close") != null);
-		Assert.Equal("room7", Request("multiplay/close").Fields["room_id"]);
-		Assert.Equal("3", Request("multiplay/close").Fields["master_id"]);
+		Assert.Equal("room1", Request("multiplay/close").Fields["room_id"]);
+		Assert.Equal("1", Request("multiplay/close").Fields["master_id"]);
 	}
 
 	// ---- from the host start: the served replies and master (data/server), devices past the tutorial ----
@@ -473,7 +468,7 @@ public class MultiPlayTests : IDisposable
 		new[] { "frames 10\nsend NameInput OnInput Tester\nclick NameOKButton", "scene: Menu_DailyBonus" },
 		new[] { "frames 200\nsend Menu_DailyBonus pushWindowOK", "scene: Menu_Others" },
 		new[] { "frames 30\nclick FooterButton1", "scene: Menu_Quest" },
-		new[] { "frames 30\nsend MainMenu pushSpecialQuestModeTab\nframes 30\nclick MapItem-7", "quest/getbgid" },
+		new[] { "frames 30\nclick Special\nframes 30\nclick MapItem-7", "quest/getbgid" },
 		new[] { "frames 30\nclick QuestItem1", "quest/getinfomation" },
 		new[] { "frames 30\nclick mQuestNextButtonObject", "scene: Menu_Party" },
 		new[] { "frames 30\nsend MainMenu pushMultiQuestNextButton", "OnJoinedRoom" },
