@@ -1364,7 +1364,8 @@ public class BattleController : MonoBehaviour
                 if (GameResData.questData.isMulti)
                 {
                     PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                    if (pffnp.MyPhase == ePffmpPhase.ActionPlayer)
+                    // (an enemy's counter in the players' phase was queued under none)
+                    if (pffnp.MyPhase == ePffmpPhase.ActionPlayer && aObj.GetComponent<BattleCharaCommon>().IsPlayer())
                     {
                         pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
                         pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);

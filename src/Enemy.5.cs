@@ -1332,9 +1332,9 @@ public partial class Enemy : MonoBehaviour
 		// マルチの場合は、ネットワークにオペレーションを送信する.
 		if (GameResData.questData.isMulti && opData.inId != Define.eCharaOpIn.init)
 		{
-			// Only queued actions are sent. Operations that run at once here are not sent, and
-			// init-triggered ones never are.
-			if (fEntryActionOperate)
+			// Only actions entered for later are sent (an enemy phase hands them out); those
+			// inserted into the running sequence or run at once here are not, nor init-triggered ones.
+			if (fEntryActionOperate && !isInsertAction)
 			{			
 				PffMultiPlay.PffmpManager pffm = PffMultiPlay.PffmpManager.GetPffmpManager();
 				pffm.AddQueueEnemy(pffm.myPlayerID, mId, PhotonTargets.All);

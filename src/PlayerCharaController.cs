@@ -1667,6 +1667,16 @@ public class PlayerCharaController : MonoBehaviour
         if( pffmp.playerCount > 1 && pffmp.myPlayerID == pId ) return;
         
         HpController.SetHp( pHp );
+        // The monsters as the other player's action left them: each takes what it lost there.
+        foreach( Enemy enemy in FindObjectsOfType<Enemy>() )
+        {
+            int lost = enemy.GetId() < monHp.Length ? ( int )GameResData.enemy[ enemy.GetId() ].hp - monHp[ enemy.GetId() ] : 0;
+            if( lost > 0 && enemy.mIsLiveFast )
+            {
+                enemy.SetDamageFast( lost, null, DamageController.eDamageResultType.normal );
+                enemy.SetDamage( lost, DamageController.eDamageResultType.normal, false, true );
+            }
+        }
     }
     //---------------------------------
     /// <summary>

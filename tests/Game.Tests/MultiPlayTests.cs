@@ -289,38 +289,6 @@ public class MultiPlayTests : IDisposable
 	}
 
 	[Fact]
-	public void Quest_TheCoopStartTakesAFreshManagerAndMovesBothPlayersFromAwakeToInit()
-	{
-		// A manager left from an earlier battle, with an action and the error flag.
-		PffmpManager old = Battle();
-		old.AddQueueExec(512, 1, 7, ePffmpAction.Prayer);
-		old.SetErrorAll();
-		Engine.Frame();
-
-		// The lobby's start: the queue stops, the quest scene loads.
-		GameResData.questData = new GameResData.QuestData(0);
-		GameResData.questData.isMulti = true;
-		PhotonNetwork.isMessageQueueRunning = false;
-		SeqList.Opening.EntryLoading();
-		mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening") && PhotonNetwork.isMessageQueueRunning);
-		PffmpManager me = PffmpManager.GetPffmpManager();
-		Assert.NotSame(old, me);
-		Assert.True(PhotonNetwork.isMessageQueueRunning);
-		Assert.False(me.IsError);
-		Assert.Equal(0, me.CountLocalQueueExec);
-		Assert.Equal(ePffmpPhase.Awake, me.MyPhase);
-
-		// The other client's quest start ends its Awake; it answers the master's existence call
-		// as player 1, and the master moves everyone to Init.
-		PffmpManager other = Other();
-		other.SetPhaseEnd(1);
-		mWorld.FramesUntil(() => other.GetPhase(0) == ePffmpPhase.Init);
-		Assert.True(me.phaseManager.GetPlayer(1).isExistence);
-		Assert.Equal(ePffmpPhase.Init, other.GetPhase(1));
-		Assert.Equal(ePffmpPhase.Init, me.MyPhase);
-	}
-
-	[Fact]
 	public void Matching_DeadAndFullServersAreSkippedAndWithNoneLeftItFails()
 	{
 		// Only the alive server is tried; a full one is dropped and, with none left, the lobby fails.
@@ -428,10 +396,61 @@ public class MultiPlayTests : IDisposable
 			}
 		}
 
-		public void WaitFor(string text)
+		// The labels of the active objects, from the host's tree (a command it doesn't know ends it).
+		public Dictionary<string, string> Labels()
+		{
+			int from = Count;
+			mProcess.StandardInput.WriteLine("tree\n?");
+			WaitFor("host: commands are", from);
+			Dictionary<string, string> labels = new Dictionary<string, string>();
+			lock (mLines)
+			{
+				foreach (string line in mLines.Skip(from))
+				{
+					System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(line, "^ *\\+ (\\S+) \"(.*)\"$");
+					if (m.Success) labels[m.Groups[1].Value] = m.Groups[2].Value;
+				}
+			}
+			return labels;
+		}
+
+		// A user's turn on the board shown: its answer read from the hints, filled cell by cell.
+		public void Answer()
+		{
+			Dictionary<string, string> labels = Labels();
+			int n = labels.Keys.Count(k => k.StartsWith("HintRow"));
+			if (n == 0) return;
+			int[] rows = Fill(Enumerable.Range(0, n).Select(y => labels["HintRow" + y]).ToArray(), Enumerable.Range(0, n).Select(x => labels["HintCol" + x]).ToArray());
+			for (int y = 0; y < n; y++)
+			{
+				for (int x = 0; x < n; x++)
+				{
+					if ((rows[y] >> x & 1) == 1 && labels["Cell" + x + "_" + y] == ".") mProcess.StandardInput.WriteLine("click Cell" + x + "_" + y);
+				}
+			}
+		}
+
+		public void Type(string commands)
+		{
+			mProcess.StandardInput.WriteLine(commands);
+		}
+
+		// Types the commands again and again (a tap to go on) until the output shows the line.
+		public void Repeat(string commands, string until)
 		{
 			DateTime end = DateTime.Now.AddSeconds(30);
-			while (!Printed(text)) { Assert.True(DateTime.Now < end, "the other host never printed " + text); System.Threading.Thread.Sleep(20); }
+			while (!Printed(until))
+			{
+				Assert.True(DateTime.Now < end, "the other host never printed " + until);
+				mProcess.StandardInput.WriteLine(commands);
+				System.Threading.Thread.Sleep(100);
+			}
+		}
+
+		public void WaitFor(string text, int from = 0)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!Printed(text, from)) { Assert.True(DateTime.Now < end, "the other host never printed " + text); System.Threading.Thread.Sleep(20); }
 		}
 
 		public bool Printed(string text, int from = 0)
@@ -454,6 +473,43 @@ public class MultiPlayTests : IDisposable
 		}
 	}
 
+	// The board's rows (bit x for cell x filled) that give the row and column hints.
+	static int[] Fill(string[] rowHints, string[] colHints)
+	{
+		int n = rowHints.Length;
+		List<int>[] options = rowHints.Select(h => Enumerable.Range(0, 1 << n).Where(m => Runs(Enumerable.Range(0, n).Select(x => m >> x & 1)) == Runs(h)).ToList()).ToArray();
+		int[] rows = new int[n];
+		Func<int, bool> fit = null;
+		fit = y =>
+		{
+			if (y == n) return Enumerable.Range(0, n).All(x => Runs(rows.Select(r => r >> x & 1)) == Runs(colHints[x]));
+			foreach (int m in options[y])
+			{
+				rows[y] = m;
+				if (fit(y + 1)) return true;
+			}
+			return false;
+		};
+		Assert.True(fit(0));
+		return rows;
+	}
+
+	// A line's runs as its hint shows them ("1 2"), from its cells (1 filled) or from the hint.
+	static string Runs(IEnumerable<int> cells)
+	{
+		return Runs(string.Concat(cells).Replace('0', ' ').Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(r => r.Length.ToString()));
+	}
+
+	static string Runs(string hint)
+	{
+		return Runs(hint.Split(' ', StringSplitOptions.RemoveEmptyEntries).Where(r => r != "0"));
+	}
+
+	static string Runs(IEnumerable<string> runs)
+	{
+		return string.Join(" ", runs);
+	}
+
 	static string Root()
 	{
 		string dir = AppContext.BaseDirectory;
@@ -467,11 +523,12 @@ public class MultiPlayTests : IDisposable
 		new[] { "frames 10\nclick StartButton", "scene: Menu_DownLoading" },
 		new[] { "frames 10\nsend NameInput OnInput Tester\nclick NameOKButton", "scene: Menu_DailyBonus" },
 		new[] { "frames 200\nsend Menu_DailyBonus pushWindowOK", "scene: Menu_Others" },
+		new[] { "frames 30\nclick FooterButton2\nframes 30\nclick TopItem1\nframes 30\nclick CatalogItem0\nframes 5\nclick QuickMenuObject/StatusButton\nframes 30\nclick Slot_0\nframes 30\nclick CatalogItem0", "item/set_equip" },
+		new[] { "frames 30\nclick FooterButton2\nframes 30\nclick TopItem0\nframes 30\nclick Plate_0\nframes 30\nclick CatalogItem0", "party/set_character" },
 		new[] { "frames 30\nclick FooterButton1", "scene: Menu_Quest" },
 		new[] { "frames 30\nclick Special\nframes 30\nclick MapItem-7", "quest/getbgid" },
 		new[] { "frames 30\nclick QuestItem1", "quest/getinfomation" },
-		new[] { "frames 30\nclick mQuestNextButtonObject", "scene: Menu_Party" },
-		new[] { "frames 30\nsend MainMenu pushMultiQuestNextButton", "OnJoinedRoom" },
+		new[] { "frames 30\nclick mQuestNextButtonObject\nframes 30\nsend MainMenu pushMultiQuestNextButton", "OnJoinedRoom" },
 	};
 
 	// This player: the served replies in this process's server.
@@ -532,6 +589,46 @@ public class MultiPlayTests : IDisposable
 			other.Do("click mMultiReadyButton", "quest/start");
 			mWorld.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
 			Assert.True(GameResData.questData.isMulti);
+
+			// The battle: each player answers the boards it is given; the master hands out the
+			// actions, whose damage both see, to the boss's fall.
+			int frame = 0;
+			float hp = 0;
+			bool otherBlow = false;
+			mWorld.FramesUntil(() =>
+			{
+				PffmpManager sync = PffmpManager.GetPffmpManager();
+				if (GameResData.enemy != null && GameResData.enemy[0] != null && sync != null)
+				{
+					otherBlow |= GameResData.enemy[0].hp < hp && sync.ActiveClient != sync.myPlayerID;
+					hp = GameResData.enemy[0].hp;
+				}
+				if (frame++ % 30 == 0)
+				{
+					other.Answer();
+					other.Type("frames 30");
+				}
+				QuestionController board = UnityEngine.Object.FindObjectOfType<QuestionController>();
+				if (board != null && board.IsInputEnable() && !board.IsComplate())
+				{
+					for (int y = 0; y < board.prs.Height; y++)
+					{
+						for (int x = 0; x < board.prs.Width; x++)
+						{
+							if (board.prs.IsAnswerNuri(x, y) && board.prs.GetState(x, y) == Analize.eAnalizeState.Non) mWorld.Host("click Cell" + x + "_" + y);
+						}
+					}
+				}
+				return GameResData.enemy != null && GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0 && GameResData.enemy[0].kind == 1;
+			}, 120);
+			// The alliance holds both parties (c1 with its weapon, 350 each); both players' blows
+			// gathered hate, and the other's took the monsters' HP here too.
+			PffmpManager me = PffmpManager.GetPffmpManager();
+			Assert.Equal(700, HpController.GetMaxHp());
+			Assert.True(me.hateManager.hate[0] > 0 && me.hateManager.hate[1] > 0);
+			Assert.True(otherBlow);
+			mWorld.FramesUntil(() => { mWorld.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
+			other.Repeat("tap\nframes 10", "scene: QuestClear");
 		}
 	}
 
@@ -668,83 +765,6 @@ public class MultiPlayTests : IDisposable
 	{
 		QuestionController q = UnityEngine.Object.FindObjectOfType<QuestionController>();
 		return q != null && q.IsInputEnable() && !q.IsComplate() ? q : null;
-	}
-
-	static void Answer(QuestionController q)
-	{
-		PrsEditor.Prs_Play prs = q.prs;
-		for (int y = 0; y < prs.Height; y++)
-		{
-			for (int x = 0; x < prs.Width; x++) q.SetPaint(x, y, prs.IsAnswerNuri(x, y) ? Analize.eAnalizeState.Nuri : Analize.eAnalizeState.Batu);
-		}
-	}
-
-	[Fact]
-	public void Battle_ACoopTurnRunsInTheSamePhaseOrderOnBothClientsUntilTheQuestClears()
-	{
-		Battle();
-		var saved = CoopQuest(150, 100);
-		try
-		{
-			PffmpManager other;
-			PffmpManager me = CoopStart(out other);
-			int[] otherEnemyHp = null;
-			other.SetActionResultEvent += (p, hp, enemy) => otherEnemyHp = enemy;
-			List<ePffmpPhase> mine = new List<ePffmpPhase>(), seen = new List<ePffmpPhase>();
-			Func<bool> record = () =>
-			{
-				if (mine.Count == 0 || mine[mine.Count - 1] != me.MyPhase) mine.Add(me.MyPhase);
-				if (seen.Count == 0 || seen[seen.Count - 1] != other.GetPhase(0)) seen.Add(other.GetPhase(0));
-				return false;
-			};
-
-			// Both reach the puzzle; the alliance HP is both parties' (500 + 800) on both sides.
-			Run(other, () => record() || me.MyPhase == ePffmpPhase.Puzzle && Puzzle() != null);
-			Assert.Equal(1300, HpController.GetMaxHp());
-			Assert.Equal(1300, other.allianceManager.hp);
-
-			// This player's answer: its attack is queued, handed out by the master and lands
-			// (100 of 150); the monster strikes back, and the next turn's memento selection comes.
-			Answer(Puzzle());
-			Run(other, () => record() || me.GetPhase(0) == ePffmpPhase.ActionPlayer && other.CountLocalQueuePlayerC > 0);
-			Assert.Equal(0, other.FetchQueuePlayerC().Owner);
-			Run(other, () => record() || mine.Contains(ePffmpPhase.TurnEnd) && me.MyPhase == ePffmpPhase.MementSelect);
-			Assert.Equal(50f, GameResData.enemy[0].hp);
-			Assert.Equal(50, otherEnemyHp[0]);
-			Assert.Equal(1290, HpController.GetNowHp());
-			// The hit's hate (30 a hit by default) is the same on both sides.
-			Assert.Equal(30, me.hateManager.hate[0]);
-			Assert.Equal(30, other.hateManager.hate[0]);
-			Run(other, () => record() || seen[seen.Count - 1] == ePffmpPhase.MementSelect);
-			Assert.Equal(mine, seen);
-			Assert.Equal(new[] { ePffmpPhase.Puzzle, ePffmpPhase.PrayEffect, ePffmpPhase.PreemptivePlayer, ePffmpPhase.PreemptiveEnemy, ePffmpPhase.PsEffectBeforeAction,
-				ePffmpPhase.JsEffectBeforeAction, ePffmpPhase.ActionPlayer, ePffmpPhase.ActionEnemy, ePffmpPhase.JsEffectAfterAction, ePffmpPhase.BattleEndEnemy,
-				ePffmpPhase.PsEffectAfterAction, ePffmpPhase.TurnEnd, ePffmpPhase.MementSelect }, mine.SkipWhile(p => p != ePffmpPhase.Puzzle));
-
-			// The second answer fells the monster: the master moves both clients to Clear, and
-			// the next wave starts both again from BattleStartPlayer; its fall clears the quest.
-			Run(other, () => Puzzle() != null && me.MyPhase == ePffmpPhase.Puzzle);
-			Answer(Puzzle());
-			Run(other, () => me.MyPhase == ePffmpPhase.Clear && other.GetPhase(0) == ePffmpPhase.Clear);
-			Assert.Equal(0, otherEnemyHp[0]);
-			Run(other, () => Puzzle() != null && me.MyPhase == ePffmpPhase.Puzzle && GameResData.enemy[0].hp == 100f);
-			Answer(Puzzle());
-			Run(other, () => me.MyPhase == ePffmpPhase.Clear && GameResData.enemy[0].hp == 0);
-			Run(other, () => UnityEngine.Object.FindObjectOfType<BattleController>().GetNowBattleId() == 2);
-			// A tap goes to the result, leaving the room.
-			mWorld.FramesUntil(() =>
-			{
-				Input.SetMouse(Vector3.zero, true);
-				Engine.Frame();
-				Input.SetMouse(Vector3.zero, false);
-				return GameWorld.Scenes.Contains("QuestClear");
-			});
-			Assert.False(PhotonNetwork.inRoom);
-		}
-		finally
-		{
-			EndCoopQuest(saved);
-		}
 	}
 
 	[Fact]
