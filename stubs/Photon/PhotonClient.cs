@@ -143,13 +143,16 @@ internal class PhotonClient
 		PhotonNetwork.Enqueue(this, session, () => Handle(JsonNode.Parse(line).AsObject()));
 	}
 
-	// The cloud closed the connection.
+	// The cloud closed the connection: the failure is told while the room is still known, then the disconnect.
 	private void Lost()
 	{
-		Reset();
 		if (mMain)
 		{
 			PhotonNetwork.SendCallback("OnConnectionFail", DisconnectCause.DisconnectByServer);
+		}
+		Reset();
+		if (mMain)
+		{
 			PhotonNetwork.SendCallback("OnDisconnectedFromPhoton");
 		}
 	}

@@ -668,8 +668,7 @@ public class MultiPlayTests : IDisposable
 			other.Quit();
 			mWorld.FramesUntil(() => !PhotonNetwork.connected);
 			PffmpLogData log = SaveLoadUtility.LoadFile<PffmpLogData>(me.logManager.logFilePath);
-			Assert.StartsWith("P:", log.errorMessage1);
-			Assert.EndsWith(";E:1;C:DisconnectByServer", log.errorMessage1);
+			Assert.Matches("^P:[0-9]+;E:1;C:DisconnectByServer$", log.errorMessage1);
 			Assert.Equal("room1", log.roomID);
 			Assert.Equal(101u, log.questID);
 		}
