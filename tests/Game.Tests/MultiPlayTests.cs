@@ -9,9 +9,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Co-op play over the local Photon stand-in (rooms of two local players): the matching lobby,
-/// the battle manager keeping queues, phases, hate, time-outs and the alliance in step, leaving,
-/// and the multiplayer test scenes.
+/// Co-op play over the Photon stand-in: two hosts from the start (the matching, the lobby, the
+/// battle to its clear, leaving, the lost host), the OnGUI test scenes, and the rules of the battle
+/// manager (queues, phases, hate, time-outs, the alliance) in a room of this process's players.
 /// </summary>
 [Collection("engine")]
 public class MultiPlayTests : IDisposable
@@ -24,23 +24,6 @@ public class MultiPlayTests : IDisposable
 		PhotonNetwork.isMessageQueueRunning = true;
 		PffmpDefine.PlayerIDs = null;
 		Menu_Multi.dicHate = null;
-		mWorld.Reply("multiplay/get_master_url", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "url", "127.0.0.1" }, { "no", 3 },
-			{ "master", new object[]
-				{
-					Master(2, 0, 100),
-					Master(3, 1, 100),
-				}
-			},
-		});
-		mWorld.Reply("multiplay/matching", new Dictionary<string, object>
-		{
-			{ "returnCode", 1 }, { "room_id", "room7" }, { "create", 1 },
-			{ "hate", new object[] { Hate("premium_skill", 60), Hate("ability", 20), Hate("job_skill", 5), Hate("damage", 10), Hate("damage_c", 3), Hate("pray", 40) } },
-		});
-		mWorld.Reply("multiplay/disconnect", new Dictionary<string, object> { { "returnCode", 1 } });
-		mWorld.Reply("multiplay/close", new Dictionary<string, object> { { "returnCode", 1 } });
 	}
 
 	public void Dispose()
@@ -62,11 +45,6 @@ public class MultiPlayTests : IDisposable
 	GameServer.GameServerStandIn.ReceivedRequest Request(string path)
 	{
 		return mWorld.Server.Requests.LastOrDefault(r => r.Path.EndsWith(path));
-	}
-
-	static Dictionary<string, object> Hate(string name, int value)
-	{
-		return new Dictionary<string, object> { { "action_name", name }, { "value", value } };
 	}
 
 	// This client's battle manager in a room of two, joined by the manager's own debug connection.
