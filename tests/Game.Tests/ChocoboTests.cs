@@ -183,7 +183,7 @@ public class ChocoboTests
 			Assert.DoesNotContain("Opening", GameWorld.Scenes);
 
 			// The served reply again: the retry starts the run.
-			QuestTests.Served(world);
+			world.Served();
 			world.Host("click UtilityWindow/Button1");
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"), 40);
 		}

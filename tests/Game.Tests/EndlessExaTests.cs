@@ -230,7 +230,7 @@ public class EndlessExaTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			QuestTests.Served(world);
+			world.Served();
 			Program.LoadFirstScene("MenuExaSituationScene");
 			Menu_ExaSituation page = null;
 			world.FramesUntil(() => (page = UnityEngine.Object.FindObjectOfType<Menu_ExaSituation>()) != null && page.pace.text != "", 40);

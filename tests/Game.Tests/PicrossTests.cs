@@ -426,7 +426,7 @@ public class PicrossTests : IDisposable
 	// title and the login bonus to the plate top. Replies given beside are written over the served ones.
 	static void Start(GameWorld world, params (string path, object reply)[] replies)
 	{
-		QuestTests.Served(world);
+		world.Served();
 		foreach ((string path, object reply) r in replies) { world.Reply(r.path, r.reply); }
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
@@ -436,7 +436,7 @@ public class PicrossTests : IDisposable
 	// A served reply as the test changes it.
 	static object ServedReply(GameWorld world, string path, Func<string, string> change)
 	{
-		QuestTests.Served(world);
+		world.Served();
 		return JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(change(File.ReadAllText(Path.Combine(world.Folder, "server", path + ".json"))));
 	}
 
