@@ -47,7 +47,11 @@ public partial class Menu_PartyScript : BodyMenuBase
 	// A button of the screen (wired in the scene): its MenuItemUtility type and number, clicked to selectMenuItem.
 	static void wireMenuItem(GameObject parent, string path, MenuCommon.MenuType type, int id)
 	{
-		GameObject obj = parent.transform.Find(path).gameObject;
+		wireMenuItem(parent.transform.Find(path).gameObject, type, id);
+	}
+
+	static void wireMenuItem(GameObject obj, MenuCommon.MenuType type, int id)
+	{
 		MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
 		item.type = type;
 		item.id = id;
@@ -159,16 +163,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// </summary>
 	private void setAlchemyRecipeMenu_Stock()
 	{
-		MainMenuScript.setSubCategoryName("錬金", false);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
-		allPartyMenuObjectDisable();
-		alchemyRecipeListObject.transform.localPosition = Vector3.zero;
-		alchemyRecipeListObject.SetActive(true);
-		for (int i = alchemyRecipeListParent.transform.childCount - 1; i >= 0; i--)
-		{
-			Destroy(alchemyRecipeListParent.transform.GetChild(i).gameObject);
-		}
+		openRecipeList("錬金", alchemyRecipeListObject, alchemyRecipeListParent);
 
 		AlchemyRecipeList = new List<m_recipe_alchemy>();
 		if (AlchemyTargetStock.isPossibleAlchemyRecipe())
@@ -202,6 +197,54 @@ public partial class Menu_PartyScript : BodyMenuBase
 		alchemyRecipeItemTemplate.SetActive(false);
 		MenuCommon.nowMenuType = MenuCommon.MenuType.AlchemyRecipe;
 		scrollReset();
+	}
+
+	/// <summary>
+	/// The EX recipes of FusionTarget, from its master recipe list: one row a recipe; a row's tap
+	/// (FusionRecipe) opens it, the weapon mastery's the mastery screen.
+	/// </summary>
+	private void setFusionRecipeList()
+	{
+		openRecipeList("EXフュージョン", recipeListObject, recipeListParent);
+
+		FusionRecipeList = new List<m_recipe_fusion>();
+		foreach (int recipe_id in MasterData.UnitCharacterRecipeData[FusionTarget.getMasterID()].RecipeID)
+		{
+			if (MasterData.RecipeFusionData.ContainsKey(recipe_id))
+			{
+				FusionRecipeList.Add(MasterData.RecipeFusionData[recipe_id]);
+			}
+		}
+		MatInitFlag = false;
+
+		recipeItemTemplate.SetActive(true);
+		for (int i = 0; i < FusionRecipeList.Count; i++)
+		{
+			GameObject item = Instantiate(recipeItemTemplate) as GameObject;
+			item.transform.parent = recipeListParent.transform;
+			item.name = "RecipeItem" + i;
+			item.transform.localPosition = new Vector3(RecipeItemBasePosition.x, RecipeItemBasePosition.y + RecipeItemSetOffsetHeight * i, RecipeItemBasePosition.z);
+			item.transform.localScale = recipeItemTemplate.transform.localScale;
+			item.GetComponent<MenuItemUtility>().id = i;
+			item.transform.Find("RecipeName").GetComponent<UILabel>().text = FusionRecipeList[i].Title;
+		}
+		recipeItemTemplate.SetActive(false);
+		scrollReset();
+	}
+
+	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
+	private void openRecipeList(string name, GameObject list, GameObject parent)
+	{
+		MainMenuScript.setSubCategoryName(name, false);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		list.transform.localPosition = Vector3.zero;
+		list.SetActive(true);
+		for (int i = parent.transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(parent.transform.GetChild(i).gameObject);
+		}
 	}
 
 	/// <summary>True while no material slot holds anything.</summary>

@@ -181,23 +181,23 @@ public class PartyTests
 	{
 		Served(world =>
 		{
-			// The memoria list by HP (highest first), then reversed; the premium tab has none.
+			// The memoria list by HP (highest first), then reversed; the premium tab has the premium one.
 			Do(world, "click FooterButton2", "click TopItem1", "click mFilterSortButtonObject", "click NewSortingWindow/Button5");
-			world.FramesUntil(() => Listed() == "c1,c2");
+			world.FramesUntil(() => Listed() == "gg1,pm1,c1,c2,sm1");
 			Do(world, "click mListOrderButtonObject");
-			world.FramesUntil(() => Listed() == "c2,c1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
 			Do(world, "click ListTab_2/ON/ListTab");
-			world.FramesUntil(() => Listed() == "");
+			world.FramesUntil(() => Listed() == "pm1");
 			Do(world, "click ListTab_0/ON/ListTab");
-			world.FramesUntil(() => Listed() == "c2,c1");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
 
 			// A memoria's favourite on its status screen, an item's in its detail window.
-			Do(world, "click CatalogItem0", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
+			Do(world, "click CatalogItem1", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
 			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c2"].Favorite);
 			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton");
-			Assert.Equal("w1", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
+			Assert.Equal("w2", GameObject.Find("itemDetail/Detail").GetComponent<DetailItemData>().ItemData.Id);
 			Do(world, "send Detail/Favorite setFavorite");
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].Favorite);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w2"].Favorite);
 			Assert.True(GameObject.Find("CatalogItem1/FavoriteMark").activeSelf);
 			Assert.False(MenuCommon.UserUnit.PossData["c1"].Favorite);
 		});
@@ -248,61 +248,6 @@ public class PartyTests
 		return found;
 	}
 
-	// A possessed memoria of master row cid (the row is made too).
-	static u_character Chara(string id, int cid)
-	{
-		u_character chara = Chara(id);
-		chara.Cid = cid;
-		MasterData.UnitCharacterData[cid] = new m_unit_character { Id = cid, Cid = cid, Gid = cid };
-		MenuCommon.UserUnit.PossData[id] = chara;
-		return chara;
-	}
-
-	// The catalogue entry showing item, memoria or stock id.
-	static GameObject Entry(string id)
-	{
-		foreach (CatalogItemOption option in Object.FindObjectsOfType(typeof(CatalogItemOption)))
-		{
-			if ((option.ItemData != null && option.ItemData.Id == id) || (option.CharacterStatus != null && option.CharacterStatus.Id == id)
-				|| (option.StockData != null && option.StockData.Id == id))
-			{
-				return option.gameObject;
-			}
-		}
-		return null;
-	}
-
-	// A catalogue entry's button (the entry prefab's type is the catalogue).
-	static void Tap(GameObject entry)
-	{
-		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Catalog, entry.GetComponent<MenuItemUtility>().id, entry, true);
-	}
-
-	// The yes button of the menu's confirm window.
-	static void Yes()
-	{
-		Transform yes = MainMenuScript.mainMenuScript.mMenuWindowYesNo.transform.Find("YesButton/Button1");
-		// A window that consumes something rare waits for its check box.
-		if (!yes.GetComponent<UIButtonMessage>().enabled)
-		{
-			MainMenuScript.MainMenuScriptObject.SendMessage("pushPremiumCheckBox");
-		}
-		yes.SendMessage("OnClick");
-	}
-
-	// A menu button that opens a list, then waits for entry id in it.
-	static void OpenList(GameWorld world, MenuCommon.MenuType type, int item, string id)
-	{
-		MenuItemUtility.itemPushFunc(type, item, null, true);
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Entry(id) != null);
-	}
-
-	// Waits until the menu has settled on its new screen.
-	static void Settle(GameWorld world)
-	{
-		world.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && !API_Access.AccessSemaphore);
-	}
-
 	//== ジョブ from the host start: the served replies and master (data/server), a device past the tutorial ==
 
 	// The host start: the title, the user's creation and the master download, the login bonus
@@ -337,7 +282,7 @@ public class PartyTests
 	{
 		string[] words = command.Split(' ');
 		world.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null
-			&& (words[0] == "frames" || GameObject.Find(words[1]) != null));
+			&& (words[0] == "frames" || Program.Find(words[1]) != null));
 		world.Host(command, "frames 5");
 	}
 
@@ -395,374 +340,100 @@ public class PartyTests
 		});
 	}
 
-	[Fact]
-	public void Job_MysticUnlockUsesTheRosettasAndLearnsTheAbility()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			u_item weapon = Item("w1", 1001, 0);
-			u_item rosetta = Item("r1", Define.IID_ROSETTA);
-			MenuCommon.UserItem.PossData["w1"] = weapon;
-			MenuCommon.UserItem.PossData["r1"] = rosetta;
-			Menu_Mystic.SelectMysticWeapon = weapon;
-			Menu_Mystic.SelectAdditional = new Menu_Mystic.Additional { AdditionalData = new m_mystic_additional { Id = 7, Type = m_mystic_additional.AdditionalType.ElementAttach, Lv = 1, RosettaNum = 1 } };
-			Menu_Mystic.AdditionalMaterial = new List<u_item> { rosetta };
-			Menu_Mystic.MysticOption = (int)MysticDetail_ElementAttach.AttachElement.Ice;
-			world.Reply("item/set_additional", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			new GameObject("mystic").AddComponent<Menu_Mystic>().SendMessage("confirmAdditionalWindow");
-			world.FramesUntil(() => weapon.LearningAdditional.Contains(7));
-
-			Assert.Equal((int)MysticDetail_ElementAttach.AttachElement.Ice, weapon.ElementAttachLv1);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("r1"));
-			Assert.Equal("7", LastRequest(world, "item/set_additional").Fields["additional_id"]);
-		}
-	}
+	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
 
 	[Fact]
-	public void Job_ParameterTransferKeepsThePreviewsAndPays()
+	public void Job_AlchemyFusionsSellAndExpand()
 	{
-		using (GameWorld world = StartMenu())
+		Served(world =>
 		{
-			MasterData.FusionDefineData = new m_fusion_define { TransParamGil = 500 };
-			MenuCommon.UserPoint.Gil = 2000;
-			u_character base_after = Chara("b1");
-			base_after.PlusHp = 30;
-			u_character mat_after = Chara("m1");
-			MenuCommon.UserUnit.PossData["b1"] = Chara("b1");
-			MenuCommon.UserUnit.PossData["m1"] = Chara("m1");
-			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9000);
-			Menu_TransParam.baseMemoria = MenuCommon.UserUnit.PossData["b1"];
-			Menu_TransParam.matMemoria = MenuCommon.UserUnit.PossData["m1"];
-			Menu_TransParam.matItem = MenuCommon.UserItem.PossData["p1"];
-			Menu_TransParam.TransParam = new Menu_TransParam.TransParamLv();
-			Menu_TransParam.TransParam.baseTransSkillLv[3] = 4;
-			world.Reply("character/trans_param", new Dictionary<string, object> { { "returnCode", 1 } });
-
-			Menu_TransParam menu = new GameObject("trans").AddComponent<Menu_TransParam>();
-			menu.setPreviewData(base_after, mat_after, true, false);
-			menu.startTransParam();
-			world.FramesUntil(() => MenuCommon.UserPoint.Gil == 1500);
-
-			Assert.Same(base_after, MenuCommon.UserUnit.PossData["b1"]);
-			Assert.Equal(4, MenuCommon.UserUnit.JobSkillLv["b1"][3]);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
-			Assert.Equal("1", LastRequest(world, "character/trans_param").Fields["job_skill"]);
-		}
-	}
-
-	[Fact]
-	public void Job_WeaponMasteryKeepsTheServersMastery()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.GilgameshDefineData = new m_gilgamesh_define { LerningMax = 100, SkillMax = 50 };
-			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9100);
-			WeaponMasteryTop.SelectMastery = WeaponMasteryTop.getMastery(Chara("c1"), 2);
-			world.Reply("character/weapon_mastery", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "mastery", new Dictionary<string, object> { { "id", "c1" }, { "weapon", 2 }, { "lerning", 40 }, { "skill", 0 }, { "exp", 0 } } },
-			});
-
-			new GameObject("mastery").AddComponent<Character_weaponmastery>().startMastery("c1", WeaponMasteryTop.SelectMastery, new List<string> { "g1" });
-			world.FramesUntil(() => WeaponMasteryMaterial.UpdatedMastery != null && WeaponMasteryMaterial.UpdatedMastery.Lerning == 40);
-
-			Assert.Equal(WeaponMasteryMaterial.MasteryType.Lerning, WeaponMasteryMaterial.UpdatedMasteryType);
-			Assert.Equal(40, MenuCommon.UserUnit.Mastery["c1"][2].Lerning);
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
-		}
-	}
-
-	[Fact]
-	public void Job_GuestListIsFetchedForTheChosenQuest()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Menu_QuestScript.SelectMapID = 3;
-			Menu_QuestScript.SelectQuestID = 12;
-			world.Reply("guest/get_guest_user", new Dictionary<string, object> { { "returnCode", 1 }, { "guests", new object[0] }, { "enable_day", 5 } });
-
-			Menu_GuestSelectScript menu = new GameObject("guest").AddComponent<Menu_GuestSelectScript>();
-			menu.dispGuestSelectFirst();
-			world.FramesUntil(() => Menu_GuestSelectScript.IsAlreadyLoadedGuest);
-
-			Assert.Empty(menu.GuestList);
-			Assert.Equal(5, Menu_GuestSelectScript.GuestEnableDay);
-			Assert.Equal("12", LastRequest(world, "guest/get_guest_user").Fields["quest_id"]);
-		}
-	}
-
-	[Fact]
-	public void Job_PlusFusionUsesTheMaterialsAndKeepsTheGrownMemoria()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			// The chocobo list's default tab shows the material memoria.
-			MasterData.UnitCharacterData[2].MaterialInfo = "chocobo";
-			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 5, UpStr = 5, UpInt = 5, UpAgi = 5, UpLuk = 5, LimitHp = 50, LimitStr = 50, LimitInt = 50, LimitAgi = 50, LimitLuk = 50, Gil = 10 };
-			MenuCommon.UserPoint.Gil = 500;
-			u_item worn = Item("w1", 1001, 0);
-			worn.OwnerId = "m1";
-			MenuCommon.UserItem.PossData["w1"] = worn;
-			world.Reply("character/plus_fusion", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_hp", 5 } } },
-			});
-
-			// The plus fusion list, the memoria's screen, a chocobo picked for the first slot.
-			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.Pictologica, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			OpenList(world, MenuCommon.MenuType.PlusFusionMain, 0, "m1");
-			Tap(Entry("m1"));
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionMain, -1, null, true);
-			Yes();
+			// Alchemy: w1 grows with w2; the result screen's OK leads back to the party top.
+			Do(world, "click FooterButton2", "click TopItem4", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem1",
+				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+			Assert.Equal("[\"w2\"]", LastRequest(world, "item/alchemy").Fields["items"]);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w2"));
+			Assert.Equal(2, MenuCommon.UserItem.PossData["w1"].Lv);
 
-			// The grown memoria replaces the target; what the material wore is free again.
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
-			Assert.Equal(5, MenuCommon.UserUnit.PossData["t1"].PlusHp);
-			Assert.Same(Menu_PartyScript.FusionTarget, MenuCommon.UserUnit.PossData["t1"]);
-			Assert.Equal(string.Empty, worn.OwnerId);
-		}
+			// Stock alchemy: the stock's recipe finds its rosetta and gives a tablet.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem4", "click TopItem1", "click ListTab_4/ON/ListTab", "click CatalogItem0", "click RecipeItem0", "click FusionButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.Stock.ContainsKey("st2"));
+			Assert.Equal(3u, MenuCommon.UserItem.Stock["st1"].Num);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+
+			// Plus fusion with the plus chocobo, then the over-limit with the master chocobo (found at once).
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem1", "click ListTab_0/ON/ListTab", "click CatalogItem0",
+				"click Material0", "click ListTab_4/ON/ListTab", "click CatalogItem0", "click PlusFusionMatWindow/okButton", "click OverFusionButton", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].PlusHp == 1);
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("pc1"));
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem2", "click ListTab_0/ON/ListTab", "click CatalogItem0",
+				"click OverFusionButton", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].PlusOverLimit == 1);
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("mc1"));
+
+			// Skill fusion: the premium memoria's skill, the memoria that has it, the prism found at once.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem3", "click TopItem0", "click CatalogItem0", "click RecipeItem0",
+				"click MaterialMemoria", "click CatalogItem2", "click SkillFusionButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("sm1"));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
+
+			// Sell: the favourite is refused, the other is sold for its master price.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton", "send Detail/Favorite setFavorite");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w3"].Favorite);
+			Do(world, "click mSellModeButtonObject", "click CatalogItem1", "click CatalogItem0", "click mSellWindowObject/SellButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("w1"));
+			Assert.Equal("[\"w1\"]", LastRequest(world, "item/sell").Fields["ids"]);
+			Assert.Equal(1040, MenuCommon.UserPoint.Gil);
+
+			// The item box grows for 10 gems; the memoria box (50 gems) is refused.
+			Do(world, "click mExtensionButtonObject", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.InventoryNum == 10);
+			Assert.Equal(0, MenuCommon.UserPoint.Gem);
+			Do(world, "click mMenuWindowOK/OKButton/Button1", "click mMenuBackButton", "click TopItem1", "click mExtensionButtonObject", Confirm);
+			world.FramesUntil(() => LastRequest(world, "character/expand_inventory") != null && !API_Access.AccessSemaphore);
+			Assert.Equal(MenuCommon.WindowTextDataDict[14], GameObject.Find("mMenuWindowYesNo/TextFont").GetComponent<UILabel>().text);
+			Assert.Equal(0, MenuCommon.UserUnit.InventoryNum);
+		});
 	}
 
 	[Fact]
-	public void Job_GearSetSpendsStonesAndFillsTheSlot()
+	public void Job_MysticGearTransferAndMastery()
 	{
-		using (GameWorld world = StartMenu())
+		Served(world =>
 		{
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>
-			{
-				{ 9002, new m_unit_material { Id = 9002, GearData = new m_unit_material_gear { SetCost = 3, RemoveCost = 2, RowUp = 5 } } },
-			};
-			u_item ability = Item("a1", 5000, (int)MasterData.SlotItemKind.Ability);
-			MenuCommon.UserItem.PossData["a1"] = ability;
-			MenuCommon.UserItem.PossData["g1"] = Item("g1", 9002);
-			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = Define.IID_LABYRINTH_STONE, Num = 10 } } };
-			Menu_Gear.gearAbility = ability;
-			Menu_Gear.gearEditSlot = 4;
-			Menu_Gear.gearEditSelectItem = MenuCommon.UserItem.PossData["g1"];
-			world.Reply("item/set_gear", new Dictionary<string, object> { { "returnCode", 1 } });
+			// The mystic tree of w1: the ability takes the rosetta; the recycle stone takes it off again.
+			Do(world, "click FooterButton2", "click TopItem4", "click TopItem2", "click TopItem0", "click CatalogItem0", "send Additional7 pushItem", "click Button_Yes/Button");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].LearningAdditional.Contains(7));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem0", "send Menu_Party pushMysticRecycle", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r2"));
+			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("rc1"));
 
-			// The editor records the possessed gear set into slot 4: three stones.
-			GearMain gear = new GameObject("gear").AddComponent<GearMain>();
-			gear.Initialize();
-			gear.updateCheck();
-			Assert.Equal(3, gear.calcCost());
-
-			gear.SendMessage("execSetGear");
-			world.FramesUntil(() => ability.Gear[4] == 9002);
-
+			// Gear: the ability's one slot takes the gear for three labyrinth stones.
+			Do(world, "click TopItem4", "click TopItem3", "click ListTab_1/ON/ListTab", "click CatalogItem0", "send gearSlotTemplate(Clone)#1 selectSlot", "click CatalogItem0",
+				"send gearMain selectStart", "send MainMenu pushPremiumCheckBox", Confirm);
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["a1"].Gear[4] == 9600);
 			Assert.Equal(7u, MenuCommon.UserItem.getStock(Define.IID_LABYRINTH_STONE));
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
-			Assert.Contains("g1", LastRequest(world, "item/set_gear").Fields["set"]);
-		}
+
+			// Parameter transfer: c2's plus values go to pm1 for the trade prism and 500 gil.
+			Do(world, "send Menu_GearResult selectOK", "click TopItem3", "click TopItem4", "click CatalogItem0", "send transParamMain selectMove", "click ListTab_0/ON/ListTab", "click CatalogItem1",
+				"send transParamMain selectConfirmButton", "send transParamMain selectExecButton", "send transParamConfirm selectConfirmButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["pm1"].PlusHp == 2);
+			Assert.Equal(0, MenuCommon.UserUnit.PossData["c2"].PlusHp);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("tp1"));
+			Assert.Equal(500, MenuCommon.UserPoint.Gil);
+
+			// Weapon mastery: Gilgamesh's EX recipe is the mastery; a gift raises the sword's learning.
+			Do(world, "click TopItem3", "click TopItem1", "click CatalogItem4", "click RecipeItem0", "click Mastery0", "send weaponMasteryMaterial pushSelectMaterial",
+				"click CatalogItem0", "click mSelectMaterialObject/OKButton", "send weaponMasteryMaterial pushStart");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Gilgamesh"));
+			Assert.Equal(40, MenuCommon.UserUnit.Mastery["gg1"][0].Lerning);
+			Assert.Equal("[\"w1\"]", LastRequest(world, "character/weapon_mastery").Fields["items"]);
+		});
 	}
 
-	[Fact]
-	public void Job_SellFromTheCatalogueRemovesTheItemsAndPays()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001, SellPrice = 40 };
-			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
-			MenuCommon.UserItem.PossData["i2"] = Item("i2", 1001, 0);
-			MenuCommon.UserPoint.Gil = 100;
-			world.Reply("item/sell", new Dictionary<string, object> { { "returnCode", 1 } });
-			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
-
-			// Sell mode: the tapped entries are marked and their prices added up.
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushSellModeButton");
-			world.FramesUntil(() => Entry("i2") != null);
-			Tap(Entry("i1"));
-			Tap(Entry("i2"));
-			Assert.Equal(80, Menu_PartyScript.SellPrice);
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectSellButton");
-			Yes();
-			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("i1"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i2"));
-			Assert.Equal(180, MenuCommon.UserPoint.Gil);
-			Assert.Contains("i2", LastRequest(world, "item/sell").Fields["ids"]);
-		}
-	}
-
-	[Fact]
-	public void Job_ExpandInventoryChecksTheGemsThenExpands()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MenuCommon.UserItem.PossData["i1"] = Item("i1", 1001, 0);
-			MenuCommon.UserItem.InventoryNum = 100;
-			MasterData.UseGemDefineData = new Dictionary<string, int> { { "item_extend", 10 } };
-			MenuCommon.UserPoint.Gem = 50;
-			world.Reply("item/expand_inventory", new Dictionary<string, object> { { "returnCode", 1 }, { "gem_error", 0 }, { "inventory_num", 110 }, { "gem", 40 } });
-			OpenList(world, MenuCommon.MenuType.Party, (int)MenuCommon.MenuScreenList.SearchOnOwn, "i1");
-
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("pushExtensionButton");
-			Yes();
-			// The gem check passes, so the expansion itself is sent.
-			world.FramesUntil(() => MenuCommon.UserItem.InventoryNum == 110);
-			Assert.Equal(40, MenuCommon.UserPoint.Gem);
-			Assert.Equal("0", LastRequest(world, "item/expand_inventory").Fields["check"]);
-		}
-	}
-	[Fact]
-	public void Job_AlchemyOfAnItemWithPickedMaterials()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MenuCommon.UserItem.PossData["t1"] = Item("t1", 1001, 0);
-			MenuCommon.UserItem.PossData["m1"] = Item("m1", 1001, 0);
-			world.Reply("item/alchemy", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "t1" }, { "iid", 1001 }, { "kind", 0 }, { "lv", 3 } } },
-			});
-
-			// Alchemy top: the item list, then the item's level-up screen.
-			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			// The first slot opens the material list; the pick is kept on OK.
-			OpenList(world, MenuCommon.MenuType.AlchemyDetail, 0, "m1");
-			Tap(Entry("m1"));
-			Menu_ItemListScript.MenuItemListScriptObject.SendMessage("selectMaterialOKButton");
-			Settle(world);
-			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
-
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
-			Assert.Equal(3, MenuCommon.UserItem.PossData["t1"].Lv);
-			Assert.Equal("t1", LastRequest(world, "item/alchemy").Fields["id"]);
-		}
-	}
-	[Fact]
-	public void Job_PlusFusionOverLimitUsesTheMasterChocobo()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			// The list's default tab shows premium memoria.
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			MasterData.PlusFusionData = new m_unit_plus_fusion { UpHp = 1, UpStr = 1, UpInt = 1, UpAgi = 1, UpLuk = 1 };
-			MasterData.PlusFusionOverLimitData = new Dictionary<int, m_unit_plus_fusion_overlimit>
-			{
-				{ 1, new m_unit_plus_fusion_overlimit { Num = 1, Gil = 100, Material = new List<int> { 2 } } },
-			};
-			MenuCommon.UserPoint.Gil = 500;
-			world.Reply("character/plus_overlimit", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 }, { "plus_over_limit", 1 } } },
-			});
-
-			// The over-limit list, then the memoria's screen, which finds the chocobo it needs.
-			OpenList(world, MenuCommon.MenuType.OverFusionTop, (int)MenuCommon.MenuScreenList.SearchOnOwn, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.PlusFusionOverLimit, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
-			Assert.Equal(1, MenuCommon.UserUnit.PossData["t1"].PlusOverLimit);
-			Assert.Contains("m1", LastRequest(world, "character/plus_overlimit").Fields["materials"]);
-		}
-	}
-	[Fact]
-	public void Job_RecyclingStripsTheMysticWeaponForRosettas()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitWeaponData[1001] = new m_unit_weapon { Id = 1001 };
-			MasterData.MysticAdditionalData = new Dictionary<int, m_mystic_additional> { { 7, new m_mystic_additional { Id = 7, RosettaNum = 1 } } };
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material>();
-			foreach (int iid in new[] { Define.IID_RECYCLE, Define.IID_ROSETTA, Define.IID_ROSETTA_HIGH })
-			{
-				MasterData.UnitMaterialData[iid] = new m_unit_material { Id = iid, Name = "m" + iid };
-			}
-			u_item weapon = Item("w1", 1001, 0);
-			weapon.LearningAdditional.Add(7);
-			MenuCommon.UserItem.PossData["w1"] = weapon;
-			MenuCommon.UserItem.PossData["c1"] = Item("c1", Define.IID_RECYCLE);
-			world.Reply("item/remove_additional", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "item", new Dictionary<string, object> { { "id", "w1" }, { "iid", 1001 }, { "kind", 0 } } },
-				{ "items", new object[] { new Dictionary<string, object> { { "id", "r1" }, { "iid", Define.IID_ROSETTA }, { "kind", 3 } } } },
-			});
-
-			// The recycle list, the weapon's screen (the recycle stone is found), then its button.
-			OpenList(world, MenuCommon.MenuType.MysticMain, (int)MenuCommon.MenuScreenList.SearchOnOwn, "w1");
-			Tap(Entry("w1"));
-			Settle(world);
-			Menu_PartyScript.MenuPartyScriptObject.SendMessage("pushMysticRecycle");
-			Yes();
-			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r1"));
-
-			// The stone is used up, the weapon has no additional left and the rosetta is an item the
-			// mystic screen can spend.
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("c1"));
-			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
-			Assert.Equal(3, MenuCommon.UserItem.PossData["r1"].Kind);
-			Assert.Equal("c1", LastRequest(world, "item/remove_additional").Fields["mat_id"]);
-		}
-	}
-	[Fact]
-	public void Job_SkillFusionUsesTheMemoriaAndThePrism()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			Chara("t1", 1);
-			Chara("m1", 2);
-			MasterData.UnitCharacterData[1].IsPremium = true;
-			// The material memoria must have a skill of the kind passed on.
-			MasterData.UnitCharacterData[2].SkillID = 10;
-			m_premium_inheritance inheritance = new m_premium_inheritance();
-			inheritance.SkillSet.Add(new m_premium_inheritance.skill_set { SkillID = 10, Rate = 0.5m });
-			MasterData.PremiumInheritanceData = new Dictionary<int, m_premium_inheritance> { { 1, inheritance } };
-			MasterData.PremiumInheritanceLegendData = new Dictionary<int, Dictionary<int, m_premium_inheritance>>();
-			MasterData.UnitJobSkillData[10] = new m_unit_job_skill { Id = 10, SkillKind = 1, SkillLv = 1, Name = "s" };
-			MasterData.UserDefaultData.SkillFusionMaterialID = 9400;
-			MasterData.UserDefaultData.SkillFusionCost = 100;
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9400, new m_unit_material { Id = 9400, Name = "prism" } } };
-			MenuCommon.UserItem.PossData["p1"] = Item("p1", 9400);
-			MenuCommon.UserPoint.Gil = 500;
-			world.Reply("character/skill_fusion", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "memoria", new Dictionary<string, object> { { "id", "t1" }, { "cid", 1 } } },
-			});
-
-			// The premium memoria, its skill, then the material memoria; the prism is found at once.
-			OpenList(world, MenuCommon.MenuType.SkillFusionTop, (int)MenuCommon.MenuScreenList.PlateDeposit, "t1");
-			Tap(Entry("t1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionRecipe, 0, null, true);
-			Settle(world);
-			OpenList(world, MenuCommon.MenuType.SkillFusionMain, 0, "m1");
-			Tap(Entry("m1"));
-			Settle(world);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.SkillFusionMain, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("m1"));
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
-			Assert.Equal("p1", LastRequest(world, "character/skill_fusion").Fields["material_id"]);
-		}
-	}
 	[Fact]
 	public void FilterRings_AnIconPastTheBorderWrapsAtItsRingsSpacing()
 	{
@@ -782,47 +453,6 @@ public class PartyTests
 			JobSkillFilterDaisyChain.chainUpdate();
 			Assert.Equal(10 * MainMenuScript.FilterSortJobSkillInterval, all.transform.localPosition.x);
 			Assert.Equal(-1, JobSkillFilterDaisyChain.findCategoryObject(-1).GetComponent<JobSkillFilterDaisyChain>().JobSkillId);
-		}
-	}
-	[Fact]
-	public void Job_SpecialAlchemyOfAStockByItsRecipe()
-	{
-		using (GameWorld world = StartMenu())
-		{
-			MasterData.UnitStockData = new Dictionary<int, m_unit_stock> { { 21, new m_unit_stock { Id = 21, Name = "ore" } }, { 22, new m_unit_stock { Id = 22, Name = "ingot" } } };
-			MasterData.UnitMaterialData = new Dictionary<int, m_unit_material> { { 9302, new m_unit_material { Id = 9302, Name = "m" } } };
-			MasterData.RecipeAlchemyData = new Dictionary<int, m_recipe_alchemy>
-			{
-				{ 300, new m_recipe_alchemy { Id = 300, Title = "ingot", ResKind = (int)MasterData.RecipeItemKind.Stock, ResID = 22, BaseParam = 2,
-					ElementCost = new List<int> { 1, 0, 0, 0, 0, 0 }, MatKind = new List<int> { (int)MasterData.RecipeItemKind.MaterialObject }, MatID = new List<int> { 9302 }, MatParam = new List<int> { 1 } } },
-			};
-			MasterData.UnitStockRecipeData = new Dictionary<int, m_unit_recipe> { { 21, new m_unit_recipe { Id = 21, RecipeID = new List<int> { 300 } } } };
-			MenuCommon.UserItem.Stock = new Dictionary<string, u_stock> { { "s1", new u_stock { Id = "s1", Iid = 21, Num = 5 } } };
-			MenuCommon.UserItem.PossData["m1"] = Item("m1", 9302);
-			MenuCommon.UserPoint.Element[0] = 3;
-			// The stocks are on the list's last tab.
-			MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemExAlchemy].filter = Menu_ItemListScript.FilterType.Memoria_Other;
-			world.Reply("item/sp_alchemy", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "stock", new Dictionary<string, object> { { "id", "s2" }, { "iid", 22 }, { "num", 1 } } },
-			});
-
-			// The stock's recipes, one recipe (its material found at once), then its start.
-			OpenList(world, MenuCommon.MenuType.AlchemyTop, (int)MenuCommon.MenuScreenList.Pictologica, "s1");
-			Tap(Entry("s1"));
-			Settle(world);
-			Assert.Single(Menu_PartyScript.AlchemyRecipeList);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyRecipe, 0, null, true);
-			Settle(world);
-			Assert.Same(MenuCommon.UserItem.PossData["m1"], Menu_PartyScript.MaterialBox[0].ItemData);
-			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.AlchemyDetail, -1, null, true);
-			Yes();
-			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
-
-			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
-			Assert.Equal(1u, MenuCommon.UserItem.Stock["s2"].Num);
-			Assert.Equal(3u, MenuCommon.UserItem.Stock["s1"].Num);
-			Assert.Equal("1", LastRequest(world, "item/sp_alchemy").Fields["is_stock"]);
 		}
 	}
 }
