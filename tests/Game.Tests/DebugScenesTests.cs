@@ -258,17 +258,20 @@ public class DebugScenesTests
 	// ---- 4. endless test, puzzle debug, camera test, data tables ----
 
 	[Fact]
-	public void EndlessTest_ShowsTheBlockAndFloor()
+	public void EndlessTest_OpensFromTheCheckPointsTestStartWithTheBlockAndFloor()
 	{
-		using (new GameWorld())
+		BootTests.NewRun();
+		using (GameWorld world = QuestTests.BootHost())
 		{
-			Menu_Endless.statusData = new Menu_Endless.StatusData();
-			Menu_Endless.statusData.n_block = 2;
-			Menu_Endless.statusData.n_floor = 5;
-			SeqList.EndleseTest.EntryLoading();
+			// The endless entry from the quest list, then the check point's test start (a button by name).
+			QuestTests.SetLeader(world);
+			QuestTests.Do(world, "click FooterButton1", "click MapItem-5", "click EntryButton", "click PartyEditQuestStarting/Plate_Guest", "send GuestItem0 guestClick", "click QuestStartButton");
+			world.FramesUntil(() => GameObject.Find("Endless_CheckPoint") != null && !API_Access.AccessSemaphore, 40);
+			QuestTests.Do(world, "send Menu_Endless startTestBlockStartData");
+			world.FramesUntil(() => GameWorld.Scenes.Contains("EndleseTest") && GameObject.Find("ulBlock") != null);
 			Engine.Frames(2);
-			Assert.Equal("2 block", Label("ulBlock"));
-			Assert.Equal("5 floor", Label("ulFloor"));
+			Assert.Equal(Menu_Endless.statusData.n_block + " block", Label("ulBlock"));
+			Assert.Equal(Menu_Endless.statusData.n_floor + " floor", Label("ulFloor"));
 			Assert.Equal(Menu_EndlessNextBattle.eNextStatus.NON, Menu_EndlessNextBattle.GetInstance().GetComponent<Menu_EndlessNextBattle>().NextStatus);
 		}
 	}
