@@ -251,16 +251,11 @@ public class PartyTests
 	//== ジョブ from the host start: the served replies and master (data/server), a device past the tutorial ==
 
 	// The host start: the title, the user's creation and the master download, the login bonus
-	// (two memoria c1, c2, a support s1, two weapons w1, w2), then its OK.
+	// (the memoria, weapons and materials the jobs use), then its OK.
 	static GameWorld StartServed()
 	{
 		GameWorld world = new GameWorld();
-		foreach (string file in Directory.GetFiles(ServedFolder(), "*.json", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(world.Folder, "server", Path.GetRelativePath(ServedFolder(), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
+		world.Served();
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		Do(world, "click StartButton");
@@ -268,13 +263,6 @@ public class PartyTests
 		Do(world, "click NameOKButton");
 		Do(world, "send Menu_DailyBonus pushWindowOK");
 		return world;
-	}
-
-	static string ServedFolder()
-	{
-		string dir = System.AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "data", "server");
 	}
 
 	// A host command, typed once the menu is idle and its object is there.
