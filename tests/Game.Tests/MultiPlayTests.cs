@@ -17,6 +17,8 @@ using Xunit;
 public class MultiPlayTests : IDisposable
 {
 	private readonly GameWorld mWorld = new GameWorld();
+	// The master tables as they were: a host start downloads the served master, put back for the tests that follow.
+	private readonly Dictionary<System.Reflection.PropertyInfo, object> mMaster = typeof(MasterData).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(p => p.CanWrite).ToDictionary(p => p, p => p.GetValue(null));
 
 	public MultiPlayTests()
 	{
@@ -35,6 +37,8 @@ public class MultiPlayTests : IDisposable
 		mWorld.FramesUntil(() => !API_Access.AccessSemaphore);
 		PhotonNetwork.ExtraLocalPlayers = 0;
 		mWorld.Dispose();
+		foreach (KeyValuePair<System.Reflection.PropertyInfo, object> p in mMaster) p.Key.SetValue(null, p.Value);
+		GameResData.questData = new GameResData.QuestData(0);
 	}
 
 	static Dictionary<string, object> Master(int no, int alive, int playerLimit)
