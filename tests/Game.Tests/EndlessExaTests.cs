@@ -35,6 +35,8 @@ public class EndlessExaTests : IDisposable
 	// The entrance's entry: the party before the quest, its guest, its start; the check point.
 	static void EndlessEntry(GameWorld world)
 	{
+		// The between-battle window's move flag is static: an earlier test's engine may have ended mid-move.
+		Menu_EndlessNextBattle.isNextUIMove = false;
 		QuestTests.SetLeader(world);
 		EndlessEntrance(world);
 		QuestTests.Do(world, "click EntryButton", "click PartyEditQuestStarting/Plate_Guest", "send GuestItem0 guestClick", "click QuestStartButton");
