@@ -106,8 +106,9 @@ public class EndlessExaTests : IDisposable
 
 			// The next battle, from its window.
 			world.FramesUntil(() => GameObject.Find("goNextBattle") != null, 40);
-			world.Host("send Endless_NextBattle(Clone) ClickNextBattle");
-			world.FramesUntil(() => QuestTests.LastRequest(world, "endless/next_battle") != null && MenuCommon.UserPoint.FriendPoint == 80, 40);
+			// The window takes taps once it has come in: tap until one is taken.
+			world.FramesUntil(() => { world.Host("send Endless_NextBattle(Clone) ClickNextBattle"); return QuestTests.LastRequest(world, "endless/next_battle") != null; }, 40);
+			world.FramesUntil(() => MenuCommon.UserPoint.FriendPoint == 80, 40);
 			Assert.Equal("1", QuestTests.LastRequest(world, "endless/next_battle").Fields["stat"]);
 		}
 	}

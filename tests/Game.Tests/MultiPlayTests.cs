@@ -26,6 +26,8 @@ public class MultiPlayTests : IDisposable
 		PhotonNetwork.isMessageQueueRunning = true;
 		PffmpDefine.PlayerIDs = null;
 		Menu_Multi.dicHate = null;
+		// No guest from an earlier test's quest: a start holds none.
+		Menu_GuestSelectScript.guestDataInit();
 	}
 
 	public void Dispose()
@@ -603,10 +605,10 @@ public class MultiPlayTests : IDisposable
 				}
 				return GameResData.enemy != null && GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0 && GameResData.enemy[0].kind == 1;
 			}, 120);
-			// The alliance holds both parties (c1 with its weapon, 350 each); both players' blows
-			// gathered hate, and the other's took the monsters' HP here too.
+			// The alliance holds both parties (c1 with its weapon, 350 each, and the Hero leader's HP
+			// +20%); both players' blows gathered hate, and the other's took the monsters' HP here too.
 			PffmpManager me = PffmpManager.GetPffmpManager();
-			Assert.Equal(700, HpController.GetMaxHp());
+			Assert.Equal(840, HpController.GetMaxHp());
 			Assert.True(me.hateManager.hate[0] > 0 && me.hateManager.hate[1] > 0);
 			Assert.True(otherBlow);
 			mWorld.FramesUntil(() => { mWorld.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
