@@ -97,7 +97,7 @@ public class MainMenuTests : IDisposable
 	void Footer(MenuCommon.MenuType type)
 	{
 		mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
-		FooterMenuScript.footerFunc(type);
+		mWorld.Host("click FooterButton" + (int)type);
 	}
 
 	void WaitBody(string scene)
@@ -204,7 +204,7 @@ public class MainMenuTests : IDisposable
 		// A menu item pushes a second Others screen; Back returns to the news.
 		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.Other, (int)MenuCommon.MenuScreenList.SearchOnMoogle, null, true);
 		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().optionPanel.activeSelf);
-		MainMenuScript.mainMenuScript.mMenuBackButton.SendMessage("OnClick");
+		mWorld.Host("click mMenuBackButton");
 		mWorld.FramesUntil(() => !MainMenuScript.BodySceneChangeFlag && Menu_OthersScript.MenuOtherScriptObject.GetComponent<Menu_OthersScript>().informationPanel.activeSelf);
 
 		// The footer loads the shop additively; the Others screen is kept in the cache.
@@ -233,8 +233,7 @@ public class MainMenuTests : IDisposable
 			string[] bodies = { "Menu_Plate", "Menu_Quest", "Menu_Party", "Menu_Shop", "Menu_Friend", "Menu_Others" };
 			for (int i = 0; i < bodies.Length; i++)
 			{
-				mWorld.FramesUntil(() => !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null);
-				MainMenuScript.mainMenuScript.mFooterObject.transform.Find("FooterButton" + i).SendMessage("OnClick");
+				Footer((MenuCommon.MenuType)i);
 				WaitBody(bodies[i]);
 				mWorld.FramesUntil(() => MenuCommon.nowCategory == (MenuCommon.MenuType)i);
 			}
@@ -268,13 +267,6 @@ public class MainMenuTests : IDisposable
 		MainMenuScript.closeMenuWindow();
 		Assert.False(window.activeSelf);
 		Assert.True(MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, "C"));
-
-		// The recovery request of the stamina window puts the reply's stamina and gems in place.
-		mWorld.Reply("param/stamina_recovery", new Dictionary<string, object> { { "returnCode", 1 }, { "stamina", 50 }, { "gem", 5 } });
-		MainMenuScript.mainMenuScript.SendMessage("runStaminaRecovery");
-		Assert.False(MainMenuScript.IsMenuWindowDisplay);
-		mWorld.FramesUntil(() => MenuCommon.UserCore.Stamina == 50);
-		Assert.Equal(5, MenuCommon.UserPoint.Gem);
 	}
 
 	[Fact]

@@ -367,16 +367,16 @@ public class QuestTests
 				WhenIdle(world, "MapItem10");
 				Assert.Equal(new[] { "MapItem-1", "MapItem-8", "MapItem-3", "MapItem-4", "MapItem10" }, ListNames());
 				// Special: today's map and the co-op group; the day's other maps and an ended period stay out.
-				MainMenuScript.MainMenuScriptObject.SendMessage("pushSpecialQuestModeTab");
+				Do(world, "click mQuestTabObject/Special");
 				WhenIdle(world, "MapItem30");
 				Assert.Equal(new[] { "MapItem30", "MapItem-7" }, ListNames());
 				Assert.Equal(34, GameObject.Find("MapItem-7").GetComponent<MultiQuestInfo>().multiQuestGroup);
-				MainMenuScript.MainMenuScriptObject.SendMessage("pushGilQuestModeTab");
+				Do(world, "click mQuestTabObject/Gil");
 				WhenIdle(world, "MapItem33");
 				Assert.Equal(new[] { "MapItem33" }, ListNames());
 
 				// The daily mission entry shows the mission's banner in the state the check replies.
-				MainMenuScript.MainMenuScriptObject.SendMessage("pushNormalQuestModeTab");
+				Do(world, "click mQuestTabObject/Normal");
 				Do(world, "click MapItem-3");
 				DailyMissionBanner banner = Menu_QuestScript.MenuQuestScriptObject.GetComponent<Menu_QuestScript>().dailyMissionBanner;
 				world.FramesUntil(() => banner.gameObject.activeSelf);
