@@ -27,6 +27,9 @@ public partial class Menu_PartyScript : BodyMenuBase
         clearAlchemyMaterialItem();
 
         m_recipe_alchemy recipe = AlchemyRecipeList[SelectRecipeIndex];
+        // An item's special recipe (setAlchemyMenu) has the item (one) as its base.
+        bool itemBase = AlchemyTargetStock == null;
+        uint baseNum = itemBase ? 1u : AlchemyTargetStock.Num;
 
         IsSpecialAlchemy = true;
 
@@ -76,7 +79,7 @@ public partial class Menu_PartyScript : BodyMenuBase
                     NonMaterialList_Item.Add(pair.Value);
                 }
                 //お気に入りなら
-                else if (pair.Value.Favorite) {
+                else if (pair.Value.Favorite || pair.Value == AlchemyTarget && itemBase) {
                     NonMaterialList_Item.Add(pair.Value);
                 }
             }
@@ -110,8 +113,8 @@ public partial class Menu_PartyScript : BodyMenuBase
 
         //アイテム取得
         alchemySlotPlusObject.transform.Find("AlchemyBase/BeforeIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
-        alchemySlotPlusObject.transform.Find("AlchemyBase/BeforeIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.Stock, AlchemyTargetStock.Iid);
-        alchemySlotPlusObject.transform.Find("AlchemyBase/Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName((int)MasterData.RecipeItemKind.Stock, AlchemyTargetStock.Iid);
+        alchemySlotPlusObject.transform.Find("AlchemyBase/BeforeIcon").GetComponent<UISprite>().spriteName = itemBase ? AlchemyTarget.getIconName() : MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.Stock, AlchemyTargetStock.Iid);
+        alchemySlotPlusObject.transform.Find("AlchemyBase/Slot_RareFrame").GetComponent<UISprite>().spriteName = itemBase ? MenuCommon.GetItemRarityFrameSprName(AlchemyTarget) : MenuCommon.GetRarityFrameSprName((int)MasterData.RecipeItemKind.Stock, AlchemyTargetStock.Iid);
         UILabel maxNum = alchemySlotPlusObject.transform.Find("AlchemyBase/Num").GetComponent<UILabel>();
         UILabel stockNum = alchemySlotPlusObject.transform.Find("AlchemyBase/Num2").GetComponent<UILabel>();
 
@@ -119,7 +122,7 @@ public partial class Menu_PartyScript : BodyMenuBase
         bool isCurrentStockNumInsufficient = false;
         // BaseParam is the stock count the recipe consumes. This check runs even when the count
         // labels are hidden, so holding 0 of a recipe needing 1 still blocks crafting.
-        if (AlchemyTargetStock.Num < recipe.BaseParam) {
+        if (baseNum < recipe.BaseParam) {
             isCurrentStockNumInsufficient = true;
         }
 
@@ -133,7 +136,7 @@ public partial class Menu_PartyScript : BodyMenuBase
             //所持スタック数表示。必要量が足りないときは赤色で表示
             if (isCurrentStockNumInsufficient) {
                 stockNum.color = Color.red;
-                stockNum.text = string.Format("{0}", AlchemyTargetStock.Num);
+                stockNum.text = string.Format("{0}", baseNum);
             } else {
                 stockNum.color = Color.white;
                 // When enough is held, the label shows the required amount, not the amount held.

@@ -95,10 +95,16 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// <summary>
 	/// The alchemy screen of an item (AlchemyTarget) with the level-up recipe (normal alchemy):
 	/// ten material slots filled from the material list (a slot's tap opens it, AlchemyDetail);
-	/// the start button asks for the confirm once a material is set.
+	/// the start button asks for the confirm once a material is set. A special recipe of the item
+	/// takes the stock's screen, with the item as its base.
 	/// </summary>
 	private void setAlchemyMenu()
 	{
+		if (AlchemyRecipeList[SelectRecipeIndex].Id != 9999999)
+		{
+			setAlchemyMenu_Stock();
+			return;
+		}
 		MainMenuScript.setSubCategoryName(AlchemyRecipeList[SelectRecipeIndex].Title, false);
 		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
 		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
@@ -127,13 +133,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		alchemyItemTemplate.SetActive(true);
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject item = Instantiate(alchemyItemTemplate) as GameObject;
-			item.transform.parent = alchemyItemsParent.transform;
-			item.name = "Material" + i;
-			Vector3 pos = FusionMaterialItemBasePosition;
-			item.transform.localPosition = new Vector3(pos.x + FusionMaterialItemSetInterval.x * (i % 5), pos.y + FusionMaterialItemSetInterval.y * (i / 5), pos.z);
-			item.transform.localScale = alchemyItemTemplate.transform.localScale;
-			item.GetComponent<MenuItemUtility>().id = i;
+			GameObject item = newMaterialSlot(alchemyItemTemplate, alchemyItemsParent, i);
 			u_item material = MaterialBox[i] != null ? MaterialBox[i].ItemData : null;
 			item.transform.Find("NonSetting").gameObject.SetActive(material == null);
 			item.transform.Find("Index").gameObject.SetActive(false);
@@ -158,22 +158,35 @@ public partial class Menu_PartyScript : BodyMenuBase
 	}
 
 	/// <summary>
-	/// The special alchemy recipes of a stock (AlchemyTargetStock), from its master recipe list:
-	/// one row a recipe, showing what it makes; a row's tap (AlchemyRecipe) opens the recipe.
+	/// The special alchemy recipes of an item (AlchemyTarget), from its kind's master recipe list
+	/// (weapon, ability or material); a row's tap (AlchemyRecipe) opens the recipe (setAlchemyMenu).
+	/// </summary>
+	private void setAlchemyRecipeMenu()
+	{
+		Dictionary<int, m_unit_recipe> recipes = AlchemyTarget.Kind == (int)MasterData.ItemKind.Weapon ? MasterData.UnitWeaponRecipeData
+			: AlchemyTarget.Kind == (int)MasterData.ItemKind.Ability ? MasterData.UnitAbilityRecipeData : MasterData.UnitMaterialRecipeData;
+		setAlchemyRecipeList(recipes != null && recipes.ContainsKey(AlchemyTarget.Iid) ? recipes[AlchemyTarget.Iid].RecipeID : new List<int>());
+	}
+
+	/// <summary>
+	/// The special alchemy recipes of a stock (AlchemyTargetStock), from its master recipe list.
 	/// </summary>
 	private void setAlchemyRecipeMenu_Stock()
+	{
+		setAlchemyRecipeList(AlchemyTargetStock.isPossibleAlchemyRecipe() ? MasterData.UnitStockRecipeData[AlchemyTargetStock.Iid].RecipeID : new List<int>());
+	}
+
+	// The recipe list screen: one row a recipe (of recipe_ids in the master), showing what it makes.
+	private void setAlchemyRecipeList(List<int> recipe_ids)
 	{
 		openRecipeList("錬金", alchemyRecipeListObject, alchemyRecipeListParent);
 
 		AlchemyRecipeList = new List<m_recipe_alchemy>();
-		if (AlchemyTargetStock.isPossibleAlchemyRecipe())
+		foreach (int recipe_id in recipe_ids)
 		{
-			foreach (int recipe_id in MasterData.UnitStockRecipeData[AlchemyTargetStock.Iid].RecipeID)
+			if (MasterData.RecipeAlchemyData.ContainsKey(recipe_id))
 			{
-				if (MasterData.RecipeAlchemyData.ContainsKey(recipe_id))
-				{
-					AlchemyRecipeList.Add(MasterData.RecipeAlchemyData[recipe_id]);
-				}
+				AlchemyRecipeList.Add(MasterData.RecipeAlchemyData[recipe_id]);
 			}
 		}
 		// A recipe opened from here picks its materials afresh.
@@ -232,6 +245,228 @@ public partial class Menu_PartyScript : BodyMenuBase
 		scrollReset();
 	}
 
+	/// <summary>
+	/// The fusion screen of FusionTarget with recipe FusionRecipeList[SelectRecipeIndex]. The
+	/// level-up recipe (9999999) takes up to ten memoria from the material list (a slot's tap,
+	/// FusionDetail with its number), each for MulGilLevel gil a level of it; an EX recipe shows its
+	/// memoria and items, found among the user's, for its Cost. The start button (-1) asks for the
+	/// confirm once the materials are there and the gil suffices.
+	/// </summary>
+	private void setExFusionMenu()
+	{
+		m_recipe_fusion recipe = FusionRecipeList[SelectRecipeIndex];
+		bool levelUp = recipe.Id == 9999999;
+		IsExFusion = !levelUp;
+		MainMenuScript.setSubCategoryName(recipe.Title, false);
+		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		MainMenuScript.updateMaterialWindow(MenuCommon.ActivityTextDataDict[30]);
+		allPartyMenuObjectDisable();
+		exFusionMenuObject.transform.localPosition = Vector3.zero;
+		exFusionMenuObject.SetActive(true);
+		exFusionPowerUpObject.SetActive(levelUp);
+		exFusionSlotPlusObject.SetActive(!levelUp);
+		for (int i = exFusionItemsParent.transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(exFusionItemsParent.transform.GetChild(i).gameObject);
+		}
+		// Built once, so picks survive coming back from the material list.
+		if (!MatInitFlag)
+		{
+			MatInitFlag = true;
+			MaterialBox = new Dictionary<int, RecipeMaterial>();
+			for (int i = 0; i < 10; i++)
+			{
+				MaterialBox.Add(i, levelUp || i >= recipe.MatKind.Count ? null : findRecipeMaterial((MasterData.RecipeItemKind)recipe.MatKind[i], recipe.MatID[i], recipe.MatParam[i]));
+			}
+		}
+
+		bool missing = false;
+		FusionCost = levelUp ? 0 : (uint)recipe.Cost;
+		exFusionItemTemplate.SetActive(true);
+		for (int i = 0; i < 10; i++)
+		{
+			// An EX recipe has a slot for each of its materials.
+			if (!levelUp && (i >= recipe.MatKind.Count || recipe.MatKind[i] == (int)MasterData.RecipeItemKind.None))
+			{
+				continue;
+			}
+			RecipeMaterial material = MaterialBox[i];
+			missing |= !levelUp && material == null;
+			if (levelUp && material != null)
+			{
+				FusionCost += (uint)(MasterData.FusionDefineData.MulGilLevel * material.CharacterData.Lv);
+			}
+			GameObject item = newMaterialSlot(exFusionItemTemplate, exFusionItemsParent, i);
+			item.transform.Find("NonSetting").gameObject.SetActive(material == null);
+			item.transform.Find("Character").gameObject.SetActive(material != null && material.IsCharacter);
+			item.transform.Find("ItemIcon").gameObject.SetActive(material != null && material.IsItem);
+			if (material != null && material.IsCharacter)
+			{
+				item.transform.Find("Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
+				item.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", material.CharacterData.getGid());
+			}
+			else if (material != null)
+			{
+				item.transform.Find("ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
+				item.transform.Find("ItemIcon").GetComponent<UISprite>().spriteName = material.ItemData.getIconName();
+			}
+		}
+		exFusionItemTemplate.SetActive(false);
+
+		exFusionGilCost.GetComponent<UILabel>().text = FusionCost.ToString();
+		string error = missing ? "素材が不足しています" : isMaterialBoxBlank() ? "素材が設定されていません" : MenuCommon.UserPoint.Gil < FusionCost ? "ギルが足りません" : null;
+		exFusionStartButton.GetComponent<UIButton>().isEnabled = error == null;
+		exFusionErrorText.SetActive(error != null);
+		exFusionErrorText.GetComponent<UILabel>().text = error;
+		scrollReset();
+	}
+
+	// A material of an EX recipe among the user's, not yet picked: a memoria of the master id at
+	// level param or more, or an item of the kind and id; none that is the target, in the party,
+	// a favourite or equipped.
+	private static RecipeMaterial findRecipeMaterial(MasterData.RecipeItemKind kind, int id, int param)
+	{
+		if (kind == MasterData.RecipeItemKind.Character)
+		{
+			foreach (u_character chara in MenuCommon.UserUnit.PossData.Values)
+			{
+				if (chara.getMasterID() == id && chara.Lv >= param && chara != FusionTarget && !chara.Favorite && !chara.isPartyMember() && isAlreadySelectedMaterialBox(chara.Id, true) == -1)
+				{
+					return new RecipeMaterial { IsCharacter = true, CharacterData = chara };
+				}
+			}
+			return null;
+		}
+		int itemKind = kind == MasterData.RecipeItemKind.Weapon ? (int)MasterData.ItemKind.Weapon : kind == MasterData.RecipeItemKind.Ability ? (int)MasterData.ItemKind.Ability : (int)MasterData.ItemKind.Material;
+		foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+		{
+			if (item.Kind == itemKind && item.Iid == id && !item.Favorite && string.IsNullOrEmpty(item.OwnerId) && isAlreadySelectedMaterialBox(item.Id, false) == -1)
+			{
+				return new RecipeMaterial { IsItem = true, ItemData = item };
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The confirm's yes: the fusion is sent; its reply plays the effect (finishFusionServer).</summary>
+	private void execFusion()
+	{
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
+		SoundDrv.PlaySe("se1001");
+		allPartyMenuObjectDisable();
+		execFusionObject.transform.localPosition = Vector3.zero;
+		execFusionObject.SetActive(true);
+
+		m_recipe_fusion recipe = FusionRecipeList[SelectRecipeIndex];
+		FAResult_Script.ResultType = IsExFusion ? FAResult_Script.FAResultType.ExFusion : FAResult_Script.FAResultType.Fusion;
+		FAResult_Script.ResultID = IsExFusion ? recipe.ResID : FusionTarget.getMasterID();
+		OldFusionTarget = FusionTarget;
+		List<string> charas = new List<string>();
+		List<string> items = new List<string>();
+		foreach (RecipeMaterial material in MaterialBox.Values)
+		{
+			if (material != null)
+			{
+				(material.IsCharacter ? charas : items).Add(material.IsCharacter ? material.CharacterData.Id : material.ItemData.Id);
+			}
+		}
+		GameObject fusion_obj = new GameObject("character_fusion_apiobj");
+		fusion_obj.AddComponent<Character_fusion>().startFusion(recipe.Id, FusionTarget.Id, charas, items, this);
+	}
+
+	/// <summary>The fusion's reply: its effect (EX or level-up), then the result.</summary>
+	public void finishFusionServer()
+	{
+		MainMenuScript.dispMenuInputMaskAlpha();
+		StartCoroutine(IsExFusion ? "loadTexture_ExFusion" : "loadTexture_Fusion");
+	}
+
+	/// <summary>
+	/// The over fusion screen of FusionTarget: its next step's (OverFusionExecNum) gil and material
+	/// items (Material<n>), found among the user's, and the memoria it consumes (OverFusionMat, from
+	/// the list "MaterialMemoria" opens). The button asks for the confirm once all are there.
+	/// </summary>
+	private void setOverFusionMenu()
+	{
+		MainMenuScript.setSubCategoryName("オーバーフュージョン", false);
+		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		overFusionMenuObject.transform.localPosition = Vector3.zero;
+		overFusionMenuObject.SetActive(true);
+		// The memoria picked stays while its list comes and goes.
+		if (!MatInitFlag)
+		{
+			MatInitFlag = true;
+			OverFusionMat = null;
+		}
+		OverFusionExecNum = FusionTarget.OverFusionNum + 1;
+		m_unit_over_fusion step = MasterData.UnitOverFusionData[OverFusionExecNum - 1];
+		OverFusionMatMaterial = new List<u_item>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = overFusionMenuObject.transform.Find("Material" + i).gameObject;
+			slot.SetActive(i < step.Mat.Count);
+			if (i >= step.Mat.Count)
+			{
+				continue;
+			}
+			slot.GetComponent<MenuItemUtility>().id = i;
+			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
+			icon.atlas = AssetLoader.GetItemAtlas();
+			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, step.Mat[i]);
+			icon.color = Color.gray;
+			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+			{
+				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == step.Mat[i] && !item.Favorite && !OverFusionMatMaterial.Contains(item))
+				{
+					OverFusionMatMaterial.Add(item);
+					icon.color = Color.white;
+					break;
+				}
+			}
+		}
+		UISprite memoria = overFusionMenuObject.transform.Find("MaterialMemoria/Character").GetComponent<UISprite>();
+		memoria.gameObject.SetActive(OverFusionMat != null);
+		if (OverFusionMat != null)
+		{
+			memoria.atlas = AssetLoader.GetCharaAtlas();
+			memoria.spriteName = string.Format("Menu_Job_{0:D3}_0", OverFusionMat.getGid());
+		}
+		overFusionMenuObject.transform.Find("Window/Gil/Num").GetComponent<UILabel>().text = step.Gil.ToString();
+		bool ready = OverFusionMat != null && OverFusionMatMaterial.Count == step.Mat.Count && MenuCommon.UserPoint.Gil >= step.Gil;
+		overFusionMenuObject.transform.Find("OverFusionButton").GetComponent<BoxCollider>().enabled = ready;
+		overFusionMenuObject.transform.Find("OverFusionButton/Window").GetComponent<UISprite>().color = ready ? Color.white : Color.gray;
+		scrollReset();
+	}
+
+	/// <summary>
+	/// The confirm's yes (the material memoria's job skills go with it): the over fusion is sent;
+	/// its reply plays the effect.
+	/// </summary>
+	private void checkJobSkill()
+	{
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
+		SoundDrv.PlaySe("se1001");
+		allPartyMenuObjectDisable();
+		FAResult_Script.ResultType = FAResult_Script.FAResultType.OverFusion;
+		FAResult_Script.ResultID = FusionTarget.getMasterID();
+		List<string> items = new List<string>();
+		foreach (u_item item in OverFusionMatMaterial)
+		{
+			items.Add(item.Id);
+		}
+		GameObject fusion_obj = new GameObject("over_fusion_apiobj");
+		fusion_obj.AddComponent<Character_overfusion>().startFusion(FusionTarget.Id, OverFusionMat.Id, items, this);
+	}
+
 	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
 	private void openRecipeList(string name, GameObject list, GameObject parent)
 	{
@@ -245,6 +480,19 @@ public partial class Menu_PartyScript : BodyMenuBase
 		{
 			Destroy(parent.transform.GetChild(i).gameObject);
 		}
+	}
+
+	// Material slot i (five a row) made of the screen's template under parent; its tap carries i.
+	private GameObject newMaterialSlot(GameObject template, GameObject parent, int i)
+	{
+		GameObject item = Instantiate(template) as GameObject;
+		item.transform.parent = parent.transform;
+		item.name = "Material" + i;
+		Vector3 pos = FusionMaterialItemBasePosition;
+		item.transform.localPosition = new Vector3(pos.x + FusionMaterialItemSetInterval.x * (i % 5), pos.y + FusionMaterialItemSetInterval.y * (i / 5), pos.z);
+		item.transform.localScale = template.transform.localScale;
+		item.GetComponent<MenuItemUtility>().id = i;
+		return item;
 	}
 
 	/// <summary>True while no material slot holds anything.</summary>

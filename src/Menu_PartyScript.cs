@@ -517,6 +517,10 @@ public partial class Menu_PartyScript : BodyMenuBase
 		wireMenuItem(plusUpItemTemplate, MenuCommon.MenuType.PlusFusionMain, -1);
 		wireMenuItem(plusFusionMenuObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.PlusFusionMain, -1);
 		wireMenuItem(plusUpOverLimitObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.PlusFusionOverLimit, -1);
+		wireMenuItem(exFusionItemTemplate, MenuCommon.MenuType.FusionDetail, -1);
+		wireMenuItem(exFusionStartButton, MenuCommon.MenuType.FusionDetail, -1);
+		wireMenuItem(overFusionMenuObject.transform.Find("MaterialMemoria").gameObject, MenuCommon.MenuType.OverFusionMain, -2);
+		wireMenuItem(overFusionMenuObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.OverFusionMain, -1);
 	}
 	
 	private void Update()

@@ -365,13 +365,29 @@ public class PartyTests
 			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("sm1"));
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
 
+			// Special alchemy of an item: the trade prism's recipe (the materials' tab) makes a tablet of it.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem4", "click TopItem1", "click ListTab_3/ON/ListTab", "click CatalogItem1", "click RecipeItem0", "click FusionButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("tp1"));
+			Assert.Equal("301", LastRequest(world, "item/sp_alchemy").Fields["recipe_id"]);
+
+			// Fusion: c1 levels up with Gilgamesh; over fusion: the premium memoria takes c2 and the recycle stone.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem0",
+				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].Lv == 2);
+			Assert.Equal("[\"gg1\"]", LastRequest(world, "character/fusion").Fields["charas"]);
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem0", "click CatalogItem0", "click MaterialMemoria",
+				"click ListTab_0/ON/ListTab", "click CatalogItem1", "click OverFusionButton", Confirm);
+			world.FramesUntil(() => MenuCommon.UserUnit.PossData["pm1"].OverFusionNum == 1);
+			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("c2"));
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("rc1"));
+
 			// Sell: the favourite is refused, the other is sold for its master price.
 			Do(world, "send Menu_Fusion pushOKButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton", "send Detail/Favorite setFavorite");
 			world.FramesUntil(() => MenuCommon.UserItem.PossData["w3"].Favorite);
 			Do(world, "click mSellModeButtonObject", "click CatalogItem1", "click CatalogItem0", "click mSellWindowObject/SellButton", Confirm);
 			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("w1"));
 			Assert.Equal("[\"w1\"]", LastRequest(world, "item/sell").Fields["ids"]);
-			Assert.Equal(1040, MenuCommon.UserPoint.Gil);
+			Assert.Equal(939, MenuCommon.UserPoint.Gil);
 
 			// The item box grows for 10 gems; the memoria box (50 gems) is refused.
 			Do(world, "click mExtensionButtonObject", Confirm);
