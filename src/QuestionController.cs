@@ -217,6 +217,13 @@ public class QuestionController : MonoBehaviour
 	public void CheckPremiumGauge()
 	{
 		mPremiumPoint = (mMissCount == 0) ? mClearLineNum * 2 : mClearLineNum;
+		// The points go to each member's premium gauge, full at its skill's GaugeMax (the bar counts in thousandths).
+		AttrCharaController attr = FindObjectOfType<AttrCharaController>();
+		for (int i = 0; attr != null && i < AttrCharaController.CHARA_MAX; i++)
+		{
+			int max = GameResData.player[i] != null ? GameResData.player[i].premiumData.pointMax : 0;
+			if (max > 0) attr.SetPremiumGaugeOne(i, mPremiumPoint * AttrCharaController.DEFAULT_GAUGE_MAX / max);
+		}
 	}
 
 	/// <summary>

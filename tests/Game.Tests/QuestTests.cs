@@ -206,6 +206,31 @@ public class QuestTests
 		}
 	}
 
+	[Fact]
+	public void Job3_TheEscapeGuestsPremiumSkillRunsAwayAfterARetriedErrorReply()
+	{
+		using (GameWorld world = BootHost())
+		{
+			SetLeader(world);
+			world.Reply("quest/tonzura", D("returnCode", 0));
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem1 guestClick", "click QuestStartButton");
+			// A board without misses fills the guest's gauge (its 10 lines x 2, the skill's 20); the
+			// party bar's premium button then casts the escape.
+			Turn(world, NextBoard(world));
+			world.Host("send AttributeChara OnPremiumSkillBtn");
+			world.FramesUntil(() => GameObject.Find("UtilityWindow/Button1") != null);
+			Assert.Equal("Communication failed. Try again.", GameObject.Find("UtilityWindow/TextFont").GetComponent<UILabel>().text);
+			Assert.Equal("Opening", GameWorld.Scenes[GameWorld.Scenes.Count - 1]);
+
+			// The retry asks again; the served reply lets the party run, and the quest's save ends.
+			world.Served();
+			world.Host("click UtilityWindow/Button1");
+			world.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu");
+			Assert.Equal(2, new List<GameServer.GameServerStandIn.ReceivedRequest>(world.Server.Requests).FindAll(r => r.Path.EndsWith("quest/tonzura")).Count);
+			Assert.False(SaveLoadUtility.LoadBinary<ResumeData.BattleResume>(ResumeData.QuestBattleResumeDataFileName, UserData.SaveDataCryptoKey).IsPlaying);
+		}
+	}
+
 	// Plays the tutorial quest now in the scene: its messages read, its boards clicked, its clear
 	// and result tapped through to the menu's next message.
 	static void PlayTutorialQuest(GameWorld world)
