@@ -38,6 +38,10 @@ public class MenuExaOpeningScript : MonoBehaviour {
     void Awake() {
         // The scene's object, as the quest's initialize finds it.
         gameObject.name = "ExOpeningMain";
+        // The scene's objects the battle's start hides (filled in the editor): the opening itself.
+        if (sceneObject == null) {
+            sceneObject = new GameObject[] { gameObject };
+        }
         Application.targetFrameRate = 60;
         gobjFadeObject.transform.localPosition = Vector3.zero;
         mFadeAlpha = 0;

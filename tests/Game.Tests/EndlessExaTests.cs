@@ -219,8 +219,11 @@ public class EndlessExaTests : IDisposable
 			QuestTests.Do(world, "click mMenuWindowYesNo/YesButton/Button1");
 			// The opening waits for the battle's load, then for a touch.
 			world.FramesUntil(() => GameObject.Find("ExOpeningMain/gobjTapStartMsg") != null, 40);
+			GameObject opening = GameObject.Find("ExOpeningMain");
 			world.Host("send ExOpeningMain OnTouchLow");
 			QuestionController question = QuestTests.NextBoard(world);
+			// The battle's start hides the opening (its scene objects).
+			Assert.False(opening.activeSelf);
 			Assert.Equal(20, MenuCommon.UserPoint.FriendPoint);
 			Assert.Equal(50000f, GameResData.enemy[0].hp);
 			QuestTests.Solve(world, question);
