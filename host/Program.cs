@@ -123,14 +123,32 @@ public static class Program
 			// A touch of the screen: down for one frame, then up.
 			Input.Tap();
 			return 1;
+		case "down":
+		case "move":
+			// A finger on the object (NGUI OnPress(true)), or moved over it while down (a drag).
+			GameObject over = Find(rest);
+			if (over == null) { Console.WriteLine("host: no active object " + rest); return 0; }
+			Camera eye = over.transform.root.GetComponentInChildren<Camera>() ?? Camera.main;
+			Input.SetMouse(eye != null ? eye.WorldToScreenPoint(over.transform.position) : Vector3.zero, true);
+			if (words[0] == "down") (sPressed = over).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			return 1;
+		case "up":
+			// The finger lifted where it is (NGUI OnPress(false) to the object it went down on).
+			Input.SetMouse(Input.mousePosition, false);
+			if (sPressed != null) sPressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			sPressed = null;
+			return 1;
 		case "tree":
 			Console.Write(Tree());
 			return 0;
 		default:
-			Console.WriteLine("host: commands are frames N, click <object>, press <button text>, send <object> <method> [arg], tap, tree, quit");
+			Console.WriteLine("host: commands are frames N, click <object>, press <button text>, send <object> <method> [arg], tap, down/move <object>, up, tree, quit");
 			return 0;
 		}
 	}
+
+	// The object a finger went down on (down), told when it lifts (up).
+	static GameObject sPressed;
 
 	/// <summary>
 	/// An NGUI click on the active object with that name or path (name#n: the n-th of that name in tree order).

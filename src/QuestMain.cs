@@ -297,6 +297,7 @@ public partial class QuestMain : MonoBehaviour {
             GameObject objResource = Resources.Load("Prefab/ChocoboItemUI") as GameObject;
             gobjChocoboItemUI = Instantiate(objResource);
             if (gobjChocoboItemUI.GetComponent<ChocoboUI>() == null) gobjChocoboItemUI.AddComponent<ChocoboUI>();
+            ChocoboItemUIPrefab.Wire(ChocoboUI.Instance);
             // The prefab's popup time of the starting items (their window closes when its tween ends).
             ChocoboUI.Instance.defaultItemWindow.scaleAnimationTime = 0.2f;
             gobjChocoboItemUI.transform.localPosition = new Vector3(0, 0, 0);
