@@ -91,11 +91,46 @@ public class ChocoboTests
 			// The item under the chocobo: its panel's get, then the shortcut's use of the first one.
 			Step(world, "MoveD", 2);
 			world.Host("send itemCheck pushItemGet");
-			world.FramesUntil(() => ChocoboCommon.ItemData.Count == 2 && GameObject.Find("shortcut_1") != null && ChocoboMiniMap.btnEnable, 40);
+			world.FramesUntil(() => ChocoboCommon.ItemData.Count == 3 && GameObject.Find("shortcut_1") != null && ChocoboMiniMap.btnEnable, 40);
 			Assert.Equal("6", QuestTests.LastRequest(world, "chocobo/get_item").Fields["x"]);
 			world.Host("click shortcut_0", "frames 5", "click shortcut_0");
-			world.FramesUntil(() => ChocoboCommon.ItemData.Count == 1, 40);
+			world.FramesUntil(() => ChocoboCommon.ItemData.Count == 2, 40);
 			Assert.Equal("ci1", QuestTests.LastRequest(world, "chocobo/use").Fields["item_id"]);
+		}
+	}
+
+	// A long tap on one object, the finger moved over another and lifted there; then the reply.
+	static void Drag(GameWorld world, string from, string to, string path)
+	{
+		int sent = Count(world, path);
+		world.Host("down " + from, "frames 45", "move " + to, "frames 3", "up", "frames 5");
+		world.FramesUntil(() => Count(world, path) == sent + 1 && !API_Access.AccessSemaphore, 40);
+		world.Host("frames 5");
+	}
+
+	[Fact]
+	public void Job_TheBagSwapsEquipsAndThrowsAwayByLongTapsAndDrags()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			Entrance(world);
+			EnterFloor(world);
+			world.Host("send \"ChocoboItemUI(Clone)\" pushBoxButton", "frames 30");
+			// The libra from cell 0 to cell 1.
+			Drag(world, "itemTemplate(Clone)#1", "itemTemplate(Clone)#2", "chocobo/swap");
+			Assert.Equal("1", QuestTests.LastRequest(world, "chocobo/swap").Fields["bag_index"]);
+			Assert.Equal(1, ChocoboCommon.ItemData["ci1"].BagIndex);
+
+			// The sword onto the leader's weapon slot: the cell shows it equipped.
+			Drag(world, "itemTemplate(Clone)#3", "memberItemTouch0/slotTouch0", "chocobo/equip");
+			Assert.Equal("cw1", QuestTests.LastRequest(world, "chocobo/equip").Fields["item_id"]);
+			Assert.Equal("cw1", ChocoboCommon.PartyData[0].Item[0]);
+			Assert.True(Program.Find("itemTemplate(Clone)/equipMark#1").activeSelf);
+
+			// The libra dropped on the dust box, once confirmed, is thrown away.
+			world.Host("down itemTemplate(Clone)#2", "frames 45", "move dustBox", "frames 3", "up", "frames 5", "click UtilityWindow/Button1");
+			world.FramesUntil(() => Count(world, "chocobo/dump") == 1 && !ChocoboCommon.ItemData.ContainsKey("ci1"), 40);
+			Assert.Equal("ci1", QuestTests.LastRequest(world, "chocobo/dump").Fields["item_id"]);
 		}
 	}
 
