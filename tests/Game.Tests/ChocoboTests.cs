@@ -42,6 +42,12 @@ public class ChocoboTests
 		}
 	}
 
+	// A served reply of the dungeon, to serve changed.
+	static Dictionary<string, object> Served(GameWorld world, string name)
+	{
+		return (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(System.IO.File.ReadAllText(System.IO.Path.Combine(world.Folder, "server", "chocobo", name + ".json")));
+	}
+
 	static int Count(GameWorld world, string path)
 	{
 		return System.Linq.Enumerable.Count(world.Server.Requests, r => r.Path.EndsWith(path));
@@ -179,6 +185,38 @@ public class ChocoboTests
 			Assert.Equal("ダンジョンクリア", result.clearTypeTitle.text);
 			world.Host("send ChocoboResult selectNextButton", "send ChocoboResult selectNextButton", "send ChocoboResult selectNextButton");
 			world.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu", 40);
+		}
+	}
+
+	[Fact]
+	public void Job_TheEscapeMemoriasPremiumSkillRunsFromABattleBackToTheMap()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			// The dungeon keeps a memoria 46 (the escape premium skill), which the party takes.
+			Dictionary<string, object> top = Served(world, "top");
+			top["memoria"] = new object[] { new Dictionary<string, object> { { "id", "t1" }, { "cid", 46 }, { "lv", 1 }, { "hp", 200 }, { "str", 50 }, { "premium_skill_id", 46 } } };
+			world.Reply("chocobo/top", top);
+			Dictionary<string, object> start = Served(world, "floor_start");
+			Dictionary<string, object> user = (Dictionary<string, object>)start["chocobo_user_data"];
+			((Dictionary<string, object>)((object[])user["party_memoria"])[0])["memoria_id"] = "t1";
+			Dictionary<string, object> t1 = (Dictionary<string, object>)((object[])user["memoria_progress"])[0];
+			t1["id"] = "t1";
+			t1["cid"] = 46;
+			t1["premium_skill_id"] = 46;
+			world.Reply("chocobo/floor_start", start);
+			Entrance(world);
+			ChocoboMap map = EnterFloor(world);
+			Step(world, "MoveR", 4);
+			Step(world, "MoveD", 4);
+
+			// A board without misses fills the gauge; the party bar's premium button runs away.
+			QuestTests.Turn(world, QuestTests.NextBoard(world));
+			Assert.True(GameResData.enemy[0].hp > 0);
+			world.Host("send AttributeChara OnPremiumSkillBtn");
+			world.FramesUntil(() => Count(world, "chocobo/battle_end") == 1 && ChocoboMiniMap.btnEnable, 40);
+			Assert.Equal("1", QuestTests.LastRequest(world, "chocobo/battle_end").Fields["stat"]);
+			Assert.NotNull(map.GetMapEnemy(6, 6));
 		}
 	}
 
