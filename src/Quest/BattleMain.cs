@@ -315,7 +315,8 @@ public class BattleMain : MonoBehaviour
 		QuestionController question = Quest().GetComponent<QuestionController>();
 		foreach (int i in question.GetLineOrder())
 		{
-			if (i >= AttrCharaController.CHARA_MAX || !GameResData.player[i].enable) continue;
+			// エクサの空きサポート枠 (ジョブ無し) は隠したまま出撃しない
+			if (i >= AttrCharaController.CHARA_MAX || !GameResData.player[i].enable || GameResData.player[i].jobId < 0) continue;
 			Battle().SetCharacter(i, question.GetLinePanelNum(i));
 			BattleCommon.GetEnergyCharacter(i);
 		}
