@@ -196,38 +196,98 @@ public class EndlessExaTests : IDisposable
 		}
 	}
 
+	// The eP pack and the entry: its monster shown.
+	static Menu_ExaEntry ExaEntry(GameWorld world)
+	{
+		QuestTests.SetLeader(world);
+		ExaTop(world);
+		QuestTests.Do(world, "send Exa_Top ClickBuyEp", "send Contents1 OnButton", "frames 40", "click UtilityWindow/Button1", "frames 20", "click UtilityWindow/Button1", "send Exa_Top TapEntry");
+		Menu_ExaEntry entry = null;
+		world.FramesUntil(() => (entry = UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>()) != null && entry.ul_hp.text != "", 40);
+		world.Host("frames 5");
+		return entry;
+	}
+
+	// The start's confirm answered; the opening waits for the battle's load, then for a touch: the first board.
+	static QuestionController ExaStart(GameWorld world)
+	{
+		QuestTests.Do(world, "click mMenuWindowYesNo/YesButton/Button1");
+		world.FramesUntil(() => GameObject.Find("ExOpeningMain/gobjTapStartMsg") != null, 40);
+		world.Host("send ExOpeningMain OnTouchLow");
+		return QuestTests.NextBoard(world);
+	}
+
+	static GameServer.GameServerStandIn.ReceivedRequest BattleEnd(GameWorld world, int count)
+	{
+		world.FramesUntil(() => world.Server.Requests.Count(r => r.Path.EndsWith("exabattlia/battle_end")) == count, 40);
+		return QuestTests.LastRequest(world, "exabattlia/battle_end");
+	}
+
 	[Fact]
-	public void Exa_TheEntryItsCostsAndABattle()
+	public void Exa_TheEntryItsCostsABattleItsTimeUpContinueAndEnd()
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{
-			QuestTests.SetLeader(world);
-			ExaTop(world);
-			QuestTests.Do(world, "send Exa_Top ClickBuyEp", "send Contents1 OnButton", "frames 40", "click UtilityWindow/Button1", "frames 20", "click UtilityWindow/Button1");
-
 			// The entry: the monster and the eP it costs of the 50 had.
-			QuestTests.Do(world, "send Exa_Top TapEntry");
-			Menu_ExaEntry entry = null;
-			world.FramesUntil(() => (entry = UnityEngine.Object.FindObjectOfType<Menu_ExaEntry>()) != null && entry.ul_hp.text != "", 40);
-			world.Host("frames 5");
+			Menu_ExaEntry entry = ExaEntry(world);
 			Assert.Equal("[ffffff]50000", entry.ul_hp.text);
 			Assert.Equal("[ffffff]30eP", entry.entryEp.text);
 
 			// The party, its start's confirm (the eP it costs) and the battle's start.
 			QuestTests.Do(world, "send Exa_Entry(Clone) ClickPartyEdhit", "click QuestStartButton");
 			Assert.Equal("Start the battle for 30 eP?", MainMenuScript.mainMenuScript.mMenuWindowYesNo.GetComponentInChildren<UILabel>().text);
-			QuestTests.Do(world, "click mMenuWindowYesNo/YesButton/Button1");
-			// The opening waits for the battle's load, then for a touch.
-			world.FramesUntil(() => GameObject.Find("ExOpeningMain/gobjTapStartMsg") != null, 40);
-			GameObject opening = GameObject.Find("ExOpeningMain");
-			world.Host("send ExOpeningMain OnTouchLow");
-			QuestionController question = QuestTests.NextBoard(world);
+			QuestionController question = ExaStart(world);
 			// The battle's start hides the opening (its scene objects).
-			Assert.False(opening.activeSelf);
+			Assert.Null(GameObject.Find("ExOpeningMain"));
 			Assert.Equal(20, MenuCommon.UserPoint.FriendPoint);
 			Assert.Equal(50000f, GameResData.enemy[0].hp);
+
+			// A board's attacks end the turn (the empty support slot takes none); the next board comes.
 			QuestTests.Solve(world, question);
-			world.FramesUntil(() => GameResData.enemy[0].hp < 50000f, 40);
+			question = QuestTests.NextBoard(world);
+			Assert.Equal(49900f, GameResData.enemy[0].hp);
+
+			// The 180 s run out: the time-up window; its continue reports the damage (retry) and
+			// starts the time again.
+			world.Host("frames 6000");
+			Assert.NotNull(GameObject.Find("TimeupScene"));
+			world.Host("send TimeupScene OnContinue");
+			Assert.Equal("1", BattleEnd(world, 1).Fields["retry"]);
+			world.FramesUntil(() => GameObject.Find("TimeupScene") == null, 40);
+			Assert.Equal(180, UnityEngine.Object.FindObjectOfType<ExaTimer>().GetTime());
+
+			// The time runs again from the next board's attacks; its end sends the last report and
+			// goes back to the menu.
+			QuestTests.Solve(world, QuestTests.NextBoard(world));
+			world.Host("frames 6000", "send TimeupScene OnEnd");
+			Assert.Equal("0", BattleEnd(world, 2).Fields["retry"]);
+			world.FramesUntil(() => GameWorld.Scenes.LastIndexOf("MainMenu") > GameWorld.Scenes.LastIndexOf("QuestMain"), 40);
+		}
+	}
+
+	[Fact]
+	public void Exa_TheMonstersFallToTheSuccessScreen()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			// A weaker monster than the served one (the README's copy).
+			string file = System.IO.Path.Combine(world.Folder, "server", "exabattlia", "entry.json");
+			System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("\"50000\"", "\"300\""));
+			ExaEntry(world);
+			QuestTests.Do(world, "send Exa_Entry(Clone) ClickPartyEdhit", "click QuestStartButton");
+			QuestionController question = ExaStart(world);
+			while (GameResData.enemy[0].hp > 0)
+			{
+				QuestTests.Solve(world, question);
+				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate() || GameResData.enemy[0].hp == 0, 40);
+			}
+
+			// The fall's report, its plates on the success screen, whose OK goes to the menu.
+			Assert.Equal("[300]", BattleEnd(world, 1).Fields["damage"]);
+			world.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "Exa_Success", 40);
+			Assert.Equal(1, Menu_ExaBattlia.getPlateNum);
+			QuestTests.Do(world, "click OKButton");
+			world.FramesUntil(() => GameWorld.Scenes.LastIndexOf("MainMenu") > GameWorld.Scenes.LastIndexOf("Exa_Success"), 40);
 		}
 	}
 
@@ -319,26 +379,6 @@ public class EndlessExaTests : IDisposable
 		Menu_ExaBattlia.SetBattleResult(new Dictionary<string, object>());
 		Assert.Equal(0, Menu_ExaBattlia.getPlateNum);
 		Assert.Empty(Menu_ExaBattlia.achieveList);
-	}
-
-	[Fact]
-	public void Exa_WonBattleReplyReachesTheSuccessScreenData()
-	{
-		using (GameWorld w = new GameWorld())
-		{
-			w.Reply("exabattlia/battle_end", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 },
-				{ "returnData", new Dictionary<string, object> { { "get_plate", 3 }, { "achieve", new[] { Reward(1, "初勝利") } } } },
-			});
-			Menu_ExaBattlia.getPlateNum = 0;
-			Menu_ExaBattlia.achieveList.Clear();
-			GameObject go = new GameObject("exa_api");
-			ExabUtility.setBattleResult(go.AddComponent<API_Access>(), new List<int> { 100 }, false, null);
-			w.FramesUntil(() => ExabUtility.getResultStat() == ExabUtility.RESULT_OK);
-			Assert.Equal(3, Menu_ExaBattlia.getPlateNum);
-			Assert.Single(Menu_ExaBattlia.achieveList);
-		}
 	}
 
 	[Fact]
