@@ -134,7 +134,10 @@ public class ChocoboTests
 			Assert.True(Program.Find("itemTemplate(Clone)/equipMark#1").activeSelf);
 
 			// The libra dropped on the dust box, once confirmed, is thrown away.
-			world.Host("down itemTemplate(Clone)#2", "frames 45", "move dustBox", "frames 3", "up", "frames 5", "click UtilityWindow/Button1");
+			world.Host("down itemTemplate(Clone)#2", "frames 45", "move dustBox", "frames 3", "up", "frames 5");
+			// The confirm names the item from the floor's item table.
+			Assert.Contains("Libra", GameObject.Find("UtilityWindow/TextFont").GetComponent<UILabel>().text);
+			world.Host("click UtilityWindow/Button1");
 			world.FramesUntil(() => Count(world, "chocobo/dump") == 1 && !ChocoboCommon.ItemData.ContainsKey("ci1"), 40);
 			Assert.Equal("ci1", QuestTests.LastRequest(world, "chocobo/dump").Fields["item_id"]);
 		}
