@@ -397,6 +397,14 @@ public class PartyTests
 			world.FramesUntil(() => LastRequest(world, "character/expand_inventory") != null && !API_Access.AccessSemaphore);
 			Assert.Equal(MenuCommon.WindowTextDataDict[14], GameObject.Find("mMenuWindowYesNo/TextFont").GetComponent<UILabel>().text);
 			Assert.Equal(0, MenuCommon.UserUnit.InventoryNum);
+
+			// EX fusion: c1's recipe finds its Moogle and gear at once and costs 100 gil.
+			Do(world, "click mMenuWindowYesNo/NoButton/Button2", "click mMenuBackButton", "click TopItem3", "click TopItem1", "click CatalogItem0", "click RecipeItem0", "click FusionButton", Confirm);
+			world.FramesUntil(() => !MenuCommon.UserUnit.PossData.ContainsKey("s1") && GameWorld.Scenes.Contains("Menu_Fusion"));
+			Assert.Equal("400", LastRequest(world, "character/ex_fusion").Fields["recipe_id"]);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
+			Assert.Equal(839, MenuCommon.UserPoint.Gil);
+			Do(world, "send Menu_Fusion pushOKButton", "frames 60");
 		});
 	}
 
