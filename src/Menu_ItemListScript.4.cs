@@ -649,4 +649,12 @@ public partial class Menu_ItemListScript : BodyMenuBase
 			updateListData();
 		}
 	}
+
+	// The normal/support switch: the other mode's first tab; setItemList takes the mode from the filter.
+	private void pushNormalSupportChangeButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		setTab(isSupportMode ? (int)FilterType.Memoria_Weapon : (int)FilterType.Memoria_Max);
+		updateItemList();
+	}
 }

@@ -467,6 +467,77 @@ public partial class Menu_PartyScript : BodyMenuBase
 		fusion_obj.AddComponent<Character_overfusion>().startFusion(FusionTarget.Id, OverFusionMat.Id, items, this);
 	}
 
+	/// <summary>
+	/// The premium skill fusion screen of FusionTarget: the recipe of the premium skill it learns
+	/// (FusionSkillID), its gil and material items (Material<n>, whose long tap names the item),
+	/// found among the user's (PremiumSkillFusionMaterial). The button asks for the confirm once
+	/// all are there and the gil suffices.
+	/// </summary>
+	private void setPremiumSkillFusionMenu()
+	{
+		m_unit_premium_skill learn = FusionTarget.getPremiumSkillLearnSet();
+		fusionSkillID = learn.Id;
+		m_recipe_premium_skill recipe = MasterData.RecipePremiumSkillData[fusionSkillID];
+		MainMenuScript.setSubCategoryName("スキルフュージョン", false);
+		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		premiumSkillFusionMenuObject.transform.localPosition = Vector3.zero;
+		premiumSkillFusionMenuObject.SetActive(true);
+		premiumSkillFusionMenuObject.transform.Find("Window/TextFont_SkillName").GetComponent<UILabel>().text = learn.Name;
+		PremiumSkillFusionMaterial = new List<u_item>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject slot = premiumSkillFusionMenuObject.transform.Find("Material" + i).gameObject;
+			slot.SetActive(i < recipe.Mat.Count);
+			if (i >= recipe.Mat.Count)
+			{
+				continue;
+			}
+			slot.GetComponent<MenuItemUtility>().type = MenuCommon.MenuType.PremiumSkillFusionMain;
+			slot.GetComponent<MenuItemUtility>().id = i;
+			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
+			icon.atlas = AssetLoader.GetItemAtlas();
+			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, recipe.Mat[i]);
+			icon.color = Color.gray;
+			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+			{
+				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == recipe.Mat[i] && !item.Favorite && !PremiumSkillFusionMaterial.Contains(item))
+				{
+					PremiumSkillFusionMaterial.Add(item);
+					icon.color = Color.white;
+					break;
+				}
+			}
+		}
+		premiumSkillFusionMenuObject.transform.Find("Window/Gil/Num").GetComponent<UILabel>().text = recipe.Gil.ToString();
+		bool ready = PremiumSkillFusionMaterial.Count == recipe.Mat.Count && MenuCommon.UserPoint.Gil >= recipe.Gil;
+		premiumSkillFusionMenuObject.transform.Find("SkillFusionButton").GetComponent<BoxCollider>().enabled = ready;
+		premiumSkillFusionMenuObject.transform.Find("SkillFusionButton/Window").GetComponent<UISprite>().color = ready ? Color.white : Color.gray;
+		scrollReset();
+	}
+
+	/// <summary>The confirm's yes: the premium skill fusion is sent; its reply plays the effect.</summary>
+	private void execPremiumSkillFusion()
+	{
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
+		SoundDrv.PlaySe("se1001");
+		allPartyMenuObjectDisable();
+		FAResult_Script.ResultType = FAResult_Script.FAResultType.PremiumSkillFusion;
+		FAResult_Script.ResultID = FusionTarget.getMasterID();
+		FAResult_Script.MixSkillID = fusionSkillID;
+		List<string> items = new List<string>();
+		foreach (u_item item in PremiumSkillFusionMaterial)
+		{
+			items.Add(item.Id);
+		}
+		GameObject fusion_obj = new GameObject("premium_skill_fusion_apiobj");
+		fusion_obj.AddComponent<Character_premiumskillfusion>().startFusion(FusionTarget.Id, items, this);
+	}
+
 	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
 	private void openRecipeList(string name, GameObject list, GameObject parent)
 	{

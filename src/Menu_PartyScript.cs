@@ -521,6 +521,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		wireMenuItem(exFusionStartButton, MenuCommon.MenuType.FusionDetail, -1);
 		wireMenuItem(overFusionMenuObject.transform.Find("MaterialMemoria").gameObject, MenuCommon.MenuType.OverFusionMain, -2);
 		wireMenuItem(overFusionMenuObject.transform.Find("OverFusionButton").gameObject, MenuCommon.MenuType.OverFusionMain, -1);
+		wireMenuItem(premiumSkillFusionMenuObject.transform.Find("SkillFusionButton").gameObject, MenuCommon.MenuType.PremiumSkillFusionMain, -1);
 	}
 	
 	private void Update()

@@ -190,6 +190,11 @@ public class PartyTests
 			world.FramesUntil(() => Listed() == "pm1");
 			Do(world, "click ListTab_0/ON/ListTab");
 			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
+			// The normal/support switch lists the support memoria, and back.
+			Do(world, "click changeNormalSupportButton/button");
+			world.FramesUntil(() => Listed() == "s1");
+			Do(world, "click changeNormalSupportButton/button");
+			world.FramesUntil(() => Listed() == "sm1,c2,c1,pm1,gg1");
 
 			// A memoria's favourite on its status screen, an item's in its detail window.
 			Do(world, "click CatalogItem1", "click QuickMenuObject/StatusButton", "send CharacterSlotEquipEdit/Favorite setFavorite");
@@ -404,6 +409,22 @@ public class PartyTests
 			Assert.Equal("400", LastRequest(world, "character/ex_fusion").Fields["recipe_id"]);
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("g1"));
 			Assert.Equal(839, MenuCommon.UserPoint.Gil);
+			Do(world, "send Menu_Fusion pushOKButton", "frames 60");
+		});
+	}
+
+	[Fact]
+	public void Job_PremiumSkillFusion()
+	{
+		Served(world =>
+		{
+			// The skill fusion top's second list: the Sage learns its premium skill for the prism and 100 gil.
+			Do(world, "click FooterButton2", "click TopItem3", "click TopItem3", "click TopItem1", "click CatalogItem0", "click SkillFusionButton", Confirm);
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
+			Assert.Equal(47, MenuCommon.UserUnit.PossData["pm1"].PremiumSkillID);
+			Assert.Equal("[\"p1\"]", LastRequest(world, "character/premium_skill_fusion").Fields["items"]);
+			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("p1"));
+			Assert.Equal(900, MenuCommon.UserPoint.Gil);
 			Do(world, "send Menu_Fusion pushOKButton", "frames 60");
 		});
 	}
