@@ -407,30 +407,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
 		OverFusionExecNum = FusionTarget.OverFusionNum + 1;
 		m_unit_over_fusion step = MasterData.UnitOverFusionData[OverFusionExecNum - 1];
-		OverFusionMatMaterial = new List<u_item>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject slot = overFusionMenuObject.transform.Find("Material" + i).gameObject;
-			slot.SetActive(i < step.Mat.Count);
-			if (i >= step.Mat.Count)
-			{
-				continue;
-			}
-			slot.GetComponent<MenuItemUtility>().id = i;
-			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
-			icon.atlas = AssetLoader.GetItemAtlas();
-			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, step.Mat[i]);
-			icon.color = Color.gray;
-			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
-			{
-				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == step.Mat[i] && !item.Favorite && !OverFusionMatMaterial.Contains(item))
-				{
-					OverFusionMatMaterial.Add(item);
-					icon.color = Color.white;
-					break;
-				}
-			}
-		}
+		OverFusionMatMaterial = findMaterialSlots(overFusionMenuObject, step.Mat, 3);
 		UISprite memoria = overFusionMenuObject.transform.Find("MaterialMemoria/Character").GetComponent<UISprite>();
 		memoria.gameObject.SetActive(OverFusionMat != null);
 		if (OverFusionMat != null)
@@ -443,6 +420,37 @@ public partial class Menu_PartyScript : BodyMenuBase
 		overFusionMenuObject.transform.Find("OverFusionButton").GetComponent<BoxCollider>().enabled = ready;
 		overFusionMenuObject.transform.Find("OverFusionButton/Window").GetComponent<UISprite>().color = ready ? Color.white : Color.gray;
 		scrollReset();
+	}
+
+	// The screen's item slots Material<n> (of count) for the master material ids: each shows its
+	// icon, gray until a non-favourite one of the user's is found; returns those found.
+	private static List<u_item> findMaterialSlots(GameObject screen, List<int> mats, int count)
+	{
+		List<u_item> found = new List<u_item>();
+		for (int i = 0; i < count; i++)
+		{
+			GameObject slot = screen.transform.Find("Material" + i).gameObject;
+			slot.SetActive(i < mats.Count);
+			if (i >= mats.Count)
+			{
+				continue;
+			}
+			slot.GetComponent<MenuItemUtility>().id = i;
+			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
+			icon.atlas = AssetLoader.GetItemAtlas();
+			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, mats[i]);
+			icon.color = Color.gray;
+			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+			{
+				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == mats[i] && !item.Favorite && !found.Contains(item))
+				{
+					found.Add(item);
+					icon.color = Color.white;
+					break;
+				}
+			}
+		}
+		return found;
 	}
 
 	/// <summary>
@@ -486,31 +494,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		premiumSkillFusionMenuObject.transform.localPosition = Vector3.zero;
 		premiumSkillFusionMenuObject.SetActive(true);
 		premiumSkillFusionMenuObject.transform.Find("Window/TextFont_SkillName").GetComponent<UILabel>().text = learn.Name;
-		PremiumSkillFusionMaterial = new List<u_item>();
-		for (int i = 0; i < 5; i++)
-		{
-			GameObject slot = premiumSkillFusionMenuObject.transform.Find("Material" + i).gameObject;
-			slot.SetActive(i < recipe.Mat.Count);
-			if (i >= recipe.Mat.Count)
-			{
-				continue;
-			}
-			slot.GetComponent<MenuItemUtility>().type = MenuCommon.MenuType.PremiumSkillFusionMain;
-			slot.GetComponent<MenuItemUtility>().id = i;
-			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
-			icon.atlas = AssetLoader.GetItemAtlas();
-			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, recipe.Mat[i]);
-			icon.color = Color.gray;
-			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
-			{
-				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == recipe.Mat[i] && !item.Favorite && !PremiumSkillFusionMaterial.Contains(item))
-				{
-					PremiumSkillFusionMaterial.Add(item);
-					icon.color = Color.white;
-					break;
-				}
-			}
-		}
+		PremiumSkillFusionMaterial = findMaterialSlots(premiumSkillFusionMenuObject, recipe.Mat, 5);
 		premiumSkillFusionMenuObject.transform.Find("Window/Gil/Num").GetComponent<UILabel>().text = recipe.Gil.ToString();
 		bool ready = PremiumSkillFusionMaterial.Count == recipe.Mat.Count && MenuCommon.UserPoint.Gil >= recipe.Gil;
 		premiumSkillFusionMenuObject.transform.Find("SkillFusionButton").GetComponent<BoxCollider>().enabled = ready;
