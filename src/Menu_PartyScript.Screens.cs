@@ -407,30 +407,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
 		OverFusionExecNum = FusionTarget.OverFusionNum + 1;
 		m_unit_over_fusion step = MasterData.UnitOverFusionData[OverFusionExecNum - 1];
-		OverFusionMatMaterial = new List<u_item>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject slot = overFusionMenuObject.transform.Find("Material" + i).gameObject;
-			slot.SetActive(i < step.Mat.Count);
-			if (i >= step.Mat.Count)
-			{
-				continue;
-			}
-			slot.GetComponent<MenuItemUtility>().id = i;
-			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
-			icon.atlas = AssetLoader.GetItemAtlas();
-			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, step.Mat[i]);
-			icon.color = Color.gray;
-			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
-			{
-				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == step.Mat[i] && !item.Favorite && !OverFusionMatMaterial.Contains(item))
-				{
-					OverFusionMatMaterial.Add(item);
-					icon.color = Color.white;
-					break;
-				}
-			}
-		}
+		OverFusionMatMaterial = findMaterialSlots(overFusionMenuObject, step.Mat, 3);
 		UISprite memoria = overFusionMenuObject.transform.Find("MaterialMemoria/Character").GetComponent<UISprite>();
 		memoria.gameObject.SetActive(OverFusionMat != null);
 		if (OverFusionMat != null)
@@ -443,6 +420,37 @@ public partial class Menu_PartyScript : BodyMenuBase
 		overFusionMenuObject.transform.Find("OverFusionButton").GetComponent<BoxCollider>().enabled = ready;
 		overFusionMenuObject.transform.Find("OverFusionButton/Window").GetComponent<UISprite>().color = ready ? Color.white : Color.gray;
 		scrollReset();
+	}
+
+	// The screen's item slots Material<n> (of count) for the master material ids: each shows its
+	// icon, gray until a non-favourite one of the user's is found; returns those found.
+	private static List<u_item> findMaterialSlots(GameObject screen, List<int> mats, int count)
+	{
+		List<u_item> found = new List<u_item>();
+		for (int i = 0; i < count; i++)
+		{
+			GameObject slot = screen.transform.Find("Material" + i).gameObject;
+			slot.SetActive(i < mats.Count);
+			if (i >= mats.Count)
+			{
+				continue;
+			}
+			slot.GetComponent<MenuItemUtility>().id = i;
+			UISprite icon = slot.transform.Find("ItemIcon").GetComponent<UISprite>();
+			icon.atlas = AssetLoader.GetItemAtlas();
+			icon.spriteName = MenuCommon.GetIconSprName((int)MasterData.RecipeItemKind.MaterialObject, mats[i]);
+			icon.color = Color.gray;
+			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+			{
+				if (item.Kind == (int)MasterData.ItemKind.Material && item.Iid == mats[i] && !item.Favorite && !found.Contains(item))
+				{
+					found.Add(item);
+					icon.color = Color.white;
+					break;
+				}
+			}
+		}
+		return found;
 	}
 
 	/// <summary>
@@ -465,6 +473,53 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
 		GameObject fusion_obj = new GameObject("over_fusion_apiobj");
 		fusion_obj.AddComponent<Character_overfusion>().startFusion(FusionTarget.Id, OverFusionMat.Id, items, this);
+	}
+
+	/// <summary>
+	/// The premium skill fusion screen of FusionTarget: the recipe of the premium skill it learns
+	/// (FusionSkillID), its gil and material items (Material<n>, whose long tap names the item),
+	/// found among the user's (PremiumSkillFusionMaterial). The button asks for the confirm once
+	/// all are there and the gil suffices.
+	/// </summary>
+	private void setPremiumSkillFusionMenu()
+	{
+		m_unit_premium_skill learn = FusionTarget.getPremiumSkillLearnSet();
+		fusionSkillID = learn.Id;
+		m_recipe_premium_skill recipe = MasterData.RecipePremiumSkillData[fusionSkillID];
+		MainMenuScript.setSubCategoryName("スキルフュージョン", false);
+		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		premiumSkillFusionMenuObject.transform.localPosition = Vector3.zero;
+		premiumSkillFusionMenuObject.SetActive(true);
+		premiumSkillFusionMenuObject.transform.Find("Window/TextFont_SkillName").GetComponent<UILabel>().text = learn.Name;
+		PremiumSkillFusionMaterial = findMaterialSlots(premiumSkillFusionMenuObject, recipe.Mat, 5);
+		premiumSkillFusionMenuObject.transform.Find("Window/Gil/Num").GetComponent<UILabel>().text = recipe.Gil.ToString();
+		bool ready = PremiumSkillFusionMaterial.Count == recipe.Mat.Count && MenuCommon.UserPoint.Gil >= recipe.Gil;
+		premiumSkillFusionMenuObject.transform.Find("SkillFusionButton").GetComponent<BoxCollider>().enabled = ready;
+		premiumSkillFusionMenuObject.transform.Find("SkillFusionButton/Window").GetComponent<UISprite>().color = ready ? Color.white : Color.gray;
+		scrollReset();
+	}
+
+	/// <summary>The confirm's yes: the premium skill fusion is sent; its reply plays the effect.</summary>
+	private void execPremiumSkillFusion()
+	{
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
+		SoundDrv.PlaySe("se1001");
+		allPartyMenuObjectDisable();
+		FAResult_Script.ResultType = FAResult_Script.FAResultType.PremiumSkillFusion;
+		FAResult_Script.ResultID = FusionTarget.getMasterID();
+		FAResult_Script.MixSkillID = fusionSkillID;
+		List<string> items = new List<string>();
+		foreach (u_item item in PremiumSkillFusionMaterial)
+		{
+			items.Add(item.Id);
+		}
+		GameObject fusion_obj = new GameObject("premium_skill_fusion_apiobj");
+		fusion_obj.AddComponent<Character_premiumskillfusion>().startFusion(FusionTarget.Id, items, this);
 	}
 
 	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
