@@ -52,13 +52,13 @@ public class Dungeon_floorstart : ChocoboApiBase
 		{
 			MainMenuScript.QuestStageInitialize();
 		}
-		// The leader of a resumed run comes with the reply; a new run keeps the one it sent.
 		// The party's premium skill bundles, a row a slot, as quest/start gives them.
 		Dictionary<string, object>[] versions = getRows(ret_data, "premium_skill_ver");
 		for (int i = 0; i < versions.Length && i < GameResData.player.Length; i++)
 		{
 			GameResData.player[i].premiumData.assetversion = new MenuCommon.PremiumAssetVer { Directory = System.Convert.ToString(versions[i]["dir"]), Version = getInt(versions[i], "ver") };
 		}
+		// The leader of a resumed run comes with the reply; a new run keeps the one it sent.
 		ChocoboCommon.LeaderIndex = getInt(ret_data, "leader_index", leaderIndex != -1 ? leaderIndex : ChocoboCommon.LeaderIndex);
 		Dictionary<string, object> floor = ret_data.ContainsKey("map_data") ? ret_data["map_data"] as Dictionary<string, object> : null;
 		Dictionary<string, object> u_map = floor != null && floor.ContainsKey("u_map") ? floor["u_map"] as Dictionary<string, object> : null;

@@ -353,11 +353,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// <summary>The confirm's yes: the fusion is sent; its reply plays the effect (finishFusionServer).</summary>
 	private void execFusion()
 	{
-		MainMenuScript.closeMenuWindow();
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
-		SoundDrv.PlaySe("se1001");
-		allPartyMenuObjectDisable();
+		closeForFusionRequest();
 		execFusionObject.transform.localPosition = Vector3.zero;
 		execFusionObject.SetActive(true);
 
@@ -459,20 +455,21 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// </summary>
 	private void checkJobSkill()
 	{
+		closeForFusionRequest();
+		FAResult_Script.ResultType = FAResult_Script.FAResultType.OverFusion;
+		FAResult_Script.ResultID = FusionTarget.getMasterID();
+		GameObject fusion_obj = new GameObject("over_fusion_apiobj");
+		fusion_obj.AddComponent<Character_overfusion>().startFusion(FusionTarget.Id, OverFusionMat.Id, OverFusionMatMaterial.ConvertAll(item => item.Id), this);
+	}
+
+	// A confirm's yes before a fusion's request: the window and the party screen's menus close.
+	private void closeForFusionRequest()
+	{
 		MainMenuScript.closeMenuWindow();
 		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
 		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
 		SoundDrv.PlaySe("se1001");
 		allPartyMenuObjectDisable();
-		FAResult_Script.ResultType = FAResult_Script.FAResultType.OverFusion;
-		FAResult_Script.ResultID = FusionTarget.getMasterID();
-		List<string> items = new List<string>();
-		foreach (u_item item in OverFusionMatMaterial)
-		{
-			items.Add(item.Id);
-		}
-		GameObject fusion_obj = new GameObject("over_fusion_apiobj");
-		fusion_obj.AddComponent<Character_overfusion>().startFusion(FusionTarget.Id, OverFusionMat.Id, items, this);
 	}
 
 	/// <summary>
@@ -505,21 +502,12 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// <summary>The confirm's yes: the premium skill fusion is sent; its reply plays the effect.</summary>
 	private void execPremiumSkillFusion()
 	{
-		MainMenuScript.closeMenuWindow();
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.None, MenuCommon.UI2.None);
-		SoundDrv.PlaySe("se1001");
-		allPartyMenuObjectDisable();
+		closeForFusionRequest();
 		FAResult_Script.ResultType = FAResult_Script.FAResultType.PremiumSkillFusion;
 		FAResult_Script.ResultID = FusionTarget.getMasterID();
 		FAResult_Script.MixSkillID = fusionSkillID;
-		List<string> items = new List<string>();
-		foreach (u_item item in PremiumSkillFusionMaterial)
-		{
-			items.Add(item.Id);
-		}
 		GameObject fusion_obj = new GameObject("premium_skill_fusion_apiobj");
-		fusion_obj.AddComponent<Character_premiumskillfusion>().startFusion(FusionTarget.Id, items, this);
+		fusion_obj.AddComponent<Character_premiumskillfusion>().startFusion(FusionTarget.Id, PremiumSkillFusionMaterial.ConvertAll(item => item.Id), this);
 	}
 
 	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
