@@ -60,7 +60,7 @@ public static class Program
 		server.RequestLogged += line => log("server: " + line);
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
-		Resources.RootPath = Path.Combine(root, "data", "Resources");
+		Resources.RootPath = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? Path.Combine(root, "data", "Resources");
 		SceneManager.sceneLoaded += (scene, mode) => log("scene: " + scene.name);
 		return server;
 	}
