@@ -40,8 +40,9 @@ public class TweenAlpha : UITweener
 		comp.to = alpha;
 		if (duration <= 0f)
 		{
+			// At its end at once; left on, its next Update ends it and calls the finish handlers.
 			comp.Sample(1f, true);
-			comp.enabled = false;
+			comp.tweenFactor = 1f;
 		}
 		return comp;
 	}

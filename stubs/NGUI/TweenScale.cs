@@ -20,8 +20,9 @@ public class TweenScale : UITweener
 		comp.to = scale;
 		if (duration <= 0f)
 		{
+			// At its end at once; left on, its next Update ends it and calls the finish handlers.
 			comp.Sample(1f, true);
-			comp.enabled = false;
+			comp.tweenFactor = 1f;
 		}
 		return comp;
 	}

@@ -475,12 +475,18 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			Start(world, ("plate/check_mog_bonus", new Dictionary<string, object> { { "returnCode", 1 }, { "limited", DateTime.Now.AddDays(2).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") } }));
+			// A second gil page (set 2) beside the served one.
+			object pages = ServedReply(world, "plate/new_information", info => Regex.Replace(info, "\\{ \"type\": 0, \"set_id\": 1.*?\\}", m => m.Value + ", " + m.Value.Replace("\"set_id\": 1", "\"set_id\": 2")));
+			Start(world, ("plate/check_mog_bonus", new Dictionary<string, object> { { "returnCode", 1 }, { "limited", DateTime.Now.AddDays(2).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") } }), ("plate/new_information", pages));
 			Assert.Equal("のこり2日", Label("entranceMogBonusLabel"));
 			Assert.Equal("0", Label("textPlateNum"));
 
-			world.Host(SingleDraw);
+			// The next page, back, and next again: each change ends and lets the next one in; the draw is the second page's.
+			world.Host("click Plate Deposit", "frames 60", "send Menu_NewPlate selectNextPageCursor", "frames 30", "send Menu_NewPlate selectPrePageCursor", "frames 30", "send Menu_NewPlate selectNextPageCursor", "frames 30");
+			Assert.NotNull(GameObject.Find("prePageCursor"));
+			world.Host(SingleDraw.Skip(2).ToArray());
 			Assert.Equal("5", Sent(world, "plate/get").Fields["type"]);
+			Assert.Equal("2", Sent(world, "plate/get").Fields["eventParam"]);
 			Assert.Equal("Hero", Label("PlateWindow/textCharaName"));
 			Assert.Equal("Sword", Label("PlateWindow/textWeaponName"));
 			Assert.Equal(0, MenuCommon.UserPoint.Gil);
