@@ -210,7 +210,7 @@ namespace UnityEngine
 		public Object[] allAssets { get { return asset != null ? new Object[] { asset } : new Object[0]; } }
 	}
 
-	// Bundles hold no real assets: assets asked for are blank, text assets come from the data files by asset name.
+	// Bundles hold no real assets: assets asked for are blank, text assets come from the bundle's file, else from the data files by asset name.
 	public class AssetBundle : Object
 	{
 		// Kind of the blank main asset, chosen from the bundle's name (default GameObject).
@@ -229,8 +229,9 @@ namespace UnityEngine
 
 		// The bundle's file as the server stand-in serves it: a JSON object whose keys name the assets it
 		// holds; a listed prefab is a SpriteStudio one whose animations report the user data of its value
-		// ({"frame": "text"}).
+		// ({"frame": "text"}); a text asset's value is its text (asked for by its name, the extension optional).
 		Dictionary<string, Dictionary<string, string>> mListed = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+		Dictionary<string, string> mTexts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 		internal void ReadListing(byte[] data)
 		{
@@ -246,6 +247,7 @@ namespace UnityEngine
 						{
 							foreach (System.Text.Json.JsonProperty key in asset.Value.EnumerateObject()) keys[key.Name] = key.Value.ToString();
 						}
+						else if (asset.Value.ValueKind == System.Text.Json.JsonValueKind.String) mTexts[Path.GetFileNameWithoutExtension(asset.Name)] = asset.Value.GetString();
 						mListed[asset.Name] = keys;
 					}
 				}
@@ -261,6 +263,8 @@ namespace UnityEngine
 
 		public Object LoadAsset(string name, Type type)
 		{
+			string text;
+			if (type == typeof(TextAsset) && mTexts.TryGetValue(Path.GetFileNameWithoutExtension(name), out text)) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(name) };
 			Object o = Resources.Make(name, type == typeof(Object) ? Resources.KindOf(name) : type);
 			Dictionary<string, string> keys;
 			if (o is GameObject go && mListed.TryGetValue(name, out keys)) Library_SpriteStudio.Utility.BlankAnimation.Attach(go, keys);

@@ -531,14 +531,16 @@ public class PicrossTests : IDisposable
 	{
 		using (GameWorld world = new GameWorld())
 		{
-			StartOnBoard1(world);
+			// Plate 1's board is the user's own, a cross, served through the board bundle.
+			const string cross = "..#../..#../#####/..#../..#..";
+			StartOnBoard1(world, ("assetbundle/pictlogica/PictlogicaPack.unity3d", new Dictionary<string, object> { { "Pict_Job_001.txt", "5 5\n" + cross.Replace('/', '\n') + "\n" } }));
 			Assert.Equal("1", Sent(world, "pictlogica/check").Fields["pid"]);
 			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5", "click Cell0_0", "send gobjInputBtn OnBatuBtn", "click Cell0_3", "send gobjInputBtn OnNuriBtn");
 			// A fill where the answer is blank is a mistake, and is crossed.
 			Assert.Equal("x..../...../...../x..../.....", Board());
 			Assert.Equal(1, PictResData.penaltyCount);
 
-			string[] rows = c_board1.Split('/');
+			string[] rows = cross.Split('/');
 			for (int y = 0; y < 5; ++y)
 			{
 				for (int x = 0; x < 5; ++x)
@@ -549,6 +551,8 @@ public class PicrossTests : IDisposable
 			world.Host("frames 150");
 			Assert.Equal("1", Sent(world, "pictlogica/update").Fields["penalty"]);
 			Assert.Contains("FIRST CLEAR", Label("gobjResultWindow"));
+			// The served reward: the gil left by the draw, 0, becomes the reply's 100.
+			Assert.Equal(100, MenuCommon.UserPoint.Gil);
 
 			// The result's button, the reward's, then the list: the plate cleared, its reward taken by a tap.
 			world.Host("send gobjResultWindow pushConfirmButton", "frames 30", "send gobjResultWindow pushConfirmItemGetBtn", "frames 100");
@@ -557,6 +561,7 @@ public class PicrossTests : IDisposable
 			Assert.True(plate.Find("OpenItem").gameObject.activeSelf);
 			world.Host("click PictItem0", "frames 60");
 			Assert.Equal("1", Sent(world, "pictlogica/collect_all").Fields["pid"]);
+			Assert.Equal("200", Label("mMenuHeaderObject/Gil"));
 			Assert.False(GameObject.Find("PictItem0").transform.Find("OpenItem").gameObject.activeSelf);
 			Assert.Equal(95, MenuCommon.PlateDataDict[1].ClearRecord);
 		}
