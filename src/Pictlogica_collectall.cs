@@ -43,7 +43,8 @@ public class Pictlogica_collectall : API_ActionBase
 	}
 
 	/// <summary>
-	/// Each row of the reply's "pictlogica" list replaces the plate with the same pid.
+	/// Each row of the reply's "pictlogica" list replaces the plate with the same pid; the rewards'
+	/// points come with it.
 	/// </summary>
 	void getSccess(Dictionary<string, object> ret_data)
 	{
@@ -63,6 +64,8 @@ public class Pictlogica_collectall : API_ActionBase
 				}
 			}
 		}
+		// The rewards' gil and other points, as the reply gives them (the header follows).
+		Yakata_start.setUserData(returnData);
 		endIndicator();
 		MainMenuScript.closeMenuInputMask();
 		if (Menu_PictScript.MenuPictScriptObject != null)

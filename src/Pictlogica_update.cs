@@ -42,7 +42,7 @@ public class Pictlogica_update : API_ActionBase
 
 	/// <summary>
 	/// The reply's "pictlogica" row replaces the plate; the result flags compare it with the plate
-	/// as it was, and "reward" tells whether a reward was given.
+	/// as it was, and "reward" tells whether a reward was given; the reward's points come with it.
 	/// </summary>
 	void fetchSccess(Dictionary<string, object> ret_data)
 	{
@@ -59,6 +59,8 @@ public class Pictlogica_update : API_ActionBase
 		PictResData.isFirstPerfect = PictResData.isPerfect && !old.IsPerfect;
 		PictResData.isNewRecord = plate.ClearRecord >= 0 && (old.ClearRecord < 0 || plate.ClearRecord < old.ClearRecord);
 		PictResData.mondaiData.isReward = returnData.ContainsKey("reward") && Convert.ToInt32(returnData["reward"]) == 1;
+		// The reward's gil and other points, as the reply gives them (the header follows).
+		Yakata_start.setUserData(returnData);
 
 		MenuCommon.PlateDataDict[dispId] = plate;
 		endIndicator();
