@@ -35,7 +35,8 @@ public class DetailItemData : MonoBehaviour
 		Favorite.gameObject.SetActive(disp_favorite);
 		if (disp_favorite)
 		{
-			Favorite.Initialize(item, target_obj);
+			// The toggle marks its row; without one (another's slot item) Initialize hides it.
+			Favorite.Initialize(target_obj != null ? item : null, target_obj);
 		}
 		setButton(button, label1, label2, enable1, enable2, disp_close);
 	}

@@ -45,7 +45,7 @@ public class Friend_MailWindow : UnityEngine.MonoBehaviour
 	private void clickOK()
 	{
 		// isClick is static and shared by every window instance, so one click blocks all further
-		// clicks. Only the Yes/No handlers and OnStart clear it.
+		// clicks. Only the Yes/No handlers, OnStart and a gift error's OK (Friend_Main.closeGiftError) clear it.
 		if (Friend_MailWindow.isClick)
 		{
 			return;

@@ -142,25 +142,34 @@ public class Friend_Main : BodyMenuBase
 		mailItemListWindow.gameObject.SetActive(panel == mailItemListWindow.gameObject);
 	}
 
-	void request(string url, Dictionary<string, object> post, DelegateSuccess success)
+	// close_error: the error window's OK.
+	void request(string url, Dictionary<string, object> post, DelegateSuccess success, string close_error = "closeError")
 	{
 		MainMenuScript.dispMenuInputMask();
 		mApi.StartAccess(url, post, (Dictionary<string, object> ret) => {
 			MainMenuScript.closeMenuInputMask();
 			success(ret);
-		}, requestFailure, true);
+		}, (Dictionary<string, object> ret) => requestFailure(close_error), true);
 	}
 
-	void requestFailure(Dictionary<string, object> ret)
+	void requestFailure(string close_error)
 	{
 		MainMenuScript.closeMenuInputMask();
-		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error], Vector2.zero, gameObject, "closeError", "OK", null, null, "いいえ");
+		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error], Vector2.zero, gameObject, close_error, "OK", null, null, "いいえ");
 	}
 
 	void closeError()
 	{
 		SoundDrv.PlaySe("se1001");
 		Utility.HideUtilityWindow();
+	}
+
+	// OK of a gift claim's error: the open mail is as before its button (its buttons work, its screen is the top again).
+	void closeGiftError()
+	{
+		closeError();
+		Friend_MailWindow.isClick = false;
+		MainMenuScript.popBackState();
 	}
 
 	//== 画面 ==
@@ -183,7 +192,7 @@ public class Friend_Main : BodyMenuBase
 			f.name = Convert.ToString(d["name"]);
 			f.rank = Convert.ToInt32(d["rank"]);
 			f.last_login = Convert.ToInt32(d["last_login"]);
-			f.friend = new u_character((Dictionary<string, object>)d["character"]);
+			f.friend = chara(d);
 			f.items = items(d);
 			friendList.Add(f);
 		}
@@ -195,7 +204,7 @@ public class Friend_Main : BodyMenuBase
 			r.name = Convert.ToString(d["name"]);
 			r.message = Convert.ToString(d["message"]);
 			r.rank = Convert.ToInt32(d["rank"]);
-			r.chara = new u_character((Dictionary<string, object>)d["character"]);
+			r.chara = chara(d);
 			r.items = items(d);
 			requestList.Add(r);
 		}
@@ -218,6 +227,14 @@ public class Friend_Main : BodyMenuBase
 			return (Dictionary<string, object>[])ret[key];
 		}
 		return new Dictionary<string, object>[0];
+	}
+
+	// The row's memoria, with the row's uid: another user's, not the user's own.
+	static u_character chara(Dictionary<string, object> d)
+	{
+		u_character c = new u_character((Dictionary<string, object>)d["character"]);
+		c.Uid = Convert.ToUInt32(d["uid"]);
+		return c;
 	}
 
 	static List<u_item> items(Dictionary<string, object> d)
@@ -467,7 +484,7 @@ public class Friend_Main : BodyMenuBase
 			showPanel(itemWindow.gameObject);
 			itemWindow.setData(selectMailDat);
 			itemWindow.SendMessage("OnStart");
-		});
+		}, "closeGiftError");
 	}
 
 	// A mail with several gifts: the list to pick from.

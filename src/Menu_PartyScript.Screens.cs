@@ -81,7 +81,8 @@ public partial class Menu_PartyScript : BodyMenuBase
 		{
 			wireMenuItem(slotEquipEditMenuObject, "Slot_" + i, MenuCommon.MenuType.SlotEquip, i);
 			Transform slot = slotEquipEditMenuObject.transform.Find("Slot_" + i);
-			u_item item = MenuCommon.UserItem.getItemData(selectStatusDetail.Id, i);
+			// Another's memoria (a friend's) has its equipment in GuestItemDisplay, as its slot's tap reads it.
+			u_item item = selectStatusDetail.Uid == MenuCommon.UserCore.NativeUserID ? MenuCommon.UserItem.getItemData(selectStatusDetail.Id, i) : Menu_GuestSelectScript.GuestItemDisplay.Find((u_item g) => g.EquipSlot == i);
 			UISprite icon = slot.Find("ItemIcon").GetComponent<UISprite>();
 			icon.gameObject.SetActive(item != null);
 			if (item != null)

@@ -344,7 +344,12 @@ public class MainMenuTests : IDisposable
 		Assert.Equal("Alice", Label("FriendItem0/userName"));
 		Host("send FriendItem0 frienfInfoClick");
 		mWorld.FramesUntil(() => GameObject.Find("Menu_Party") != null && Label("mSubCategoryObject/SubCategoryLabel") == "Hero");
-		Host("click mMenuBackButton", "send FriendItem0 friendDeleteClick", "click mMenuWindowYesNo/YesButton/Button1");
+		// Her weapon is in its slot; its tap shows its detail, not the user's weapon list.
+		Assert.NotNull(GameObject.Find("Slot_0/ItemIcon"));
+		Host("click Slot_0");
+		Assert.Equal("Sword", Label("Detail/Name"));
+		Assert.Null(GameObject.Find("Menu_ItemList"));
+		Host("send MainMenu defaultCloseItemDetailWindow", "click mMenuBackButton", "send FriendItem0 friendDeleteClick", "click mMenuWindowYesNo/YesButton/Button1");
 		mWorld.FramesUntil(() => GameObject.Find("FriendItem0") == null);
 		Assert.Equal("2001", Sent("friend/delete")["uid"]);
 
@@ -370,6 +375,11 @@ public class MainMenuTests : IDisposable
 		Host("send MailItem1 ClicItem");
 		Assert.Equal("20 gems for you.", Label("MailWindow/Body"));
 		Assert.Equal("2", Sent("mail/read")["mail_id"]);
+		// An error reply first; after its OK the same open mail receives the present.
+		string gift = File.ReadAllText(Path.Combine(mWorld.Folder, "server", "mail", "get_gift.json"));
+		mWorld.Reply("mail/get_gift", new Dictionary<string, object> { { "errorCode", 1 } });
+		Host("click dlBtn", "click UtilityWindow/Button1");
+		File.WriteAllText(Path.Combine(mWorld.Folder, "server", "mail", "get_gift.json"), gift);
 		Host("click dlBtn");
 		mWorld.FramesUntil(() => Label("mMenuHeaderObject/Gem") == "30");
 		Assert.Equal("×20", Label("ItemWindow/qcIw/Num"));
