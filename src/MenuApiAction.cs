@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the party, catalogue and fusion server actions: the menu is masked while the request
-/// runs, a failure offers a retry that resends the same post, and cleanup removes the object.
+/// runs, a refusal (errorCode beside returnCode 1) shows its window and leaves the user's state
+/// as it was, a failure offers a retry that resends the same post, and cleanup removes the object.
 /// </summary>
 public class MenuApiAction : API_ActionBase
 {
@@ -21,7 +22,24 @@ public class MenuApiAction : API_ActionBase
 		{
 			apiAccessor = gameObject.AddComponent<API_Access>();
 		}
-		apiAccessor.StartAccess(url, postData, new DelegateSuccess(onSuccess), new DelegateFailure(onFailure), false, false);
+		apiAccessor.StartAccess(url, postData, new DelegateSuccess(onReply), new DelegateFailure(onFailure), false, false);
+	}
+
+	// The server's refusal reaches the success callback (API_Access); it is read as Party's handlers do.
+	private void onReply(Dictionary<string, object> ret_data)
+	{
+		if (ret_data.ContainsKey("errorCode"))
+		{
+			cleanup();
+			// The item detail (a favourite's) is closed as an answer closes it, or no window can open.
+			if (MainMenuScript.mainMenuScript.windowManager.itemDetail.activeSelf)
+			{
+				MainMenuScript.closeItemDetailWindow();
+			}
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[66], Vector2.zero, null, null, "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
+			return;
+		}
+		onSuccess(ret_data);
 	}
 
 	protected virtual void onSuccess(Dictionary<string, object> ret_data)

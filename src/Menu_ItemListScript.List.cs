@@ -161,12 +161,21 @@ public partial class Menu_ItemListScript : BodyMenuBase
 	{
 		Dictionary<string, u_character> source = catalogCategory == MenuCommon.ItemCatalogCategory.ChocoboDungeonCharacter
 			? MenuCommon.UserUnit.Chocobo : MenuCommon.UserUnit.PossData;
+		// A material list leaves out the memoria it is for, as findRecipeMaterial does.
+		u_character target = catalogCategory == MenuCommon.ItemCatalogCategory.LevelUpMaterial_fusion
+			|| catalogCategory == MenuCommon.ItemCatalogCategory.SkillFusionMaterial
+			|| catalogCategory == MenuCommon.ItemCatalogCategory.OverFusionMaterial
+			|| catalogCategory == MenuCommon.ItemCatalogCategory.PlusUpFusionMaterial ? Menu_PartyScript.FusionTarget : null;
 		List<SortClass_Memoria> sorted = new List<SortClass_Memoria>();
 		foreach (KeyValuePair<string, u_character> pair in source)
 		{
 			u_character chara = pair.Value;
 			m_unit_character unit = chara.getUnitData();
 			if (search_words != null && !chara.checkSearch(search_words))
+			{
+				continue;
+			}
+			if (target != null && pair.Key == target.Id)
 			{
 				continue;
 			}
@@ -381,15 +390,18 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		obj.transform.Find("SellMark").gameObject.SetActive(IsSellMode && sellIDList != null && sellIDList.Contains(item_data.Id));
 		obj.transform.Find("SelectMatMark").gameObject.SetActive(false);
 
-		// Sell mode: favourites and equipped items cannot be chosen.
+		// Sell mode: favourites and equipped items cannot be chosen; the recycle list: favourites and
+		// weapons with no learned ability (FavoriteSetting_Item's rules).
 		DisableDisplayLabel label = obj.GetComponent<DisableDisplayLabel>();
 		label.isEnabled = false;
 		bool is_enabled = true;
-		if (IsSellMode)
+		bool is_recycle = catalogCategory == MenuCommon.ItemCatalogCategory.RecycleWeapon;
+		if (IsSellMode || is_recycle)
 		{
 			string reason = null;
 			if (item_data.Favorite) reason = "お気に入り";
-			else if (item_data.isLeaderItem() || !string.IsNullOrEmpty(item_data.OwnerId) || MenuCommon.isPartyEquipItem(item_data.Id)) reason = "装備中";
+			else if (is_recycle && item_data.LearningAdditional.Count == 0) reason = "選択不可";
+			else if (!is_recycle && (item_data.isLeaderItem() || !string.IsNullOrEmpty(item_data.OwnerId) || MenuCommon.isPartyEquipItem(item_data.Id))) reason = "装備中";
 			if (reason != null)
 			{
 				label.isEnabled = true;

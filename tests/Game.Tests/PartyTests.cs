@@ -335,6 +335,17 @@ public class PartyTests
 
 	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
 
+	static readonly Dictionary<string, object> Refusal = new Dictionary<string, object> { { "returnCode", 1 }, { "errorCode", 1 } };
+	static readonly Dictionary<string, object> Answered = new Dictionary<string, object> { { "returnCode", 1 } };
+
+	// The server refused the request: its window shows, and OK closes it.
+	static void Refused(GameWorld world, string path)
+	{
+		world.FramesUntil(() => LastRequest(world, path) != null && !API_Access.AccessSemaphore);
+		Assert.Equal(MenuCommon.WindowTextDataDict[66], GameObject.Find("mMenuWindowOK/TextFont")?.GetComponent<UILabel>().text);
+		Do(world, "click mMenuWindowOK/OKButton/Button1");
+	}
+
 	[Fact]
 	public void Job_AlchemyFusionsSellAndExpand()
 	{
@@ -375,9 +386,10 @@ public class PartyTests
 			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("tp1"));
 			Assert.Equal("301", LastRequest(world, "item/sp_alchemy").Fields["recipe_id"]);
 
-			// Fusion: c1 levels up with Gilgamesh; over fusion: the premium memoria takes c2 and the recycle stone.
-			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem0",
-				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
+			// Fusion: c1 levels up with Gilgamesh (its material list leaves c1 out); over fusion: the premium memoria takes c2 and the recycle stone.
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0");
+			world.FramesUntil(() => Listed() == "gg1,pm1,c2");
+			Do(world, "click CatalogItem0", "click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
 			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].Lv == 2);
 			Assert.Equal("[\"gg1\"]", LastRequest(world, "character/fusion").Fields["charas"]);
 			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem2", "click TopItem0", "click CatalogItem0", "click MaterialMemoria",
@@ -386,10 +398,22 @@ public class PartyTests
 			Assert.False(MenuCommon.UserUnit.PossData.ContainsKey("c2"));
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("rc1"));
 
-			// Sell: the favourite is refused, the other is sold for its master price.
+			// Favourite and sell, each refused by the server once (its window, nothing changes), then answered;
+			// the favourite can't be sold, the other is sold for its master price.
+			world.Reply("item/set_favorite", Refusal);
 			Do(world, "send Menu_Fusion pushOKButton", "click TopItem2", "click CatalogItem1", "click QuickMenuObject/DetailButton", "send Detail/Favorite setFavorite");
+			Refused(world, "item/set_favorite");
+			Assert.False(MenuCommon.UserItem.PossData["w3"].Favorite);
+			world.Reply("item/set_favorite", Answered);
+			Do(world, "click CatalogItem1", "click QuickMenuObject/DetailButton", "send Detail/Favorite setFavorite");
 			world.FramesUntil(() => MenuCommon.UserItem.PossData["w3"].Favorite);
+			world.Reply("item/sell", Refusal);
 			Do(world, "click mSellModeButtonObject", "click CatalogItem1", "click CatalogItem0", "click mSellWindowObject/SellButton", Confirm);
+			Refused(world, "item/sell");
+			Assert.True(MenuCommon.UserItem.PossData.ContainsKey("w1"));
+			Assert.Equal(899, MenuCommon.UserPoint.Gil);
+			world.Reply("item/sell", Answered);
+			Do(world, "click mSellWindowObject/SellButton", Confirm);
 			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("w1"));
 			Assert.Equal("[\"w1\"]", LastRequest(world, "item/sell").Fields["ids"]);
 			Assert.Equal(939, MenuCommon.UserPoint.Gil);
@@ -438,8 +462,12 @@ public class PartyTests
 			Do(world, "click FooterButton2", "click TopItem4", "click TopItem2", "click TopItem0", "click CatalogItem0", "send Additional7 pushItem", "click Button_Yes/Button");
 			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].LearningAdditional.Contains(7));
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m1"));
-			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem0", "send Menu_Party pushMysticRecycle", "send MainMenu pushPremiumCheckBox", Confirm);
+			// The recycle list: a weapon with no learned ability can't be picked; w1 can.
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem2", "click CatalogItem1");
+			Assert.Equal("選択不可", GameObject.Find("CatalogItem1/label")?.GetComponent<UILabel>().text);
+			Do(world, "click CatalogItem0", "send Menu_Party pushMysticRecycle", "send MainMenu pushPremiumCheckBox", Confirm);
 			world.FramesUntil(() => MenuCommon.UserItem.PossData.ContainsKey("r2"));
+			Assert.Equal("w1", LastRequest(world, "item/remove_additional").Fields["id"]);
 			Assert.Empty(MenuCommon.UserItem.PossData["w1"].LearningAdditional);
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("rc1"));
 
