@@ -151,12 +151,20 @@ public static class Program
 	static GameObject sPressed;
 
 	/// <summary>
-	/// An NGUI click on the active object with that name or path (name#n: the n-th of that name in tree order).
+	/// An NGUI click on the active object with that name or path (name#n: the n-th of that name in tree order);
+	/// true when the object is there, though its collider is off and it takes no click.
 	/// </summary>
 	public static bool Click(string name)
 	{
 		GameObject target = Find(name);
 		if (target == null) return false;
+		// As in NGUI, a touch reaches only an object whose collider is on (a button not enabled has it off).
+		Collider[] colliders = target.GetComponents<Collider>();
+		if (colliders.Length > 0 && !colliders[0].enabled)
+		{
+			Console.WriteLine("host: " + name + " takes no click (its collider is off)");
+			return true;
+		}
 		// A click is a touch: the mouse button is down in the next frame too.
 		Input.Tap();
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

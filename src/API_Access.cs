@@ -9,7 +9,7 @@ using UnityEngine;
 /// The post values are sent as form fields (text; lists and dictionaries as JSON). A reply is an
 /// error when it carries a "returnCode" other than 1, or "errorCode" without a returnCode (an
 /// errorCode beside returnCode 1 is a refusal the success callback reads); it then goes to failure,
-/// as does a time-out ({"isTimeout": true}) or a failed transfer ({"returnCode": -1,
+/// as does a time-out ({"isTimeout": true}) or a failed transfer ({"isError": true, "returnCode": -1,
 /// "errorMessage": ...}). Everything else goes to success. The component may be reused.
 /// </summary>
 public class API_Access : MonoBehaviour
@@ -98,9 +98,11 @@ public class API_Access : MonoBehaviour
 			{
 				ret["returnCode"] = -1;
 			}
-			if (!isSuccess && !ret.ContainsKey("errorMessage") && !string.IsNullOrEmpty(www.error))
+			if (!string.IsNullOrEmpty(www.error))
 			{
-				ret["errorMessage"] = www.error;
+				// A failed transfer: the failure handlers offer the retry on "isError".
+				ret["isError"] = true;
+				if (!ret.ContainsKey("errorMessage")) ret["errorMessage"] = www.error;
 			}
 		}
 

@@ -380,6 +380,10 @@ public partial class MainMenuScript : MonoBehaviour {
 		UIButtonMessage back = mMenuBackButton.GetComponent<UIButtonMessage>();
 		back.target = gameObject;
 		back.functionName = "pushBackButton";
+		// The header's name, a shortcut to the name change (wired in the scene).
+		UIButtonMessage nameShortcut = userNameObject.GetComponent<UIButtonMessage>();
+		nameShortcut.target = gameObject;
+		nameShortcut.functionName = "changeNameTitleShortcut";
 
 		// The periodic mail check of the footer's friend button.
 		newPart<Friend_MailCheck>( "Friend_MailCheck" );

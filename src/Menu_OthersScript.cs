@@ -28,13 +28,44 @@ public class Menu_OthersScript : BodyMenuBase
 	public UIInput nameInput;
 	public UIInput serialInput;
 	public UILabel gemLabel;
+	// The top's entry (MenuItemUtility and a Title label), copied under the top panel for each screen.
+	public GameObject itemTemplate;
+	public static readonly float ItemInterval = -110f;
+	// The top's entries: the screens itemPushFunc opens from this menu, by their MenuScreenList value.
+	static readonly MenuCommon.MenuScreenList[] TopItems = {
+		MenuCommon.MenuScreenList.PlateDeposit, MenuCommon.MenuScreenList.SearchOnMoogle, MenuCommon.MenuScreenList.PlateLineup,
+		MenuCommon.MenuScreenList.SearchOnMoogleChain, MenuCommon.MenuScreenList.SearchUseMogNut,
+		MenuCommon.MenuScreenList.SearchOnMoogleChainAll, MenuCommon.MenuScreenList.UseMogPoint,
+	};
+	static readonly string[] TopItemTitles = { "お知らせ", "オプション", "名前変更", "シリアルコード", "ジェム残高", "ポータル", "タイトルへ戻る" };
 
-	Info_setname mNameSetter;
+	// Set while info/set_name runs (Info_setname destroys its own object when it ends).
+	bool mIsNameSetting;
 
 	void Awake()
 	{
 		MenuOtherScriptObject = gameObject;
 		gameObject.name = "Menu_Others";
+		itemTemplate.SetActive(false);
+		for (int i = 0; i < TopItems.Length; i++)
+		{
+			addItem(TopItems[i], TopItemTitles[i], i);
+		}
+	}
+
+	void addItem(MenuCommon.MenuScreenList id, string title, int index)
+	{
+		GameObject obj = Instantiate(itemTemplate) as GameObject;
+		obj.transform.parent = topPanel.transform;
+		obj.transform.localScale = itemTemplate.transform.localScale;
+		obj.transform.localPosition = new Vector3(itemTemplate.transform.localPosition.x, itemTemplate.transform.localPosition.y + ItemInterval * index, itemTemplate.transform.localPosition.z);
+		obj.name = "OtherItem" + (int)id;
+		MenuItemUtility item = obj.GetComponent<MenuItemUtility>();
+		item.type = MenuCommon.MenuType.Other;
+		item.id = (int)id;
+		obj.GetComponent<UIButtonMessage>().functionName = "selectMenuItem";
+		obj.transform.Find("Title").GetComponent<UILabel>().text = title;
+		obj.SetActive(true);
 	}
 
 	public override GameObject Initialize()
@@ -45,10 +76,10 @@ public class Menu_OthersScript : BodyMenuBase
 	void Update()
 	{
 		// The name change ends when the server has answered.
-		if (mNameSetter != null && Info_setname.IsFinish)
+		if (mIsNameSetting && Info_setname.IsFinish)
 		{
 			Info_setname.Initialize();
-			mNameSetter = null;
+			mIsNameSetting = false;
 			MainMenuScript.closeMenuInputMask();
 			MainMenuScript.mainMenuScript.pushBackButtonNoSE();
 		}
@@ -139,8 +170,8 @@ public class Menu_OthersScript : BodyMenuBase
 		SoundDrv.PlaySe("se1001");
 		MainMenuScript.dispMenuInputMask();
 		Info_setname.Initialize();
-		mNameSetter = new GameObject("info_setname_apiobj").AddComponent<Info_setname>();
-		mNameSetter.startSet(nameInput.text, MenuCommon.UserCore.NowTitle);
+		mIsNameSetting = true;
+		new GameObject("info_setname_apiobj").AddComponent<Info_setname>().startSet(nameInput.text, MenuCommon.UserCore.NowTitle);
 	}
 
 	//== シリアルコード ==

@@ -138,42 +138,36 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void DailyBonus_SpecialBoardFollowsWithItsCardAndWithoutTheTotalDays()
 	{
-		Dictionary<int, m_asset> saved = MasterData.AssetData;
-		try
+		// One special board (card 7) after the regular one; no friend bonuses in between. Its card
+		// comes from the bundle the served master's m_asset row names.
+		Dictionary<string, object> reply = LoginBonus(25);
+		reply["returnDat2"] = new object[]
 		{
-			// One special board (card 7) after the regular one; no friend bonuses in between.
-			MasterData.AssetData = new Dictionary<int, m_asset> { { 1, new m_asset { Id = 1, AssetName = "Menu_DailyBonusBG", AssetDay = "d" } } };
-			mWorld.Reply("assetbundle/menu/d/Menu_DailyBonusBG.unity3d", new Dictionary<string, object> { { "DailyBonusBG_007.prefab", new Dictionary<string, object>() } });
-			Dictionary<string, object> reply = LoginBonus(25);
-			reply["returnDat2"] = new object[]
+			new Dictionary<string, object>
 			{
-				new Dictionary<string, object>
-				{
-					{ "prize", new Dictionary<string, object> { { "obj_kind", 7 }, { "obj_id", 0 }, { "obj_amount", 1 } } },
-					{ "card_id", 7 }, { "rookie", 0 }, { "login_num", 2 }, { "all_prize", new object[] { Prize(7, 0, 1), Prize(7, 0, 2), Prize(7, 0, 3) } },
-				},
-			};
-			mWorld.Reply("login_bonus/get", reply);
-			StartMenu();
-			WaitBody("Menu_DailyBonus");
-			Menu_DailyBonusScript board = GameObject.Find("Menu_DailyBonus").GetComponent<Menu_DailyBonusScript>();
-			Assert.Equal("40", board.totalDay.text);
-			Assert.True(board.totalDay.gameObject.activeSelf);
-
-			// OK on the regular board's reward window; the special board shows its card and prizes
-			// and hides the total-day count.
-			mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return board.cardBG.spriteName == "DailyBonusBG_007"; });
-			Assert.False(board.totalDay.gameObject.activeSelf);
-			Assert.Equal(3, board.itemList.transform.childCount);
-
-			// OK on its window ends the bonuses: the home screen follows.
-			mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return !MenuCommon.DispDailyBonus; });
-			WaitBody("Menu_Quest");
-		}
-		finally
+				{ "prize", new Dictionary<string, object> { { "obj_kind", 7 }, { "obj_id", 0 }, { "obj_amount", 1 } } },
+				{ "card_id", 7 }, { "rookie", 0 }, { "login_num", 2 }, { "all_prize", new object[] { Prize(7, 0, 1), Prize(7, 0, 2), Prize(7, 0, 3) } },
+			},
+		};
+		Boot(new Dictionary<string, object>
 		{
-			MasterData.AssetData = saved;
-		}
+			{ "login_bonus/get", reply },
+			{ "assetbundle/menu/daily/Menu_DailyBonusBG.unity3d", new Dictionary<string, object> { { "DailyBonusBG_007.prefab", new Dictionary<string, object>() } } },
+		}, false);
+		WaitBody("Menu_DailyBonus");
+		Menu_DailyBonusScript board = GameObject.Find("Menu_DailyBonus").GetComponent<Menu_DailyBonusScript>();
+		Assert.Equal("40", board.totalDay.text);
+		Assert.True(board.totalDay.gameObject.activeSelf);
+
+		// OK on the regular board's reward window; the special board shows its card and prizes
+		// and hides the total-day count.
+		mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return board.cardBG.spriteName == "DailyBonusBG_007"; });
+		Assert.False(board.totalDay.gameObject.activeSelf);
+		Assert.Equal(3, board.itemList.transform.childCount);
+
+		// OK on its window ends the bonuses: the home screen follows.
+		mWorld.FramesUntil(() => { board.SendMessage("pushWindowOK"); return !MenuCommon.DispDailyBonus; });
+		WaitBody("Menu_Quest");
 	}
 
 	[Fact]
@@ -294,20 +288,25 @@ public class MainMenuTests : IDisposable
 	//== Jobs from the host start: the served replies and master (data/server), a device past the tutorial ==
 
 	// The host start as the README runs it: the title, the user's creation and the download, the
-	// login bonus's OK. change: the served files to change first (path -> reply).
-	void Boot(Dictionary<string, object> change = null)
+	// login bonus's OK (unless bonusOK is false). change: the served files to change first (path ->
+	// reply; null: none, the path answers 404).
+	void Boot(Dictionary<string, object> change = null, bool bonusOK = true)
 	{
 		mWorld.Served();
 		if (change != null)
 		{
-			foreach (KeyValuePair<string, object> reply in change) mWorld.Reply(reply.Key, reply.Value);
+			foreach (KeyValuePair<string, object> reply in change)
+			{
+				if (reply.Value == null) File.Delete(Path.Combine(mWorld.Folder, "server", reply.Key + ".json"));
+				else mWorld.Reply(reply.Key, reply.Value);
+			}
 		}
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		File.Delete(UserData.SaveDataFileName);
 		Program.LoadFirstScene(null);
 		Host("click StartButton", "send NameInput OnInput Tester", "click NameOKButton");
 		mWorld.Host("frames 200");
-		Host("send Menu_DailyBonus pushWindowOK");
+		if (bonusOK) Host("send Menu_DailyBonus pushWindowOK");
 	}
 
 	// Host commands, each typed once the menu is idle and its object is there.
@@ -471,6 +470,72 @@ public class MainMenuTests : IDisposable
 		Assert.Null(GameObject.Find("MapItem10"));
 		Host("click MapItem30");
 		Assert.True(MainMenuScript.mainMenuScript.GilQuestBuyWindow.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Job_NameChangeFromTheOthersTopAndTheHeader()
+	{
+		Boot();
+		// A good name: the reply's name in the header, back on the Others top, the mask gone.
+		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "name", "Hero" }, { "title", 0 } });
+		Host("click FooterButton5", "click OtherItem5", "send nameInput OnInput 2", "send Menu_Others pushNameOK");
+		Assert.Equal("Tester2", Sent("info/set_name")["name"]);
+		Assert.Equal("Hero", Label("userNameObject"));
+		Assert.NotNull(GameObject.Find("Menu_Others/topPanel"));
+		Assert.Null(GameObject.Find("menuInputMask"));
+
+		// A second start: the name is empty, and from the header's name its OK is refused.
+		Engine.Reset();
+		Program.LoadFirstScene(null);
+		mWorld.Host("frames 10", "click StartButton", "frames 200");
+		Host("send Menu_DailyBonus pushWindowOK", "click userNameObject", "send Menu_Others pushNameOK");
+		Assert.Equal("使用できない文字列が\n含まれています", Label("mMenuWindowOK/TextFont"));
+		// Nothing sent: the boot's name and the good one only.
+		Assert.Equal(2, System.Linq.Enumerable.Count(mWorld.Server.Requests, r => r.Path == "/info/set_name"));
+	}
+
+	[Fact]
+	public void Job_OthersTopEntriesOpenTheirScreens()
+	{
+		Boot();
+		Host("click FooterButton5", "click OtherItem0");
+		Assert.NotNull(GameObject.Find("Menu_Others/informationPanel"));
+		// The options: the sound effects off, kept in the device's option file.
+		Host("click mMenuBackButton", "click OtherItem3", "send Menu_Others pushSeOption");
+		Assert.Equal("OFF", Label("Menu_Others/seLabel"));
+		Assert.Contains("\"SeOn\":false", File.ReadAllText(UserData.OptionDataFileName));
+		Host("click mMenuBackButton", "click OtherItem10");
+		Assert.NotNull(GameObject.Find("Menu_Others/serialCodePanel"));
+		Host("click mMenuBackButton", "click OtherItem11");
+		Assert.Equal("10", Label("Menu_Others/gemLabel"));
+		// Return to title, confirmed.
+		Host("click mMenuBackButton", "click OtherItem7", "click mMenuWindowYesNo/YesButton/Button1");
+		mWorld.FramesUntil(() => GameObject.Find("StartButton") != null);
+	}
+
+	[Fact]
+	public void Job_FailedTransferOffersTheRetry()
+	{
+		// The exa open check and the login bonus answer 404 until served again, one at a time.
+		Boot(new Dictionary<string, object> { { "exabattlia/check_open", null }, { "login_bonus/get", null } }, false);
+		Assert.Equal(MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error], Label("UtilityWindow/TextFont"));
+		File.Copy(Path.Combine(ServedFolder(), "exabattlia", "check_open.json"), Path.Combine(mWorld.Folder, "server", "exabattlia", "check_open.json"));
+		Host("click UtilityWindow/Button1");
+		Assert.Equal((int)MenuCommon.ExabattliaStatus.Open, MainMenuScript.ExabattliaStatus);
+		Assert.Equal(MenuCommon.WindowTextDataDict[(int)MenuCommon.WindowTextKey.Connection_Error], Label("UtilityWindow/TextFont"));
+		File.Copy(Path.Combine(ServedFolder(), "login_bonus", "get.json"), Path.Combine(mWorld.Folder, "server", "login_bonus", "get.json"));
+		Host("click UtilityWindow/Button1");
+		WaitBody("Menu_DailyBonus");
+	}
+
+	[Fact]
+	public void Job_DisabledButtonTakesNoClick()
+	{
+		Boot();
+		// The alchemy start with no material set: its button is off, the click does nothing.
+		Host("click FooterButton2", "click TopItem4", "click TopItem0", "click CatalogItem0", "click FusionButton");
+		Assert.Null(GameObject.Find("mMenuWindowYesNo"));
+		Assert.DoesNotContain(mWorld.Server.Requests, r => r.Path == "/item/alchemy");
 	}
 
 	static string ServedFolder()
