@@ -38,6 +38,8 @@ public class BootTests : IDisposable
 		mWorld.Reply("login/create", new Dictionary<string, object> { { "returnCode", 1 } });
 		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "name", "Tester" }, { "title", 0 } });
 		mWorld.Reply("master/version", new Dictionary<string, object> { { "returnData", "7" } });
+		// No login bonus (a path not answered is a failed transfer, which offers the retry).
+		mWorld.Reply("login_bonus/get", new Dictionary<string, object> { { "returnCode", 9 } });
 		for (int phase = 0; phase <= 4; phase++)
 		{
 			Dictionary<string, object> tables = new Dictionary<string, object>();
