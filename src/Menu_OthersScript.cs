@@ -33,11 +33,13 @@ public class Menu_OthersScript : BodyMenuBase
 	public static readonly float ItemInterval = -110f;
 	// The top's entries: the screens itemPushFunc opens from this menu, by their MenuScreenList value.
 	static readonly MenuCommon.MenuScreenList[] TopItems = {
-		MenuCommon.MenuScreenList.PlateDeposit, MenuCommon.MenuScreenList.SearchOnMoogle, MenuCommon.MenuScreenList.PlateLineup,
+		MenuCommon.MenuScreenList.PlateDeposit, MenuCommon.MenuScreenList.Pictologica, MenuCommon.MenuScreenList.SearchOnOwn,
+		MenuCommon.MenuScreenList.SearchOnMoogle, MenuCommon.MenuScreenList.SearchSpecial, MenuCommon.MenuScreenList.PlateLineup,
+		MenuCommon.MenuScreenList.SearchMogSecret, MenuCommon.MenuScreenList.UseMogPoint, MenuCommon.MenuScreenList.UseMogGoldTicket,
 		MenuCommon.MenuScreenList.SearchOnMoogleChain, MenuCommon.MenuScreenList.SearchUseMogNut,
-		MenuCommon.MenuScreenList.SearchOnMoogleChainAll, MenuCommon.MenuScreenList.UseMogPoint,
+		MenuCommon.MenuScreenList.SearchOnNormalChain, MenuCommon.MenuScreenList.SearchOnMoogleChainAll,
 	};
-	static readonly string[] TopItemTitles = { "お知らせ", "オプション", "名前変更", "シリアルコード", "ジェム残高", "ポータル", "タイトルへ戻る" };
+	static readonly string[] TopItemTitles = { "お知らせ", "アップデート", "ヘルプ", "オプション", "クレジット", "名前変更", "サポート", "タイトルへ戻る", "ブリッジ登録", "シリアルコード", "ジェム残高", "ブリッジログイン", "ポータル" };
 
 	// Set while info/set_name runs (Info_setname destroys its own object when it ends).
 	bool mIsNameSetting;

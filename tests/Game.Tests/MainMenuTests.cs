@@ -139,7 +139,7 @@ public class MainMenuTests : IDisposable
 	public void DailyBonus_SpecialBoardFollowsWithItsCardAndWithoutTheTotalDays()
 	{
 		// One special board (card 7) after the regular one; no friend bonuses in between. Its card
-		// comes from the bundle the served master's m_asset row names.
+		// comes from the served bundle the served master's m_asset row names.
 		Dictionary<string, object> reply = LoginBonus(25);
 		reply["returnDat2"] = new object[]
 		{
@@ -149,11 +149,7 @@ public class MainMenuTests : IDisposable
 				{ "card_id", 7 }, { "rookie", 0 }, { "login_num", 2 }, { "all_prize", new object[] { Prize(7, 0, 1), Prize(7, 0, 2), Prize(7, 0, 3) } },
 			},
 		};
-		Boot(new Dictionary<string, object>
-		{
-			{ "login_bonus/get", reply },
-			{ "assetbundle/menu/daily/Menu_DailyBonusBG.unity3d", new Dictionary<string, object> { { "DailyBonusBG_007.prefab", new Dictionary<string, object>() } } },
-		}, false);
+		Boot(new Dictionary<string, object> { { "login_bonus/get", reply } }, false);
 		WaitBody("Menu_DailyBonus");
 		Menu_DailyBonusScript board = GameObject.Find("Menu_DailyBonus").GetComponent<Menu_DailyBonusScript>();
 		Assert.Equal("40", board.totalDay.text);
@@ -514,12 +510,18 @@ public class MainMenuTests : IDisposable
 		Host("click mMenuBackButton", "click OtherItem3", "send Menu_Others pushSeOption");
 		Assert.Equal("OFF", Label("Menu_Others/seLabel"));
 		Assert.Contains("\"SeOn\":false", File.ReadAllText(UserData.OptionDataFileName));
-		Host("click mMenuBackButton", "click OtherItem10");
-		Assert.NotNull(GameObject.Find("Menu_Others/serialCodePanel"));
-		Host("click mMenuBackButton", "click OtherItem11");
+		// A serial code: the reply's message.
+		Host("click mMenuBackButton", "click OtherItem10", "send serialInput OnInput ABCD", "send Menu_Others pushSerialOK");
+		Assert.Equal("The code's gifts were sent to your mail box.", Label("mMenuWindowOK/TextFont"));
+		Host("click mMenuWindowOK/OKButton/Button1", "click mMenuBackButton", "click OtherItem11");
 		Assert.Equal("10", Label("Menu_Others/gemLabel"));
+		// The help opens its web view; the close button closes it.
+		Host("click mMenuBackButton", "click OtherItem2");
+		Assert.NotNull(GameObject.Find("WindowManager/webView").GetComponent<WebViewObject>());
+		Host("send MainMenu pushWebViewCloseButton");
+		Assert.Null(GameObject.Find("WindowManager/closeWebView"));
 		// Return to title, confirmed.
-		Host("click mMenuBackButton", "click OtherItem7", "click mMenuWindowYesNo/YesButton/Button1");
+		Host("click OtherItem7", "click mMenuWindowYesNo/YesButton/Button1");
 		mWorld.FramesUntil(() => GameObject.Find("StartButton") != null);
 	}
 
