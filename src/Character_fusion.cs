@@ -29,6 +29,7 @@ public class Character_fusion : MenuApiAction
 		charaIds = new List<string>(charas);
 		itemIds = new List<string>(items);
 		partyMenu = party_menu;
+		toPartyTop = true;
 		send(DefineURL.ServerURL + api, post);
 	}
 

@@ -16,6 +16,7 @@ public class Character_plusfusion : MenuApiAction
 		Dictionary<string, object> post = new Dictionary<string, object>();
 		post.Add("id", target_id);
 		post.Add("materials", materialIds);
+		toPartyTop = true;
 		send(DefineURL.ServerURL + url, post);
 	}
 

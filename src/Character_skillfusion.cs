@@ -20,6 +20,7 @@ public class Character_skillfusion : MenuApiAction
 		post.Add("id", target_id);
 		post.Add("mat_id", matId);
 		post.Add("material_id", materialId);
+		toPartyTop = true;
 		send(DefineURL.ServerURL + "character/skill_fusion", post);
 	}
 

@@ -14,6 +14,7 @@ public class Item_alchemy : MenuApiAction
 		Dictionary<string, object> post = new Dictionary<string, object>();
 		post.Add("id", target_id);
 		post.Add("items", materialIds);
+		toPartyTop = true;
 		send(DefineURL.ServerURL + "item/alchemy", post);
 	}
 

@@ -27,6 +27,7 @@ public class Item_spalchemy : MenuApiAction
 		post.Add("charas", charaIds);
 		post.Add("items", itemIds);
 		post.Add("is_stock", is_normal ? 0 : 1);
+		toPartyTop = true;
 		send(DefineURL.ServerURL + "item/sp_alchemy", post);
 	}
 

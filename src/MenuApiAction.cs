@@ -11,6 +11,8 @@ public class MenuApiAction : API_ActionBase
 	protected API_Access apiAccessor;
 	private string url;
 	private Dictionary<string, object> postData;
+	// The fusion and alchemy screens close before their request: a refusal's OK returns to the party top.
+	protected bool toPartyTop;
 
 	protected void send(string api_url, Dictionary<string, object> post_data)
 	{
@@ -36,7 +38,7 @@ public class MenuApiAction : API_ActionBase
 			{
 				MainMenuScript.closeItemDetailWindow();
 			}
-			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[66], Vector2.zero, null, null, "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[66], Vector2.zero, toPartyTop ? Menu_PartyScript.MenuPartyScriptObject : null, "closeRefusalWindow", "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
 			return;
 		}
 		onSuccess(ret_data);

@@ -171,6 +171,12 @@ public partial class Menu_PartyScript : BodyMenuBase
             null, true, true, false, false);
     }
 
+    // The OK of a refused fusion's or alchemy's window (MenuApiAction): back to the party top.
+    private void closeRefusalWindow()
+    {
+        failureAlchemyServer();
+    }
+
     /// <summary>
     /// 錬成を完了した際のサーバ処理です.
     /// </summary>

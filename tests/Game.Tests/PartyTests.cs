@@ -386,8 +386,15 @@ public class PartyTests
 			world.FramesUntil(() => !MenuCommon.UserItem.PossData.ContainsKey("tp1"));
 			Assert.Equal("301", LastRequest(world, "item/sp_alchemy").Fields["recipe_id"]);
 
-			// Fusion: c1 levels up with Gilgamesh (its material list leaves c1 out); over fusion: the premium memoria takes c2 and the recycle stone.
-			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0");
+			// Fusion: refused once (its window, whose OK leads back to the party top, Gilgamesh kept), then answered:
+			// c1 levels up with Gilgamesh (its material list leaves c1 out); over fusion: the premium memoria takes c2 and the recycle stone.
+			world.Reply("character/fusion", Refusal);
+			Do(world, "send Menu_Fusion pushOKButton", "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem0",
+				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
+			Refused(world, "character/fusion");
+			Assert.True(MenuCommon.UserUnit.PossData.ContainsKey("gg1"));
+			world.Served();
+			Do(world, "click TopItem3", "click TopItem0", "click CatalogItem0", "click Material0");
 			world.FramesUntil(() => Listed() == "gg1,pm1,c2");
 			Do(world, "click CatalogItem0", "click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
 			world.FramesUntil(() => MenuCommon.UserUnit.PossData["c1"].Lv == 2);
