@@ -32,10 +32,12 @@ public class Dungeon_clear : ChocoboApiBase
 		{
 			get_gysahl.Add(new u_character(row));
 		}
-		List<u_character> party = new List<u_character>();
-		foreach (Dictionary<string, object> row in getRows(ret_data, "party"))
+		// The member page reads five slots; the reply's members fill them from the first.
+		u_character[] party = new u_character[5];
+		Dictionary<string, object>[] rows = getRows(ret_data, "party");
+		for (int i = 0; i < rows.Length && i < party.Length; i++)
 		{
-			party.Add(new u_character(row));
+			party[i] = new u_character(rows[i]);
 		}
 		int[] element = new int[6];
 		List<int> ele = getIntList(ret_data, "get_element");
@@ -47,6 +49,6 @@ public class Dungeon_clear : ChocoboApiBase
 
 		resultScript.setMask(false);
 		resultScript.finishClearProc(title, getInt(ret_data, "user_floor"), get_item, get_scrip, getInt(ret_data, "get_gil"), element, get_gysahl,
-			party.ToArray(), getIntList(ret_data, "clear_mission"), getInt(ret_data, "difficult", -1));
+			party, getIntList(ret_data, "clear_mission"), getInt(ret_data, "difficult", -1));
 	}
 }

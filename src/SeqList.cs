@@ -16,7 +16,7 @@ public class SeqList
 	public static readonly SeqList MainMenu			= new SeqList("MainMenu", "MainMenuScript");
 	public static readonly SeqList Opening			= new SeqList("Opening", "QuestInitialize");
 	public static readonly SeqList QuestClear		= new SeqList("QuestClear", "QuestClearMain");
-	public static readonly SeqList ChocoboResult	= new SeqList("ChocoboResult", "ChocoboResult");
+	public static readonly SeqList ChocoboResult	= new SeqList("ChocoboResult", "ChocoboResultScene");
 	public static readonly SeqList Exa_OP			= new SeqList("Exa_OP", "MenuExaOpeningScript");
 	public static readonly SeqList Exa_QuestMain	= new SeqList("QuestMain", "QuestInitialize");	// the battle the exa opening loads under itself
 	public static readonly SeqList Exa_Success		= new SeqList("Exa_Success", "MenuExaSuccessScene");

@@ -186,7 +186,14 @@ public class ChocoboTests
 			ChocoboResult result = null;
 			world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<ChocoboResult>()) != null && result.floorLabel.text == "1", 40);
 			Assert.Equal("ダンジョンクリア", result.clearTypeTitle.text);
-			world.Host("send ChocoboResult selectNextButton", "send ChocoboResult selectNextButton", "send ChocoboResult selectNextButton");
+			// The member page: the reply's party (c2, c1), a row each with its gauge.
+			world.Host("send ChocoboResult selectNextButton", "send ChocoboResult selectNextButton");
+			Assert.True(result.memberView.gameObject.activeSelf);
+			Transform rows = result.memberView.ListParent.transform;
+			Assert.Equal(2, rows.childCount);
+			Assert.True(rows.GetChild(1).gameObject.activeSelf);
+			Assert.Equal("Hero", rows.GetChild(1).GetComponent<ChocoboMember>().Name.text);
+			world.Host("send ChocoboResult selectNextButton");
 			world.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu", 40);
 		}
 	}
