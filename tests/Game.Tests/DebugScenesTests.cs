@@ -288,23 +288,11 @@ public class DebugScenesTests
 			UnityEngine.Object.DestroyImmediate(GameObject.Find("ChocoboMapTest"));
 
 			SaveLoadUtility.SaveBinary(UserData.SaveDataFileName, new UserData.Save(), UserData.SaveDataCryptoKey);
-			world.Reply("bridge/people_login_create", new Dictionary<string, object>
-			{
-				{ "returnCode", 1 }, { "bridgeCode", 200 }, { "nativeUserId", 4321 }, { "session_id", "s" }, { "user_name", "me" },
-			});
-			// A 9x9 room with walls round it, the chocobo in the middle.
-			world.Reply("chocobo/map_test", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> {
-				{ "quest", new Dictionary<string, object> { { "reg_date", "2020-01-01 00:00:00" } } },
-				{ "event", new Dictionary<string, object> { { "floor_num", 3 }, { "asset_theme_file_name", "CDThemePackTheme000" }, { "theme_file_ver", 1 }, { "asset_common_file_name", "CDCommonPack" }, { "common_file_ver", 1 } } },
-				{ "m_map", new Dictionary<string, object> { { "id", 1 }, { "file_name", "floor_001" }, { "mapdata", "AgICAgICAgICAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgEBAQEBAQECAgICAgICAgIC" }, { "width", 9 }, { "height", 9 } } },
-				{ "u_map", new Dictionary<string, object> { { "x", 4 }, { "y", 4 }, { "all_open", 0 }, { "libra", 0 }, { "floor", 1 }, { "eid", 1 }, { "try_num", 1 }, { "object_data", new object[] { new Dictionary<string, object> { { "type", "start" }, { "x", 4 }, { "y", 4 } } } } } },
-				{ "item", new object[0] }, { "trap", new object[0] },
-			} } });
-			world.Reply("assetbundle/chocobodungeon/CDThemePackTheme000", new Dictionary<string, object>());
-			world.Reply("assetbundle/chocobodungeon/CDCommonPack", new Dictionary<string, object>());
+			// The served login and test map: a 9x9 room with walls round it, the chocobo in the middle, an alarm to its right.
+			world.Served();
 			Program.LoadFirstScene("ChocoboMapTest");
 			world.FramesUntil(() => GameObject.Find("Chip4_4") != null);
-			Assert.Equal(4321u, MenuCommon.UserCore.NativeUserID);
+			Assert.Equal(1u, MenuCommon.UserCore.NativeUserID);
 
 			// The right pad walks the chocobo until released.
 			ChocoboMap map = ChocoboMap.GetInstance();
@@ -315,6 +303,10 @@ public class DebugScenesTests
 			world.FramesUntil(() => !map.isChocoboMove);
 			Assert.Equal(4, map.NowChipY);
 			Assert.InRange(map.NowChipX, 5, 7);
+
+			// The alarm stepped on is told to the server, which answers it.
+			world.FramesUntil(() => QuestTests.LastRequest(world, "chocobo/trap_test") != null, 40);
+			Assert.Equal(200, QuestTests.LastRequest(world, "chocobo/trap_test").StatusCode);
 		}
 	}
 
