@@ -86,14 +86,7 @@ public class EndlessExaTests : IDisposable
 
 			// The check point's block start: the block's battle, played to its end.
 			QuestTests.Do(world, "send Menu_Endless startBlockStartData");
-			QuestionController question = QuestTests.NextBoard(world);
-			Assert.Equal(300f, GameResData.enemy[0].hp);
-			while (GameResData.enemy[0].hp > 0)
-			{
-				QuestTests.Solve(world, question);
-				world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate() || GameResData.enemy[0].hp == 0, 40);
-			}
-			world.FramesUntil(() => { world.Host("tap"); return QuestTests.LastRequest(world, "endless/battle_end") != null; }, 40);
+			WinBattle(world, 1);
 
 			// The battle's end sends its log: the break gauge, the mementos and one record a turn.
 			GameServer.GameServerStandIn.ReceivedRequest end = QuestTests.LastRequest(world, "endless/battle_end");
@@ -110,7 +103,30 @@ public class EndlessExaTests : IDisposable
 			world.FramesUntil(() => { world.Host("send Endless_NextBattle(Clone) ClickNextBattle"); return QuestTests.LastRequest(world, "endless/next_battle") != null; }, 40);
 			world.FramesUntil(() => MenuCommon.UserPoint.FriendPoint == 80, 40);
 			Assert.Equal("1", QuestTests.LastRequest(world, "endless/next_battle").Fields["stat"]);
+
+			// The next battle, the block's second: its monster fought to its fall, its end sent.
+			WinBattle(world, 2);
+
+			// The window's return (the server answers the retire): the end scene.
+			world.Reply("endless/next_battle", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> { { "status", 3 }, { "ep", 80 }, { "e_stat", new Dictionary<string, object> { { "n_floor", 1 } } } } } });
+			world.FramesUntil(() => { world.Host("send Endless_NextBattle(Clone) ClickReturn"); return QuestTests.LastRequest(world, "endless/next_battle").Fields["stat"] == "2"; }, 40);
+			Menu_EndlessEnd endScene = null;
+			world.FramesUntil(() => (endScene = UnityEngine.Object.FindObjectOfType<Menu_EndlessEnd>()) != null && endScene.ulTitle.text != "", 40);
+			Assert.Equal("帰還", endScene.ulTitle.text);
 		}
+	}
+
+	// A block's battle: its monster played to its fall, then tapped on until its end is sent.
+	static void WinBattle(GameWorld world, int ends)
+	{
+		QuestionController question = QuestTests.NextBoard(world);
+		Assert.Equal(300f, GameResData.enemy[0].hp);
+		while (GameResData.enemy[0].hp > 0)
+		{
+			QuestTests.Solve(world, question);
+			world.FramesUntil(() => question.IsInputEnable() && !question.IsComplate() || GameResData.enemy[0].hp == 0, 40);
+		}
+		world.FramesUntil(() => { world.Host("tap"); return world.Server.Requests.Count(r => r.Path.EndsWith("endless/battle_end")) == ends; }, 40);
 	}
 
 	[Fact]
@@ -125,6 +141,21 @@ public class EndlessExaTests : IDisposable
 			Assert.Equal("帰還", end.ulTitle.text);
 			Assert.Equal("1F", end.ulFloor.text);
 			world.FramesUntil(() => { world.Host("tap"); return GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu"; }, 40);
+		}
+	}
+
+	[Fact]
+	public void Endless_TheDebugEntryStartsItsBlocksBattle()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			// The entrance's debug panel (a button by name) and its entry: the block asked for, its battle.
+			QuestTests.SetLeader(world);
+			EndlessEntrance(world);
+			QuestTests.Do(world, "send Menu_Endless startDebug", "send Endless_Debug ClickEntry");
+			QuestTests.NextBoard(world);
+			Assert.Equal("0", QuestTests.LastRequest(world, "endless/get_debug_battle_data").Fields["block"]);
+			Assert.Equal(300f, GameResData.enemy[0].hp);
 		}
 	}
 
@@ -228,9 +259,10 @@ public class EndlessExaTests : IDisposable
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{
-			// The entry: the monster and the eP it costs of the 50 had.
+			// The entry: the monster and the eP it costs of the 50 had; the gems stay as bought.
 			Menu_ExaEntry entry = ExaEntry(world);
 			Assert.Equal("[ffffff]50000", entry.ul_hp.text);
+			Assert.Equal("5", Header("Gem"));
 			Assert.Equal("[ffffff]30eP", entry.entryEp.text);
 
 			// The party, its start's confirm (the eP it costs) and the battle's start.
