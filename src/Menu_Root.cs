@@ -50,6 +50,9 @@ public class Menu_Root : MonoBehaviour
 			else if (name == "Multi_Matching")
 			{
 				SetUpPartyRow(go.GetComponent<MultiPlayMenu.Menu_MultiMatching>().PTListOrgObj);
+				// The main menu's party detail window shows a row's memoria in slots of its own.
+				MultiPlayMenu.Menu_MultiPartyDetailWindow window = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().multiplayPartyDetailWindow;
+				window.goCharaDataArray = MemoriaSlots(window.gameObject);
 			}
 			else if (name == "Endless_Entrance")
 			{
@@ -122,22 +125,32 @@ public class Menu_Root : MonoBehaviour
 		return slots;
 	}
 
-	// The co-op lobby's party row: four memoria slots of five over-fusion icons each, five support slots.
+	// The co-op lobby's party row: four memoria slots, five support slots.
 	static void SetUpPartyRow(GameObject row)
 	{
 		MultiPlayMenu.Menu_MultiPartyData data = row.GetComponent<MultiPlayMenu.Menu_MultiPartyData>();
-		data.goCharaDataArray = PartySlots(row);
+		data.goCharaDataArray = MemoriaSlots(row);
 		data.goSupportCharaDataArray = new GameObject[5];
 		for (int i = 0; i < 5; ++i)
 		{
 			data.goSupportCharaDataArray[i] = row.transform.Find("Support" + i).gameObject;
-			foreach (GameObject chara in data.goCharaDataArray)
+		}
+	}
+
+	// A co-op party's four memoria slots (a lobby row's, the detail window's) of five over-fusion icons each.
+	static GameObject[] MemoriaSlots(GameObject party)
+	{
+		GameObject[] slots = PartySlots(party);
+		foreach (GameObject chara in slots)
+		{
+			MultiPlayMenu.Mrnu_MultiCharaData slot = chara.GetComponent<MultiPlayMenu.Mrnu_MultiCharaData>();
+			slot.usOverFusionIconArray = new UISprite[5];
+			for (int i = 0; i < 5; ++i)
 			{
-				MultiPlayMenu.Mrnu_MultiCharaData slot = chara.GetComponent<MultiPlayMenu.Mrnu_MultiCharaData>();
-				if (slot.usOverFusionIconArray == null) slot.usOverFusionIconArray = new UISprite[5];
 				slot.usOverFusionIconArray[i] = chara.transform.Find("OverFusion" + i).GetComponent<UISprite>();
 			}
 		}
+		return slots;
 	}
 
 	/// <summary>

@@ -160,11 +160,13 @@ public class QuestionController : MonoBehaviour
 
 	/// <summary>
 	/// The board's rows in the order they were completed (the members' sortie order); rows not
-	/// seen completing (a resumed or debug-cleared board) follow in slot order.
+	/// seen completing (a resumed or debug-cleared board) follow in slot order. A timed-out board
+	/// (co-op) has only the rows it stands completed with.
 	/// </summary>
 	public List<int> GetLineOrder()
 	{
 		List<int> order = new List<int>(mLineOrder);
+		if (mIsTimeOut) { return order.FindAll(y => mPrs.analizeH[y].hints.isCorrect); }
 		for (int y = 0; mPrs != null && y < mPrs.Height; ++y)
 		{
 			if (!order.Contains(y)) { order.Add(y); }

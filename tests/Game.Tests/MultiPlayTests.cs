@@ -508,7 +508,9 @@ public class MultiPlayTests : IDisposable
 		new[] { "frames 10\nsend NameInput OnInput Tester\nclick NameOKButton", "scene: Menu_DailyBonus" },
 		new[] { "frames 200\nsend Menu_DailyBonus pushWindowOK", "scene: Menu_Others" },
 		new[] { "frames 30\nclick FooterButton2\nframes 30\nclick TopItem1\nframes 30\nclick CatalogItem0\nframes 5\nclick QuickMenuObject/StatusButton\nframes 30\nclick Slot_0\nframes 30\nclick CatalogItem0", "item/set_equip" },
+		new[] { "frames 30\nclick mMenuBackButton\nframes 30\nclick CatalogItem1\nframes 5\nclick QuickMenuObject/StatusButton\nframes 30\nclick Slot_0\nframes 30\nclick CatalogItem1", "item/set_equip" },
 		new[] { "frames 30\nclick FooterButton2\nframes 30\nclick TopItem0\nframes 30\nclick Plate_0\nframes 30\nclick CatalogItem0", "party/set_character" },
+		new[] { "frames 30\nclick Plate_1\nframes 30\nclick CatalogItem1", "party/set_character" },
 		new[] { "frames 30\nclick FooterButton1", "scene: Menu_Quest" },
 		new[] { "frames 30\nclick Special\nframes 30\nclick MapItem-7", "quest/getbgid" },
 		new[] { "frames 30\nclick QuestItem1", "quest/getinfomation" },
@@ -568,6 +570,14 @@ public class MultiPlayTests : IDisposable
 			Assert.Equal("101", Request("multiplay/matching").Fields["qid"]);
 			Assert.Equal(2, PffmpDefine.PlayerIDs.Count);
 
+			// Each row's HP is its party screen's total (c1 300, c2 250 and its plus-up 2); the
+			// other's row opens the detail window on its memoria.
+			Assert.All(new[] { "Contents0", "Contents1" }, row => Assert.Equal("552", GameObject.Find(row).GetComponent<Menu_MultiPartyData>().ulPartyHP.text));
+			Do("send Contents" + PffmpDefine.PlayerIDs.Values.ToList().FindIndex(slot => slot != PffmpManager.MyPlayerID) + " ClickItem");
+			Menu_MultiPartyDetailWindow window = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().multiplayPartyDetailWindow;
+			Assert.Equal(new[] { "Menu_Job_001_0", "Menu_Job_001_0" }, window.goCharaDataArray.Take(2).Select(c => c.GetComponent<Mrnu_MultiCharaData>().usCharacter.spriteName));
+			Assert.False(window.goCharaDataArray[2].activeSelf);
+
 			// Both ready: each starts the quest.
 			Do("click mMultiReadyButton");
 			other.Do("click mMultiReadyButton", "quest/start");
@@ -575,10 +585,15 @@ public class MultiPlayTests : IDisposable
 			Assert.True(GameResData.questData.isMulti);
 
 			// The battle: each player answers the boards it is given; the master hands out the
-			// actions, whose damage both see, to the boss's fall.
+			// actions, whose damage both see, to the boss's fall. This player lets its second board
+			// (the boss's first turn) time out with rows 1 and 2 done: of c1 (row 0) and c2 (row 1)
+			// only c2 attacks.
 			int frame = 0;
 			float hp = 0;
 			bool otherBlow = false;
+			int boards = 0;
+			PrsEditor.Prs_Play shown = null;
+			List<int> timedOutBlows = null;
 			mWorld.FramesUntil(() =>
 			{
 				PffmpManager sync = PffmpManager.GetPffmpManager();
@@ -587,28 +602,40 @@ public class MultiPlayTests : IDisposable
 					otherBlow |= GameResData.enemy[0].hp < hp && sync.ActiveClient != sync.myPlayerID;
 					hp = GameResData.enemy[0].hp;
 				}
+				if (sync != null && timedOutBlows == null)
+				{
+					timedOutBlows = new List<int>();
+					sync.SetActionStartEvent += (player, memoria, action, id) => { if (boards == 2 && player == sync.myPlayerID && action == (int)ePffmpAction.Normal) timedOutBlows.Add(memoria); };
+				}
 				if (frame++ % 30 == 0)
 				{
 					other.Answer();
 					other.Type("frames 30");
 				}
 				QuestionController board = UnityEngine.Object.FindObjectOfType<QuestionController>();
+				if (board != null && board.prs != shown)
+				{
+					shown = board.prs;
+					boards++;
+				}
 				if (board != null && board.IsInputEnable() && !board.IsComplate())
 				{
 					for (int y = 0; y < board.prs.Height; y++)
 					{
 						for (int x = 0; x < board.prs.Width; x++)
 						{
-							if (board.prs.IsAnswerNuri(x, y) && board.prs.GetState(x, y) == Analize.eAnalizeState.Non) mWorld.Host("click Cell" + x + "_" + y);
+							if (board.prs.IsAnswerNuri(x, y) && board.prs.GetState(x, y) == Analize.eAnalizeState.Non && (boards != 2 || y == 1 || y == 2)) mWorld.Host("click Cell" + x + "_" + y);
 						}
 					}
 				}
 				return GameResData.enemy != null && GameResData.enemy[0] != null && GameResData.enemy[0].hp == 0 && GameResData.enemy[0].kind == 1;
 			}, 120);
-			// The alliance holds both parties (c1 with its weapon, 350 each, and the Hero leader's HP
-			// +20%); both players' blows gathered hate, and the other's took the monsters' HP here too.
+			// The alliance holds both parties (c1 with its weapon 350, c2 with its weapon 302, each,
+			// and the Hero leader's HP +20%); both players' blows gathered hate, and the other's took
+			// the monsters' HP here too.
 			PffmpManager me = PffmpManager.GetPffmpManager();
-			Assert.Equal(840, HpController.GetMaxHp());
+			Assert.Equal(new List<int> { 1 }, timedOutBlows);
+			Assert.Equal(1564, HpController.GetMaxHp());
 			Assert.True(me.hateManager.hate[0] > 0 && me.hateManager.hate[1] > 0);
 			Assert.True(otherBlow);
 			mWorld.FramesUntil(() => { mWorld.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
