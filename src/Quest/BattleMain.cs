@@ -340,7 +340,10 @@ public class BattleMain : MonoBehaviour
 	{
 		if (GameResData.questData.isChocoboDungeon) { Quest().ChocoboNextBattle(); return false; }
 		if (GameResData.questData.battleIdSet.Length <= Battle().GetNowBattleId()) return true;
-		if (!Menu_PartyScript.IsEndless) SetNextBattle(false);
+		if (Menu_PartyScript.IsEndless) return false;
+		SetNextBattle(false);
+		// 盤の途中で倒れた (アビリティなど): 倒れた時に止めた盤の入力を次のバトルで戻す
+		if (!Quest().IsClear()) SceneEnable(true, false);
 		return false;
 	}
 	// クエストクリア: 戦闘ごとに貯めたギル・属性・経験値をクエストの取り分に確定する (エンドレスは返事で受け取る)
@@ -383,12 +386,13 @@ public class BattleMain : MonoBehaviour
 	public void SetInvulnerability(){ mIsInvulnerability = !mIsInvulnerability; }
 	public bool IsmInvulnerability(){ return mIsInvulnerability; }
 
-	// 画面の有効/無効
+	// 画面の有効/無効 (盤の入力も)
 	// isActAbiLock: アビリティの入力も止める
 	public void SceneEnable(bool isActive, bool isActAbiLock)
 	{
 		mIsSceneEnable = isActive;
 		Battle().BoxColliderEnable(isActive);
+		Quest().SceneEnable(isActive, false);
 		Part("gobjAttrCharaController").GetComponent<AttrCharaController>().SetBoxColliderEnable(isActive, isActAbiLock);
 	}
 

@@ -165,6 +165,9 @@ public class QuestTests
 		using (GameWorld world = BootHost())
 		{
 			SetLeader(world);
+			// The guest's inte at 80 (the README's copy of data/server): its Fire strikes for 80.
+			string guest = Path.Combine(world.Folder, "server", "guest", "get_guest_user.json");
+			File.WriteAllText(guest, File.ReadAllText(guest).Replace("\"inte\":50", "\"inte\":80"));
 			QuestionController question = StartQuest(world);
 			// The leader's skill (HP +20%) on the party's HP: c1 with its weapon, 350, and the guest, 250.
 			Assert.Equal(720, HpController.GetNowHp());
@@ -175,20 +178,20 @@ public class QuestTests
 			Assert.Equal(675, HpController.GetNowHp());
 			// Its filled panels charged the guest's ability (Fire, 3 panels).
 			Assert.True(GameResData.player[4].abilityData[0].isReady);
-			// The wave falls to the leader's blow; the boss of wave 2 (HP 600) comes.
-			Turn(world, question);
-			Assert.Equal(1, GameResData.enemy[0].kind);
+			// On the next board, before it is solved, the guest's place opens its window and its Fire
+			// fells wave 1: the board takes input again under the boss of wave 2 (HP 600).
+			question = NextBoard(world);
+			world.Host("click Chara4", "click UseButton");
+			world.FramesUntil(() => GameResData.enemy[0].kind == 1, 40);
+			question = NextBoard(world);
+			Assert.False(GameResData.player[4].abilityData[0].isReady);
 			Assert.Equal(600f, GameResData.enemy[0].hp);
 			Turn(world, question);
 			Assert.Equal(360f, GameResData.enemy[0].hp);
 			Assert.Equal(675, HpController.GetNowHp());
-			// The guest's place opens its window; its ability (int 50 x 100%) strikes the boss.
-			world.Host("click Chara4", "click UseButton");
-			world.FramesUntil(() => GameResData.enemy[0].hp == 310f);
-			Assert.False(GameResData.player[4].abilityData[0].isReady);
 			// Under half its HP, its operation strikes twice (2 x 40 x 150%).
 			Turn(world, question);
-			Assert.Equal(70f, GameResData.enemy[0].hp);
+			Assert.Equal(120f, GameResData.enemy[0].hp);
 			Assert.Equal(555, HpController.GetNowHp());
 			Turn(world, question);
 			Assert.Equal(0f, GameResData.enemy[0].hp);
