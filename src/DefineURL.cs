@@ -120,6 +120,7 @@ public static class DefineURL
 	public static string Plate_checkmogbonus { get { return ServerURL + "plate/check_mog_bonus"; } }
 	public static string Plate_get { get { return ServerURL + "plate/get"; } }
 	public static string Plate_newinformation { get { return ServerURL + "plate/new_information"; } }
+	public static string Quest_clear { get { return ServerURL + "quest/clear"; } }
 	public static string Quest_start { get { return ServerURL + "quest/start"; } }
 	public static string Quest_tonzura { get { return ServerURL + "quest/tonzura"; } }
 

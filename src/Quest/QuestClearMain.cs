@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// クエストクリアの結果画面 (シーン QuestClear の根)。QuestInitialize.SetQuestResult と
 /// エンドレスのボーナス階が結果 (QuestResData.dropData, questClearData) を作ってから読み込む。
-/// クエスト名、手に入れたギル・属性・アイテム、メンバーの次のレベルまでの経験値を出し、
-/// 画面のタップ (または戻るキー) でメインメニューへ戻る
+/// クリアを送り (Quest_clear)、その返事の後でクエスト名、手に入れたギル・属性・アイテム、
+/// メンバーの次のレベルまでの経験値を出し、画面のタップ (または戻るキー) でメインメニューへ戻る
 /// </summary>
 public class QuestClearMain : MonoBehaviour
 {
@@ -17,12 +17,21 @@ public class QuestClearMain : MonoBehaviour
 	public UILabel[] labelExp;
 
 	private bool mIsEnd;
+	private bool mIsShow;
 
 	void Start()
 	{
+		BuildLabels();
+		// クリアを送る (エンドレスの結果は返事を受け取ってから来る)。結果は返事が来てから出す
+		if (!Menu_PartyScript.IsEndless) gameObject.AddComponent<Quest_clear>().startSet();
+		else Show();
+	}
+
+	void Show()
+	{
+		mIsShow = true;
 		// 結果は受け取った: クエストの再開データを終える
 		QuestSave.EndSet();
-		BuildLabels();
 
 		labelTitle.text = GameResData.questData != null ? GameResData.questData.groupTitle + " " + GameResData.questData.questTitle : string.Empty;
 		QuestResData.DropData drop = QuestResData.dropData ?? new QuestResData.DropData();
@@ -47,7 +56,8 @@ public class QuestClearMain : MonoBehaviour
 
 	void Update()
 	{
-		if (mIsEnd) return;
+		if (!mIsShow && Quest_clear.errorCode == 1) Show();
+		if (mIsEnd || !mIsShow) return;
 		if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Escape))
 		{
 			mIsEnd = true;

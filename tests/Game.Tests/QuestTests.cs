@@ -196,16 +196,28 @@ public class QuestTests
 			Turn(world, question);
 			Assert.Equal(0f, GameResData.enemy[0].hp);
 
-			// The clear waits for a tap; the result shows both waves' gil and element, added to the user's.
-			int gil = MenuCommon.UserPoint.Gil;
+			// The clear waits for a tap; the result sends the quest's clear with both waves' gil and
+			// element. Its error reply asks for a retry, which the served reply answers.
+			world.Reply("quest/clear", D("returnCode", 0));
 			world.FramesUntil(() => { world.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
-			QuestClearMain result = null;
-			world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<QuestClearMain>()) != null && result.labelGil.text != "");
+			world.FramesUntil(() => GameObject.Find("UtilityWindow/Button1") != null);
+			Assert.Equal("Communication failed. Try again.", GameObject.Find("UtilityWindow/TextFont").GetComponent<UILabel>().text);
+			world.Served();
+			world.Host("click UtilityWindow/Button1");
+			QuestClearMain result = UnityEngine.Object.FindObjectOfType<QuestClearMain>();
+			world.FramesUntil(() => result.labelGil.text != "");
+			GameServer.GameServerStandIn.ReceivedRequest clear = LastRequest(world, "quest/clear");
+			Assert.Equal("50", clear.Fields["gil"]);
+			Assert.Equal("1,0,0,0,0,0", clear.Fields["element"]);
+			// The result shows them and the reply's drop; the user's values are the reply's.
 			Assert.Equal("50", result.labelGil.text);
 			Assert.Equal("1", result.labelElement[0].text);
-			Assert.Equal(gil + 50, MenuCommon.UserPoint.Gil);
+			Assert.Equal("Sword x1", result.labelItem[0].text);
+			Assert.Equal(1050, MenuCommon.UserPoint.Gil);
+			Assert.Equal(4, MenuCommon.UserPoint.Element[0]);
+			Assert.Equal(1, MenuCommon.UserItem.PossData["w4"].Iid);
 			world.Host("tap");
-			Assert.Equal("MainMenu", GameWorld.Scenes[GameWorld.Scenes.Count - 1]);
+			world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuScript>() != null);
 		}
 	}
 
