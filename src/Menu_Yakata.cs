@@ -64,6 +64,16 @@ public class Menu_Yakata : BodyMenuBase
 					m.RewardId[i] = toInt(d, "reward_id", i, -1);
 					m.RewardElement[i] = toInt(d, "reward_element", i);
 				}
+				// The fixed party of a quest mission: five slots, each a memoria (u_character) with
+				// its items ("items"); null or left out is empty.
+				System.Collections.IList memoria = d.ContainsKey("memoria") ? d["memoria"] as System.Collections.IList : null;
+				for (int i = 0; memoria != null && i < memoria.Count && i < m.Memoria.Count; i++)
+				{
+					Dictionary<string, object> c = memoria[i] as Dictionary<string, object>;
+					if (c == null) continue;
+					m.Memoria[i] = new m_yakata_memoria { MemoriaData = new Master.u_character(c) };
+					if (c.ContainsKey("items")) foreach (Dictionary<string, object> item in (Dictionary<string, object>[])c["items"]) m.Memoria[i].Equip.Add(new Master.u_item(item));
+				}
 				m.Stat = (m_yakata.Status)toInt(d, "stat");
 				m.IsNew = toInt(d, "new") == 1;
 				MasterData.YakataData[m.Id] = m;

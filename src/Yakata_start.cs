@@ -31,10 +31,8 @@ public class Yakata_start : API_ActionBase
 		Menu_YakataQuest.IsYakataBouken = true;
 
 		MainMenuScript.QuestStageInitialize();
-		MainMenuScript.QuestPartyUpdate(false);
-		CharacterLoader.LoadRequestAll(4);
-		LeaderSkill.CheckSkillAwake(false);
-		SeqList.Opening.EntryLoading();
+		// The quest opens as a normal one: quest/start, whose gotoQuest puts in the fixed party.
+		new GameObject("quest_start_apiobj").AddComponent<Quest_start>().startSet(false, GameResData.questData.groupId, GameResData.questData.lv, false, 0, false, string.Empty, new List<string>(), new List<int>());
 		Destroy(gameObject);
 	}
 

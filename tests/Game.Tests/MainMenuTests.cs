@@ -458,6 +458,16 @@ public class MainMenuTests : IDisposable
 		mWorld.FramesUntil(() => Label("mMenuHeaderObject/Gil") == "1500");
 		Assert.Equal("1", Sent("yakata/get_reward")["id"]);
 		Assert.Equal(m_yakata.Status.GotReward, MasterData.YakataData[1].Stat);
+
+		// A quest mission with a fixed party: its start takes the mission's memoria (y1, its sword)
+		// into the party; yakata/start names the quest, which starts as a quest does.
+		Host("click OKButton/Button1", "click FooterButton1", "click MapItem-4", "click Yakata3", "click buttonMessageObject", "click QuestStartButton");
+		mWorld.FramesUntil(() => UnityEngine.Object.FindObjectOfType<QuestMain>() != null, 40);
+		Assert.Equal("3", Sent("yakata/start")["id"]);
+		Assert.Equal("2", Sent("quest/start")["lv"]);
+		Assert.Equal("y1", GameResData.player[0].id);
+		Assert.Equal(1, GameResData.player[0].equipMainWeapon.id);
+		Assert.False(GameResData.player[1].enable);
 	}
 
 	[Fact]
