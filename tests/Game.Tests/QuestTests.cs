@@ -165,6 +165,9 @@ public class QuestTests
 		using (GameWorld world = BootHost())
 		{
 			SetLeader(world);
+			// The guest's inte at 80 (the README's copy of data/server): its Fire strikes for 80.
+			string guest = Path.Combine(world.Folder, "server", "guest", "get_guest_user.json");
+			File.WriteAllText(guest, File.ReadAllText(guest).Replace("\"inte\":50", "\"inte\":80"));
 			QuestionController question = StartQuest(world);
 			// The leader's skill (HP +20%) on the party's HP: c1 with its weapon, 350, and the guest, 250.
 			Assert.Equal(720, HpController.GetNowHp());
@@ -175,34 +178,46 @@ public class QuestTests
 			Assert.Equal(675, HpController.GetNowHp());
 			// Its filled panels charged the guest's ability (Fire, 3 panels).
 			Assert.True(GameResData.player[4].abilityData[0].isReady);
-			// The wave falls to the leader's blow; the boss of wave 2 (HP 600) comes.
-			Turn(world, question);
-			Assert.Equal(1, GameResData.enemy[0].kind);
+			// On the next board, before it is solved, the guest's place opens its window and its Fire
+			// fells wave 1: the board takes input again under the boss of wave 2 (HP 600).
+			question = NextBoard(world);
+			world.Host("click Chara4", "click UseButton");
+			world.FramesUntil(() => GameResData.enemy[0].kind == 1, 40);
+			question = NextBoard(world);
+			Assert.False(GameResData.player[4].abilityData[0].isReady);
 			Assert.Equal(600f, GameResData.enemy[0].hp);
 			Turn(world, question);
 			Assert.Equal(360f, GameResData.enemy[0].hp);
 			Assert.Equal(675, HpController.GetNowHp());
-			// The guest's place opens its window; its ability (int 50 x 100%) strikes the boss.
-			world.Host("click Chara4", "click UseButton");
-			world.FramesUntil(() => GameResData.enemy[0].hp == 310f);
-			Assert.False(GameResData.player[4].abilityData[0].isReady);
 			// Under half its HP, its operation strikes twice (2 x 40 x 150%).
 			Turn(world, question);
-			Assert.Equal(70f, GameResData.enemy[0].hp);
+			Assert.Equal(120f, GameResData.enemy[0].hp);
 			Assert.Equal(555, HpController.GetNowHp());
 			Turn(world, question);
 			Assert.Equal(0f, GameResData.enemy[0].hp);
 
-			// The clear waits for a tap; the result shows both waves' gil and element, added to the user's.
-			int gil = MenuCommon.UserPoint.Gil;
+			// The clear waits for a tap; the result sends the quest's clear with both waves' gil and
+			// element. Its error reply asks for a retry, which the served reply answers.
+			world.Reply("quest/clear", D("returnCode", 0));
 			world.FramesUntil(() => { world.Host("tap"); return GameWorld.Scenes.Contains("QuestClear"); });
-			QuestClearMain result = null;
-			world.FramesUntil(() => (result = UnityEngine.Object.FindObjectOfType<QuestClearMain>()) != null && result.labelGil.text != "");
+			world.FramesUntil(() => GameObject.Find("UtilityWindow/Button1") != null);
+			Assert.Equal("Communication failed. Try again.", GameObject.Find("UtilityWindow/TextFont").GetComponent<UILabel>().text);
+			world.Served();
+			world.Host("click UtilityWindow/Button1");
+			QuestClearMain result = UnityEngine.Object.FindObjectOfType<QuestClearMain>();
+			world.FramesUntil(() => result.labelGil.text != "");
+			GameServer.GameServerStandIn.ReceivedRequest clear = LastRequest(world, "quest/clear");
+			Assert.Equal("50", clear.Fields["gil"]);
+			Assert.Equal("1,0,0,0,0,0", clear.Fields["element"]);
+			// The result shows them and the reply's drop; the user's values are the reply's.
 			Assert.Equal("50", result.labelGil.text);
 			Assert.Equal("1", result.labelElement[0].text);
-			Assert.Equal(gil + 50, MenuCommon.UserPoint.Gil);
+			Assert.Equal("Sword x1", result.labelItem[0].text);
+			Assert.Equal(1050, MenuCommon.UserPoint.Gil);
+			Assert.Equal(4, MenuCommon.UserPoint.Element[0]);
+			Assert.Equal(1, MenuCommon.UserItem.PossData["w4"].Iid);
 			world.Host("tap");
-			Assert.Equal("MainMenu", GameWorld.Scenes[GameWorld.Scenes.Count - 1]);
+			world.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuScript>() != null);
 		}
 	}
 
