@@ -166,6 +166,7 @@ public partial class MainMenuScript : UnityEngine.MonoBehaviour {
         Menu_PartyScript.IsEndless = false;
         Menu_PartyScript.IsChocoboDungeon = false;
         Menu_PartyScript.UseFixParty = false;
+        Menu_PartyScript.IsYakata = false;
         Quest_clear.isYakata = false;
         SoundDrv.PlaySe("se1001");
         TutorialCommon.SetCursorActive(false);

@@ -305,7 +305,7 @@ public class BattleMain : MonoBehaviour
 		if (mIsSing) mIsSing = Player().SingAction();
 		return mIsSing;
 	}
-	public bool IsEndlessNext(){ return !Battle().IsActiveOrActiveReq(); }
+	public bool IsEndlessNext(){ return Battle().IsActiveOrActiveReq(); }
 
 	// 問題が解けた: 盤の横列 y はスロット y の味方。列が揃った順に出撃させ (linePanelNum はその列の塗りパネル数)、
 	// 行動の列 (出撃エントリー) に積む。積んだ行動は開幕スキルの後で PlayerCharaController が EntryCharacterAll で流す
@@ -335,12 +335,12 @@ public class BattleMain : MonoBehaviour
 	public void SetNextBattle(bool isChocobo){ Quest().SetNextBattle(Battle().NextInit(isChocobo)); }
 	public void SetChocoboNextBattle(bool isFirst){ Battle().NextInit(true); }
 	// 勝った: 最後のバトルならクエストの終わり (true)、まだなら次のバトルを始める (ダンジョンはマップへ戻す)。
-	// BattleController は勝った時点でバトル番号を次へ進めてある (エンドレスは QuestMain が次へ進める)
+	// BattleController は勝った時点でバトル番号を次へ進めてある (エンドレスは戦闘の終わりを送り、次のバトルの窓の後で QuestMain が次へ進める)
 	public bool SetNext()
 	{
 		if (GameResData.questData.isChocoboDungeon) { Quest().ChocoboNextBattle(); return false; }
 		if (GameResData.questData.battleIdSet.Length <= Battle().GetNowBattleId()) return true;
-		if (Menu_PartyScript.IsEndless) return false;
+		if (Menu_PartyScript.IsEndless) { Quest().EndlessNextBattle(); return false; }
 		SetNextBattle(false);
 		// 盤の途中で倒れた (アビリティなど): 倒れた時に止めた盤の入力を次のバトルで戻す
 		if (!Quest().IsClear()) SceneEnable(true, false);

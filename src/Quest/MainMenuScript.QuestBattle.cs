@@ -79,7 +79,12 @@ public partial class MainMenuScript
 		{
 			u_character chara = null;
 			List<u_item> items = new List<u_item>();
-			if (i == 4)
+			if (Menu_PartyScript.IsYakata && Menu_PartyScript.UseFixParty)
+			{
+				// 館の固定パーティ: 各枠に館のメモリアとその装備
+				if (Menu_PartyScript.FixParty[i] != null) { chara = Menu_PartyScript.FixParty[i].MemoriaData; items.AddRange(Menu_PartyScript.FixParty[i].Equip); }
+			}
+			else if (i == 4)
 			{
 				chara = Menu_GuestSelectScript.GuestCharacterData;
 				if (Menu_GuestSelectScript.GuestItem != null) items.AddRange(Menu_GuestSelectScript.GuestItem);
