@@ -53,6 +53,8 @@ public class Menu_Root : MonoBehaviour
 				// The main menu's party detail window shows a row's memoria in slots of its own.
 				MultiPlayMenu.Menu_MultiPartyDetailWindow window = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().multiplayPartyDetailWindow;
 				window.goCharaDataArray = MemoriaSlots(window.gameObject);
+				// Hidden until a row opens it (Initialize).
+				window.gameObject.SetActive(false);
 			}
 			else if (name == "Endless_Entrance")
 			{
