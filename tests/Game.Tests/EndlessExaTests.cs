@@ -107,12 +107,16 @@ public class EndlessExaTests : IDisposable
 			// The next battle, the block's second: its monster fought to its fall, its end sent.
 			WinBattle(world, 2);
 
-			// The window's return (the server answers the retire): the end scene.
-			world.Reply("endless/next_battle", new Dictionary<string, object> { { "returnCode", 1 }, { "returnData", new Dictionary<string, object> { { "status", 3 }, { "ep", 80 }, { "e_stat", new Dictionary<string, object> { { "n_floor", 1 } } } } } });
+			// The window's return (the served reply switched to status 3 as the README's sed does): the
+			// end scene with the reply's floors.
+			string served = System.IO.Path.Combine(world.Folder, "server", "endless", "next_battle.json");
+			System.IO.File.WriteAllText(served, System.IO.File.ReadAllText(served).Replace("\"status\": 1", "\"status\": 3"));
 			world.FramesUntil(() => { world.Host("send Endless_NextBattle(Clone) ClickReturn"); return QuestTests.LastRequest(world, "endless/next_battle").Fields["stat"] == "2"; }, 40);
 			Menu_EndlessEnd endScene = null;
 			world.FramesUntil(() => (endScene = UnityEngine.Object.FindObjectOfType<Menu_EndlessEnd>()) != null && endScene.ulTitle.text != "", 40);
 			Assert.Equal("帰還", endScene.ulTitle.text);
+			Assert.Equal("2F", endScene.ulFloor.text);
+			Assert.Equal("2F", endScene.ulMaxFloor.text);
 		}
 	}
 
