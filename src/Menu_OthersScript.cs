@@ -77,13 +77,18 @@ public class Menu_OthersScript : BodyMenuBase
 
 	void Update()
 	{
-		// The name change ends when the server has answered.
+		// The name change ends when the server has answered; a name it refuses (IsNG) leaves the
+		// input for another one, as the download's name input does.
 		if (mIsNameSetting && Info_setname.IsFinish)
 		{
+			bool isNG = Info_setname.IsNG;
 			Info_setname.Initialize();
 			mIsNameSetting = false;
 			MainMenuScript.closeMenuInputMask();
-			MainMenuScript.mainMenuScript.pushBackButtonNoSE();
+			if (!isNG)
+			{
+				MainMenuScript.mainMenuScript.pushBackButtonNoSE();
+			}
 		}
 	}
 

@@ -492,9 +492,14 @@ public class MainMenuTests : IDisposable
 	public void Job_NameChangeFromTheOthersTopAndTheHeader()
 	{
 		Boot();
+		// A name the server refuses: the input stays for another one, the header keeps the old name.
+		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "errorCode", 1 } });
+		Host("click FooterButton5", "click OtherItem5", "send nameInput OnInput 2", "send Menu_Others pushNameOK");
+		Assert.NotNull(GameObject.Find("Menu_Others/nameChangePanel"));
+		Assert.Equal("Tester", Label("userNameObject"));
 		// A good name: the reply's name in the header, back on the Others top, the mask gone.
 		mWorld.Reply("info/set_name", new Dictionary<string, object> { { "name", "Hero" }, { "title", 0 } });
-		Host("click FooterButton5", "click OtherItem5", "send nameInput OnInput 2", "send Menu_Others pushNameOK");
+		Host("send Menu_Others pushNameOK");
 		Assert.Equal("Tester2", Sent("info/set_name")["name"]);
 		Assert.Equal("Hero", Label("userNameObject"));
 		Assert.NotNull(GameObject.Find("Menu_Others/topPanel"));
@@ -506,8 +511,8 @@ public class MainMenuTests : IDisposable
 		mWorld.Host("frames 10", "click StartButton", "frames 200");
 		Host("send Menu_DailyBonus pushWindowOK", "click userNameObject", "send Menu_Others pushNameOK");
 		Assert.Equal("使用できない文字列が\n含まれています", Label("mMenuWindowOK/TextFont"));
-		// Nothing sent: the boot's name and the good one only.
-		Assert.Equal(2, System.Linq.Enumerable.Count(mWorld.Server.Requests, r => r.Path == "/info/set_name"));
+		// Nothing sent: the boot's name, the refused one and the good one only.
+		Assert.Equal(3, System.Linq.Enumerable.Count(mWorld.Server.Requests, r => r.Path == "/info/set_name"));
 	}
 
 	[Fact]
