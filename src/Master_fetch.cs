@@ -1568,6 +1568,24 @@ public partial class Master_fetch : API_ActionBase {
 				}
 			}
 
+			// ちょこぼレベル情報 (level and its total exp, keyed by level as m_player_lv)
+			this.downloadCount++;
+			this.downloadScript.LoadingGaugeUpdate((float)this.downloadCount/(float)allCount);
+			resData = null;
+			if( MasterData.ChocoboUnitExp == null || this.retData.ContainsKey( "m_unit_chocobo_lv" ) )
+			{
+				MasterData.ChocoboUnitExp = new Dictionary<int, m_unit_chocobo_lv>();
+				if ((resData = analyzeReturnData("m_unit_chocobo_lv")) != null)
+				{
+					foreach(string[] data in resData)
+					{
+						m_unit_chocobo_lv m = new m_unit_chocobo_lv();
+						m.Exp = System.Convert.ToInt32(data[1]);
+						MasterData.ChocoboUnitExp.Add(System.Convert.ToInt32(data[0]), m);
+					}
+				}
+			}
+
 			this.downloadCount++;
 			this.downloadScript.LoadingGaugeUpdate((float)this.downloadCount/(float)allCount);
 

@@ -193,6 +193,12 @@ public class ChocoboTests
 			Assert.Equal(2, rows.childCount);
 			Assert.True(rows.GetChild(1).gameObject.activeSelf);
 			Assert.Equal("Hero", rows.GetChild(1).GetComponent<ChocoboMember>().Name.text);
+			// Their exp by the served m_unit_chocobo_lv (lv 2 at 100): c2 at lv 1 with 40 lacks 60 (gauge
+			// 0.4), c1 at the table's last level lacks 0 (a full gauge).
+			world.Host("frames 30");
+			ChocoboMember c2 = rows.GetChild(0).GetComponent<ChocoboMember>(), c1 = rows.GetChild(1).GetComponent<ChocoboMember>();
+			Assert.Equal(new[] { "60", "0" }, new[] { c2.RestExp.text, c1.RestExp.text });
+			Assert.Equal(new[] { 0.4f, 1f }, new[] { c2.ExpGauge.bar.localScale.x, c1.ExpGauge.bar.localScale.x }, (a, b) => Mathf.Abs(a - b) < 0.001f);
 			world.Host("send ChocoboResult selectNextButton");
 			world.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "MainMenu", 40);
 		}
