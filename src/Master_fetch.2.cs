@@ -25,7 +25,7 @@ public partial class Master_fetch : API_ActionBase
 		"m_unit_premium_num", "m_unit_premium_status", "m_unit_premium_debuff", "m_unit_premium_option",
 		"m_unit_premium_slot", "m_battle_memento", "m_battle_pictlogica", "m_recipe_fusion", "m_battle_msg",
 		"m_fusion_define", "m_unit_character_recipe", "m_unit_character_exp", "m_user_default",
-		"m_player_lv", "m_pictlogica", "m_unit_weapon_recipe", "m_recipe_alchemy", "m_unit_material",
+		"m_player_lv", "m_unit_chocobo_lv", "m_pictlogica", "m_unit_weapon_recipe", "m_recipe_alchemy", "m_unit_material",
 		"m_unit_weapon_exp", "m_unit_ability_exp", "m_use_gem_define", "m_pict_ng_question",
 		"m_unit_quest_bonus", "m_unit_specialy", "m_unit_job_skill", "m_unit_job_skill_change",
 		"m_unit_job_skill_bluemagic", "m_unit_job_skill_full_power", "m_unit_job_skill_lightningstorm",
