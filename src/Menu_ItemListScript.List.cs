@@ -266,11 +266,17 @@ public partial class Menu_ItemListScript : BodyMenuBase
 				source[pair.Key] = pair.Value;
 			}
 		}
+		// The alchemy's material list leaves out the weapon it is for.
+		u_item target = catalogCategory == MenuCommon.ItemCatalogCategory.LevelUpMaterial_alchemy ? Menu_PartyScript.AlchemyTarget : null;
 		List<SortClass_Item> sorted = new List<SortClass_Item>();
 		foreach (KeyValuePair<string, u_item> pair in source)
 		{
 			u_item item = pair.Value;
 			if (search_words != null && !item.checkSearch(search_words))
+			{
+				continue;
+			}
+			if (target != null && pair.Key == target.Id)
 			{
 				continue;
 			}

@@ -351,9 +351,10 @@ public class PartyTests
 	{
 		Served(world =>
 		{
-			// Alchemy: w1 grows with w2; the result screen's OK leads back to the party top.
-			Do(world, "click FooterButton2", "click TopItem4", "click TopItem0", "click CatalogItem0", "click Material0", "click CatalogItem1",
-				"click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
+			// Alchemy: w1 grows with w2 (its material list leaves w1 out); the result screen's OK leads back to the party top.
+			Do(world, "click FooterButton2", "click TopItem4", "click TopItem0", "click CatalogItem0", "click Material0");
+			world.FramesUntil(() => Listed() == "w2,w3");
+			Do(world, "click CatalogItem0", "click mSelectMaterialObject/OKButton", "click FusionButton", Confirm);
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Fusion"));
 			Assert.Equal("[\"w2\"]", LastRequest(world, "item/alchemy").Fields["items"]);
 			Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w2"));
