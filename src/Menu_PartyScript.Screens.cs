@@ -258,14 +258,8 @@ public partial class Menu_PartyScript : BodyMenuBase
 		m_recipe_fusion recipe = FusionRecipeList[SelectRecipeIndex];
 		bool levelUp = recipe.Id == 9999999;
 		IsExFusion = !levelUp;
-		MainMenuScript.setSubCategoryName(recipe.Title, false);
-		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		openFusionScreen(recipe.Title, exFusionMenuObject);
 		MainMenuScript.updateMaterialWindow(MenuCommon.ActivityTextDataDict[30]);
-		allPartyMenuObjectDisable();
-		exFusionMenuObject.transform.localPosition = Vector3.zero;
-		exFusionMenuObject.SetActive(true);
 		exFusionPowerUpObject.SetActive(levelUp);
 		exFusionSlotPlusObject.SetActive(!levelUp);
 		for (int i = exFusionItemsParent.transform.childCount - 1; i >= 0; i--)
@@ -389,13 +383,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	/// </summary>
 	private void setOverFusionMenu()
 	{
-		MainMenuScript.setSubCategoryName("オーバーフュージョン", false);
-		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
-		allPartyMenuObjectDisable();
-		overFusionMenuObject.transform.localPosition = Vector3.zero;
-		overFusionMenuObject.SetActive(true);
+		openFusionScreen("オーバーフュージョン", overFusionMenuObject);
 		// The memoria picked stays while its list comes and goes.
 		if (!MatInitFlag)
 		{
@@ -484,13 +472,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		m_unit_premium_skill learn = FusionTarget.getPremiumSkillLearnSet();
 		fusionSkillID = learn.Id;
 		m_recipe_premium_skill recipe = MasterData.RecipePremiumSkillData[fusionSkillID];
-		MainMenuScript.setSubCategoryName("スキルフュージョン", false);
-		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
-		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
-		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
-		allPartyMenuObjectDisable();
-		premiumSkillFusionMenuObject.transform.localPosition = Vector3.zero;
-		premiumSkillFusionMenuObject.SetActive(true);
+		openFusionScreen("スキルフュージョン", premiumSkillFusionMenuObject);
 		premiumSkillFusionMenuObject.transform.Find("Window/TextFont_SkillName").GetComponent<UILabel>().text = learn.Name;
 		PremiumSkillFusionMaterial = findMaterialSlots(premiumSkillFusionMenuObject, recipe.Mat, 5);
 		premiumSkillFusionMenuObject.transform.Find("Window/Gil/Num").GetComponent<UILabel>().text = recipe.Gil.ToString();
@@ -509,6 +491,18 @@ public partial class Menu_PartyScript : BodyMenuBase
 		FAResult_Script.MixSkillID = fusionSkillID;
 		GameObject fusion_obj = new GameObject("premium_skill_fusion_apiobj");
 		fusion_obj.AddComponent<Character_premiumskillfusion>().startFusion(FusionTarget.Id, PremiumSkillFusionMaterial.ConvertAll(item => item.Id), this);
+	}
+
+	// A fusion screen of FusionTarget alone on the party screen, under its title.
+	private void openFusionScreen(string name, GameObject screen)
+	{
+		MainMenuScript.setSubCategoryName(name, false);
+		MainMenuScript.setSelectThumbnail(FusionTarget, null, null);
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.SelectThumbnail | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
+		allPartyMenuObjectDisable();
+		screen.transform.localPosition = Vector3.zero;
+		screen.SetActive(true);
 	}
 
 	// A recipe list screen alone on the party screen, its rows (under parent) cleared.
