@@ -407,7 +407,7 @@ namespace Analize.Combine
                 if (subRet != eApprovesSubRet.Unknown) //過去に同じ局面を検査しているので以下の処理は走らない
                 {
                     isChecked = true;
-                    return MargeApprovesSubRet(ref ret, collect, subRet);
+                    return MargeApprovesSubRet(ref ret, collect, null, (subRet == eApprovesSubRet.Collected && collect.isCollectAllApproves) ? new MargeApprovesSubRet_CombineOp(lib, analizeBlockNumRange.start) : null, subRet);
                 }
                 isChecked = true;
 
