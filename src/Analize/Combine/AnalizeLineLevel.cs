@@ -125,7 +125,7 @@ namespace Analize.Combine
                         if (m_approvedIdLines[nextY][nextX] >= 0) { continue; }
                         // A non-Batu neighbour outside every approved area clears the flag and
                         // ends the look around this cell.
-                        if (m_lines[nextY][nextX] != eAnalizeState.Batu) { existFix[nextY][approvedId] = false; break; }
+                        if (m_lines[nextY][nextX] != eAnalizeState.Batu) { existFix[line][approvedId] = false; break; }
                     }
                 }
             }
