@@ -341,7 +341,7 @@ public class AttackEffect : MonoBehaviour {
 						}
 					}
 					
-					if(isPlayer && data[i].IndexOf("TargetDead") >= 0 && traObj.GetComponent<Enemy>().IsLiveFastOrNotEndAction()){
+					if(isPlayer && data[i].IndexOf("TargetDead") >= 0 && traObj != null && traObj.GetComponent<Enemy>().IsLiveFastOrNotEndAction()){
 						return;
 					}
 
@@ -1243,7 +1243,7 @@ public class AttackEffect : MonoBehaviour {
 			// 目標物への角度（ラジアン）
 
 			float angle		= Mathf.Atan2(dir.y, dir.x);
-			Vector3 setRot	= new Vector3(0.0f,0.0f,angle * 90.0f + 90.0f);
+			Vector3 setRot	= new Vector3(0.0f,0.0f,angle * Mathf.Rad2Deg + 90.0f);
 			mGuidedData[i].playObject.transform.localEulerAngles	= setRot;
 
 			// Homing ends when the squared distance drops below 25, that is within 5 units. The
