@@ -1104,7 +1104,9 @@ public class BattleController : MonoBehaviour
                                     }
                                 }
 
-                                bool isPlayer = startAction.nextAction.actionObject.GetComponent<BattleCharaCommon>().IsPlayer();
+                                bool isPlayer = startAction.nextAction != null &&
+                                    startAction.nextAction.actionObject != null &&
+                                    startAction.nextAction.actionObject.GetComponent<BattleCharaCommon>().IsPlayer();
                                 if (isPlayer) {
                                     if (jumpNum > 0) {
                                         mActionNextWait = (float)ActionNext.playerWait;
@@ -2530,6 +2532,7 @@ public class BattleController : MonoBehaviour
                 if (work.nextAction.nextAction == null)
                 {
                     work.nextAction = null;
+                    lastAction = work;
                     break;
                 }
                 work.nextAction = work.nextAction.nextAction;
@@ -2670,6 +2673,7 @@ public class BattleController : MonoBehaviour
                 if (work.nextAction.nextAction == null)
                 {
                     work.nextAction = null;
+                    lastAction = work;
                     break;
                 }
                 Action work2 = work.nextAction.nextAction;
@@ -2733,6 +2737,7 @@ public class BattleController : MonoBehaviour
                 if (work.nextAction.nextAction == null)
                 {
                     work.nextAction = null;
+                    lastAction = work;
                     break;
                 }
                 Action work2 = work.nextAction.nextAction;
