@@ -151,6 +151,7 @@ public class BodyCommonDraggableSetting : MonoBehaviour {
 			UIDragPanelContents uiDrag = scrollHitObject.AddComponent<UIDragPanelContents> ();
 			uiDrag.draggablePanel = uiDraggablePanel;
 		}
+		scrollHitObject.GetComponent<BoxCollider> ().size = new Vector3 (clippingSize.x, clippingSize.y, 0);
 
 		// clippingReset uses scrollHitObject, so it must come after the collider is created.
 		clippingReset();
