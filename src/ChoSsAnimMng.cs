@@ -34,6 +34,7 @@ public class ChoSsAnimMng : MonoBehaviour {
 	public void Initialize( Material mat = null ) {
 		initial = true;
 		ssRoot = null;
+		playingID = -1;
 		FuncUserData = null;
 		FuncPlayEnd = null;
 		if( mat != null ) {
