@@ -72,6 +72,7 @@ public class ChocoboItemCheck : MonoBehaviour
 		bool isWeaponCategoryIconActive = false;
 		bool isAbilityCategoryIconActive = false;
 		if (type == Define.eItemType.weapon) {
+			isWeaponCategoryIconActive = true;
 			weaponCategoryIcon.spriteName = System.String.Format ("Menu_ArmsIcon_{0:00}", MasterData.UnitWeaponData [iid].Kind);
 		} else if (type == Define.eItemType.ability) {
 			if (MasterData.UnitAbilityData [iid].SorceryType == 1)
