@@ -534,6 +534,11 @@ public partial class ChocoboMap : ChocoboBase
 				yield return 0;
 			}
 		}
+		else
+		{
+			isTrapAnim = false;
+			force_stop = false;
+		}
 
 	
 
