@@ -586,7 +586,7 @@ public partial class ChocoboMapTest : MonoBehaviour
 	/// </summary>
 	void Move ()
 	{
-		if (!is_choco_move) {
+		if (!is_choco_move || choMap == null) {
 			return;
 		}
 
