@@ -1072,6 +1072,10 @@ public partial class ChocoboMap : ChocoboBase
 		{
 			this.dicMapObjectEffectSsMng.Remove(name);
 		}
+		if (this.dicMapObjectEffectBehindSsMng.ContainsKey(name))
+		{
+			this.dicMapObjectEffectBehindSsMng.Remove(name);
+		}
 		if (this.dicMapTrap.ContainsKey(name))
 		{
 			this.dicMapTrap.Remove(name);
