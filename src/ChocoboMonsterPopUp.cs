@@ -58,6 +58,7 @@ public class ChocoboMonsterPopUp : ChocoboBase
 
 	public void InCheckAnim()
 	{
+		StopCoroutine("BattlePopInCtrl");
 		isBtnTapOK = false;						//ボタンをクリックさせない
 		goBattle.SetActive( false );
 		goCheck.SetActive( true );
