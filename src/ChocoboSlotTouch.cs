@@ -81,7 +81,7 @@ public class ChocoboSlotTouch : MonoBehaviour
 		{
 			Vector3 touch_pos = chocoboUI.itemBox.transform.InverseTransformPoint(ChocoboUI.Instance.uiCamera.ScreenToWorldPoint(Input.mousePosition));
 			chocoboUI.itemBox.longtapMark.transform.localPosition = new Vector3(touch_pos.x, touch_pos.y, chocoboUI.itemBox.longtapMark.transform.localPosition.z);
-			chocoboUI.itemBox.longtapMark.gameObject.SetActive(false);
+			chocoboUI.itemBox.longtapMark.gameObject.SetActive(true);
 			// Float casts keep integer division from truncating; e.g. 15 of 30 frames gives 0.5.
 			chocoboUI.itemBox.longtapMark.fillAmount = (float)longtap.tapCounter / (float)longtap.longTapFrame;
 		}
