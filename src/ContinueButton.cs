@@ -56,6 +56,7 @@ public class ContinueButton : MonoBehaviour {
 
 	void OnPress(bool isPressed){
 		isPressing = isPressed;
+		isPressingContinue = false;
 	}
 	
 	void OnDrag (Vector2 delta){
