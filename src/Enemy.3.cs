@@ -251,7 +251,10 @@ public partial class Enemy : MonoBehaviour {
 			break;
 		case "SetTargetDead":	//ターゲットの即死攻撃セット
 			{
-				gobjTarget.GetComponent<Enemy>().SetDeadFast();
+				Enemy targetEnemy = gobjTarget.GetComponent<Enemy>();
+				if(targetEnemy != null){
+					targetEnemy.SetDeadFast();
+				}
 			}
 			break;
 		case "TargetDeath":		//ターゲットの死亡処理セット
