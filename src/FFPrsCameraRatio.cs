@@ -132,6 +132,7 @@ public class FFPrsCameraRatio : MonoBehaviour
             reResult.x = (1 - scale_height) / 2;
             reResult.y = 0;
             reResult.height = 1;
+            ref_scale = set_len;
             reResult.width = scale_height;
         }
 
