@@ -41,6 +41,8 @@ public class Guest_GuestDragContents : MonoBehaviour
 	public GameObject officialBonus;
 	private bool	officialepBonusEnabled;
 	public UISprite gradeNameWindow;
+	private string windowDefaultSprite;
+	private string gradeNameWindowDefaultSprite;
 	public UILabel titleName;
     public GameObject ufoIcon;
 
@@ -93,11 +95,22 @@ public class Guest_GuestDragContents : MonoBehaviour
 		userRank.text = guestInfo.rank.ToString();
 
 
+		if(windowDefaultSprite == null)
+		{
+			windowDefaultSprite = window.spriteName;
+			gradeNameWindowDefaultSprite = gradeNameWindow.spriteName;
+		}
+
 		//公式団ゲスト時は背景色変更
 		if(info.is_official)
 		{
 			window.spriteName = "Menu_MemoriaBar_2";
 			gradeNameWindow.spriteName = "Menu_NameBar_2";
+		}
+		else
+		{
+			window.spriteName = windowDefaultSprite;
+			gradeNameWindow.spriteName = gradeNameWindowDefaultSprite;
 		}
 
 		// Friend and official marks are exclusive. A non-friend shows neither, even when official.
@@ -515,6 +528,7 @@ public class Guest_GuestDragContents : MonoBehaviour
 		//称号
 		if(MasterData.PlayerTitle.ContainsKey(info.title_id))
 		{
+			titleName.gameObject.SetActive(true);
 			titleName.text = string.Format("【{0}】", MasterData.PlayerTitle[info.title_id].Name);
 
 			// ユーザーIDと称号名の領域が重なる場合は縮めていく
