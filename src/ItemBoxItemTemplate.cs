@@ -44,10 +44,11 @@ public class ItemBoxItemTemplate : MonoBehaviour
 
 		if(item != null)
 		{
-			// setEvent only adds handlers, so every call with an item attaches another set.
+			// setEvent replaces any handlers attached by an earlier call, so only one set stays attached.
 			setEvent();
 
 			itemIcon.atlas = AssetLoader.GetItemAtlas();
+			itemIcon.gameObject.SetActive(true);
 
 			itemIcon.spriteName = MenuCommon.GetIconSprName((int)item.Type, item.Iid);
 			itemNum.text = item.Num.ToString();
@@ -89,6 +90,10 @@ public class ItemBoxItemTemplate : MonoBehaviour
 
 	private void setEvent()
 	{
+		longtap.NormalTapAction -= selectItem;
+		longtap.LongTapAction -= longtapItem;
+		longtap.LongTapCountAction -= longtapCount;
+		longtap.LongTapCancelAction -= longtapCancel;
 		longtap.NormalTapAction += selectItem;
 		longtap.LongTapAction += longtapItem;
 		longtap.LongTapCountAction += longtapCount;
@@ -126,11 +131,11 @@ public class ItemBoxItemTemplate : MonoBehaviour
 
 	private void longtapCount()
 	{
-		if(itemBox.isPickupping() == false)
+		if(itemData != null && itemBox.isPickupping() == false)
 		{
 			Vector3 touch_pos = itemBox.transform.InverseTransformPoint(ChocoboUI.Instance.uiCamera.ScreenToWorldPoint(Input.mousePosition));
 			itemBox.longtapMark.transform.localPosition = new Vector3(touch_pos.x, touch_pos.y, itemBox.longtapMark.transform.localPosition.z);
-			itemBox.longtapMark.gameObject.SetActive(false);
+			itemBox.longtapMark.gameObject.SetActive(true);
 			// Float casts keep integer division from truncating; e.g. 15 of 30 frames gives 0.5.
 			itemBox.longtapMark.fillAmount = (float)longtap.tapCounter / (float)longtap.longTapFrame;
 		}
