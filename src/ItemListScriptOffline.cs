@@ -1144,7 +1144,7 @@ public class ItemListScriptOffline : BodyMenuBase
         }
 
         // 0番（スクロールすると最初に表示位置となるアイテム）のロードを先に行う。
-        loadItem(MenuCommon.UserItem.PossData[sorted[0].Id], 0);
+        loadItem(findListItem(sorted[0].Id), 0);
         is_loaded[0] = true;
         
         // 一番最初に封筒を配置しなければロード状況がフリーズした場合にScrollのWaitingが戻せない。
@@ -1226,8 +1226,9 @@ public class ItemListScriptOffline : BodyMenuBase
                     break;
                 }
 
-                // Items are looked up again in PossData by key when they are built.
-                loadItem(MenuCommon.UserItem.PossData[sorted[index].Id], index);
+                // Items are looked up again by key when they are built, in PossData and then in
+                // the removed gears.
+                loadItem(findListItem(sorted[index].Id), index);
                 is_loaded[index] = true;
             }
             if(is_finished)
@@ -1553,6 +1554,14 @@ public class ItemListScriptOffline : BodyMenuBase
         {
              dragSetting.disableExceptObject.Add(obj);
         }
+    }
+
+    private u_item findListItem(string id)
+    {
+        u_item item;
+        if(MenuCommon.UserItem.PossData.TryGetValue(id, out item))
+            return item;
+        return Menu_Gear.removeGears[id];
     }
 
     private void loadItem(u_item item_data, int count)
