@@ -1722,6 +1722,10 @@ public class LeaderSkill: MonoBehaviour
 			case Define.eLeaderSkillIn.li059_SortieNum:
 				//出撃回数
 				m_unit_leader_skill_sortie sortie = GetSortieParam(partyId);
+				if(sortie == null)
+				{
+					break;
+				}
 				switch(GameResData.player[partyId].ofNum)
 				{
 				case 0:
@@ -1751,6 +1755,10 @@ public class LeaderSkill: MonoBehaviour
 			case Define.eLeaderSkillIn.li062_SortiePowWiz:
 				//出撃回数
 				m_unit_leader_skill_sortie powerWizard = GetSortieParam(partyId);
+				if(powerWizard == null)
+				{
+					break;
+				}
 				switch(GameResData.player[partyId].ofNum)
 				{
 				case 0:
@@ -1985,8 +1993,8 @@ public class LeaderSkill: MonoBehaviour
 				
 			case Define.eLeaderSkillOut.lo046_DefMdefGuard://　(attAryDefAddress) = 46,
 				//DEF+MDEF　ダメージ軽減
-				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo010_PhysicalGuard] += value100;
-				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo011_MagicGuard] += value100;
+				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo010_PhysicalGuard] -= value100;
+				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo011_MagicGuard] -= value100;
 				break;
 
 			case Define.eLeaderSkillOut.lo049_HpStrUp://　(attAryHpStr) = 49,
@@ -2053,7 +2061,7 @@ public class LeaderSkill: MonoBehaviour
 				//東国の皇帝
 				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo020_TypeFire] += value100;
 				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo024_TypeEarth] += value100;
-				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo026_TypeWater] += value100;
+				GameResData.leaderSkill.param[(int)Define.eLeaderSkillOut.lo021_TypeIce] += value100;
 				mIsEmperor = true;
 				break;
 				
