@@ -190,7 +190,7 @@ public partial class MainMenuScript : MonoBehaviour {
 
             // モンスターの位置
             GameResData.EnemyPositionData positionData = new GameResData.EnemyPositionData();
-            int position = Menu_ExaBattlia.matMonster.monDat.position + 1;
+            int position = 1;
             m_battle_monster_position monPosData;
             if ( MasterData.BattleMonsterPositionData.ContainsKey( position ) )
             {
@@ -208,7 +208,7 @@ public partial class MainMenuScript : MonoBehaviour {
         // バトルデータ
         GameResData.questBattleData = new GameResData.QuestBattleData[1];
         GameResData.QuestBattleData battleData = new GameResData.QuestBattleData();
-        int monNum = Menu_ExaBattlia.matMonster.monList.Count;
+        int monNum = GameResData.exaData.monsterList.Count;
         // フィーバー選択中なら７匹目固定
         if ( GameResData.exaData.isFever )
         {
