@@ -644,6 +644,7 @@ public class MainMenuScriptOffline : MonoBehaviour
                         // If the body has no UIAnchor or the setup throws, the animation is
                         // dropped. The change is treated as finished so taps do not stay blocked.
                         asyncChangeAnimationFinishChecker = true;
+                        closeMenuInputMaskAlpha();
                         if (asyncChangeAnimationObject != null)
                         {
                             Destroy(asyncChangeAnimationObject);
