@@ -182,10 +182,9 @@ public class MenuPlateWindow : MonoBehaviour {
 		if (!mIsInitialize)return;
 		
 		//キー入力
-		if(Input.GetKeyDown(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape) && gobjOkBtn.GetComponentInChildren<UIButton>().isEnabled)
 		{
-			// Escape runs OnOk at any point in the timeline, including before the button is
-			// enabled.
+			// Escape runs OnOk only while the OK button is enabled.
 			OnOk ();
 		}
 
@@ -308,22 +307,22 @@ public class MenuPlateWindow : MonoBehaviour {
 		//ボタンON
 		mBonusCnt++;
 
-		// Each call moves to the next bonus entry. The message object receives OnOk whether or not
-		// another entry was set.
+		// Each call moves to the next bonus entry. The message object receives OnOk only when no
+		// further entry was set.
 		if (!setItemWindow())
 		{
 
 			//▼ ボーナス表示も終わった
 			// 次のメッセージへ
+			gobjMessageObj.SetActive(true);
 			gobjMessageObj.SendMessage("OnOk");
+			mOnOk = true;
 
 			//決定SE
 			SoundDrv.PlaySe("se1001");
 		}
 		else
 		{
-			// 次のメッセージへ
-			gobjMessageObj.SendMessage("OnOk");
 			SoundDrv.PlaySe("se1001");
 		}
 	}
