@@ -368,7 +368,7 @@ public GameObject goHoldBtn;
 		if(selectIndex != index){
 			//別のボタンを押したらリセット
 			for(int i=0; i<3; i++){
-				setMonsterBtnData(i, 0);
+				if(Menu_ExaBattlia.assistMonsterListDic.ContainsKey(i)) setMonsterBtnData(i, 0);
 				selectLv[i] = 0;
 			}
 		}
