@@ -1180,9 +1180,9 @@ public class Menu_ExaEntry : MonoBehaviour
         menuMon.menu_size = matchingMonster.matchMonsterParty[sentou].mDat[menu_monster_index].menu_size;
 
         // 再戦モンスターの場合はリストに入っているのでそこから持ってくる
-        if (Menu_ExaBattlia.matMonster.monList != null && Menu_ExaBattlia.matMonster.monList.Count > sentou)
+        if (Menu_ExaBattlia.matMonster.monList != null && Menu_ExaBattlia.matMonster.monList.Count > menu_monster_index)
         {
-            menuMon.rem_hp = Menu_ExaBattlia.matMonster.monList[sentou].hp;
+            menuMon.rem_hp = Menu_ExaBattlia.matMonster.monList[menu_monster_index].hp;
         }
 
 
