@@ -35,6 +35,7 @@ public class Menu_ExaEntryRoot : MonoBehaviour {
 		// is checked.
 		if(Menu_ExaEntry.IsRensen()) {
 			Menu_Funds.HideMenuFunds();
+			fundsLayer = eFundsLayer.non;
 			return;
 		}
 
@@ -100,5 +101,6 @@ public class Menu_ExaEntryRoot : MonoBehaviour {
 
 		// どこにも当てはまらないならfundsは表示しない。
 		Menu_Funds.HideMenuFunds();
+		fundsLayer = eFundsLayer.non;
 	}
 }
