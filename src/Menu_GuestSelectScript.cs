@@ -129,6 +129,7 @@ public class Menu_GuestSelectScript : BodyMenuBase
 				for (int j = 0; j < guestList[selectIndex].items.Count; j++) {
 					
 					//shallowCopy
+					if (guestList[selectIndex].items[j] == null) continue;
 					Menu_GuestSelectScript.GuestItem.Add(new u_item(guestList[selectIndex].items[j]));
 				}
 				Menu_GuestSelectScript.IsGuestFriend = guestList[selectIndex].is_friend;
@@ -136,6 +137,7 @@ public class Menu_GuestSelectScript : BodyMenuBase
 				Menu_GuestSelectScript.GuestItemDisplay = new List<u_item>();
 				for (int j = 0; j < guestList[selectIndex].items.Count; j++) {
 					
+					if (guestList[selectIndex].items[j] == null) continue;
 					Menu_GuestSelectScript.GuestItemDisplay.Add(new u_item(guestList[selectIndex].items[j]));
 				}
 				SoundDrv.PlaySe("se1001");
