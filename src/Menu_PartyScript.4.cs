@@ -33,9 +33,32 @@ public partial class Menu_PartyScript : BodyMenuBase
 
         IsSpecialAlchemy = true;
 
+        //素材にしないキャラリストを作成(編成中・お気に入り)
+        NonMaterialList_Character = new List<u_character>();
+        u_user_party currentParty = MenuCommon.UserUnit.getCurrentParty();
+
+        // The current party has four slots, read by position.
+        for (int i = 0; i < 4; i++) {
+            // Party ids with no entry in the owned-unit dictionary are skipped, so an empty or
+            // unknown slot causes no lookup failure.
+            if (MenuCommon.UserUnit.PossData.ContainsKey(currentParty.chara[i])) {
+                u_character chara = MenuCommon.UserUnit.PossData[currentParty.chara[i]];
+                // Contains compares references. It keeps a unit from being listed twice when
+                // the same instance fills two slots.
+                if (chara != null && !NonMaterialList_Character.Contains(chara)) {
+                    NonMaterialList_Character.Add(chara);
+                }
+            }
+        }
+        // A favourite unit already added as a party member is not added again.
+        foreach (var pair in MenuCommon.UserUnit.PossData) {
+            if (pair.Value.Favorite && !NonMaterialList_Character.Contains(pair.Value))
+                NonMaterialList_Character.Add(pair.Value);
+        }
+
         //初期化を行っていなければ
         if (!MatInitFlag) {
-            // MaterialBox and both exclusion lists are built only on the first call. Later calls
+            // MaterialBox and the item exclusion list are built only on the first call. Later calls
             // keep the chosen materials, so picks survive returning to this screen.
             MatInitFlag = true;
 
@@ -45,29 +68,6 @@ public partial class Menu_PartyScript : BodyMenuBase
             // position, so any non-None material must sit at an index below 10.
             for (int i = 0; i < 10; i++) {
                 MaterialBox.Add(i, null);
-            }
-
-            //素材にしないキャラリストを作成(編成中・お気に入り)
-            NonMaterialList_Character = new List<u_character>();
-            u_user_party currentParty = MenuCommon.UserUnit.getCurrentParty();
-
-            // The current party has four slots, read by position.
-            for (int i = 0; i < 4; i++) {
-                // Party ids with no entry in the owned-unit dictionary are skipped, so an empty or
-                // unknown slot causes no lookup failure.
-                if (MenuCommon.UserUnit.PossData.ContainsKey(currentParty.chara[i])) {
-                    u_character chara = MenuCommon.UserUnit.PossData[currentParty.chara[i]];
-                    // Contains compares references. It keeps a unit from being listed twice when
-                    // the same instance fills two slots.
-                    if (chara != null && !NonMaterialList_Character.Contains(chara)) {
-                        NonMaterialList_Character.Add(chara);
-                    }
-                }
-            }
-            // A favourite unit already added as a party member is not added again.
-            foreach (var pair in MenuCommon.UserUnit.PossData) {
-                if (pair.Value.Favorite && !NonMaterialList_Character.Contains(pair.Value))
-                    NonMaterialList_Character.Add(pair.Value);
             }
 
             //装備中・お気に入りはデフォルト素材に設定しないアイテムリストとして作る
@@ -90,9 +90,11 @@ public partial class Menu_PartyScript : BodyMenuBase
             // are collected first and cleared afterwards.
             List<int> removeIDs = new List<int>();
             foreach (KeyValuePair<int, RecipeMaterial> pair in MaterialBox) {
-                // Only item entries are checked again here. Character entries kept from an earlier
-                // visit stay as they are.
-                if (pair.Value != null && pair.Value.IsItem) {
+                // Character entries that are now in the party or a favourite are dropped.
+                if (pair.Value != null && pair.Value.IsCharacter && NonMaterialList_Character.Contains(pair.Value.CharacterData)) {
+                    removeIDs.Add(pair.Key);
+                }
+                else if (pair.Value != null && pair.Value.IsItem) {
                     u_item item = pair.Value.ItemData;
                     // An item that has become a favourite or equipped since it was picked is
                     // dropped, so the auto-pick below can refill its slot.
@@ -354,7 +356,7 @@ public partial class Menu_PartyScript : BodyMenuBase
                                 //編成中・お気に入りなら素材にしない
                                 bool beUsing = false;
                                 // The exclusion list is matched by reference against the instances
-                                // collected at first initialisation.
+                                // collected when this screen was built.
                                 foreach (u_character nonMat in NonMaterialList_Character)
                                 {
                                     if (pair.Value == nonMat) {
