@@ -502,7 +502,7 @@ public partial class Menu_PartyScript : BodyMenuBase
                     if (guest_weapon != null && Menu_GuestSelectScript.updateCharacter)
                     {
                         GameResData.player[4].equipMainWeapon.kind = guest_weapon.Id / 1000;
-                        GameResData.player[4].equipMainWeapon.id = guest_weapon.Gid;
+                        GameResData.player[4].equipMainWeapon.id = guest_weapon.Id;
                         CharacterLoader.LoadRequestAll(4);
                         // The flag is cleared after the reload request, so the guest model is
                         // reloaded only once per change.
