@@ -466,7 +466,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 			GameObject	mat2_obj	= effect_root.transform.Find("Skillfusion_JobChara_Control").gameObject;
 			var	mat2_tex	= effectTextureList[tex_count];
 			++tex_count;
-			Script_SpriteStudio_Root	job_parts	= illust_obj.GetComponentInChildren<Script_SpriteStudio_Root>();
+			Script_SpriteStudio_Root	job_parts	= mat2_obj.GetComponentInChildren<Script_SpriteStudio_Root>();
 			job_parts.TableMaterial[8].mainTexture	= mat2_tex;
 			
 			GameObject	mat3_obj	= effect_root.transform.Find("Skillfusion_Item_Control").gameObject;
