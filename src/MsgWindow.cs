@@ -357,7 +357,7 @@ public class MsgWindow : MonoBehaviour
         s_window.GetComponent<MsgWindow>().SetScale(scale);
     }
 
-    public static void SetMessage(int msgId, MsgWindow.ePriority priority, bool autoEnd = true, int endCnt = 0, int setLate = 0)
+    public static void SetMessage(int msgId, MsgWindow.ePriority priority, bool autoEnd = true, int endCnt = 60, int setLate = 0)
     {
         s_window.GetComponent<MsgWindow>().SetMessageSub( msgId, priority, autoEnd, endCnt, setLate );
         s_window.GetComponent<MsgWindow>().SetScale();
