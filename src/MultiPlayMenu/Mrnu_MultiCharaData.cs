@@ -33,6 +33,7 @@ namespace MultiPlayMenu
 				this.gameObject.SetActive(false);
 				return;
 			}
+			this.gameObject.SetActive(true);
 			
 			// set the character picture
 			m_unit_character mc = m_unit_character.getCharacterData(mset.Memoria.Cid);
