@@ -904,6 +904,11 @@ namespace MultiPlayMenu
 		{
 			Utility.Log("CheckMember");
 
+			if(PhotonNetwork.room == null)
+			{
+				return;
+			}
+
 			// Backend members whose user ID has no party here after the wait are listed and sent
 			// for correction with the room's current player count.
 			foreach(var mem in lisMember)
