@@ -31,7 +31,7 @@ public class NewPlateAnimSet : MonoBehaviour
 	/// </summary>
 	public bool isPlaying()
 	{
-		if ( animData.clip != null )
+		if ( animData != null && animData.clip != null )
 		{
 			return animData.isPlaying;
 		}
