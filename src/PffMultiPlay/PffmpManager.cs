@@ -24,6 +24,10 @@ namespace PffMultiPlay
         private PffmpHateManager hmCache;
         private PffmpAllianceManager amCache;
         private PffmpLog logCache;
+        private int seqQueuePlayerA;
+        private int seqQueuePlayerB;
+        private int seqQueuePlayerC;
+        private int seqQueueEnemy;
 
         public Queue queueDebugLog;
 
@@ -979,7 +983,7 @@ namespace PffMultiPlay
         public int
         AddQueuePlayerA( int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer )
         {
-            int id = this.CountLocalQueuePlayerA * 100 + MyPlayerID * 10 + 1;
+            int id = this.seqQueuePlayerA++ * 100 + MyPlayerID * 10 + 1;
             photonView.RPC( "RPC_AddQueuePlayerA",
                             PT,
                             id,
@@ -1087,7 +1091,7 @@ namespace PffMultiPlay
         public int
         AddQueuePlayerB( int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer )
         {
-            int id = this.CountLocalQueuePlayerB * 100 + MyPlayerID * 10 + 2;
+            int id = this.seqQueuePlayerB++ * 100 + MyPlayerID * 10 + 2;
             photonView.RPC( "RPC_AddQueuePlayerB",
                             PT,
                             id,
@@ -1193,7 +1197,7 @@ namespace PffMultiPlay
         public int
         AddQueuePlayerC( int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer )
         {
-            int id = this.CountLocalQueuePlayerC * 100 + MyPlayerID * 10 + 3;
+            int id = this.seqQueuePlayerC++ * 100 + MyPlayerID * 10 + 3;
             photonView.RPC( "RPC_AddQueuePlayerC",
                             PT,
                             id,
@@ -1420,7 +1424,7 @@ namespace PffMultiPlay
         public int
         AddQueueEnemy( int target, int enemyID, PhotonTargets PT = PhotonTargets.All )
         {
-            int id = this.CountLocalQueueEnemy * 100 + enemyID * 10 + 4;
+            int id = this.seqQueueEnemy++ * 100 + enemyID * 10 + 4;
             photonView.RPC( "RPC_AddQueueEnemy",
                             PT,
                             id,
