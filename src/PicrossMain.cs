@@ -649,7 +649,7 @@ public class PicrossMain : MonoBehaviour
         // stay.
         PictResData.isFirstPlay = !MenuCommon.PlateDataDict[dispId].IsClear;
         PictResData.isPerfect = myPerfect;
-        PictResData.isFirstPerfect = MenuCommon.PlateDataDict[dispId].IsPerfect && PictResData.isFirstPlay;
+        PictResData.isFirstPerfect = !MenuCommon.PlateDataDict[dispId].IsPerfect && myPerfect;
         PictResData.isNewRecord = isNewRecord;
 
         MenuCommon.PlateDataDict[dispId].IsClear = true;
@@ -813,8 +813,11 @@ public class PictLoad : MonoBehaviour
         var request = bundle.LoadAssetAsync<TextAsset>(dataName);
 
         yield return request;
-        if (request == null)
+        if (request.asset == null)
         {
+            bundle.Unload(false);
+            www.Dispose();
+            mIsLoading = false;
             LoadDummyPrsData();
             yield break;
         }
