@@ -266,7 +266,7 @@ public partial class PlayerChara : MonoBehaviour {
 			int rand = QuestResData.resumeBattle.premSkillRandomAll[mId][0];
 			if (rand >= data.Param0){
 				rand -= data.Param0;
-				if (rand < data.Param0){
+				if (rand < data.Param1){
 					atkNum += 1;
 				}else{
 					rand -= data.Param1;
