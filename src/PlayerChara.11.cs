@@ -702,7 +702,7 @@ public partial class PlayerChara : MonoBehaviour
 					{
 						Utility.Log("Error : ssData.IsNumber == false");
 					}
-					effectName = "Job_" + this.mStrBasicEffect + "_" + data.num.ToString("00") + "_Control";
+					effectName = "Job_" + this.mStrBasicEffect + "_" + data.num.ToString("00");
 				}
 				effectNames[i] = effectName + "_Control";
 			}
