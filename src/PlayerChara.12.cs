@@ -1320,11 +1320,12 @@ public partial class PlayerChara : MonoBehaviour
 						// Each enemy uses the roll in the slot matching its position and redraws
 						// it after the check.
 						int roll = QuestResData.resumeBattle.premSkillRandomAll[mId][k];
+						int enemyRate = deathRate;
 						if (enemyObjects[k].GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.PremEvasion))
 						{
-							deathRate = 100;
+							enemyRate = 100;
 						}
-						if (roll < deathRate)
+						if (roll < enemyRate)
 						{
 							enemyObjects[k].GetComponentInChildren<Enemy>().SetDeathFast();
 							enemyObjects[k].GetComponentInChildren<Enemy>().SetDeath();
@@ -1952,12 +1953,13 @@ public partial class PlayerChara : MonoBehaviour
 				for (int m = 0; m < enemies.Length; m++)
 				{
 					int roll = QuestResData.resumeBattle.premSkillRandomAll[mId][m];
+					int enemyRate = deathRate;
 					if (enemies[m].GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.PremEvasion))
 					{
-						deathRate = 100;
+						enemyRate = 100;
 					}
 					// A rate of 0 always applies Silence.
-					if (roll < deathRate || deathRate == 0)
+					if (roll < enemyRate || enemyRate == 0)
 					{
 						bool isSet = enemies[m].GetComponent<Enemy>().SetParamDown(EnemyDebuffIcon.eType.Silence, param32, 0, 0, 0);
 						if (isSet)
@@ -2071,7 +2073,7 @@ public partial class PlayerChara : MonoBehaviour
 			int roll = QuestResData.resumeBattle.premSkillRandomAll[mId][0];
 			if (gobjTargetObject.GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.PremEvasion))
 			{
-				roll = 100;
+				deathRate = 100;
 			}
 			if (roll < deathRate)
 			{
