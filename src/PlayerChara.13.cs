@@ -158,7 +158,7 @@ public partial class PlayerChara : MonoBehaviour {
 		// Slot 4 in an EXA quest stays enabled even without a job. Any other slot with a negative
 		// jobId is disabled and reported as finished.
 		if ( GameResData.player[mId].jobId < 0 
-			&& !GameResData.questData.isExa && mId != 4 ) {
+			&& !( GameResData.questData.isExa && mId == 4 ) ) {
 
 			GameResData.player[mId].enable = false;
 			return true;
