@@ -92,7 +92,7 @@ public partial class PlayerChara : MonoBehaviour
             mDamageParam[nIdx].type = damageData.param;
             if (damageData.isDamage)
             {
-                inGameDamageSum = enemy.GetComponent<Enemy>().SetDamageFast((int)mDamageParam[nIdx].damage, attackData, mDamageParam[nIdx].type);
+                inGameDamageSum += enemy.GetComponent<Enemy>().SetDamageFast((int)mDamageParam[nIdx].damage, attackData, mDamageParam[nIdx].type);
                 CounterCheck(enemy, Enemy.eCounterType.JobSkill, attackData, damageData);
             }
             // nIdx advances for every enemy, damaged or not, so mDamageParam keeps the order of
@@ -909,10 +909,9 @@ public partial class PlayerChara : MonoBehaviour
             int index = QuestResData.partyBonus.addElement;
             fakeAbility.data.attr[index] = 1;
 
-            int weaponElementNum = GameResData.player[mId].equipMainWeapon.attr[index];
-            if (GameResData.player[mId].atkAttribute[weaponElementNum] > 0)
+            if (GameResData.player[mId].atkAttribute[index] > 0)
             {
-                fakeAbility.data.attr[weaponElementNum] += GameResData.player[mId].atkAttribute[weaponElementNum] - weaponElementNum;
+                fakeAbility.data.attr[index] += GameResData.player[mId].atkAttribute[index] - 1;
             }
         }
         else
