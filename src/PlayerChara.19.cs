@@ -543,7 +543,7 @@ public partial class PlayerChara : MonoBehaviour
 				result.ToString("00"),
 				"_Control"
 			});
-			QuestResData.resumeBattle.premSkillRandomAll[this.mId][0] = UnityEngine.Random.Range(0, 6);
+			QuestResData.resumeBattle.premSkillRandomAll[this.mId][0] = UnityEngine.Random.Range(0, 100);
 		}
 		// If Set fails, the method returns before the dice damage and the state reset below, but
 		// the counters, totals and stored rolls already changed above stay changed.
