@@ -376,11 +376,12 @@ public partial class PlayerChara : MonoBehaviour
 					// Each enemy uses its own stored roll, so the roll array needs at least one
 					// entry per enemy.
 					int random = QuestResData.resumeBattle.premSkillRandomAll[mId][i];
+					int enemyRate = rate;
 					if(enemys[i].GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.PremEvasion))
 					{
-						rate = 100;
+						enemyRate = 100;
 					}
-					if(random < rate || rate == 0)
+					if(random < enemyRate || enemyRate == 0)
 					{
 						enemys[i].GetComponent<Enemy>().SetStopFast();
 					}
