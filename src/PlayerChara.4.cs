@@ -479,7 +479,7 @@ public partial class PlayerChara : MonoBehaviour
 								// Each reflected enemy reassigns the target and counter object, so
 								// the last reflected enemy wins. gameObject is swapped so that the
 								// damage is calculated against the reflect target.
-								this.gobjCounterObject = this.gobjTargetObject;
+								this.gobjCounterObject = gameObject;
 								this.gobjTargetObject = this.gobjSkillTarget[k];
 								base.gameObject.GetComponent<BattleCharaCommon>().SetTargetObject(this.gobjTargetObject);
 								flag6 = true;
@@ -507,7 +507,7 @@ public partial class PlayerChara : MonoBehaviour
 							{
 								if (damageData2.isDamage)
 								{
-									fastDamageLocal = gameObject.GetComponent<Enemy>().SetDamageFast((int)this.mDamageParam[k].damage, playerAttackData, this.mDamageParam[k].type);
+									fastDamageLocal += gameObject.GetComponent<Enemy>().SetDamageFast((int)this.mDamageParam[k].damage, playerAttackData, this.mDamageParam[k].type);
 									flag5 = true;
 								}
 								if (charaAbilityData.data.effectType == Define.eAbilityEffectType.poison)
