@@ -321,7 +321,7 @@ public partial class PlayerChara : MonoBehaviour {
 						mDamageParam[t].damage = damageData.damageNum;
 						mDamageParam[t].isCritical = damageData.isCritical;
 						mDamageParam[t].type = damageData.param;
-						damageivs	= gobj.GetComponent<Enemy>().SetDamageFast( damageData.damageNum, paData, damageData.param );
+						damageivs	+= gobj.GetComponent<Enemy>().SetDamageFast( damageData.damageNum, paData, damageData.param );
 						CounterCheck( gobjTargetObject, Enemy.eCounterType.NormalAttack, paData, damageData );
 						t++;
 					}
@@ -909,7 +909,7 @@ public partial class PlayerChara : MonoBehaviour {
 		///ユーザーデータを登録
 		if(id == EAnim.Attack || id == EAnim.SpAttack)
 		{
-			if( gobj.GetComponentInChildren<Script_SpriteStudio_Root>() != null ) {
+			if( gobj != null && gobj.GetComponentInChildren<Script_SpriteStudio_Root>() != null ) {
 				gobj.GetComponentInChildren<Script_SpriteStudio_Root>().FunctionUserData	= UserDataFunc;
 				gobj.GetComponentInChildren<Script_SpriteStudio_Root>().FunctionPlayEnd		= AnimEndCall;
 			}
