@@ -483,7 +483,7 @@ public partial class PlayerChara : MonoBehaviour
 			mDamageParam[cnt].type = damageData.param;
 			if( damageData.isDamage ) {
 				// 実際のダメージ
-				sumDamageNum = enemyObject.GetComponent<Enemy>().SetDamageFast( (int)mDamageParam[cnt].damage, attackData, mDamageParam[cnt].type );
+				sumDamageNum += enemyObject.GetComponent<Enemy>().SetDamageFast( (int)mDamageParam[cnt].damage, attackData, mDamageParam[cnt].type );
 				var counterType = Enemy.eCounterType.JobSkill;
 				if( isPremium ) {
 					counterType = Enemy.eCounterType.Premium;
