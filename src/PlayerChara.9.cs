@@ -119,7 +119,8 @@ public partial class PlayerChara : MonoBehaviour
 		//オーバーラッシュのみ若干変わるのでここに書く
 		if (skillId == Define.eSkill.s031_OverRush ||
 			skillId == Define.eSkill.s038_Dark ||
-			skillId == Define.eSkill.s050_FullPower)
+			skillId == Define.eSkill.s050_FullPower ||
+			skillId == Define.eSkill.s054_LightningStorm)
         {
 			// The normal limit is restored for these skills once the damage has been calculated.
 			SetDamageLimit(damageLimit);
