@@ -15,7 +15,7 @@ public class PrsClear : MonoBehaviour
 
 	void Start()
 	{
-		mIsActive = false;
+		mIsActive = gameObject.activeSelf;
 	}
 
 
