@@ -15,12 +15,13 @@ public class PrsGiveup : MonoBehaviour
 
 	void Start()
 	{
-		isActive = false;
+		isActive = gameObject.activeSelf;
 	}
 
 
 	public void SetActive( bool active )
 	{
+		isActive = active;
 		gameObject.SetActive( active );
 
 		// The child SpriteStudio animation is started from the beginning on each call.
