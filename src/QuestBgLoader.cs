@@ -97,6 +97,7 @@ public class QuestBgLoader : MonoBehaviour
 		// エラーが発生しているか、確認します。
 		if (www.error != null) {
 			mIsLoading		= false;
+			mIsLoadEnd		= true;
 			Utility.Log("Download error:" + www.error + mUrl);
 			yield break;
 		}
