@@ -758,8 +758,8 @@ public partial class QuestMain : MonoBehaviour {
                                 , "いいえ", false);
         }
         
-        // Update does nothing while this is set. Only PushExaRetryBtn and PushExaNotGemBtn clear
-        // it.
+        // Update does nothing while this is set. Only PushExaRetryBtn, PushExaNotGemBtn and
+        // ExaErrorRetry clear it.
         mIsError = true;
     }
 
@@ -783,6 +783,7 @@ public partial class QuestMain : MonoBehaviour {
         Utility.HideUtilityWindow();
 
         SetExaResult(mIsExaRetry, mIsExaEnd);
+        mIsError = false;
     }
 
     // エクサの返喚通信失敗
