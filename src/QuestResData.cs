@@ -158,6 +158,7 @@ public partial class QuestResData : MonoBehaviour
             defmdef = 0;
             isProtect = false;
             forceOfMore = 0;
+            dragonPower = 0.0f;
             // premStatus is replaced with a new object rather than cleared, so any reference taken
             // earlier keeps the old values.
             premStatus = new PartyBonusStatus();
