@@ -57,22 +57,20 @@ public class QuestSave : MonoBehaviour
         bool guestEnable = GameResData.player[4].enable;
         QuestResData.resumeBattle.State = 0;
         QuestResData.resumeQuest.IsGuestEnable = guestEnable;
-        // Guest details, rootId and the menu selection are stored only when slot 4 is enabled.
-        // LoadGuestData reads rootId back either way.
+        // rootId and the menu selection are always stored. Guest details are stored only when
+        // slot 4 is enabled. LoadGuestData reads rootId back either way.
+        QuestResData.resumeQuest.rootId = GameResData.questData.rootId;
+        QuestResData.resumeQuest.nowQuestCategorie = (int)MenuCommon.nowQuestCategorie;
+        QuestResData.resumeQuest.SelectMapID = Menu_QuestScript.SelectMapID;
+        QuestResData.resumeQuest.SelectQuestID = Menu_QuestScript.SelectQuestID;
         if (guestEnable)
         {
-            QuestResData.resumeQuest.rootId = GameResData.questData.rootId;
-
-
             QuestResData.resumeQuest.GuestRank = Menu_GuestSelectScript.GuestUserRank;
             QuestResData.resumeQuest.GuestName = Menu_GuestSelectScript.GuestName;
             QuestResData.resumeQuest.GuestUserID = Menu_GuestSelectScript.GuestUserID;
             QuestResData.resumeQuest.IsGuestFriend = Menu_GuestSelectScript.IsGuestFriend;
             QuestResData.resumeQuest.GuestCharacterData = Menu_GuestSelectScript.GuestCharacterData;
             QuestResData.resumeQuest.GuestItem = Menu_GuestSelectScript.GuestItem;
-            QuestResData.resumeQuest.nowQuestCategorie = (int)MenuCommon.nowQuestCategorie;
-            QuestResData.resumeQuest.SelectMapID = Menu_QuestScript.SelectMapID;
-            QuestResData.resumeQuest.SelectQuestID = Menu_QuestScript.SelectQuestID;
         }
 
 
@@ -537,7 +535,7 @@ public class QuestSave : MonoBehaviour
             else if (QuestResData.resumeQuest.endlessId != Menu_Endless.mainData.eid)
             {
                 // When endlessId differs from the current eid, both files are deleted and then
-                // written again from memory.
+                // written again as empty data.
                 if (File.Exists(resumeDataFileName))
                 {
                     File.Delete(resumeDataFileName);
@@ -546,6 +544,8 @@ public class QuestSave : MonoBehaviour
                 {
                     File.Delete(battleResumeDataFileName);
                 }
+                QuestResData.resumeQuest = new ResumeData.QuestResume();
+                QuestResData.resumeBattle = new ResumeData.BattleResume();
                 QuestSave.SaveAll(isEndless);		// 一応保存
             }
         }
