@@ -134,9 +134,14 @@ public class Quest_start:API_ActionBase
 				MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK,MenuCommon.WindowTextDataDict[66],Vector2.zero,null,null,"はい",null,null,"いいえ",false,"プレミアムメモリアを返喚する");
 				break;
 			}
-			// Error path: releases the input mask raised in startSet and destroys this object.
+			// Error path: releases the input mask raised in startSet and destroys this object,
+			// except for codes 2 and 3, whose dialog calls back into it.
 			MainMenuScript.closeMenuInputMask();
-			cleanup();
+			if(error_code == 2 || error_code == 3){
+				endIndicator();
+			}else{
+				cleanup();
+			}
 
 		}else{
 			if(ret_data.ContainsKey("battle_master")){
