@@ -194,7 +194,12 @@ public class QuestionCreater : MonoBehaviour
 		int		feverRate;
 		bool	isStary;
 
-		if (MasterData.BattlePictlogicaData	== null) {
+		if (setFever && mDifficulty == 100) {
+			// Fixed-file difficulty has no tuning row; the all-filled board needs none.
+			nuriNum			= scoreMin = scoreMax = randomNum = cornerNum = 0;
+			isStary			= false;
+		}
+		else if (MasterData.BattlePictlogicaData	== null) {
 			nuriNum			= mEvaluationTbl[mDifficulty].nuriNum;
 			scoreMin		= mEvaluationTbl[mDifficulty].scoreMin;
 			scoreMax		= mEvaluationTbl[mDifficulty].scoreMax;
