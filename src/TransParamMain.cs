@@ -265,7 +265,7 @@ public class TransParamMain : MonoBehaviour
 			if (!MasterData.UnitJobSkillData.ContainsKey(this.baseMemoria.SkillID) && MasterData.UnitJobSkillData.ContainsKey(this.matMemoria.SkillID))
 			{
 				Utility.Log(string.Format("Checker 1", new object[0]));
-				if (baseInheritance.isPossibleInheritance(this.matMemoria.SkillID))
+				if (baseInheritance != null && baseInheritance.isPossibleInheritance(this.matMemoria.SkillID))
 				{
 					Utility.Log(string.Format("Checker 2", new object[0]));
 					this.compJobskill = true;
@@ -276,7 +276,7 @@ public class TransParamMain : MonoBehaviour
 			// Both sides have job skills. If each side may inherit both skills, the swap is
 			// optional and the change button is offered. If only the cross inheritance is allowed,
 			// the swap is forced. Skills of the same kind never swap here.
-			if (MasterData.UnitJobSkillData.ContainsKey(this.baseMemoria.SkillID) && MasterData.UnitJobSkillData.ContainsKey(this.matMemoria.SkillID))
+			if (baseInheritance != null && matInheritance != null && MasterData.UnitJobSkillData.ContainsKey(this.baseMemoria.SkillID) && MasterData.UnitJobSkillData.ContainsKey(this.matMemoria.SkillID))
 			{
 				Utility.Log(string.Format("Checker 3", new object[0]));
 				if (baseInheritance.isPossibleInheritance(this.baseMemoria.SkillID) && baseInheritance.isPossibleInheritance(this.matMemoria.SkillID) && matInheritance.isPossibleInheritance(this.baseMemoria.SkillID) && matInheritance.isPossibleInheritance(this.matMemoria.SkillID))
@@ -686,13 +686,13 @@ public class TransParamMain : MonoBehaviour
 				this.confirmMatMemoria.SkillID = this.baseMemoria.SkillID;
 			}
 		}
-		// The inheritance set uses the pre-swap rarities and merges both sides when the material
+		// The inheritance set uses the pre-swap rarities and merges both sides when each side
 		// has a set. Each skill kind must appear only once, because Dictionary.Add throws on a
 		// duplicate key.
 		m_premium_inheritance baseInheritance = m_premium_inheritance.getInheritanceData(baseUnitData.Cid, baseUnitData.Rare);
 		m_premium_inheritance matInheritance = m_premium_inheritance.getInheritanceData(matUnitData.Cid, matUnitData.Rare);
 		m_premium_inheritance inheritance;
-		if (matInheritance == null)
+		if (baseInheritance == null || matInheritance == null)
 		{
 			inheritance = baseInheritance;
 		}
