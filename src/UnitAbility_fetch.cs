@@ -61,9 +61,9 @@ public class UnitAbility_fetch : MasterFetchBase
 			item.ExpId = System.Convert.ToInt32(data ["exp_id"]);
 			item.ShortPerLevel = System.Convert.ToInt32(data ["short_per_level"]);
 			item.SellPrice = System.Convert.ToInt32(data ["sell_price"]);
-			// EquipJob is filled by splitting base_exp on commas; "3" gives [3] and "1,2" gives
+			// EquipJob is filled by splitting equip_job on commas; "3" gives [3] and "1,2" gives
 			// [1,2], and a non-numeric or empty piece throws.
-			string[] attackTypes = System.Convert.ToString(data["base_exp"]).Split(',');
+			string[] attackTypes = System.Convert.ToString(data["equip_job"]).Split(',');
 			foreach(string attackType in attackTypes)
 			{
 				item.EquipJob.Add(System.Convert.ToInt32(attackType));
