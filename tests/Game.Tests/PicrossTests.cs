@@ -500,6 +500,24 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
+	public void Job4_ASingleDrawShowsEachOfItsBonusesBeforeTheScreenEnds()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The draw's reply gives two bonuses: gil, then gems.
+			Start(world, ("plate/get", ServedReply(world, "plate/get", get => get.Replace("\"color\": 1", "\"color\": 1, \"bonus\": [{ \"type\": 6, \"id\": 0, \"amount\": 100, \"adv\": 0 }, { \"type\": 7, \"id\": 0, \"amount\": 5, \"adv\": 0 }]"))));
+			world.Host(SingleDraw);
+			world.Host("send PlateWindow OnOk", "frames 30");
+			Assert.Equal("ギル", Label("gobjItemGetWindow/Name"));
+			// The first bonus's button shows the next one; only the last one's ends the screen.
+			world.Host("send PlateWindow pushConfirmButton", "frames 30");
+			Assert.Equal("ジェム", Label("gobjItemGetWindow/Name"));
+			world.Host("send PlateWindow pushConfirmButton", "frames 100");
+			Assert.Null(GameObject.Find("Enshutu_Plate"));
+		}
+	}
+
+	[Fact]
 	public void Job4_TenDrawStopsAtEachNewMemoriaThenTheListOpensEachPlatesBoard()
 	{
 		using (GameWorld world = new GameWorld())
