@@ -586,6 +586,19 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
+	public void Job1_ABoardTheBundleDoesNotNameIsReadFromTheShippedFile()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// The bundle holds another board only: plate 1's comes from Resources/Mondai.
+			StartOnBoard1(world, ("assetbundle/pictlogica/PictlogicaPack.unity3d", new Dictionary<string, object> { { "Pict_Job_009.txt", "5 5\n..#..\n..#..\n#####\n..#..\n..#..\n" } }));
+			world.Host("send PicrossMain OnRouletteBtnNo", "frames 5");
+			Assert.Equal(new[] { "1 1", "5", "5", "3", "1" }, Enumerable.Range(0, 5).Select(y => Label("HintH" + y)));
+			Assert.Equal("...../...../...../...../.....", Board());
+		}
+	}
+
+	[Fact]
 	public void ListStartIsRefusedWhenTheCheckSaysNo()
 	{
 		using (GameWorld world = new GameWorld())
