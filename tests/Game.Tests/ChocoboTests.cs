@@ -105,6 +105,28 @@ public class ChocoboTests
 		}
 	}
 
+	[Fact]
+	public void Job_AnAlarmWhoseEffectIsMissingStillGivesTheMapBackAndTheTrapFires()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			// The served dungeon bundle without the alarm's effect.
+			string file = System.IO.Path.Combine(world.Folder, "server", "assetbundle", "chocobodungeon", "CDCommonPack.unity3d.json");
+			Dictionary<string, object> bundle = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(System.IO.File.ReadAllText(file));
+			bundle.Remove("chocoboeff_305.prefab");
+			world.Reply("assetbundle/chocobodungeon/CDCommonPack.unity3d", bundle);
+			Entrance(world);
+			EnterFloor(world);
+			Step(world, "MoveR", 2);
+			world.FramesUntil(() => ChocoboMiniMap.btnEnable, 40);
+
+			// The trap two steps on still fires.
+			Step(world, "MoveR", 2);
+			world.FramesUntil(() => Count(world, "chocobo/active_trap") == 1 && ChocoboMiniMap.btnEnable, 40);
+			Assert.Contains("\"x\":6", QuestTests.LastRequest(world, "chocobo/active_trap").Fields["objects"]);
+		}
+	}
+
 	// A long tap on one object, the finger moved over another and lifted there; then the reply.
 	static void Drag(GameWorld world, string from, string to, string path)
 	{
