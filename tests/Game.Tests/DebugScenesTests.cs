@@ -401,4 +401,17 @@ public class DebugScenesTests
 			Assert.Equal(0, new IdxResCS.File<IdxResCS.IdxRes_Pripro_MagicAbility>("IdxRes/NoSuchFile").Count);
 		}
 	}
+
+	[Fact]
+	public void MapTest_ThePadBeforeAnyMapDoesNothing()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			// Without a save no map is built; the pad held then throws nothing.
+			List<string> errors = Watch();
+			Program.LoadFirstScene("ChocoboMapTest");
+			world.Host("frames 2", "send ChocoboMapTest MoveR", "frames 5", "send ChocoboMapTest BtnRelease", "frames 1");
+			Assert.Empty(errors);
+		}
+	}
 }
