@@ -302,6 +302,28 @@ public class EndlessExaTests : IDisposable
 	}
 
 	[Fact]
+	public void Exa_TheEntryShowsEachMonstersRemainingHp()
+	{
+		using (GameWorld world = QuestTests.BootHost())
+		{
+			// A party of two monsters, each with its own HP left.
+			string file = System.IO.Path.Combine(world.Folder, "server", "exabattlia", "entry.json");
+			System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file)
+				.Replace("\"monster_id_list\": \"101\", \"hp_remain_list\": \"50000\", \"hp_max_list\": \"50000\", \"position_list\": \"2\", \"size_list\": \"1.0\"",
+					"\"monster_id_list\": \"101,101\", \"hp_remain_list\": \"40000,30000\", \"hp_max_list\": \"50000,60000\", \"position_list\": \"2,3\", \"size_list\": \"1.0,1.0\"")
+				.Replace("\"plate_hi\": 1, \"mon_id\": [\"101\"], \"hp\": [\"50000\"], \"pos_id\": [\"2\"], \"size\": [\"1.0\"]",
+					"\"plate_hi\": 1, \"mon_id\": [\"101\", \"101\"], \"hp\": [\"50000\", \"60000\"], \"pos_id\": [\"2\", \"3\"], \"size\": [\"1.0\", \"1.0\"]"));
+			Menu_ExaEntry entry = ExaEntry(world);
+			Assert.Equal("[ffffff]40000", entry.ul_hp.text);
+
+			// The arrow to the second monster: its own HP left.
+			world.Host("send Exa_Entry(Clone) ClickMonsterR");
+			world.FramesUntil(() => entry.ul_hp_max.text == "[ffffff]/60000", 40);
+			Assert.Equal("[ffffff]30000", entry.ul_hp.text);
+		}
+	}
+
+	[Fact]
 	public void Exa_TheMonstersFallToTheSuccessScreen()
 	{
 		using (GameWorld world = QuestTests.BootHost())
