@@ -155,6 +155,7 @@ public partial class MainMenuScript : MonoBehaviour {
                   tweenPosition.callWhenFinished = "finishBodyInAnimation";
                 } catch (Exception e) {
                   asyncChangeAnimationFinishChecker = true;
+                  closeMenuInputMaskAlpha();
 
                   if (asyncChangeAnimationObject != null) {
                     UnityEngine.Object.Destroy(asyncChangeAnimationObject);
