@@ -333,6 +333,21 @@ public class PartyTests
 		});
 	}
 
+	[Fact]
+	public void Job_AGuestWithAnEmptySlotIsPickedForTheQuest()
+	{
+		Served(world =>
+		{
+			// The served guest's items start with an empty slot (null); picking the guest opens the quest's party.
+			string guests = Path.Combine(world.Folder, "server", "guest", "get_guest_user.json");
+			File.WriteAllText(guests, File.ReadAllText(guests).Replace("\"items\":[{", "\"items\":[null,{"));
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick");
+			world.FramesUntil(() => Program.Find("QuestStartButton") != null);
+			Assert.Equal(new[] { "ga1" }, Menu_GuestSelectScript.GuestItem.ConvertAll(item => item.Id).ToArray());
+			Assert.Single(Menu_GuestSelectScript.GuestItemDisplay);
+		});
+	}
+
 	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
 
 	static readonly Dictionary<string, object> Refusal = new Dictionary<string, object> { { "returnCode", 1 }, { "errorCode", 1 } };
