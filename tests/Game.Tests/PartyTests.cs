@@ -257,10 +257,11 @@ public class PartyTests
 
 	// The host start: the title, the user's creation and the master download, the login bonus
 	// (the memoria, weapons and materials the jobs use), then its OK.
-	static GameWorld StartServed()
+	static GameWorld StartServed(System.Action<GameWorld> replies = null)
 	{
 		GameWorld world = new GameWorld();
 		world.Served();
+		if (replies != null) replies(world);
 		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
 		Program.LoadFirstScene(null);
 		Do(world, "click StartButton");
@@ -285,7 +286,7 @@ public class PartyTests
 	}
 
 	// Runs a job from the host start; the master tables (static) the boot loaded are put back after it.
-	static void Served(System.Action<GameWorld> job)
+	static void Served(System.Action<GameWorld> job, System.Action<GameWorld> replies = null)
 	{
 		Dictionary<System.Reflection.PropertyInfo, object> master = new Dictionary<System.Reflection.PropertyInfo, object>();
 		foreach (System.Reflection.PropertyInfo table in typeof(MasterData).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
@@ -294,7 +295,7 @@ public class PartyTests
 		}
 		try
 		{
-			using (GameWorld world = StartServed()) job(world);
+			using (GameWorld world = StartServed(replies)) job(world);
 		}
 		finally
 		{
@@ -515,6 +516,29 @@ public class PartyTests
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Menu_Gilgamesh"));
 			Assert.Equal(40, MenuCommon.UserUnit.Mastery["gg1"][0].Lerning);
 			Assert.Equal("[\"w1\"]", LastRequest(world, "character/weapon_mastery").Fields["items"]);
+		});
+	}
+
+	[Fact]
+	public void Job_TransferFromAMemoriaWithAJobSkillToOneWithNoInheritance()
+	{
+		Served(world =>
+		{
+			// The Hero c1 has no inheritance set; c2 holds Slash. The compare screen shows the plus values' move.
+			Do(world, "click FooterButton2", "click TopItem3", "click TopItem4", "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => Listed().Contains("c1"));
+			Do(world, "click CatalogItem" + System.Array.IndexOf(Listed().Split(','), "c1"), "send transParamMain selectMove", "click ListTab_0/ON/ListTab");
+			world.FramesUntil(() => Listed().Contains("c2"));
+			Do(world, "click CatalogItem" + System.Array.IndexOf(Listed().Split(','), "c2"));
+			world.FramesUntil(() => Program.Find("plusArrow") != null);
+			Do(world, "send transParamMain selectConfirmButton", "send transParamMain selectExecButton", "send transParamConfirm selectConfirmButton", Confirm);
+			world.FramesUntil(() => LastRequest(world, "character/trans_param") != null && !API_Access.AccessSemaphore);
+			Assert.Equal("c1", LastRequest(world, "character/trans_param").Fields["base_id"]);
+			Assert.Equal("c2", LastRequest(world, "character/trans_param").Fields["mat_id"]);
+		}, world =>
+		{
+			string bonus = Path.Combine(world.Folder, "server", "login_bonus", "get.json");
+			File.WriteAllText(bonus, File.ReadAllText(bonus).Replace("\"plus_str\":2}", "\"plus_str\":2,\"skill_id\":10}"));
 		});
 	}
 
