@@ -96,6 +96,7 @@ public class LoginBonusBgLoader : MonoBehaviour {
 		if( www.error != null )
 		{
 			mIsLoading = false;
+			mIsLoadEnd = true;
 			Utility.Log("Download error:" + www.error + mUrl);
 			yield break;
 		}
