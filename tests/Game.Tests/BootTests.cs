@@ -19,10 +19,11 @@ public class BootTests : IDisposable
 	}
 
 	// Each test is a new run of the program on a new device, in the one process the tests share:
-	// what a run starts with (the normal quests, no unfinished board).
+	// what a run starts with (the normal quests, no unfinished board, no login bonus to show).
 	internal static void NewRun()
 	{
 		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+		MenuCommon.DispDailyBonus = MenuCommon.DispFestaBonus = false;
 		PictResData.resumeData = new ResumeData.PictResume();
 	}
 
@@ -185,6 +186,23 @@ public class BootTests : IDisposable
 		Assert.Equal(MenuCommon.WindowTextDataDict[42], Label("mMenuWindowOK/TextFont"));
 		Assert.Equal("20 / 20", Label("mMenuHeaderObject/Stamina_Num"));
 		Assert.Equal("5", Label("mMenuHeaderObject/Gem"));
+	}
+
+	[Fact]
+	public void QuestStart_TheServersAskForAnUpdateReloadsFromTheTitle()
+	{
+		mWorld.Served();
+		File.WriteAllText(UserData.Tutorial2DataFileName, "{\"Progress\":11}");
+		Start();
+		QuestTests.Do(mWorld, "send Menu_DailyBonus pushWindowOK");
+		QuestTests.SetLeader(mWorld);
+		// The start answers error 2: the window's "データ更新" goes back through the title.
+		mWorld.Reply("quest/start", new Dictionary<string, object> { { "returnCode", 1 }, { "errorCode", 2 } });
+		QuestTests.Do(mWorld, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton");
+		mWorld.FramesUntil(() => GameObject.Find("mMenuWindowOK/OKButton/Button1") != null);
+		Assert.Equal(MenuCommon.WindowTextDataDict[40], Label("mMenuWindowOK/TextFont"));
+		mWorld.Host("click mMenuWindowOK/OKButton/Button1");
+		mWorld.FramesUntil(() => GameWorld.Scenes[GameWorld.Scenes.Count - 1] == "Title");
 	}
 
 	[Fact]
