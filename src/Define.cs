@@ -477,7 +477,7 @@ public class Define
 		weaponUpThrow,
 		whiteMagicCura,
 		windAddParty,
-		// 149 + eMemento (PlayerChara.22): one entry per memento, in memento order.
+		// 149 + eMemento (PlayerChara.PremiumState.cs): one entry per memento, in memento order.
 		architecturePower = 149,
 		architectureWizdom = 150,
 		architecturePrayer = 151,
