@@ -180,7 +180,7 @@ public partial class MainMenuScript : MonoBehaviour {
 			GameResData.questData.bgm = questData.Bgm;
 			GameResData.questData.itemType = questData.ItemType; 
 			GameResData.questData.itemId = questData.ItemId;
-			GameResData.questData.isTutorialQuest = IsTutorial && Menu_QuestScript.SelectMapID == 701;	// チュートリアルのマップ
+			GameResData.questData.isTutorialQuest = IsTutorial && Menu_QuestScript.SelectMapID == Define.NEW_TUTORIAL_GID;	// チュートリアルのマップ
 		}
 
 		//チョコボダンジョン
