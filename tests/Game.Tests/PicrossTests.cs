@@ -146,7 +146,7 @@ public class PicrossTests : IDisposable
 		Assert.False(line.hints.isCorrect);
 	}
 
-	// ---- the battle puzzles (job 5) ----
+	// ---- the battle puzzles ----
 
 	static GameObject BattlePuzzle(int difficulty, bool isExa = false)
 	{
@@ -471,7 +471,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_PlateTopAndASingleDrawThenTooLittleGil()
+	public void Job_PlateTopAndASingleDrawThenTooLittleGil()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -500,7 +500,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_ASingleDrawShowsEachOfItsBonusesBeforeTheScreenEnds()
+	public void Job_ASingleDrawShowsEachOfItsBonusesBeforeTheScreenEnds()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -518,7 +518,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_TenDrawStopsAtEachNewMemoriaThenTheListOpensEachPlatesBoard()
+	public void Job_TenDrawStopsAtEachNewMemoriaThenTheListOpensEachPlatesBoard()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -545,7 +545,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job1_ABoardFromTheListIsFilledCrossedAndSolved()
+	public void Job_ABoardFromTheListIsFilledCrossedAndSolved()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -586,7 +586,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job1_ABoardTheBundleDoesNotNameIsReadFromTheShippedFile()
+	public void Job_ABoardTheBundleDoesNotNameIsReadFromTheShippedFile()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -610,7 +610,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job2_ABoardLeftInProgressResumesAtTheNextStart()
+	public void Job_ABoardLeftInProgressResumesAtTheNextStart()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -630,7 +630,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job3_HintsTheRouletteAndGivingUp()
+	public void Job_HintsTheRouletteAndGivingUp()
 	{
 		using (GameWorld world = new GameWorld())
 		{
@@ -660,7 +660,7 @@ public class PicrossTests : IDisposable
 	}
 
 	[Fact]
-	public void Job5_WithTheFeverRateAtAHundredAQuestsBoardsAreFeverBoards()
+	public void Job_WithTheFeverRateAtAHundredAQuestsBoardsAreFeverBoards()
 	{
 		using (GameWorld world = new GameWorld())
 		{

@@ -41,7 +41,7 @@ public class QuestEndTests
 	const string Strong = "{\"id\": 5, \"hp\": 3000, \"atk\": 1000}";
 
 	[Fact]
-	public void Job3_GameOverContinueRevivesThenGiveUpLeavesTheQuest()
+	public void Job_GameOverContinueRevivesThenGiveUpLeavesTheQuest()
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{
@@ -71,7 +71,7 @@ public class QuestEndTests
 	}
 
 	[Fact]
-	public void Job3_PauseMenuNoGoesBackToTheBoardYesGivesUp()
+	public void Job_PauseMenuNoGoesBackToTheBoardYesGivesUp()
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{
@@ -114,7 +114,7 @@ public class QuestEndTests
 	}
 
 	[Fact]
-	public void Job3_TheQuestSavedEachTurnIsTakenUpAtTheHostsNextStart()
+	public void Job_TheQuestSavedEachTurnIsTakenUpAtTheHostsNextStart()
 	{
 		using (GameWorld world = QuestTests.BootHost())
 		{

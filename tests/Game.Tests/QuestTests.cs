@@ -120,7 +120,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job1_QuestStartFromTheListRefusedWithoutALeaderOrStaminaThenIntoTheQuestScene()
+	public void Job_QuestStartFromTheListRefusedWithoutALeaderOrStaminaThenIntoTheQuestScene()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -160,7 +160,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job2_TheBattleByCellClicksWithTheLeaderSkillAndAnAbilityThroughTwoWavesToTheResult()
+	public void Job_TheBattleByCellClicksWithTheLeaderSkillAndAnAbilityThroughTwoWavesToTheResult()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -222,7 +222,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job3_TheEscapeGuestsPremiumSkillRunsAwayAfterARetriedErrorReply()
+	public void Job_TheEscapeGuestsPremiumSkillRunsAwayAfterARetriedErrorReply()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -268,7 +268,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job4_TheTutorialsFirstQuestIsRefusedOnANewDeviceThenWithALeaderItsQuestsRunToStep9()
+	public void Job_TheTutorialsFirstQuestIsRefusedOnANewDeviceThenWithALeaderItsQuestsRunToStep9()
 	{
 		using (GameWorld world = BootHost(false))
 		{
