@@ -278,7 +278,7 @@ public class BootTests : IDisposable
 		WhenIdleClick("MapItem-999");
 		WhenIdleClick("QuestItem1");
 		WhenIdleClick("mQuestNextButtonObject");
-		Assert.Equal(701, Menu_QuestScript.SelectMapID);
+		Assert.Equal(Define.NEW_TUTORIAL_GID, Menu_QuestScript.SelectMapID);
 		WhenIdleClick("QuestStartButton");
 		// The user owns no memoria (no reply of the tutorial gives one), so the start is refused
 		// and the progress stays: nothing in the game moves it to steps 1 to 4.

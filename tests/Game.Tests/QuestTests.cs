@@ -22,7 +22,7 @@ public class QuestTests
 		st.def = def;
 		st.maxHp = 1000;
 		st.hp = 1000;
-		st.damageLimit = 9999;
+		st.damageLimit = DamageController.DAMAGE_MAX;
 		return st;
 	}
 
@@ -672,7 +672,7 @@ public class QuestTests
 		LeaderRow(1, 0, Define.eLeaderSkillOut.lo002_Str, 0, 20);			// always, +20% str: rate 1 + 0.2
 		LeaderRow(2, 0, Define.eLeaderSkillOut.lo009_DamageGuard, 0, 10);	// guard is subtracted
 		LeaderRow(3, 0, Define.eLeaderSkillOut.lo042_GaugeUp, 1, 15);		// fixed number
-		for (int i = 0; i < 5; i++) GameResData.player[i] = new GameResData.CharaStatus();
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++) GameResData.player[i] = new GameResData.CharaStatus();
 		QuestResData.leaderId = 0;
 		GameResData.player[0].enable = true;
 		GameResData.player[0].leaderSkillData.id = 1;
