@@ -150,8 +150,8 @@ public class DebugScenesTests
 			Engine.Frames(3);
 
 			// The second tap of the same character starts it and locks the list.
-			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", (object)7);
-			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", (object)7);
+			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", 7);
+			GameObject.Find("DebugCC_Main").SendMessage("SelectCharacter", 7);
 			Engine.Frames(1);
 
 			PlayerChara chara = GameObject.Find("CharacterController/CopyBase/PlayerChara").GetComponent<PlayerChara>();
