@@ -590,7 +590,7 @@ public class EndlessExaTests : IDisposable
 	[Fact]
 	public void Exa_PartyComesInWaitsAndLeaves()
 	{
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			GameResData.player[i].enable = (i == 0 || i == 2);
 			GameResData.player[i].jobId = 10 + i;
