@@ -22,7 +22,7 @@ public class QuestTests
 		st.def = def;
 		st.maxHp = 1000;
 		st.hp = 1000;
-		st.damageLimit = 9999;
+		st.damageLimit = DamageController.DAMAGE_MAX;
 		return st;
 	}
 
@@ -120,7 +120,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job1_QuestStartFromTheListRefusedWithoutALeaderOrStaminaThenIntoTheQuestScene()
+	public void Job_QuestStartFromTheListRefusedWithoutALeaderOrStaminaThenIntoTheQuestScene()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -160,7 +160,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job2_TheBattleByCellClicksWithTheLeaderSkillAndAnAbilityThroughTwoWavesToTheResult()
+	public void Job_TheBattleByCellClicksWithTheLeaderSkillAndAnAbilityThroughTwoWavesToTheResult()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -222,7 +222,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job3_TheEscapeGuestsPremiumSkillRunsAwayAfterARetriedErrorReply()
+	public void Job_TheEscapeGuestsPremiumSkillRunsAwayAfterARetriedErrorReply()
 	{
 		using (GameWorld world = BootHost())
 		{
@@ -268,7 +268,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void Job4_TheTutorialsFirstQuestIsRefusedOnANewDeviceThenWithALeaderItsQuestsRunToStep9()
+	public void Job_TheTutorialsFirstQuestIsRefusedOnANewDeviceThenWithALeaderItsQuestsRunToStep9()
 	{
 		using (GameWorld world = BootHost(false))
 		{
@@ -672,7 +672,7 @@ public class QuestTests
 		LeaderRow(1, 0, Define.eLeaderSkillOut.lo002_Str, 0, 20);			// always, +20% str: rate 1 + 0.2
 		LeaderRow(2, 0, Define.eLeaderSkillOut.lo009_DamageGuard, 0, 10);	// guard is subtracted
 		LeaderRow(3, 0, Define.eLeaderSkillOut.lo042_GaugeUp, 1, 15);		// fixed number
-		for (int i = 0; i < 5; i++) GameResData.player[i] = new GameResData.CharaStatus();
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++) GameResData.player[i] = new GameResData.CharaStatus();
 		QuestResData.leaderId = 0;
 		GameResData.player[0].enable = true;
 		GameResData.player[0].leaderSkillData.id = 1;
