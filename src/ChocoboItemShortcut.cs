@@ -40,7 +40,7 @@ public class ChocoboItemShortcut : MonoBehaviour
 
 		for (int i = 0; i < items.Count; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(iconTemplate.gameObject);
+			GameObject obj = Instantiate(iconTemplate.gameObject);
 			obj.name = "shortcut_" + i;
 			obj.transform.parent = iconParent.transform;
 			obj.transform.localScale = Vector3.one;

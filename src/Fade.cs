@@ -19,7 +19,7 @@ public static class Fade
 				GameObject prefab = Resources.Load("Prefab/FadeObject_Color") as GameObject;
 				if (prefab != null)
 				{
-					obj = Object.Instantiate(prefab) as GameObject;
+					obj = Object.Instantiate(prefab);
 				}
 				if (obj == null)
 				{

@@ -41,7 +41,7 @@ public class JobSkillTransCheckWindow : MonoBehaviour
 		int index = 0;
 		foreach (KeyValuePair<int, JsLvTransSet> pair in trans_sets)
 		{
-			GameObject row = Instantiate(rowTemplate) as GameObject;
+			GameObject row = Instantiate(rowTemplate);
 			row.transform.parent = rowParent;
 			row.transform.localPosition = rowTemplate.transform.localPosition + new Vector3(0f, rowOffsetHeight * index, 0f);
 			row.transform.localScale = rowTemplate.transform.localScale;

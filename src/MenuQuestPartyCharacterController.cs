@@ -39,7 +39,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject go = Instantiate(ptPartyBase) as GameObject;
+			GameObject go = Instantiate(ptPartyBase);
 			go.transform.parent = ptPartyBase.transform.parent;
 			go.transform.localScale = ptPartyBase.transform.localScale;
 			go.transform.localPosition = ptPartyBase.transform.localPosition;

@@ -382,7 +382,7 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		default:
 			return null;
 		}
-		GameObject obj = Instantiate(itemTemplate) as GameObject;
+		GameObject obj = Instantiate(itemTemplate);
 		obj.GetComponent<MenuItemUtility>().id = count;
 		obj.GetComponent<CatalogItemOption>().ItemData = item_data;
 

@@ -102,7 +102,7 @@ public class Menu_Mystic : BodyMenuBase
 			{
 				continue;
 			}
-			GameObject obj = Instantiate(recipeTemplate) as GameObject;
+			GameObject obj = Instantiate(recipeTemplate);
 			obj.transform.parent = recipeParent;
 			obj.name = "Recipe" + count;
 			obj.transform.localPosition = recipeTemplate.transform.localPosition + new Vector3(0f, RecipeOffsetHeight * count, 0f);
@@ -167,7 +167,7 @@ public class Menu_Mystic : BodyMenuBase
 	/// <summary>Places node at row depth and its children below it; returns the next free column.</summary>
 	private int placeNode(Additional node, int depth, int column)
 	{
-		GameObject obj = Instantiate(additionalTemplate) as GameObject;
+		GameObject obj = Instantiate(additionalTemplate);
 		obj.transform.parent = additionalParent;
 		obj.name = "Additional" + node.AdditionalData.Id;
 		obj.transform.localPosition = AdditionalBasePosition + new Vector3(AdditionalOffsetWidth * column, AdditionalOffsetHeight * depth, 0f);

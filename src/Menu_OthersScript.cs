@@ -57,7 +57,7 @@ public class Menu_OthersScript : BodyMenuBase
 
 	void addItem(MenuCommon.MenuScreenList id, string title, int index)
 	{
-		GameObject obj = Instantiate(itemTemplate) as GameObject;
+		GameObject obj = Instantiate(itemTemplate);
 		obj.transform.parent = topPanel.transform;
 		obj.transform.localScale = itemTemplate.transform.localScale;
 		obj.transform.localPosition = new Vector3(itemTemplate.transform.localPosition.x, itemTemplate.transform.localPosition.y + ItemInterval * index, itemTemplate.transform.localPosition.z);

@@ -197,7 +197,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		for (int i = 0; i < AlchemyRecipeList.Count; i++)
 		{
 			m_recipe_alchemy recipe = AlchemyRecipeList[i];
-			GameObject item = Instantiate(alchemyRecipeItemTemplate) as GameObject;
+			GameObject item = Instantiate(alchemyRecipeItemTemplate);
 			item.transform.parent = alchemyRecipeListParent.transform;
 			item.name = "RecipeItem" + i;
 			item.transform.localPosition = new Vector3(AlchemyRecipeItemBasePosition.x, AlchemyRecipeItemBasePosition.y + AlchemyRecipeItemSetOffsetHeight * i, AlchemyRecipeItemBasePosition.z);
@@ -234,7 +234,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		recipeItemTemplate.SetActive(true);
 		for (int i = 0; i < FusionRecipeList.Count; i++)
 		{
-			GameObject item = Instantiate(recipeItemTemplate) as GameObject;
+			GameObject item = Instantiate(recipeItemTemplate);
 			item.transform.parent = recipeListParent.transform;
 			item.name = "RecipeItem" + i;
 			item.transform.localPosition = new Vector3(RecipeItemBasePosition.x, RecipeItemBasePosition.y + RecipeItemSetOffsetHeight * i, RecipeItemBasePosition.z);
@@ -523,7 +523,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 	// Material slot i (five a row) made of the screen's template under parent; its tap carries i.
 	private GameObject newMaterialSlot(GameObject template, GameObject parent, int i)
 	{
-		GameObject item = Instantiate(template) as GameObject;
+		GameObject item = Instantiate(template);
 		item.transform.parent = parent.transform;
 		item.name = "Material" + i;
 		Vector3 pos = FusionMaterialItemBasePosition;

@@ -115,7 +115,7 @@ public class Menu_Yakata : BodyMenuBase
 		list.Sort((m_yakata a, m_yakata b) => a.SortId.CompareTo(b.SortId));
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject obj = Instantiate(itemTemplate) as GameObject;
+			GameObject obj = Instantiate(itemTemplate);
 			obj.transform.parent = itemParent.transform;
 			obj.transform.localScale = itemTemplate.transform.localScale;
 			obj.transform.localPosition = new Vector3(itemTemplate.transform.localPosition.x, itemTemplate.transform.localPosition.y + ItemInterval * i, itemTemplate.transform.localPosition.z);

@@ -265,7 +265,7 @@ public class TutorialCommon : MonoBehaviour
 		GameObject prefab = Resources.Load("Prefab/Tutorial/TutorialQuest") as GameObject;
 		if (prefab != null)
 		{
-			obj = Instantiate(prefab) as GameObject;
+			obj = Instantiate(prefab);
 		}
 		if (obj == null)
 		{

@@ -49,7 +49,7 @@ public class WeaponMasteryTop : MonoBehaviour
 				continue;
 			}
 			u_gilgamesh mastery = getMastery(target, weapon);
-			GameObject row = Instantiate(rowTemplate) as GameObject;
+			GameObject row = Instantiate(rowTemplate);
 			row.transform.parent = rowParent;
 			row.name = "Mastery" + masteries.Count;
 			row.transform.localPosition = rowTemplate.transform.localPosition + new Vector3(0f, rowOffsetHeight * masteries.Count, 0f);

@@ -68,7 +68,7 @@ public class AttackEffectController : MonoBehaviour
 		if (IsEnableAbility(name)) return;
 		GameObject prefab = Resources.Load("AbilityPrefab/" + name) as GameObject;
 		if (prefab == null) return;
-		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject obj = Instantiate(prefab);
 		obj.name = name;
 		obj.transform.parent = (parent != null ? parent : gameObject).transform;
 		obj.transform.localScale = Vector3.one;

@@ -231,7 +231,7 @@ public class DamageController : MonoBehaviour
 	/// </summary>
 	public static GameObject SetDamage(Vector3 pos, int damage, eDamageResultType type, float scale = 1.0f)
 	{
-		GameObject obj = s_damagePrefab != null ? (GameObject)Object.Instantiate(s_damagePrefab) : new GameObject("DamageNum");
+		GameObject obj = s_damagePrefab != null ? Object.Instantiate(s_damagePrefab) : new GameObject("DamageNum");
 		if (s_this != null) obj.transform.parent = s_this.transform;
 		obj.transform.localPosition = pos;
 		obj.transform.localScale = new Vector3(scale, scale, 1f);

@@ -18,7 +18,7 @@ namespace Library_SpriteStudio.Miscellaneousness
 			if (instance == null)
 			{
 				if (InstancePrefab == null) return null;
-				instance = (GameObject)Object.Instantiate(InstancePrefab);
+				instance = Object.Instantiate(InstancePrefab);
 				instance.name = InstancePrefab.name;
 			}
 			Transform t = instance.transform;
