@@ -18,7 +18,7 @@ public class ItemTemplateEnabledManager : MonoBehaviour
 	public void setEnabled(bool isEnabled)
 	{
 		objectList.RemoveAll(w => w == null);
-		IList<UIWidget> widgets = objectList.Count > 0 ? (IList<UIWidget>)objectList : GetComponentsInChildren<UIWidget>();
+		IList<UIWidget> widgets = objectList.Count > 0 ? objectList : GetComponentsInChildren<UIWidget>();
 		foreach (UIWidget w in widgets)
 		{
 			// A colour is taken as the base only while the template shows enabled.

@@ -33,6 +33,6 @@ public class Menu_EndlessFloorMapCheckPoint : MonoBehaviour
 
 	private void OnClick()
 	{
-		SendMessageUpwards("ClickCheckPoint", (object)mFloor);
+		SendMessageUpwards("ClickCheckPoint", mFloor);
 	}
 }

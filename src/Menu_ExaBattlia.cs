@@ -193,12 +193,12 @@ public class Menu_ExaBattlia : BodyMenuBase
 			plate.y		= ToInt(p, "y");
 			plate.brk	= ToInt(p, "brk_num");
 			plate.max	= ToInt(p, "max_num");
-			plate.prop	= plate.max > 0 ? (float)plate.brk / (float)plate.max : 0f;
+			plate.prop	= plate.max > 0 ? (float)plate.brk / plate.max : 0f;
 			plateList.Add(plate);
 			plate_hit += Mathf.Min(plate.brk, plate.max);
 			plate_max += plate.max;
 		}
-		HugePlatePerfection = plate_max > 0 ? (float)plate_hit / (float)plate_max : 0f;
+		HugePlatePerfection = plate_max > 0 ? (float)plate_hit / plate_max : 0f;
 
 		userScoreList.Clear();
 		foreach (Dictionary<string, object> d in ToArray(data, "user_score"))

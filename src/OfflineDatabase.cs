@@ -446,7 +446,7 @@ public class OfflineDatabase
 				string[] gears = toStr(r, "gear").Split(',');
 				for (int i = 0; i < gears.Length && i < item.Gear.Length; ++i)
 				{
-					item.Gear[i] = gears[i].Length == 0 ? (int?)null : Convert.ToInt32(gears[i], CultureInfo.InvariantCulture);
+					item.Gear[i] = gears[i].Length == 0 ? null : Convert.ToInt32(gears[i], CultureInfo.InvariantCulture);
 				}
 				item.LearningAdditional = toIntList(r, "additional");
 				return item;

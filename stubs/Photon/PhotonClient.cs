@@ -86,7 +86,7 @@ internal class PhotonClient
 		Joining = true;
 		JsonObject msg = PhotonRelay.Message("join");
 		msg["room"] = roomName;
-		msg["max"] = options != null ? (int)options.MaxPlayers : 0;
+		msg["max"] = options != null ? options.MaxPlayers : 0;
 		JsonObject props = new JsonObject();
 		if (options != null && options.CustomRoomProperties != null)
 		{
