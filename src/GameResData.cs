@@ -599,7 +599,7 @@ public class GameResData
 			damageLimit = 9999;
 			physicalLimit = 0;
 			magicLimit = 0;
-			damageType = (Define.eDamageType)0;
+			damageType = 0;
 
 			AttributeInit();
 			skillAttribute = new int[ATTR_MAX];
@@ -765,8 +765,8 @@ public class GameResData
 			id = 0;
 			masterId = 0;
 			charaId = 0;
-			abiType = (Define.eAbilityType)0;
-			effectType = (Define.eAbilityEffectType)0;
+			abiType = Define.eAbilityType.command;
+			effectType = Define.eAbilityEffectType.none;
 			effectValue = 0;
 			effectValue2 = 0;
 			turn = 0;

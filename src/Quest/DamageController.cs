@@ -150,7 +150,7 @@ public class DamageController : MonoBehaviour
 		GameResData.CharaStatus atk = atkObj.GetComponent<BattleCharaCommon>().GetStatus();
 		GameResData.CharaStatus tag = tagObj != null ? tagObj.GetComponent<BattleCharaCommon>().GetStatus() : null;
 		GameResData.CommandAbilityData ab = abiData.data;
-		bool isMagic = ab.sorceryType != (Define.eSorceryType)0;
+		bool isMagic = ab.sorceryType != Define.eSorceryType.none;
 		float baseNum = isMagic ? atk.intelligence * (1f + atk.intAttackMul) : atk.atk;
 		float value = baseNum * ab.effectValue / 100f * opt;
 		data.damageType = isMagic ? Define.eDamageType.magic : atk.damageType;
