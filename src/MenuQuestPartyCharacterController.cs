@@ -28,12 +28,12 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 	{
 		// The hidden base object is only a template for the members.
 		ptPartyBase = transform.Find("PartyMember_Base").gameObject;
-		ptPartyObjects = new GameObject[5];
-		mPosX = new float[5];
+		ptPartyObjects = new GameObject[GameResData.PLAYER_MAX];
+		mPosX = new float[GameResData.PLAYER_MAX];
 
 		float PosX = START_POS_X;
 		int _LoadOrder = 0;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (GameResData.player[i] == null || !GameResData.player[i].enable)
 			{
@@ -66,7 +66,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 		if (mIsInitialize && !mIsRun && !mIsOut && IsLoadFinish())
 		{
 			mIsRun = true;
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 			{
 				if (ptPartyObjects[i] == null)
 				{
@@ -83,7 +83,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 		{
 			return false;
 		}
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (ptPartyObjects[i] == null)
 			{
@@ -105,7 +105,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 			return;
 		}
 		mIsRun = true;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (ptPartyObjects[i] == null)
 			{
@@ -124,7 +124,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 		{
 			return false;
 		}
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (ptPartyObjects[i] == null)
 			{
@@ -146,7 +146,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 			return;
 		}
 		mIsOut = true;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (ptPartyObjects[i] == null)
 			{
@@ -162,7 +162,7 @@ public class MenuQuestPartyCharacterController : MonoBehaviour
 		{
 			return false;
 		}
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < GameResData.PLAYER_MAX; i++)
 		{
 			if (ptPartyObjects[i] == null)
 			{
