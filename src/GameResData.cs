@@ -596,7 +596,7 @@ public class GameResData
 			gradeSummon = 0;
 			critical = 0;
 			avoid = 0;
-			damageLimit = 9999;
+			damageLimit = DamageController.DAMAGE_MAX;
 			physicalLimit = 0;
 			magicLimit = 0;
 			damageType = 0;
