@@ -288,7 +288,7 @@ public class OfflineDatabase
 				Param0 = toIntArray(r, "param0", 5),
 				Param1 = toIntArray(r, "param1", 5),
 				DamageArea = toInt(r, "damage_area"),
-				Attr = toIntArray(r, "attr", 8),
+				Attr = toIntArray(r, "attr", GameResData.ATTR_MAX),
 				StrRate = toFloatArray(r, "str_rate", 5),
 				AgiRate = toFloatArray(r, "agi_rate", 5),
 				LukRate = toFloatArray(r, "luk_rate", 5),

@@ -86,7 +86,7 @@ public class DamageController : MonoBehaviour
 	{
 		if (tag == null || attr == null) return 1f;
 		float rate = 1f;
-		for (int i = 0; i < 8 && i < attr.Length; i++)
+		for (int i = 0; i < GameResData.ATTR_MAX && i < attr.Length; i++)
 		{
 			if (attr[i] <= 0) continue;
 			element[i] = true;
