@@ -54,7 +54,7 @@ public class Menu_YakataQuest : BodyMenuBase {
 		menuYakataQuestScriptObject = this.gameObject;
 		yakataQuestMainWindow.SetActive(false);
 		// The scene's reward slots, one per element.
-		if (rewardElementObject == null) rewardElementObject = sceneSlots(yakataQuestMainWindow, "RewardElement", 6);
+		if (rewardElementObject == null) rewardElementObject = sceneSlots(yakataQuestMainWindow, "RewardElement", m_yakata.RewardMax);
 		rewardItemTemplate.SetActive(false);
 	}
 	public override GameObject Initialize(){
