@@ -102,7 +102,7 @@ public static class Program
 			return 1;
 		case "send":
 			// The object's name is quoted where it holds a space: send "Plate Deposit" method [arg].
-			string name = rest;
+			string name;
 			if (rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0)
 			{
 				name = rest.Substring(1, rest.IndexOf('"', 1) - 1);

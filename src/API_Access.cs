@@ -83,7 +83,7 @@ public class API_Access : MonoBehaviour
 			yield return null;
 		}
 
-		Dictionary<string, object> ret = null;
+		Dictionary<string, object> ret;
 		bool isSuccess = false;
 		if (isTimeout)
 		{

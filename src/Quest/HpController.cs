@@ -166,8 +166,7 @@ public class HpController : MonoBehaviour
 	// ポーションの効果倍率 (%): 基本 100 に知性ボーナスを足す
 	public int UsePotionRate(bool isUse, bool isTurn)
 	{
-		int rate = 100 + (s_intAll + s_mementoInt) / 100;
-		return rate;
+		return 100 + (s_intAll + s_mementoInt) / 100;
 	}
 
 	public void SetSlipDamage(int damage){ mSlipDamage = damage; SetDamage(damage, false); }
