@@ -29,22 +29,22 @@ public class ResumeData
 	public static string PictSystemDataFileName { get { return SaveLoadUtility.UserDataPath + "/pict_system.dat"; } }
 	#endregion
 
-	static int[] NewInts(int num, int value)
+	static int[] NewInts(int count, int value)
 	{
-		int[] ret = new int[num];
-		for (int i = 0; i < num; i++)
+		int[] ret = new int[count];
+		for (int i = 0; i < count; i++)
 		{
 			ret[i] = value;
 		}
 		return ret;
 	}
 
-	static int[][] NewInts(int num, int num2, int value)
+	static int[][] NewInts(int count, int innerCount, int value)
 	{
-		int[][] ret = new int[num][];
-		for (int i = 0; i < num; i++)
+		int[][] ret = new int[count][];
+		for (int i = 0; i < count; i++)
 		{
-			ret[i] = NewInts(num2, value);
+			ret[i] = NewInts(innerCount, value);
 		}
 		return ret;
 	}
