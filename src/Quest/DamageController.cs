@@ -86,7 +86,7 @@ public class DamageController : MonoBehaviour
 	{
 		if (tag == null || attr == null) return 1f;
 		float rate = 1f;
-		for (int i = 0; i < 8 && i < attr.Length; i++)
+		for (int i = 0; i < GameResData.ATTR_MAX && i < attr.Length; i++)
 		{
 			if (attr[i] <= 0) continue;
 			element[i] = true;
@@ -150,7 +150,7 @@ public class DamageController : MonoBehaviour
 		GameResData.CharaStatus atk = atkObj.GetComponent<BattleCharaCommon>().GetStatus();
 		GameResData.CharaStatus tag = tagObj != null ? tagObj.GetComponent<BattleCharaCommon>().GetStatus() : null;
 		GameResData.CommandAbilityData ab = abiData.data;
-		bool isMagic = ab.sorceryType != (Define.eSorceryType)0;
+		bool isMagic = ab.sorceryType != Define.eSorceryType.none;
 		float baseNum = isMagic ? atk.intelligence * (1f + atk.intAttackMul) : atk.atk;
 		float value = baseNum * ab.effectValue / 100f * opt;
 		data.damageType = isMagic ? Define.eDamageType.magic : atk.damageType;
@@ -231,7 +231,7 @@ public class DamageController : MonoBehaviour
 	/// </summary>
 	public static GameObject SetDamage(Vector3 pos, int damage, eDamageResultType type, float scale = 1.0f)
 	{
-		GameObject obj = s_damagePrefab != null ? (GameObject)Object.Instantiate(s_damagePrefab) : new GameObject("DamageNum");
+		GameObject obj = s_damagePrefab != null ? Object.Instantiate(s_damagePrefab) : new GameObject("DamageNum");
 		if (s_this != null) obj.transform.parent = s_this.transform;
 		obj.transform.localPosition = pos;
 		obj.transform.localScale = new Vector3(scale, scale, 1f);
