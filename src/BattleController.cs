@@ -618,11 +618,11 @@ public class BattleController : MonoBehaviour
                         if (GameResData.questData.isMulti)
                         {
                             int pID = PffmpManager.GetPffmpManager().myPlayerID;
-                            PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                            if (pffnp.MyPhase == ePffmpPhase.TurnEnd)
+                            PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                            if (pffmpManager.MyPhase == ePffmpPhase.TurnEnd)
                             {
-                                pffnp.ClearActiveClient();
-                                pffnp.SetPhaseEnd(pID);
+                                pffmpManager.ClearActiveClient();
+                                pffmpManager.SetPhaseEnd(pID);
                             }
                         }
                         // Enemies alive: restart the turn timer. Enemies all gone: move to the
@@ -643,9 +643,9 @@ public class BattleController : MonoBehaviour
 
         if (GameResData.questData.isMulti)
         {
-            PffmpManager pffnp = PffmpManager.GetPffmpManager();
+            PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
             ePffmpPhase tPhase = PffmpManager.GetPffmpManager().MyPhase;
-            if (tPhase == ePffmpPhase.BattleEndEnemy && !pffnp.IsActive) {
+            if (tPhase == ePffmpPhase.BattleEndEnemy && !pffmpManager.IsActive) {
                 return ;
             }
         }
@@ -796,10 +796,10 @@ public class BattleController : MonoBehaviour
 
                     if (GameResData.questData.isMulti)
                     {
-                        PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                        if (pffnp.MyPhase == ePffmpPhase.ActionPlayer)
+                        PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                        if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer)
                         {
-                            pffnp.ClearActiveClient();
+                            pffmpManager.ClearActiveClient();
 
                             mActionNextWait = 10f;
                         }
@@ -929,24 +929,24 @@ public class BattleController : MonoBehaviour
 
                 if (GameResData.questData.isMulti)
                 {
-                    PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                    if (pffnp.MyPhase == ePffmpPhase.ActionPlayer)
+                    PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                    if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer)
                     {
-                        pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
-                    }else if (pffnp.MyPhase == ePffmpPhase.PreemptivePlayer)
+                        pffmpManager.DeleteQueuePlayerC(pffmpManager.FetchQueuePlayerC().Id);
+                    }else if (pffmpManager.MyPhase == ePffmpPhase.PreemptivePlayer)
                     {
-                        pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
-                        pffnp.ClearActiveClient();
+                        pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
+                        pffmpManager.ClearActiveClient();
                     }else{
-                        pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
+                        pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
                     }
-                    pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
+                    pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
                 }
             }else{
                 if (GameResData.questData.isMulti) 
                 {
-                    PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                    pffnp.DeleteQueueEnemy(pffnp.FetchQueueEnemy().Id);                    
+                    PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                    pffmpManager.DeleteQueueEnemy(pffmpManager.FetchQueueEnemy().Id);                    
                 }
 
                 mActionNextWait = (float)ActionNext.enemyEvent;
@@ -962,8 +962,8 @@ public class BattleController : MonoBehaviour
         // and ends its phase. Elsewhere it only advances.
         if (startAction.actionType == ActionType.multiNext) {
             int pID = PffmpManager.GetPffmpManager().myPlayerID;
-            PffmpManager pffnp = PffmpManager.GetPffmpManager();
-            ePffmpPhase tPhase = pffnp.MyPhase;
+            PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+            ePffmpPhase tPhase = pffmpManager.MyPhase;
             if (tPhase == ePffmpPhase.PreemptivePlayer ||
                 tPhase == ePffmpPhase.PreemptiveEnemy ||
                 tPhase == ePffmpPhase.ActionEnemy ||
@@ -973,19 +973,19 @@ public class BattleController : MonoBehaviour
                 if (tPhase == ePffmpPhase.ActionEnemy ||
                     tPhase == ePffmpPhase.BattleEndEnemy ||
                     tPhase == ePffmpPhase.PreemptiveEnemy) {
-                    pffnp.DeleteQueueEnemy(pffnp.FetchQueueEnemy().Id);
-                }else if (pffnp.MyPhase == ePffmpPhase.ActionPlayer) {
+                    pffmpManager.DeleteQueueEnemy(pffmpManager.FetchQueueEnemy().Id);
+                }else if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer) {
                     if (!gobjPlayer.GetComponent<PlayerCharaController>().IsPlayerAnimEnd()) {
                         return ;
                     }
-                    pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
-                    pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
+                    pffmpManager.DeleteQueuePlayerC(pffmpManager.FetchQueuePlayerC().Id);
+                    pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
                 }else{
-                    pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
-                    pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
+                    pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
+                    pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
                 }
-                pffnp.ClearActiveClient();
-                pffnp.SetPhaseEnd(pID);
+                pffmpManager.ClearActiveClient();
+                pffmpManager.SetPhaseEnd(pID);
             }
 
             SetNextAction();
@@ -995,16 +995,16 @@ public class BattleController : MonoBehaviour
 
         // Marker queued by EntryCharacterAll. It ends this client's player phase.
         if (startAction.actionType == ActionType.multiNextPlayer) {
-            PffmpManager pffnp = PffmpManager.GetPffmpManager();
-            int myID = pffnp.myPlayerID;
-            if (pffnp.MyPhase == ePffmpPhase.ActionPlayer) {
-                pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
+            PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+            int myID = pffmpManager.myPlayerID;
+            if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer) {
+                pffmpManager.DeleteQueuePlayerC(pffmpManager.FetchQueuePlayerC().Id);
             }else{
-                pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
+                pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
             }
-            pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
-            pffnp.ClearActiveClient();
-            pffnp.SetPhaseEnd(myID);
+            pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
+            pffmpManager.ClearActiveClient();
+            pffmpManager.SetPhaseEnd(myID);
 
             SetNextAction();
 
@@ -1365,26 +1365,26 @@ public class BattleController : MonoBehaviour
                 // Each co-op phase removes the entry it was queued under.
                 if (GameResData.questData.isMulti)
                 {
-                    PffmpManager pffnp = PffmpManager.GetPffmpManager();
+                    PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
                     // (an enemy's counter in the players' phase was queued under none)
-                    if (pffnp.MyPhase == ePffmpPhase.ActionPlayer && aObj.GetComponent<BattleCharaCommon>().IsPlayer())
+                    if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer && aObj.GetComponent<BattleCharaCommon>().IsPlayer())
                     {
-                        pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
-                        pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
-                    }else if (pffnp.MyPhase == ePffmpPhase.PreemptivePlayer)
+                        pffmpManager.DeleteQueuePlayerC(pffmpManager.FetchQueuePlayerC().Id);
+                        pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
+                    }else if (pffmpManager.MyPhase == ePffmpPhase.PreemptivePlayer)
                     {
-                        pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
-                        pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
-                        pffnp.ClearActiveClient();
-                    }else if (pffnp.MyPhase == ePffmpPhase.JsEffectAfterAction)
+                        pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
+                        pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
+                        pffmpManager.ClearActiveClient();
+                    }else if (pffmpManager.MyPhase == ePffmpPhase.JsEffectAfterAction)
                     {
-                        pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
-                        pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
-                    }else if (pffnp.MyPhase == ePffmpPhase.ActionEnemy || 
-                        pffnp.MyPhase == ePffmpPhase.BattleEndEnemy ||
-                        pffnp.MyPhase == ePffmpPhase.PreemptiveEnemy)
+                        pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
+                        pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
+                    }else if (pffmpManager.MyPhase == ePffmpPhase.ActionEnemy || 
+                        pffmpManager.MyPhase == ePffmpPhase.BattleEndEnemy ||
+                        pffmpManager.MyPhase == ePffmpPhase.PreemptiveEnemy)
                     {
-                        pffnp.DeleteQueueEnemy(pffnp.FetchQueueEnemy().Id);
+                        pffmpManager.DeleteQueueEnemy(pffmpManager.FetchQueueEnemy().Id);
                     }
                 }
 
@@ -1506,16 +1506,16 @@ public class BattleController : MonoBehaviour
 
                 if (GameResData.questData.isMulti)
                 {
-                    PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                    if (pffnp.MyPhase == ePffmpPhase.ActionPlayer)
+                    PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                    if (pffmpManager.MyPhase == ePffmpPhase.ActionPlayer)
                     {
-                        pffnp.DeleteQueuePlayerC(pffnp.FetchQueuePlayerC().Id);
-                        pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
-                    }else if (pffnp.MyPhase == ePffmpPhase.PreemptivePlayer || 
-                        pffnp.MyPhase == ePffmpPhase.JsEffectAfterAction)
+                        pffmpManager.DeleteQueuePlayerC(pffmpManager.FetchQueuePlayerC().Id);
+                        pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
+                    }else if (pffmpManager.MyPhase == ePffmpPhase.PreemptivePlayer || 
+                        pffmpManager.MyPhase == ePffmpPhase.JsEffectAfterAction)
                     {
-                        pffnp.DeleteQueuePlayerB(pffnp.FetchQueuePlayerB().Id);
-                        pffnp.DeleteQueueExec(pffnp.FetchQueueExec().Id);
+                        pffmpManager.DeleteQueuePlayerB(pffmpManager.FetchQueuePlayerB().Id);
+                        pffmpManager.DeleteQueueExec(pffmpManager.FetchQueueExec().Id);
                     }
                 }
 
@@ -1524,12 +1524,12 @@ public class BattleController : MonoBehaviour
             case ActionType.exAttack:
                 if (GameResData.questData.isMulti)
                 {
-                    PffmpManager pffnp = PffmpManager.GetPffmpManager();
-                    if (pffnp.MyPhase == ePffmpPhase.ActionEnemy || 
-                        pffnp.MyPhase == ePffmpPhase.BattleEndEnemy ||
-                        pffnp.MyPhase == ePffmpPhase.PreemptiveEnemy)
+                    PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+                    if (pffmpManager.MyPhase == ePffmpPhase.ActionEnemy || 
+                        pffmpManager.MyPhase == ePffmpPhase.BattleEndEnemy ||
+                        pffmpManager.MyPhase == ePffmpPhase.PreemptiveEnemy)
                     {
-                        pffnp.DeleteQueueEnemy(pffnp.FetchQueueEnemy().Id);
+                        pffmpManager.DeleteQueueEnemy(pffmpManager.FetchQueueEnemy().Id);
                     }
                 }
 
