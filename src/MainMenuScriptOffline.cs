@@ -626,7 +626,7 @@ public class MainMenuScriptOffline : MonoBehaviour
                         // An NGUI UIAnchor's relativeOffset is a fraction of the screen size. An
                         // offset of 1.5 places the body one and a half screens to the right before
                         // it tweens back to 0.
-                        asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>() as UIAnchor;
+                        asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>();
                         asyncChangeAnimationAnchor.relativeOffset = new Vector2(1.5f, 0);
 
                         asyncChangeAnimationObject = new GameObject("anim_object");
@@ -657,7 +657,7 @@ public class MainMenuScriptOffline : MonoBehaviour
                 else
                 {
                     asyncChangeAnimationFinishChecker = true;
-                    asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>() as UIAnchor;
+                    asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>();
                     asyncChangeAnimationAnchor.relativeOffset = new Vector2(0, 0);
                     if (asyncChangeAnimationObject != null)
                     {
@@ -2303,7 +2303,7 @@ public class MainMenuScriptOffline : MonoBehaviour
     		            // The slide-out tweens the current body's anchor from offset 0 to -1.5,
     		            // off the left side, with EaseIn. LateUpdate copies the dummy's x into the
     		            // anchor each frame.
-    		            asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>() as UIAnchor;
+    		            asyncChangeAnimationAnchor = activeBodySceneObject.transform.GetComponentInChildren<UIAnchor>();
     		            asyncChangeAnimationAnchor.relativeOffset = Vector2.zero;
 
     		            asyncChangeAnimationObject = new GameObject("anim_object");

@@ -356,11 +356,11 @@ public class Menu_DailyBonusScript : BodyMenuBase
             _item.transform.localPosition = itemPositionList_Full[i];//「1n1112」配置を標準とする
 
             _item.transform.localScale = Vector3.one;
-            UILabel serialLabel = _item.transform.Find("TextFont_TotalNum").GetComponent<UILabel>() as UILabel;
+            UILabel serialLabel = _item.transform.Find("TextFont_TotalNum").GetComponent<UILabel>();
             serialLabel.text = (prizeId + 1).ToString();
 
-            UISprite itemIconSprite = _item.transform.Find("ItemIcon").GetComponent<UISprite>() as UISprite;
-            UILabel itemLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<UILabel>() as UILabel;
+            UISprite itemIconSprite = _item.transform.Find("ItemIcon").GetComponent<UISprite>();
+            UILabel itemLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<UILabel>();
             //マルチラベル アイテム個数
             AutoScaleLabel itemMultiLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<AutoScaleLabel>();
 
@@ -391,9 +391,9 @@ public class Menu_DailyBonusScript : BodyMenuBase
             }
 
             //矢印　左右の矢印有無を制御
-            UISprite arrowUpSprite = _item.transform.Find("Direction_0").GetComponent<UISprite>() as UISprite;
-            UISprite arrowDownSprite = _item.transform.Find("Direction_1").GetComponent<UISprite>() as UISprite;
-            UISprite arrowRightSprite = _item.transform.Find("Direction_2").GetComponent<UISprite>() as UISprite;
+            UISprite arrowUpSprite = _item.transform.Find("Direction_0").GetComponent<UISprite>();
+            UISprite arrowDownSprite = _item.transform.Find("Direction_1").GetComponent<UISprite>();
+            UISprite arrowRightSprite = _item.transform.Find("Direction_2").GetComponent<UISprite>();
             // A value n keeps only the sprite named Direction_n visible, and -1 hides all three.
             // The table marks the row ends with 2 and the very last slot with -1.
             switch (defaultItemArrow[i])
@@ -419,7 +419,7 @@ public class Menu_DailyBonusScript : BodyMenuBase
             }
 
             //チェックマーク 未チェック・チェック済みを制御
-            UISprite checkMarkSprite = _item.transform.Find("Check/CheckMark").GetComponent<UISprite>() as UISprite;
+            UISprite checkMarkSprite = _item.transform.Find("Check/CheckMark").GetComponent<UISprite>();
             // Tiles before the login count are already claimed, so their check mark is shown and
             // their arrows switch to the filled sprite.
             if (i < LoginCount)
@@ -738,11 +738,11 @@ public class Menu_DailyBonusScript : BodyMenuBase
                 _item.transform.localPosition = new Vector3(first_pos.x + itemSetWidth * i, first_pos.y, first_pos.z);
             }
 
-            UILabel serialLabel = _item.transform.Find("TextFont_TotalNum").GetComponent<UILabel>() as UILabel;
+            UILabel serialLabel = _item.transform.Find("TextFont_TotalNum").GetComponent<UILabel>();
             serialLabel.text = (i + 1).ToString();
 
-            UISprite itemIconSprite = _item.transform.Find("ItemIcon").GetComponent<UISprite>() as UISprite;
-            UILabel itemLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<UILabel>() as UILabel;
+            UISprite itemIconSprite = _item.transform.Find("ItemIcon").GetComponent<UISprite>();
+            UILabel itemLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<UILabel>();
             AutoScaleLabel itemMultiLabel = _item.transform.Find("TextFont_ItemlNum").GetComponent<AutoScaleLabel>();
 
             switch (prizeData.type)
@@ -772,9 +772,9 @@ public class Menu_DailyBonusScript : BodyMenuBase
             }
             //矢印
 
-            UISprite arrowUpSprite = _item.transform.Find("Direction_0").GetComponent<UISprite>() as UISprite;
-            UISprite arrowDownSprite = _item.transform.Find("Direction_1").GetComponent<UISprite>() as UISprite;
-            UISprite arrowRightSprite = _item.transform.Find("Direction_2").GetComponent<UISprite>() as UISprite;
+            UISprite arrowUpSprite = _item.transform.Find("Direction_0").GetComponent<UISprite>();
+            UISprite arrowDownSprite = _item.transform.Find("Direction_1").GetComponent<UISprite>();
+            UISprite arrowRightSprite = _item.transform.Find("Direction_2").GetComponent<UISprite>();
 
             int arrowData;
             // The final tile never gets an arrow, whichever slot it lands on.
@@ -810,7 +810,7 @@ public class Menu_DailyBonusScript : BodyMenuBase
             }
 
             //チェックマーク
-            UISprite checkMarkSprite = _item.transform.Find("Check/CheckMark").GetComponent<UISprite>() as UISprite;
+            UISprite checkMarkSprite = _item.transform.Find("Check/CheckMark").GetComponent<UISprite>();
             if (i < LoginCount_Special[specialBonusIndex])
             {
                 //チェック済
