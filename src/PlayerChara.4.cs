@@ -73,8 +73,8 @@ public partial class PlayerChara : MonoBehaviour
 				// recorded yet), and not for an Rf ability.
 				if (GameResData.questData.isMulti && this.mSkillMemento == -1 && !this.mIsRfAbility)
 				{
-					PffmpManager pffmpManager2 = PffmpManager.GetPffmpManager();
-					pffmpManager2.SetTimeoutCountAll(30, PhotonTargets.All);
+					PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+					pffmpManager.SetTimeoutCountAll(30, PhotonTargets.All);
 				}
 				// On the first pass of a continuous chain, the chosen slot is recorded. Replays
 				// then reuse that slot instead of the memento type, so chained hits stay anchored
@@ -105,9 +105,9 @@ public partial class PlayerChara : MonoBehaviour
 				}
 				if (GameResData.questData.isMulti)
 				{
-					PffmpManager pffmpManager3 = PffmpManager.GetPffmpManager();
-					pffmpManager3.SetActionStart(this.mId, ePffmpAction.Ability, charaAbilityData.data.masterId, PhotonTargets.All);
-					pffmpManager3.AddHateAbility(pffmpManager3.myPlayerID, PhotonTargets.All);
+					PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+					pffmpManager.SetActionStart(this.mId, ePffmpAction.Ability, charaAbilityData.data.masterId, PhotonTargets.All);
+					pffmpManager.AddHateAbility(pffmpManager.myPlayerID, PhotonTargets.All);
 				}
 				int id = charaAbilityData.data.id;
 				DamageController.PlayerAttackData playerAttackData = new DamageController.PlayerAttackData();
@@ -379,12 +379,12 @@ public partial class PlayerChara : MonoBehaviour
 						// receive the calculated number, not -1.
 						if (GameResData.questData.isMulti)
 						{
-							PffmpManager pffmpManager4 = PffmpManager.GetPffmpManager();
+							PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
 							int[] damageParam = new int[]
 							{
 								(int)this.mDamageParam[0].damage
 							};
-							pffmpManager4.AddHateDamage(pffmpManager4.myPlayerID, damageParam, PhotonTargets.All);
+							pffmpManager.AddHateDamage(pffmpManager.myPlayerID, damageParam, PhotonTargets.All);
 						}
 						// Rate damage against a boss, or in an exa quest, stores -1 as the damage.
 						// Drain and hate have already taken the calculated value above.
@@ -557,8 +557,8 @@ public partial class PlayerChara : MonoBehaviour
 							{
 								array[l] = (int)this.mDamageParam[l].damage;
 							}
-							PffmpManager pffmpManager5 = PffmpManager.GetPffmpManager();
-							pffmpManager5.AddHateDamage(pffmpManager5.myPlayerID, array, PhotonTargets.All);
+							PffmpManager pffmpManager = PffmpManager.GetPffmpManager();
+							pffmpManager.AddHateDamage(pffmpManager.myPlayerID, array, PhotonTargets.All);
 						}
 					}
 					// The crystalMemory value is in thousandths, e.g. 250 adds 0.25 to the gauge.
