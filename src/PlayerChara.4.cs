@@ -27,27 +27,27 @@ public partial class PlayerChara : MonoBehaviour
 				this.mPlayCaInterrupt = false;
 				this.mAbilityGaugeRate = 0f;
 				this.mIsDamage = false;
-				// num is the ability slot index used for the rest of init. A premium ability
+				// abilityIndex is the ability slot index used for the rest of init. A premium ability
 				// always uses slot 1 and forces skip mode.
-				int num = (int)QuestResData.memento.type;
+				int abilityIndex = (int)QuestResData.memento.type;
 				if (this.mIsPremAbility)
 				{
-					num = 1;
+					abilityIndex = 1;
 					this.mIsSkillSkip = true;
 				}
-				bool flag = false;
+				bool isSkillDamage = false;
 				this.mIsContinuousSkip = false;
 				if (GameResData.player[this.mId].skillData.id == Define.eSkill.s009_Continuous)
 				{
 					if (this.IsSkillContinuous())
 					{
-						if (!this.mIsSkillSkip && GameResData.player[this.mId].abilityData[num].data.continuousId >= 0)
+						if (!this.mIsSkillSkip && GameResData.player[this.mId].abilityData[abilityIndex].data.continuousId >= 0)
 						{
 							this.SetJobSkillName(true, string.Empty);
 						}
 						else
 						{
-							flag = true;
+							isSkillDamage = true;
 						}
 					}
 					else
@@ -83,11 +83,11 @@ public partial class PlayerChara : MonoBehaviour
 				{
 					if (this.mSkillMemento == -1)
 					{
-						this.mSkillMemento = num;
+						this.mSkillMemento = abilityIndex;
 					}
 					else
 					{
-						num = this.mSkillMemento;
+						abilityIndex = this.mSkillMemento;
 					}
 				}
 				GameResData.CharaAbilityData charaAbilityData = new GameResData.CharaAbilityData();
@@ -99,7 +99,7 @@ public partial class PlayerChara : MonoBehaviour
 				{
 					// The nested data is cloned on its own as well. The later writes to attackType
 					// and isReflection are made on this clone.
-					GameResData.CharaAbilityData charaAbilityData2 = GameResData.player[this.mId].abilityData[num].Clone();
+					GameResData.CharaAbilityData charaAbilityData2 = GameResData.player[this.mId].abilityData[abilityIndex].Clone();
 					charaAbilityData = charaAbilityData2.Clone();
 					charaAbilityData.data = charaAbilityData2.data.Clone();
 				}
@@ -112,29 +112,29 @@ public partial class PlayerChara : MonoBehaviour
 				int id = charaAbilityData.data.id;
 				DamageController.PlayerAttackData playerAttackData = new DamageController.PlayerAttackData();
 				playerAttackData.abiId = charaAbilityData.data.masterId;
-				string text = charaAbilityData.data.actName;
+				string actName = charaAbilityData.data.actName;
 				// A null or empty actName falls back to the ability name.
-				if (text == string.Empty || text == null)
+				if (actName == string.Empty || actName == null)
 				{
-					text = charaAbilityData.data.name;
+					actName = charaAbilityData.data.name;
 				}
-				MsgWindow.SetMessage(text, MsgWindow.ePriority.jobSkill, true, 0, 60);
+				MsgWindow.SetMessage(actName, MsgWindow.ePriority.jobSkill, true, 0, 60);
 				Utility.Log(string.Concat(new object[]
 				{
 					this.mId,
 					" : ",
-					num,
+					abilityIndex,
 					" : ",
-					text
+					actName
 				}));
 				// Type 0 is a command ability, 1 a summon, and 3 uses the Mon_SpAttack_ effect
 				// prefix. Any other type aborts with the state left at init. Effect names pad the
 				// id to three digits, e.g. 7 becomes "Ability_007".
-				int num2 = (int)charaAbilityData.data.type;
+				int abilityType = (int)charaAbilityData.data.type;
 				this.mIsMultiTarget = false;
-				bool flag2 = false;
+				bool isSharePrem = false;
 				string name;
-				if (num2 == 0)
+				if (abilityType == 0)
 				{
 					this.ChangeAnim(PlayerChara.EAnim.CAMotion);
 					name = "Ability_" + id.ToString("000");
@@ -147,7 +147,7 @@ public partial class PlayerChara : MonoBehaviour
 					}
 					if (charaAbilityData.data.masterId == 0x5B || charaAbilityData.data.masterId == 0x5C || charaAbilityData.data.masterId == 0xC3 || charaAbilityData.data.masterId == 0xC5 || charaAbilityData.data.masterId == 0xC4 || charaAbilityData.data.masterId == 0xBD || charaAbilityData.data.masterId == 0xBE || charaAbilityData.data.masterId == 0xBF || charaAbilityData.data.masterId == 0xC0 || charaAbilityData.data.masterId == 0xC1 || charaAbilityData.data.masterId == 0xC2)
 					{
-						flag2 = true;
+						isSharePrem = true;
 					}
 					if (charaAbilityData.data.masterId == 0xBF)
 					{
@@ -159,17 +159,17 @@ public partial class PlayerChara : MonoBehaviour
 							this.gobjSkillTarget[i] = enemyObjects[i];
 						}
 					}
-					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s023_MagicSword && !GameResData.player[this.mId].skillData.isHide && num == 1)
+					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s023_MagicSword && !GameResData.player[this.mId].skillData.isHide && abilityIndex == 1)
 					{
 						// Magic Sword stacking adds the ability's MagicSword value, at least 1,
 						// and is clamped to param1. Example: param1 5 with skillQuest 4 plus 3
 						// gives 5.
-						int num3 = (int)MasterData.UnitAbilityData[GameResData.player[this.mId].abilityData[num].masterId].MagicSword;
-						if (num3 <= 0)
+						int magicSwordAdd = (int)MasterData.UnitAbilityData[GameResData.player[this.mId].abilityData[abilityIndex].masterId].MagicSword;
+						if (magicSwordAdd <= 0)
 						{
-							num3 = 1;
+							magicSwordAdd = 1;
 						}
-						GameResData.player[this.mId].skillBonus.skillQuest += num3;
+						GameResData.player[this.mId].skillBonus.skillQuest += magicSwordAdd;
 						if (GameResData.player[this.mId].skillBonus.skillQuest > (long)GameResData.player[this.mId].skillData.param1)
 						{
 							GameResData.player[this.mId].skillBonus.skillQuest = GameResData.player[this.mId].skillData.param1;
@@ -181,8 +181,8 @@ public partial class PlayerChara : MonoBehaviour
 						{
 							if (charaAbilityData.data.effectType == Define.eAbilityEffectType.heal)
 							{
-								int num4 = HpController.GetMaxHp() - HpController.GetNowHp();
-								if (num4 > 0)
+								int lostHp = HpController.GetMaxHp() - HpController.GetNowHp();
+								if (lostHp > 0)
 								{
 									this.SetJobSkillName(true, string.Empty);
 								}
@@ -190,7 +190,7 @@ public partial class PlayerChara : MonoBehaviour
 						}
 					}
 				}
-				else if (num2 == 1)
+				else if (abilityType == 1)
 				{
 					this.ChangeAnim(PlayerChara.EAnim.Summon);
 					name = "Summon_" + id.ToString("000");
@@ -210,20 +210,20 @@ public partial class PlayerChara : MonoBehaviour
 					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s037_AstralPassage)
 					{
 						// Astral Passage keeps one decimal digit of skillQuest per ability slot,
-						// and num5 = 10^num picks that slot's digit. If the digit is even, the
+						// and digitPlace = 10^abilityIndex picks that slot's digit. If the digit is even, the
 						// slot's invocSet is halved and the digit becomes odd, so each slot is
 						// halved at most once. Example: slot 2 with skillQuest 10 gives 10/100 =
 						// 0, which is even, so skillQuest becomes 110 and invocSet 5 becomes 2. On
 						// the next pass 110/100 = 1 is odd, so nothing changes.
-						int num5 = 1;
-						for (int j = 0; j < num; j++)
+						int digitPlace = 1;
+						for (int j = 0; j < abilityIndex; j++)
 						{
-							num5 *= 10;
+							digitPlace *= 10;
 						}
-						if (GameResData.player[this.mId].skillBonus.skillQuest / (long)num5 % 2L == 0L)
+						if (GameResData.player[this.mId].skillBonus.skillQuest / (long)digitPlace % 2L == 0L)
 						{
-							GameResData.player[this.mId].skillBonus.skillQuest += num5;
-							GameResData.player[this.mId].abilityData[num].invocSet /= 2;
+							GameResData.player[this.mId].skillBonus.skillQuest += digitPlace;
+							GameResData.player[this.mId].abilityData[abilityIndex].invocSet /= 2;
 						}
 					}
 					this.gobjPlayerController.GetComponent<PlayerCharaController>().SetPlaySummonAbility();
@@ -232,7 +232,7 @@ public partial class PlayerChara : MonoBehaviour
 						QuestResData.resumeBattle.premCount[this.mId] = 1;
 					}
 				}
-				else if (num2 == 3)
+				else if (abilityType == 3)
 				{
 					this.ChangeAnim(PlayerChara.EAnim.CAMotion);
 					name = "Mon_SpAttack_" + id.ToString("000");
@@ -245,7 +245,7 @@ public partial class PlayerChara : MonoBehaviour
 				}
 				// For these ability ids, the effect plays through the shared premium path instead
 				// of the local attack effect.
-				if (flag2)
+				if (isSharePrem)
 				{
 					this.gobjPlayerController.GetComponent<PlayerCharaController>().PlayShareAbilityPrem(this.mId, name);
 				}
@@ -287,7 +287,7 @@ public partial class PlayerChara : MonoBehaviour
 				}
 				else
 				{
-					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s049_Encouraged && num2 == 0)
+					if (GameResData.player[this.mId].skillData.id == Define.eSkill.s049_Encouraged && abilityType == 0)
 					{
 						this.mIsSkillHeal = true;
 					}
@@ -297,10 +297,10 @@ public partial class PlayerChara : MonoBehaviour
 					}
 					// Without a break gauge the factor stays 100, which means 1.0 once divided by
 					// 100.
-					float num6 = 100f;
+					float breakNum = 100f;
 					if (this.gobjBreakGauge != null)
 					{
-						num6 = this.gobjBreakGauge.GetComponent<BreakGauge>().GetBreakNum(false);
+						breakNum = this.gobjBreakGauge.GetComponent<BreakGauge>().GetBreakNum(false);
 					}
 					this.mNowAttackType = charaAbilityData.data.effectArea;
 					this.mIsPoison = false;
@@ -310,34 +310,34 @@ public partial class PlayerChara : MonoBehaviour
 					// player's limit". A player limit above 9999 raises a non-zero ability limit
 					// by the excess. Example: ability 15000 with player 12000 gives 15000 + 2001 =
 					// 17001. Under Enochian, these two ability ids take the player limit outright.
-					int num7 = charaAbilityData.data.damageLimit;
-					bool flag3 = this.IsSetBuff(Define.eStateEffectId.enochian);
-					int masterId = GameResData.player[this.mId].abilityData[num].data.masterId;
-					if (flag3 && (masterId == 0x5B || masterId == 0x5C))
+					int damageLimit = charaAbilityData.data.damageLimit;
+					bool isEnochian = this.IsSetBuff(Define.eStateEffectId.enochian);
+					int masterId = GameResData.player[this.mId].abilityData[abilityIndex].data.masterId;
+					if (isEnochian && (masterId == 0x5B || masterId == 0x5C))
 					{
-						num7 = GameResData.player[this.mId].damageLimit;
+						damageLimit = GameResData.player[this.mId].damageLimit;
 					}
-					else if (num7 == 0)
+					else if (damageLimit == 0)
 					{
-						num7 = GameResData.player[this.mId].damageLimit;
+						damageLimit = GameResData.player[this.mId].damageLimit;
 					}
 					else if (GameResData.player[this.mId].damageLimit > 9999)
 					{
-						num7 += GameResData.player[this.mId].damageLimit - 9999;
+						damageLimit += GameResData.player[this.mId].damageLimit - 9999;
 					}
-					bool flag4 = charaAbilityData.data.effectType == Define.eAbilityEffectType.rateDamage;
+					bool isRateDamage = charaAbilityData.data.effectType == Define.eAbilityEffectType.rateDamage;
 					if (this.mNowAttackType == 0)
 					{
-						this.mAbilityLimit = num7;
-						if (num2 == 0)
+						this.mAbilityLimit = damageLimit;
+						if (abilityType == 0)
 						{
 							if (this.gobjTargetObject.GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.Faith))
 							{
 								m_unit_premium_option m_unit_premium_option = MasterData.UnitPremiumOption[0x16C];
-								num7 += m_unit_premium_option.Param0;
+								damageLimit += m_unit_premium_option.Param0;
 							}
 						}
-						this.SetDamageLimit(num7);
+						this.SetDamageLimit(damageLimit);
 						this.mIsReflection = false;
 						// Reflection redirects the hit to the mafuken holder, or to this character
 						// if there is none. The enemy becomes the counter object. Damage is then
@@ -364,14 +364,14 @@ public partial class PlayerChara : MonoBehaviour
 						// The damage is scaled by the aura rate in percent, then by the
 						// white-magic multiplier, and truncated to a whole number at each step.
 						// Example: 1234 at rate 150 gives 1851.
-						DamageController.DamageData damageData = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, this.gobjTargetObject, num6 / 100f);
+						DamageController.DamageData damageData = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, this.gobjTargetObject, breakNum / 100f);
 						int auraRate = BattleCommon.GetAuraRate(charaAbilityData.data.id, this.mId);
-						float num8 = (float)auraRate / 100f;
-						this.mDamageParam[0].damage = (float)((int)(damageData.damageNum * num8));
+						float auraMultiplier = (float)auraRate / 100f;
+						this.mDamageParam[0].damage = (float)((int)(damageData.damageNum * auraMultiplier));
 						if (charaAbilityData.data.sorceryType == Define.eSorceryType.white)
 						{
-							float num9 = this.GetWhiteMagicUp();
-							this.mDamageParam[0].damage = (float)((int)(this.mDamageParam[0].damage * num9));
+							float whiteMagicUp = this.GetWhiteMagicUp();
+							this.mDamageParam[0].damage = (float)((int)(this.mDamageParam[0].damage * whiteMagicUp));
 						}
 						// Drain uses the damage before any rate-damage substitution.
 						this.mAbilityDrainNum = (int)this.mDamageParam[0].damage;
@@ -388,7 +388,7 @@ public partial class PlayerChara : MonoBehaviour
 						}
 						// Rate damage against a boss, or in an exa quest, stores -1 as the damage.
 						// Drain and hate have already taken the calculated value above.
-						if (flag4)
+						if (isRateDamage)
 						{
 							if (this.gobjTargetObject.GetComponent<Enemy>().IsBoss() || GameResData.questData.isExa)
 							{
@@ -403,7 +403,7 @@ public partial class PlayerChara : MonoBehaviour
 						}
 						if (GameResData.player[this.mId].jobId == 407)
 						{
-							if (num2 == 0)
+							if (abilityType == 0)
 							{
 								if (charaAbilityData.data.sorceryType != Define.eSorceryType.white)
 								{
@@ -434,35 +434,35 @@ public partial class PlayerChara : MonoBehaviour
 					else
 					{
 						GameObject[] enemyObjects2 = BattleCommon.GetEnemyObjects(false);
-						int num10 = 0;
-						bool flag5 = false;
-						bool flag6 = false;
-						bool flag7 = false;
+						int hitCount = 0;
+						bool isAnyDamage = false;
+						bool isReflected = false;
+						bool isCounter = false;
 						QuestResData.abilityKillNum = 0;
 						for (int k = 0; k < enemyObjects2.Length; k++)
 						{
 							GameObject gameObject = enemyObjects2[k];
 							// The cap is rebuilt for each enemy from the ability's own limit, so a
 							// Faith bonus on one enemy does not carry over to the next.
-							num7 = charaAbilityData.data.damageLimit;
-							if (num7 == 0)
+							damageLimit = charaAbilityData.data.damageLimit;
+							if (damageLimit == 0)
 							{
-								num7 = GameResData.player[this.mId].damageLimit;
+								damageLimit = GameResData.player[this.mId].damageLimit;
 							}
 							else if (GameResData.player[this.mId].damageLimit > 9999)
 							{
-								num7 += GameResData.player[this.mId].damageLimit - 9999;
+								damageLimit += GameResData.player[this.mId].damageLimit - 9999;
 							}
-							if (num2 == 0)
+							if (abilityType == 0)
 							{
 								if (gameObject.GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.Faith))
 								{
 									m_unit_premium_option m_unit_premium_option2 = MasterData.UnitPremiumOption[0x16C];
-									num7 += m_unit_premium_option2.Param0;
+									damageLimit += m_unit_premium_option2.Param0;
 								}
 							}
-							this.SetDamageLimit(num7);
-							flag6 = false;
+							this.SetDamageLimit(damageLimit);
+							isReflected = false;
 							charaAbilityData.data.isReflection = false;
 							this.mIsMultiReflection[k] = false;
 							if (gameObject.GetComponent<Enemy>().IsReflection(0, (int)charaAbilityData.data.sorceryType, true, true))
@@ -482,19 +482,19 @@ public partial class PlayerChara : MonoBehaviour
 								this.gobjCounterObject = gameObject;
 								this.gobjTargetObject = this.gobjSkillTarget[k];
 								base.gameObject.GetComponent<BattleCharaCommon>().SetTargetObject(this.gobjTargetObject);
-								flag6 = true;
+								isReflected = true;
 								charaAbilityData.data.isReflection = true;
 								this.mIsMultiReflection[k] = true;
 								gameObject = this.gobjTargetObject;
 							}
-							DamageController.DamageData damageData2 = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, gameObject, num6 / 100f);
+							DamageController.DamageData damageData2 = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, gameObject, breakNum / 100f);
 							this.mDamageParam[k].damage = damageData2.damageNum;
 							// Drain takes the largest single hit across all enemies.
 							if (this.mAbilityDrainNum < (int)this.mDamageParam[k].damage)
 							{
 								this.mAbilityDrainNum = (int)this.mDamageParam[k].damage;
 							}
-							if (flag4)
+							if (isRateDamage)
 							{
 								if (gameObject.GetComponent<Enemy>().IsBoss() || GameResData.questData.isExa)
 								{
@@ -503,25 +503,25 @@ public partial class PlayerChara : MonoBehaviour
 							}
 							this.mDamageParam[k].isCritical = false;
 							this.mDamageParam[k].type = damageData2.param;
-							if (!flag6)
+							if (!isReflected)
 							{
 								if (damageData2.isDamage)
 								{
 									fastDamageLocal += gameObject.GetComponent<Enemy>().SetDamageFast((int)this.mDamageParam[k].damage, playerAttackData, this.mDamageParam[k].type);
-									flag5 = true;
+									isAnyDamage = true;
 								}
 								if (charaAbilityData.data.effectType == Define.eAbilityEffectType.poison)
 								{
 									this.mIsPoison = true;
 								}
-								num10++;
+								hitCount++;
 								if (this.mIsPlaySlot)
 								{
-									flag7 = this.CounterCheck(gameObject, Enemy.eCounterType.JobSkill, playerAttackData, damageData2);
+									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.JobSkill, playerAttackData, damageData2);
 								}
 								else if (charaAbilityData.data.counter == 1)
 								{
-									flag7 = this.CounterCheck(gameObject, Enemy.eCounterType.Ability, playerAttackData, damageData2);
+									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.Ability, playerAttackData, damageData2);
 								}
 								// Counts enemies that are no longer alive after this hit, but only
 								// for turnDamageUp abilities.
@@ -534,17 +534,17 @@ public partial class PlayerChara : MonoBehaviour
 								}
 							}
 						}
-						// flag7 holds the result of the most recent counter check made in the
+						// isCounter holds the result of the most recent counter check made in the
 						// loop.
-						if (flag7)
+						if (isCounter)
 						{
 							BattleCommon.StartBattleController();
 						}
-						if (flag5)
+						if (isAnyDamage)
 						{
 							if (GameResData.player[this.mId].jobId == 407)
 							{
-								if (num2 == 0)
+								if (abilityType == 0)
 								{
 									QuestResData.resumeBattle.premCount[this.mId]++;
 								}
@@ -552,8 +552,8 @@ public partial class PlayerChara : MonoBehaviour
 						}
 						if (GameResData.questData.isMulti)
 						{
-							int[] array = new int[num10];
-							for (int l = 0; l < num10; l++)
+							int[] array = new int[hitCount];
+							for (int l = 0; l < hitCount; l++)
 							{
 								array[l] = (int)this.mDamageParam[l].damage;
 							}
@@ -572,10 +572,10 @@ public partial class PlayerChara : MonoBehaviour
 					}
 					this.CheckBreakUpAccessory(charaAbilityData);
 					this.CheckMagicUpAccessory(charaAbilityData);
-					// flag is set when a continuous skill is in skip mode or has a negative
+					// isSkillDamage is set when a continuous skill is in skip mode or has a negative
 					// continuousId. Its damage counts as skill damage; otherwise it counts as
 					// magic damage along with the ability id.
-					if (flag)
+					if (isSkillDamage)
 					{
 						QuestResData.exaTurnData.skill_damage += fastDamageLocal;
 						this.SetExaSkillId();
@@ -894,8 +894,8 @@ public partial class PlayerChara : MonoBehaviour
 			if (this.mSkillMementoCnt > 0)
 			{
 				GameResData.CharaAbilityData charaAbilityData3 = GameResData.player[this.mId].abilityData[this.mSkillMemento];
-				int num11 = (int)GameResData.player[this.mId].abilityData[this.mSkillMemento].data.type;
-				if (num11 != 1)
+				int mementoAbilityType = (int)GameResData.player[this.mId].abilityData[this.mSkillMemento].data.type;
+				if (mementoAbilityType != 1)
 				{
 					this.gobjPlayerController.GetComponent<PlayerCharaController>().SetAbilityStateAll(charaAbilityData3, this.mId, false, -1, -1);
 				}
