@@ -433,15 +433,15 @@ public partial class PlayerChara : MonoBehaviour
 					}
 					else
 					{
-						GameObject[] enemyObjects2 = BattleCommon.GetEnemyObjects(false);
+						GameObject[] enemyObjects = BattleCommon.GetEnemyObjects(false);
 						int hitCount = 0;
 						bool isAnyDamage = false;
 						bool isReflected = false;
 						bool isCounter = false;
 						QuestResData.abilityKillNum = 0;
-						for (int k = 0; k < enemyObjects2.Length; k++)
+						for (int k = 0; k < enemyObjects.Length; k++)
 						{
-							GameObject gameObject = enemyObjects2[k];
+							GameObject gameObject = enemyObjects[k];
 							// The cap is rebuilt for each enemy from the ability's own limit, so a
 							// Faith bonus on one enemy does not carry over to the next.
 							damageLimit = charaAbilityData.data.damageLimit;
@@ -457,8 +457,8 @@ public partial class PlayerChara : MonoBehaviour
 							{
 								if (gameObject.GetComponent<Enemy>().IsSetDebuff(EnemyDebuffIcon.eType.Faith))
 								{
-									m_unit_premium_option m_unit_premium_option2 = MasterData.UnitPremiumOption[0x16C];
-									damageLimit += m_unit_premium_option2.Param0;
+									m_unit_premium_option m_unit_premium_option = MasterData.UnitPremiumOption[0x16C];
+									damageLimit += m_unit_premium_option.Param0;
 								}
 							}
 							this.SetDamageLimit(damageLimit);
@@ -487,8 +487,8 @@ public partial class PlayerChara : MonoBehaviour
 								this.mIsMultiReflection[k] = true;
 								gameObject = this.gobjTargetObject;
 							}
-							DamageController.DamageData damageData2 = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, gameObject, breakNum / 100f);
-							this.mDamageParam[k].damage = damageData2.damageNum;
+							DamageController.DamageData damageData = DamageController.CalcAbilityValue(charaAbilityData, base.gameObject, gameObject, breakNum / 100f);
+							this.mDamageParam[k].damage = damageData.damageNum;
 							// Drain takes the largest single hit across all enemies.
 							if (this.mAbilityDrainNum < (int)this.mDamageParam[k].damage)
 							{
@@ -502,10 +502,10 @@ public partial class PlayerChara : MonoBehaviour
 								}
 							}
 							this.mDamageParam[k].isCritical = false;
-							this.mDamageParam[k].type = damageData2.param;
+							this.mDamageParam[k].type = damageData.param;
 							if (!isReflected)
 							{
-								if (damageData2.isDamage)
+								if (damageData.isDamage)
 								{
 									fastDamageLocal += gameObject.GetComponent<Enemy>().SetDamageFast((int)this.mDamageParam[k].damage, playerAttackData, this.mDamageParam[k].type);
 									isAnyDamage = true;
@@ -517,11 +517,11 @@ public partial class PlayerChara : MonoBehaviour
 								hitCount++;
 								if (this.mIsPlaySlot)
 								{
-									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.JobSkill, playerAttackData, damageData2);
+									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.JobSkill, playerAttackData, damageData);
 								}
 								else if (charaAbilityData.data.counter == 1)
 								{
-									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.Ability, playerAttackData, damageData2);
+									isCounter = this.CounterCheck(gameObject, Enemy.eCounterType.Ability, playerAttackData, damageData);
 								}
 								// Counts enemies that are no longer alive after this hit, but only
 								// for turnDamageUp abilities.
