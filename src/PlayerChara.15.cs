@@ -36,14 +36,14 @@ public partial class PlayerChara : MonoBehaviour
 		{
 		case Define.eSkill.s013_Jump:
 		{
-			string text = "AbiStart_Com_013_w01_Control";
+			string bodyId = "AbiStart_Com_013_w01_Control";
 			// Weapon type 1 selects the w01 animation. Every other type uses w00.
 			if (GameResData.player[mId].weaponType != 1)
 			{
-				text = "AbiStart_Com_013_w00_Control";
+				bodyId = "AbiStart_Com_013_w00_Control";
 			}
 			SetJobSkillName(true);
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, text, Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsSkillAct = true;
 			mIsSkillEnd = true;
@@ -117,41 +117,41 @@ public partial class PlayerChara : MonoBehaviour
 			GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
 			SetSkillNormalDamage(0);
 			SetJobSkillName(true);
-			string text3;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				text3 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
 			case Define.eWeaponType.axe:
-				text3 = "w09";
+				weapon = "w09";
 				break;
 			case Define.eWeaponType.spear:
 			case Define.eWeaponType.nail:
 			case Define.eWeaponType.throwing:
 				// These weapons use their own type number, two digits wide, so type 5 gives "w05".
-				text3 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				text3 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				text3 = "w18";
+				weapon = "w18";
 				break;
 			}
 			// Jobs 42 and 487 use the w23 animation whatever the weapon.
 			if (GameResData.player[mId].jobId == 42 || GameResData.player[mId].jobId == 487)
 			{
-				text3 = "w23";
+				weapon = "w23";
 			}
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_011_" + text3 + "_Control", Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_011_" + weapon + "_Control", Vector3.zero, Vector3.zero, false, false, true);
 			gobjPlayerController.GetComponent<PlayerCharaController>().PlaySkillAbility(mId);
 			HideChara();
 			mIsAnimDefault = true;
@@ -197,7 +197,7 @@ public partial class PlayerChara : MonoBehaviour
 				localPosition.y += 96f;
 				break;
 			}
-			string text2;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			case Define.eWeaponType.sword:
@@ -208,28 +208,28 @@ public partial class PlayerChara : MonoBehaviour
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
 			case Define.eWeaponType.axe:
-				text2 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				text2 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				text2 = "w18";
+				weapon = "w18";
 				break;
 			default:
-				text2 = "w99";
+				weapon = "w99";
 				break;
 			}
 			if (GameResData.player[mId].jobId == 92)
 			{
-				text2 = "w17";
+				weapon = "w17";
 			}
 			// This effect uses the "Abi_" prefix and is placed at the target position, unlike the
 			// other skills, which start at the origin.
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "Abi_Com_031_" + text2 + "_Control", localPosition, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "Abi_Com_031_" + weapon + "_Control", localPosition, Vector3.zero, false, false, true);
 			HideChara();
 			mIsAnimDefault = true;
 			mIsSkillAct = true;
@@ -252,37 +252,37 @@ public partial class PlayerChara : MonoBehaviour
 			GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
 			SetSkillNormalDamage(0);
 			SetSkillNormalDamage(1, true);
-			int num = GameResData.player[mId].skillData.param1;
-			int num2 = GameResData.player[mId].skillData.param2;
-			int num3 = GameResData.player[mId].skillData.param3;
+			int weight0 = GameResData.player[mId].skillData.param1;
+			int weight1 = GameResData.player[mId].skillData.param2;
+			int weight2 = GameResData.player[mId].skillData.param3;
 			// Weights param1, param2 and param3 pick one of three variants. Unity's integer
 			// Random.Range excludes its upper bound, so the roll is 0..total-1. With 30/30/40 the
 			// roll is 0..99: 0..30 gives variant 00, 31..60 gives 01, 61..99 gives 02. A total of
 			// 0 always gives variant 00.
-			int num4 = num + num2 + num3;
-			int num5 = 0;
-			if (num4 > 0)
+			int totalWeight = weight0 + weight1 + weight2;
+			int roll = 0;
+			if (totalWeight > 0)
 			{
-				num5 = Random.Range(0, num4);
+				roll = Random.Range(0, totalWeight);
 			}
-			string empty = string.Empty;
+			string bodyId = string.Empty;
 			int disturbanceId = gobjJobSkill.GetComponent<JobSkillController>().GetDisturbanceId(mId);
-			if (num5 <= num)
+			if (roll <= weight0)
 			{
-				empty = "AbiStart_Com_014_00_w" + disturbanceId.ToString("00") + "_Control";
+				bodyId = "AbiStart_Com_014_00_w" + disturbanceId.ToString("00") + "_Control";
 			}
-			else if (num5 <= num + num2)
+			else if (roll <= weight0 + weight1)
 			{
-				empty = "AbiStart_Com_014_01_w" + disturbanceId.ToString("00") + "_Control";
+				bodyId = "AbiStart_Com_014_01_w" + disturbanceId.ToString("00") + "_Control";
 				SetSkillNormalDamage(2, true);
 			}
 			else
 			{
-				empty = "AbiStart_Com_014_02_w" + disturbanceId.ToString("00") + "_Control";
+				bodyId = "AbiStart_Com_014_02_w" + disturbanceId.ToString("00") + "_Control";
 				SetSkillNormalDamage(2, true);
 				SetSkillNormalDamage(3, true);
 			}
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, empty, Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsAnimDefault = true;
 			mAttackCnt = 0;
@@ -295,43 +295,43 @@ public partial class PlayerChara : MonoBehaviour
 		}
 		case Define.eSkill.s018_DarkSword:
 		{
-			string empty2;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty2 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				empty2 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
 			case Define.eWeaponType.nail:
 			case Define.eWeaponType.axe:
-				empty2 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty2 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty2 = "w18";
+				weapon = "w18";
 				break;
 			}
-			SetSkillDark(Define.eSkill.s018_DarkSword, empty2);
+			SetSkillDark(Define.eSkill.s018_DarkSword, weapon);
 			break;
 		}
 		case Define.eSkill.s033_Mystery:
 		{
-			string empty3;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty3 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.spear:
@@ -340,14 +340,14 @@ public partial class PlayerChara : MonoBehaviour
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
 			case Define.eWeaponType.axe:
-				empty3 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty3 = "w03";
+				weapon = "w03";
 				break;
 			}
-			SetSkillDark(Define.eSkill.s033_Mystery, empty3);
+			SetSkillDark(Define.eSkill.s033_Mystery, weapon);
 			break;
 		}
 		case Define.eSkill.s022_Dance:
@@ -355,12 +355,12 @@ public partial class PlayerChara : MonoBehaviour
 			// Rolls run 0..99. Below 25 no dance plays and the action ends. 25..49 gives dance 1,
 			// 50..74 dance 2, and 75 or more dance 3. The sensualDance state forces 100, which
 			// always gives dance 3.
-			int num7 = Random.Range(0, 100);
+			int roll = Random.Range(0, 100);
 			if (AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.sensualDance))
 			{
-				num7 = 100;
+				roll = 100;
 			}
-			if (num7 < 25)
+			if (roll < 25)
 			{
 				gameObject.GetComponent<BattleCharaCommon>().ActionEnd();
 				mJobSkillType = 0;
@@ -371,40 +371,40 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				gobjPlayerController.GetComponent<PlayerCharaController>().SetDanceHeal();
 			}
-			string text4 = "_w99";
+			string weaponSuffix = "_w99";
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				text4 = "_w08";
+				weaponSuffix = "_w08";
 				break;
 			}
-			string value2;
-			string text5;
-			if (num7 < 50)
+			string danceName;
+			string bodyId;
+			if (roll < 50)
 			{
-				value2 = "ウィークポルカ";
-				text5 = "AbiStart_Com_022_00" + text4;
+				danceName = "ウィークポルカ";
+				bodyId = "AbiStart_Com_022_00" + weaponSuffix;
 				mJobSkillType = 1;
 			}
-			else if (num7 < 75)
+			else if (roll < 75)
 			{
-				value2 = "ドレインサンバ";
-				text5 = "AbiStart_Com_022_01" + text4;
+				danceName = "ドレインサンバ";
+				bodyId = "AbiStart_Com_022_01" + weaponSuffix;
 				mJobSkillType = 2;
 			}
 			else
 			{
-				value2 = "剣の舞";
-				text5 = "AbiStart_Com_022_02" + text4;
+				danceName = "剣の舞";
+				bodyId = "AbiStart_Com_022_02" + weaponSuffix;
 				GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param2;
 				mJobSkillType = 3;
 			}
-			MsgWindow.SetMessage(value2, MsgWindow.ePriority.jobSkill, true, 0, 60);
+			MsgWindow.SetMessage(danceName, MsgWindow.ePriority.jobSkill, true, 0, 60);
 			SetSkillNormalDamage(0);
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, text5, Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsSkill = true;
 			mIsSkillAct = true;
@@ -424,10 +424,10 @@ public partial class PlayerChara : MonoBehaviour
 			int jobSkillRandOfs = QuestResData.resumeBattle.jobSkillRandOfs;
 			// The dance pick is rolled ahead of time and kept in resumeBattle, so a resumed battle
 			// plays the same dance. Values above 2 are folded into 0..2 with %3.
-			int num12 = QuestResData.resumeBattle.jobSkillRand[mId][jobSkillRandOfs];
-			if (num12 > 2)
+			int dance = QuestResData.resumeBattle.jobSkillRand[mId][jobSkillRandOfs];
+			if (dance > 2)
 			{
-				num12 %= 3;
+				dance %= 3;
 			}
 			if (IsAttackFirst())
 			{
@@ -442,64 +442,64 @@ public partial class PlayerChara : MonoBehaviour
 			if (debuffDataOne.isActive)
 			{
 				debuffDataOne.turn++;
-				num12 = debuffDataOne.option;
+				dance = debuffDataOne.option;
 				if (debuffDataOne.turn >= GameResData.player[mId].skillData.param5)
 				{
 					gobjDebuffController.GetComponent<PlayerCharaDebuffController>().Reset(105);
 				}
 				else
 				{
-					SetDebuffState(Define.eStateEffectId.encoreDance, debuffDataOne.turn, 10, -2, num12);
+					SetDebuffState(Define.eStateEffectId.encoreDance, debuffDataOne.turn, 10, -2, dance);
 				}
 			}
 			else
 			{
-				SetDebuffState(Define.eStateEffectId.encoreDance, 1, 0, -2, num12);
+				SetDebuffState(Define.eStateEffectId.encoreDance, 1, 0, -2, dance);
 			}
 			SetJobSkillName(true);
-			string empty4 = string.Empty;
-			string value3 = "_w99";
+			string bodyId = string.Empty;
+			string weaponSuffix = "_w99";
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				value3 = "_w08";
+				weaponSuffix = "_w08";
 				break;
 			}
-			string value4;
-			if (num12 == 0)
+			string danceName;
+			if (dance == 0)
 			{
-				value4 = "ウィークダンス";
-				empty4 = "AbiStart_Com_053_00" + value3;
+				danceName = "ウィークダンス";
+				bodyId = "AbiStart_Com_053_00" + weaponSuffix;
 			}
-			else if (num12 == 1)
+			else if (dance == 1)
 			{
-				value4 = "ドレインダンス";
-				empty4 = "AbiStart_Com_053_01" + value3;
+				danceName = "ドレインダンス";
+				bodyId = "AbiStart_Com_053_01" + weaponSuffix;
 			}
 			else
 			{
-				value4 = "アタックダンス";
-				empty4 = "AbiStart_Com_053_02" + value3;
+				danceName = "アタックダンス";
+				bodyId = "AbiStart_Com_053_02" + weaponSuffix;
 				GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
-				int num13 = GameResData.player[mId].damageLimit;
+				int damageLimit = GameResData.player[mId].damageLimit;
 				// A param1 above 9999 raises the cap by the excess. With param1 = 12000 the cap
 				// becomes damageLimit + 2001. The cap is put back after the damage is computed.
 				if (GameResData.player[mId].skillData.param1 > 9999)
 				{
-					num13 += GameResData.player[mId].skillData.param1 - 9999;
+					damageLimit += GameResData.player[mId].skillData.param1 - 9999;
 				}
-				SetDamageLimit(num13);
+				SetDamageLimit(damageLimit);
 			}
-			MsgWindow.SetMessage(value4, MsgWindow.ePriority.jobSkill, true, 0, 60);
+			MsgWindow.SetMessage(danceName, MsgWindow.ePriority.jobSkill, true, 0, 60);
 			SetSkillNormalDamage(0);
-			if (num12 == 2)
+			if (dance == 2)
 			{
 				SetDamageLimit(GameResData.player[mId].damageLimit);
 			}
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, empty4, Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsSkill = true;
 			mIsSkillAct = true;
@@ -532,22 +532,22 @@ public partial class PlayerChara : MonoBehaviour
 				gameObject.GetComponent<BattleCharaCommon>().ActionEnd();
 				return;
 			}
-			string empty5;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty5 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
 			case Define.eWeaponType.sword:
-				empty5 = "w00";
+				weapon = "w00";
 				break;
 			}
 			SetJobSkillName(true);
-			string text7 = "AbiStart_Com_023_" + mMagicSwordId.ToString("00") + "_" + empty5 + "_Control";
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, text7, Vector3.zero, Vector3.zero, false, false, true);
+			string bodyId = "AbiStart_Com_023_" + mMagicSwordId.ToString("00") + "_" + weapon + "_Control";
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsAnimDefault = true;
 			mIsSkillAct = true;
@@ -562,38 +562,38 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				return;
 			}
-			string empty6;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty6 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				empty6 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
 			case Define.eWeaponType.nail:
 			case Define.eWeaponType.axe:
-				empty6 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty6 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty6 = "w18";
+				weapon = "w18";
 				break;
 			}
 			GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
 			SetSkillNormalDamage(0);
 			GameResData.player[mId].skillBonus.strRate = 0;
 			SetJobSkillName(true);
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_027_" + empty6 + "_Control", Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_027_" + weapon + "_Control", Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsSkillAct = true;
 			mIsSkillReq = false;
@@ -607,50 +607,50 @@ public partial class PlayerChara : MonoBehaviour
 				GameResData.player[mId].skillBonus.skillQuest = 0;
 				return;
 			}
-			string empty7;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty7 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				empty7 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
 			case Define.eWeaponType.nail:
 			case Define.eWeaponType.axe:
-				empty7 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty7 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty7 = "w18";
+				weapon = "w18";
 				break;
 			}
-			int num14 = MasterData.UnitJobSkillFullPowerData.Count;
+			int stageCount = MasterData.UnitJobSkillFullPowerData.Count;
 			// The stage advances once per firing and stops at the table size. It returns to 0
 			// whenever the skill does not fire.
 			GameResData.player[mId].skillBonus.skillQuest++;
-			if (GameResData.player[mId].skillBonus.skillQuest > num14)
+			if (GameResData.player[mId].skillBonus.skillQuest > stageCount)
 			{
-				GameResData.player[mId].skillBonus.skillQuest = num14;
+				GameResData.player[mId].skillBonus.skillQuest = stageCount;
 			}
-			int num15 = 0;
-			int num16 = 0;
+			int key = 0;
+			int found = 0;
 			// Keys are scanned upward from 0, and only keys that exist count toward the table
 			// size. Gaps in the key range are skipped, not counted.
-			while (num16 < num14)
+			while (found < stageCount)
 			{
-				if (MasterData.UnitJobSkillFullPowerData.ContainsKey(num15))
+				if (MasterData.UnitJobSkillFullPowerData.ContainsKey(key))
 				{
-					m_unit_job_skill_full_power m_unit_job_skill_full_power = MasterData.UnitJobSkillFullPowerData[num15];
+					m_unit_job_skill_full_power m_unit_job_skill_full_power = MasterData.UnitJobSkillFullPowerData[key];
 					if (GameResData.player[mId].skillBonus.skillQuest == m_unit_job_skill_full_power.Id)
 					{
 						GameResData.player[mId].skillBonus.strRate = m_unit_job_skill_full_power.Param;
@@ -659,18 +659,18 @@ public partial class PlayerChara : MonoBehaviour
 						GameResData.player[mId].skillData.param3 = m_unit_job_skill_full_power.LimitBreak;
 						break;
 					}
-					num16++;
+					found++;
 				}
-				num15++;
+				key++;
 			}
 			SetSkillNormalDamage(0);
 			GameResData.player[mId].skillBonus.strRate = 0;
 			SetJobSkillName(true);
-			int num17 = GameResData.player[mId].skillBonus.skillQuest;
-			string empty8 = string.Empty;
+			int stage = GameResData.player[mId].skillBonus.skillQuest;
+			string bodyId = string.Empty;
 			// The stage number is written without padding, as in "AbiStart_Com_050_3_w00_Control".
-			empty8 = "AbiStart_Com_050" + "_" + num17.ToString() + "_" + empty7 + "_Control";
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, empty8, Vector3.zero, Vector3.zero, false, false, true);
+			bodyId = "AbiStart_Com_050" + "_" + stage.ToString() + "_" + weapon + "_Control";
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsSkillAct = true;
 			mIsSkillReq = false;
@@ -689,27 +689,27 @@ public partial class PlayerChara : MonoBehaviour
 			}
 			UpdateCritical(true, true);
 			mJobSkillType = GetThrowId();
-			string text = MasterData.UnitThrowData[mJobSkillType].Name;
+			string throwName = MasterData.UnitThrowData[mJobSkillType].Name;
 			int flyBonus = GameResData.player[mId].flyBonus;
-			GameResData.CharaStatus status2 = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
+			GameResData.CharaStatus status = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
 			// Throw type 2 attacks with element slot 1. Every other type attacks as fly and gets a
 			// temporary fly bonus of +1, unless the weapon's fly value is non-negative or
 			// fervidBlaser is active.
 			if (mJobSkillType == 2)
 			{
-				status2.isSkillElement = true;
-				status2.skillAttribute[0] = 1;
+				status.isSkillElement = true;
+				status.skillAttribute[0] = 1;
 			}
 			else
 			{
-				bool num6 = AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.fervidBlaser);
-				if (GameResData.player[mId].equipMainWeapon.attrFly < 0 && !num6)
+				bool isFervidBlaser = AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.fervidBlaser);
+				if (GameResData.player[mId].equipMainWeapon.attrFly < 0 && !isFervidBlaser)
 				{
 					SetFlyBonus(1 + flyBonus);
 				}
-				status2.skillAttrFly = true;
+				status.skillAttrFly = true;
 			}
-			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status2);
+			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status);
 			SetSkillNormalDamage(0);
 			if (GameResData.player[mId].jobId == 407 && GameResData.player[mId].damageType == Define.eDamageType.magic)
 			{
@@ -722,17 +722,17 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				SetFlyBonus(flyBonus);
 			}
-			status2.skillAttribute[0] = 0;
-			status2.skillAttrFly = false;
-			status2.isSkillElement = false;
-			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status2);
+			status.skillAttribute[0] = 0;
+			status.skillAttrFly = false;
+			status.isSkillElement = false;
+			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status);
 			if (mJobSkillType == 3)
 			{
 				gobjTargetObject.GetComponent<Enemy>().SetDamageRate(-20f);
 			}
 			SetJobSkillName(true);
 			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_032_0" + mJobSkillType.ToString() + "_Control", Vector3.zero, Vector3.zero, false, false, true);
-			MsgWindow.SetMessage(text, MsgWindow.ePriority.jobSkill, true, 0, 60);
+			MsgWindow.SetMessage(throwName, MsgWindow.ePriority.jobSkill, true, 0, 60);
 			// Whatever the damage pass decided, the throw hit is always shown as critical.
 			mDamageParam[0].isCritical = true;
 			HideChara();
@@ -750,14 +750,14 @@ public partial class PlayerChara : MonoBehaviour
 			}
 			// param1 is a percentage threshold. With 50, the skill fires only while the HP rate is
 			// above 0.5. Members with max HP under 10 never trigger it.
-			float num18 = (float)GameResData.player[mId].skillData.param1 / 100f;
+			float minHpRate = (float)GameResData.player[mId].skillData.param1 / 100f;
 			int maxHp = HpController.GetMaxHp();
 			if (maxHp < 10)
 			{
 				return;
 			}
 			float hpRate = HpController.GetHpRate();
-			if (hpRate <= num18)
+			if (hpRate <= minHpRate)
 			{
 				return;
 			}
@@ -765,34 +765,34 @@ public partial class PlayerChara : MonoBehaviour
 			SetSkillNormalDamage(0);
 			GameResData.player[mId].skillBonus.strRate = 0;
 			SetJobSkillName(true);
-			string empty9;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty9 = "w99";
+				weapon = "w99";
 				break;
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				empty9 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
 			case Define.eWeaponType.nail:
 			case Define.eWeaponType.axe:
-				empty9 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty9 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty9 = "w18";
+				weapon = "w18";
 				break;
 			}
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_038_" + empty9 + "_Control", Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_038_" + weapon + "_Control", Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsAnimDefault = true;
 			mIsSkillAct = true;
@@ -811,20 +811,20 @@ public partial class PlayerChara : MonoBehaviour
 			}
 			// A skillQuest of 1 selects animation 00 and adds hit 1. A value of 2 selects 01 and
 			// adds hits 1 and 2.
-			int num10 = GameResData.player[mId].skillBonus.skillQuest - 1;
-			int num11 = GameResData.player[mId].weaponType;
-			string empty = "AbiStart_Com_039_" + num10.ToString("00") + "_w" + num11.ToString("00") + "_Control";
+			int animIndex = GameResData.player[mId].skillBonus.skillQuest - 1;
+			int weaponType = GameResData.player[mId].weaponType;
+			string bodyId = "AbiStart_Com_039_" + animIndex.ToString("00") + "_w" + weaponType.ToString("00") + "_Control";
 			EnableShadowAlterEgo(false);
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, empty, Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			// Hit 0 is computed with the current strRate. Only the extra hits use param0, so this
 			// order matters.
 			SetSkillNormalDamage(0);
 			GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
-			if (num10 >= 0)
+			if (animIndex >= 0)
 			{
 				SetSkillNormalDamage(1, false, true);
 			}
-			if (num10 >= 1)
+			if (animIndex >= 1)
 			{
 				SetSkillNormalDamage(2, false, true);
 			}
@@ -859,28 +859,28 @@ public partial class PlayerChara : MonoBehaviour
 			}
 			SetSkillNormalDamage(0, false, true);
 			SetJobSkillName(true);
-			string empty10;
+			string weapon;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty10 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.sword:
-				empty10 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.rod:
 			case Define.eWeaponType.cane:
-				empty10 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty10 = "w18";
+				weapon = "w18";
 				break;
 			}
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_041_" + shootOverlaidNum.ToString("00") + "_" + empty10 + "_Control", Vector3.zero, Vector3.zero, false, false, true);
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, "AbiStart_Com_041_" + shootOverlaidNum.ToString("00") + "_" + weapon + "_Control", Vector3.zero, Vector3.zero, false, false, true);
 			HideChara();
 			mIsAnimDefault = true;
 			mIsSkillAct = true;
@@ -900,27 +900,27 @@ public partial class PlayerChara : MonoBehaviour
 			// The animation index is the current use count plus one, as in
 			// "AbiStart_Com_045_01_Control" for the first use. The count is not incremented in
 			// this case.
-			int num9 = GameResData.player[mId].skillBonus.skillPlayCnt + 1;
-			string text6 = "AbiStart_Com_045_" + num9.ToString("00") + "_Control";
-			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, text6, Vector3.zero, Vector3.zero, false, false, true);
+			int animIndex = GameResData.player[mId].skillBonus.skillPlayCnt + 1;
+			string bodyId = "AbiStart_Com_045_" + animIndex.ToString("00") + "_Control";
+			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, bodyId, Vector3.zero, Vector3.zero, false, false, true);
 			SetJobSkillName(true);
 			GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
-			GameResData.CharaStatus status3 = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
-			int flyBonus2 = GameResData.player[mId].flyBonus;
-			bool num17 = AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.fervidBlaser);
-			if (GameResData.player[mId].equipMainWeapon.attrFly < 0 && !num17)
+			GameResData.CharaStatus status = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
+			int flyBonus = GameResData.player[mId].flyBonus;
+			bool isFervidBlaser = AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.fervidBlaser);
+			if (GameResData.player[mId].equipMainWeapon.attrFly < 0 && !isFervidBlaser)
 			{
-				SetFlyBonus(1 + flyBonus2);
+				SetFlyBonus(1 + flyBonus);
 			}
-			status3.skillAttrFly = true;
-			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status3);
+			status.skillAttrFly = true;
+			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status);
 			SetSkillNormalDamage(0);
 			if (GameResData.player[mId].equipMainWeapon.attrFly < 0)
 			{
-				SetFlyBonus(flyBonus2);
+				SetFlyBonus(flyBonus);
 			}
-			status3.skillAttrFly = false;
-			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status3);
+			status.skillAttrFly = false;
+			gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(status);
 			// mIsCritical reflects only the critical result of hit 0.
 			if (mDamageParam[0].isCritical)
 			{
@@ -947,31 +947,31 @@ public partial class PlayerChara : MonoBehaviour
 			float b = (float)GameResData.player[mId].skillData.param1 / 100f;
 			if (mIsAttackLast && gobjBreakGauge.GetComponent<BreakGauge>().GetGaugeNum(true) >= b)
 			{
-				string text8;
+				string weapon;
 				switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 				{
 				default:
-					text8 = "w99";
+					weapon = "w99";
 					break;
 				case Define.eWeaponType.sword:
 				case Define.eWeaponType.knightSword:
 				case Define.eWeaponType.dagger:
 				case Define.eWeaponType.katana:
 				case Define.eWeaponType.axe:
-					text8 = "w09";
+					weapon = "w09";
 					break;
 				case Define.eWeaponType.spear:
-					text8 = "w01";
+					weapon = "w01";
 					break;
 				case Define.eWeaponType.nail:
-					text8 = "w05";
+					weapon = "w05";
 					break;
 				case Define.eWeaponType.cane:
 				case Define.eWeaponType.rod:
-					text8 = "w03";
+					weapon = "w03";
 					break;
 				}
-				string value = "AbiStart_Com_048_" + text8 + "_Control";
+				string value = "AbiStart_Com_048_" + weapon + "_Control";
 				gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, value, Vector3.zero, Vector3.zero, false, false, true);
 				GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param0;
 				SetSkillNormalDamage(0);
@@ -994,43 +994,43 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				return;
 			}
-			string empty11 = "w01";
+			string weapon = "w01";
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			case Define.eWeaponType.sword:
-				empty11 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
-				empty11 = "w01";
+				weapon = "w01";
 				break;
 			case Define.eWeaponType.cane:
-				empty11 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.nail:
-				empty11 = "w05";
+				weapon = "w05";
 				break;
 			case Define.eWeaponType.knightSword:
-				empty11 = "w07";
+				weapon = "w07";
 				break;
 			case Define.eWeaponType.dagger:
-				empty11 = "w08";
+				weapon = "w08";
 				break;
 			case Define.eWeaponType.katana:
-				empty11 = "w09";
+				weapon = "w09";
 				break;
 			case Define.eWeaponType.axe:
-				empty11 = "w10";
+				weapon = "w10";
 				break;
 			case Define.eWeaponType.rod:
-				empty11 = "w11";
+				weapon = "w11";
 				break;
 			default:
-				empty11 = "w99";
+				weapon = "w99";
 				break;
 			}
 			if (GameResData.player[mId].jobId == 487)
 			{
-				empty11 = "w99";
+				weapon = "w99";
 			}
 			int stormStage = 0;
 			SetTarget(null);
@@ -1058,7 +1058,7 @@ public partial class PlayerChara : MonoBehaviour
 			GameResData.player[mId].skillData.param3 = m_unit_job_skill_lightningstorm.LimitBreak;
 			SetSkillNormalDamage(mAttackCnt, false, true);
 			GameResData.player[mId].skillBonus.strRate = 0;
-			string value = "AbiStart_Com_054_" + stormStage.ToString("00") + "_" + empty11 + "_Control";
+			string value = "AbiStart_Com_054_" + stormStage.ToString("00") + "_" + weapon + "_Control";
 			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, value, Vector3.zero, Vector3.zero, false, false, true);
 			SetJobSkillName(true, "追撃");
 			gobjPlayerController.GetComponent<PlayerCharaController>().PlaySkillAbility(mId);
@@ -1075,30 +1075,30 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				return;
 			}
-			string empty12 = "w00";
+			string weapon = "w00";
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			default:
-				empty12 = "w" + GameResData.player[mId].weaponType.ToString("00");
+				weapon = "w" + GameResData.player[mId].weaponType.ToString("00");
 				break;
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.sword:
-				empty12 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.rod:
 			case Define.eWeaponType.cane:
-				empty12 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.shuriken:
 			case Define.eWeaponType.blitzBall:
 			case Define.eWeaponType.boomerang:
-				empty12 = "w18";
+				weapon = "w18";
 				break;
 			}
 			if (GameResData.player[mId].jobId == 92)
 			{
-				empty12 = "w17";
+				weapon = "w17";
 			}
 			PlayerCharaDebuffController.DebuffData dataOne = gobjDebuffController.GetComponent<PlayerCharaDebuffController>().GetDataOne(Define.eStateEffectId.waveShock);
 			// The turn is read before debuff 115 is reset below, because it selects the animation
@@ -1107,23 +1107,23 @@ public partial class PlayerChara : MonoBehaviour
 			SetJobSkillName(true);
 			GameResData.player[mId].skillBonus.strRate = dataOne.param0;
 			int damageLimit = GameResData.player[mId].damageLimit;
-			int num8 = dataOne.option;
+			int skillDamageLimit = dataOne.option;
 			// The stored cap is raised by however far the member's own cap exceeds 9999. With
 			// option 15000 and damageLimit 12000 it becomes 17999. If it still totals 0, the
 			// member's own cap is used.
-			if (num8 > 9999 && damageLimit > 9999)
+			if (skillDamageLimit > 9999 && damageLimit > 9999)
 			{
-				num8 += damageLimit - 9999;
+				skillDamageLimit += damageLimit - 9999;
 			}
-			num8 += gobjPlayerController.GetComponent<PlayerCharaController>().GetSupportMemoriaparam(GameResData.player[mId].skillData.id);
-			if (num8 == 0)
+			skillDamageLimit += gobjPlayerController.GetComponent<PlayerCharaController>().GetSupportMemoriaparam(GameResData.player[mId].skillData.id);
+			if (skillDamageLimit == 0)
 			{
-				num8 = damageLimit;
+				skillDamageLimit = damageLimit;
 			}
 			// The damage type and cap are changed only for this hit. Both are restored right after
 			// SetSkillNormalDamage.
 			SetDamageType(Define.eDamageType.ignored);
-			SetDamageLimit(num8);
+			SetDamageLimit(skillDamageLimit);
 			SetSkillNormalDamage(0);
 			GameResData.player[mId].skillBonus.strRate = 0;
 			// Firing consumes the waveShock debuff and hides its effect.
@@ -1131,7 +1131,7 @@ public partial class PlayerChara : MonoBehaviour
 			EnableWaveShockEffect(false);
 			SetDamageLimit(damageLimit);
 			SetDamageType(mBaseDamageType);
-			string value = "AbiStart_Com_055_" + turn.ToString("0") + "_" + empty12 + "_Control";
+			string value = "AbiStart_Com_055_" + turn.ToString("0") + "_" + weapon + "_Control";
 			gobjJobSkill.GetComponent<JobSkillController>().Set((int)skill, value, Vector3.zero, Vector3.zero, false, false, true);
 			gobjPlayerController.GetComponent<PlayerCharaController>().PlaySkillAbility(mId);
 			HideChara();
@@ -1153,55 +1153,55 @@ public partial class PlayerChara : MonoBehaviour
 			{
 				return;
 			}
-			string empty13 = string.Empty;
+			string weapon = string.Empty;
 			switch ((Define.eWeaponType)GameResData.player[mId].weaponType)
 			{
 			case Define.eWeaponType.sword:
 			case Define.eWeaponType.knightSword:
 			case Define.eWeaponType.dagger:
 			case Define.eWeaponType.katana:
-				empty13 = "w00";
+				weapon = "w00";
 				break;
 			case Define.eWeaponType.spear:
-				empty13 = "w01";
+				weapon = "w01";
 				break;
 			case Define.eWeaponType.cane:
 			case Define.eWeaponType.rod:
-				empty13 = "w03";
+				weapon = "w03";
 				break;
 			case Define.eWeaponType.axe:
-				empty13 = "w10";
+				weapon = "w10";
 				break;
 			default:
-				empty13 = "w99";
+				weapon = "w99";
 				break;
 			}
-			int damageLimit2 = GameResData.player[mId].damageLimit;
-			int num19 = GameResData.player[mId].skillData.param5;
-			int num20 = 0;
+			int damageLimit = GameResData.player[mId].damageLimit;
+			int skillDamageLimit = GameResData.player[mId].skillData.param5;
+			int animIndex = 0;
 			switch (type)
 			{
 			case Define.eMemento.none:
-				num20 = 0;
+				animIndex = 0;
 				GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param1;
-				if (num19 > 9999 && damageLimit2 > 9999)
+				if (skillDamageLimit > 9999 && damageLimit > 9999)
 				{
-					num19 += damageLimit2 - 9999;
+					skillDamageLimit += damageLimit - 9999;
 				}
-				num19 += gobjPlayerController.GetComponent<PlayerCharaController>().GetSupportMemoriaparam(GameResData.player[mId].skillData.id);
-				if (num19 == 0)
+				skillDamageLimit += gobjPlayerController.GetComponent<PlayerCharaController>().GetSupportMemoriaparam(GameResData.player[mId].skillData.id);
+				if (skillDamageLimit == 0)
 				{
-					num19 = damageLimit2;
+					skillDamageLimit = damageLimit;
 				}
-				SetDamageLimit(num19);
+				SetDamageLimit(skillDamageLimit);
 				break;
 			case Define.eMemento.wisdom:
-				num20 = 1;
+				animIndex = 1;
 				GameResData.player[mId].skillBonus.strRate = GameResData.player[mId].skillData.param2;
 				break;
 			}
 			SetJobSkillName(true);
-			string value = "AbiStart_Com_057_" + num20.ToString("0") + "_" + empty13 + "_Control";
+			string value = "AbiStart_Com_057_" + animIndex.ToString("0") + "_" + weapon + "_Control";
 			// The skill id is passed as the literal 57, not as (int)skill.
 			gobjJobSkill.GetComponent<JobSkillController>().Set(57, value, Vector3.zero, Vector3.zero, false, false, true);
 			gobjPlayerController.GetComponent<PlayerCharaController>().PlaySkillAbility(mId);
@@ -1211,7 +1211,7 @@ public partial class PlayerChara : MonoBehaviour
 				// all targets.
 				bool all = GameResData.player[mId].skillData.param3 != 1;
 				SetSkillNormalDamage(0, all, false, true);
-				SetDamageLimit(damageLimit2);
+				SetDamageLimit(damageLimit);
 			}
 			UpdateReleaseOfAnger(false);
 			HideChara();
