@@ -408,20 +408,20 @@ public partial class PlayerChara : MonoBehaviour {
 			GameResData.MysticAdditionData gdata = GetMysticAddition(m_mystic_additional.AdditionalType.PictlogicaOfLight);
 			if(gdata != null && mDamageParam[0].damage > 0)
 			{
-				float num1 = 1;
+				float minDamage = 1;
 
 				if(mDamageParam[0].damage > 0){
-					num1 = (mDamageParam[0].damage * gdata.param / 100);
+					minDamage = (mDamageParam[0].damage * gdata.param / 100);
 				}
 
 				// Keeps the lower bound at least 1 when the percentage rounds down to 0.
-				if(num1 == 0)
-					num1 = 1;
+				if(minDamage == 0)
+					minDamage = 1;
 
 				// Random.Range with ints excludes the max, hence the +1 so the full first-hit
 				// damage can be rolled. Example: first hit 1000 and param 20 give a roll from 200
 				// to 1000.
-				mPictLightDamage = UnityEngine.Random.Range((int)num1,(int)mDamageParam[0].damage+1);
+				mPictLightDamage = UnityEngine.Random.Range((int)minDamage,(int)mDamageParam[0].damage+1);
 				mPictLightCnt++;
 				if(!mIsDeathAttack){
 					damageivs += gobjTargetObject.GetComponent<Enemy>().SetDamageFast( mPictLightDamage, paData, DamageController.eDamageResultType.light );
@@ -520,12 +520,12 @@ public partial class PlayerChara : MonoBehaviour {
 		DamageController.PlayerAttackData paData = new DamageController.PlayerAttackData();
 		GameResData.CharaAbilityData cData = new GameResData.CharaAbilityData();
 
-		float num1 = GameResData.player[mId].equipMainWeapon.strength + GameResData.player[mId].equipMainWeapon.intelligence;
-		float num2 = GameResData.player[mId].baseStr + GameResData.player[mId].baseInt;
+		float weaponStats = GameResData.player[mId].equipMainWeapon.strength + GameResData.player[mId].equipMainWeapon.intelligence;
+		float baseStats = GameResData.player[mId].baseStr + GameResData.player[mId].baseInt;
 
 		// Example: param 100, weapon str 40 and int 20, base str 60 and int 80 give 100 + 200 *
 		// 0.5 = 200.
-		cData.data.effectValue	= mysticData.param + ((num1 + num2) * 0.5f);
+		cData.data.effectValue	= mysticData.param + ((weaponStats + baseStats) * 0.5f);
 		cData.data.attackType	= Define.eAbilityAttackType.magicCombo;
 		cData.data.effectType	= Define.eAbilityEffectType.damage;
 		cData.data.effectArea	= 1;
@@ -629,9 +629,9 @@ public partial class PlayerChara : MonoBehaviour {
 				{
 					// Heal is a percentage of max HP, then raised by healAcceRate. Example: max HP
 					// 5000, param 10 and rate 0.2 give 500 + 100 = 600.
-					float num1 = HpController.GetMaxHp() * (matadorData.param * 0.01f);
-					num1 = num1 + (num1 * GameResData.player[mId].healAcceRate);
-					gobjPlayerController.GetComponent<PlayerCharaController>().SetHealAll((int)num1,false,false,mId);
+					float healAmount = HpController.GetMaxHp() * (matadorData.param * 0.01f);
+					healAmount = healAmount + (healAmount * GameResData.player[mId].healAcceRate);
+					gobjPlayerController.GetComponent<PlayerCharaController>().SetHealAll((int)healAmount,false,false,mId);
 				}
 
 				switch( chaSkillId ) {
