@@ -220,20 +220,20 @@ public partial class Enemy : MonoBehaviour {
 			break;
 		case "AbilityChargeUp":	//必殺技ゲージアップ
 			{
-				int num1 = (int)m_ab.EffectParam0;
-				int num2 = (int)m_ab.EffectParam3;
+				int addValue = (int)m_ab.EffectParam0;
+				int addRate = (int)m_ab.EffectParam3;
 				if(m_ab.EffectParam1 == 0){	//単体効果
-					gobjTarget.GetComponent<PlayerChara>().AddAbilityCharge(num1,num2);
+					gobjTarget.GetComponent<PlayerChara>().AddAbilityCharge(addValue,addRate);
 				}else{						//全体効果
 					// Each event advances mTagAtkCnt by one, so successive events walk through the
 					// players in order.
 					if(mIsMultiTarget){
-						gobjPlayerObjects[mTagAtkCnt].GetComponent<PlayerChara>().AddAbilityCharge(num1,num2);
+						gobjPlayerObjects[mTagAtkCnt].GetComponent<PlayerChara>().AddAbilityCharge(addValue,addRate);
 						mTagAtkCnt++;
 					}else{
 						GameObject[] targets = BattleCommon.GetPlayerObjects(0, true );
 						for ( int i = 0;i < targets.Length;++i ){
-							targets[i].GetComponent<PlayerChara>().AddAbilityCharge(num1,num2);
+							targets[i].GetComponent<PlayerChara>().AddAbilityCharge(addValue,addRate);
 						}
 					}
 				}
