@@ -498,14 +498,14 @@ public class Menu_NewPlate : BodyMenuBase
 
 	private void updateEventDependData(NewPlateEvent event_data, bool skip_anim)
 	{
-		int num = 0;
-		int num2 = 0;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		int price = 0;
+		int chainPrice = 0;
+		string info = string.Empty;
+		string chainInfo = string.Empty;
 		PlateBonusType plateBonusType = PlateBonusType.None;
-		PlateBonusType plateBonusType2 = PlateBonusType.None;
-		bool flag = false;
-		bool flag2 = false;
+		PlateBonusType chainBonusType = PlateBonusType.None;
+		bool isSale = false;
+		bool isChainSale = false;
 		variableAnimList.Clear();
 		switch (event_data.type)
 		{
@@ -516,56 +516,56 @@ public class Menu_NewPlate : BodyMenuBase
 			// ten-draw below uses the daily-chain flag first and then the same order.
 			if (event_data.isDailyEnabled)
 			{
-				num = MasterData.UseGemDefineData["plate_moogle_daily"];
-				text = ButtonInfo_DailyMog;
+				price = MasterData.UseGemDefineData["plate_moogle_daily"];
+				info = ButtonInfo_DailyMog;
 				plateBonusType = PlateBonusType.MogDaily;
-				flag = true;
+				isSale = true;
 			}
 			else if (event_data.isExa)
 			{
-				num = MasterData.UseGemDefineData["festa_moogle_search"];
-				text = ButtonInfo_Exa;
+				price = MasterData.UseGemDefineData["festa_moogle_search"];
+				info = ButtonInfo_Exa;
 				plateBonusType = PlateBonusType.ExaMog;
-				flag = true;
+				isSale = true;
 			}
 			else if (event_data.isEndless)
 			{
-				num = MasterData.UseGemDefineData["festa_moogle_search"];
-				text = ButtonInfo_Adv;
+				price = MasterData.UseGemDefineData["festa_moogle_search"];
+				info = ButtonInfo_Adv;
 				plateBonusType = PlateBonusType.AdvMog;
-				flag = true;
+				isSale = true;
 			}
 			else
 			{
-				num = MasterData.UseGemDefineData["plate_moogle_search"];
+				price = MasterData.UseGemDefineData["plate_moogle_search"];
 				plateBonusType = PlateBonusType.Mog;
 			}
 			if (event_data.isDailyChainEnabled)
 			{
-				num2 = MasterData.UseGemDefineData["plate_limited_chain"];
-				text2 = ButtonInfo_DailyMogChain;
-				plateBonusType2 = PlateBonusType.MogChainDaily;
-				flag2 = true;
+				chainPrice = MasterData.UseGemDefineData["plate_limited_chain"];
+				chainInfo = ButtonInfo_DailyMogChain;
+				chainBonusType = PlateBonusType.MogChainDaily;
+				isChainSale = true;
 			}
 			else if (event_data.isExa)
 			{
-				num2 = MasterData.UseGemDefineData["festa_moogle_chain"];
-				text2 = ButtonInfo_ExaChain;
-				plateBonusType2 = PlateBonusType.ExaMogChain;
-				flag2 = true;
+				chainPrice = MasterData.UseGemDefineData["festa_moogle_chain"];
+				chainInfo = ButtonInfo_ExaChain;
+				chainBonusType = PlateBonusType.ExaMogChain;
+				isChainSale = true;
 			}
 			else if (event_data.isEndless)
 			{
-				num2 = MasterData.UseGemDefineData["festa_moogle_chain"];
-				text2 = ButtonInfo_AdvChain;
-				plateBonusType2 = PlateBonusType.AdvMogChain;
-				flag2 = true;
+				chainPrice = MasterData.UseGemDefineData["festa_moogle_chain"];
+				chainInfo = ButtonInfo_AdvChain;
+				chainBonusType = PlateBonusType.AdvMogChain;
+				isChainSale = true;
 			}
 			else
 			{
-				num2 = MasterData.UseGemDefineData["plate_moogle_chain"];
-				text2 = ButtonInfo_Chain;
-				plateBonusType2 = PlateBonusType.MogChain;
+				chainPrice = MasterData.UseGemDefineData["plate_moogle_chain"];
+				chainInfo = ButtonInfo_Chain;
+				chainBonusType = PlateBonusType.MogChain;
 			}
 			break;
 		}
@@ -576,10 +576,10 @@ public class Menu_NewPlate : BodyMenuBase
 		}
 		seedNews.Initialize(mogBonus);
 		seedNews.gameObject.SetActive(mogBonus != null);
-		MogBonus mogBonus2 = null;
-		if (bonusMogData != null && bonusMogData.ContainsKey(plateBonusType2))
+		MogBonus chainMogBonus = null;
+		if (bonusMogData != null && bonusMogData.ContainsKey(chainBonusType))
 		{
-			mogBonus2 = bonusMogData[plateBonusType2];
+			chainMogBonus = bonusMogData[chainBonusType];
 		}
 		int childCount = buttonParent.transform.childCount;
 		for (int i = 0; i < childCount; i++)
@@ -596,78 +596,78 @@ public class Menu_NewPlate : BodyMenuBase
 			newPlateButtonTemplate.transform.localPosition = buttonBasePosition_L;
 			// The Mog single button passes true where every other button passes !IsTutorial.
 			// Tutorial step 9 draws through this button.
-			newPlateButtonTemplate.Initialize(event_data.type, false, num.ToString(), text, true, flag, mogBonus);
+			newPlateButtonTemplate.Initialize(event_data.type, false, price.ToString(), info, true, isSale, mogBonus);
 			newPlateButtonTemplate.gameObject.SetActive(true);
 			variableAnimList.AddRange(newPlateButtonTemplate.getAnimSet());
-			NewPlateButtonTemplate newPlateButtonTemplate2 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate2.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate2.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate2.transform.localPosition = buttonBasePosition_R;
-			newPlateButtonTemplate2.Initialize(event_data.type, true, num2.ToString(), text2, !MainMenuScript.IsTutorial, flag2, mogBonus2);
-			newPlateButtonTemplate2.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate2.getAnimSet());
+			NewPlateButtonTemplate newPlateChainButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateChainButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateChainButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateChainButtonTemplate.transform.localPosition = buttonBasePosition_R;
+			newPlateChainButtonTemplate.Initialize(event_data.type, true, chainPrice.ToString(), chainInfo, !MainMenuScript.IsTutorial, isChainSale, chainMogBonus);
+			newPlateChainButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateChainButtonTemplate.getAnimSet());
 			break;
 		}
 		case PlateType.AllGold:
 		{
-			NewPlateButtonTemplate newPlateButtonTemplate5 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate5.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate5.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate5.transform.localPosition = buttonBasePosition_One;
-			newPlateButtonTemplate5.Initialize(event_data.type, true, MasterData.UseGemDefineData["plate_moogle_chain_gold_new"].ToString(), ButtonInfo_AllGold, !MainMenuScript.IsTutorial, false, mogBonus);
-			newPlateButtonTemplate5.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate5.getAnimSet());
+			NewPlateButtonTemplate newPlateButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateButtonTemplate.transform.localPosition = buttonBasePosition_One;
+			newPlateButtonTemplate.Initialize(event_data.type, true, MasterData.UseGemDefineData["plate_moogle_chain_gold_new"].ToString(), ButtonInfo_AllGold, !MainMenuScript.IsTutorial, false, mogBonus);
+			newPlateButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateButtonTemplate.getAnimSet());
 			break;
 		}
 		case PlateType.Chaos:
 		{
-			NewPlateButtonTemplate newPlateButtonTemplate4 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate4.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate4.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate4.transform.localPosition = buttonBasePosition_One;
-			newPlateButtonTemplate4.Initialize(event_data.type, true, MasterData.UseGemDefineData["plate_moogle_chain_chaos"].ToString(), ButtonInfo_Chaos, !MainMenuScript.IsTutorial, false, mogBonus);
-			newPlateButtonTemplate4.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate4.getAnimSet());
+			NewPlateButtonTemplate newPlateButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateButtonTemplate.transform.localPosition = buttonBasePosition_One;
+			newPlateButtonTemplate.Initialize(event_data.type, true, MasterData.UseGemDefineData["plate_moogle_chain_chaos"].ToString(), ButtonInfo_Chaos, !MainMenuScript.IsTutorial, false, mogBonus);
+			newPlateButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateButtonTemplate.getAnimSet());
 			break;
 		}
 		case PlateType.Nut:
 		{
-			NewPlateButtonTemplate newPlateButtonTemplate3 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate3.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate3.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate3.transform.localPosition = buttonBasePosition_One;
+			NewPlateButtonTemplate newPlateButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateButtonTemplate.transform.localPosition = buttonBasePosition_One;
 			// The Nut button also requires at least one MogNut.
-			newPlateButtonTemplate3.Initialize(event_data.type, false, "1", ButtonInfo_Nut, MenuCommon.UserPoint.MogNut > 0 && !MainMenuScript.IsTutorial, false, mogBonus);
-			newPlateButtonTemplate3.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate3.getAnimSet());
+			newPlateButtonTemplate.Initialize(event_data.type, false, "1", ButtonInfo_Nut, MenuCommon.UserPoint.MogNut > 0 && !MainMenuScript.IsTutorial, false, mogBonus);
+			newPlateButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateButtonTemplate.getAnimSet());
 			break;
 		}
 		case PlateType.Gil:
 		{
-			NewPlateButtonTemplate newPlateButtonTemplate6 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate6.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate6.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate6.transform.localPosition = buttonBasePosition_L;
+			NewPlateButtonTemplate newPlateButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateButtonTemplate.transform.localPosition = buttonBasePosition_L;
 			// State 1 shows the free label in place of the Gil price.
 			if (MainMenuScript.freePlateState == 1)
 			{
-				newPlateButtonTemplate6.Initialize(event_data.type, false, "無料", ButtonInfo_DailyGIl, !MainMenuScript.IsTutorial, false, mogBonus);
+				newPlateButtonTemplate.Initialize(event_data.type, false, "無料", ButtonInfo_DailyGIl, !MainMenuScript.IsTutorial, false, mogBonus);
 			}
 			else
 			{
 				// Enabled only when Gil covers the price. For example, a price of 100 with 99 Gil
 				// leaves it off.
-				newPlateButtonTemplate6.Initialize(event_data.type, false, MasterData.UserDefaultData.SearchGil.ToString(), text, MenuCommon.UserPoint.Gil >= MasterData.UserDefaultData.SearchGil && !MainMenuScript.IsTutorial, false, mogBonus);
+				newPlateButtonTemplate.Initialize(event_data.type, false, MasterData.UserDefaultData.SearchGil.ToString(), info, MenuCommon.UserPoint.Gil >= MasterData.UserDefaultData.SearchGil && !MainMenuScript.IsTutorial, false, mogBonus);
 			}
-			newPlateButtonTemplate6.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate6.getAnimSet());
-			NewPlateButtonTemplate newPlateButtonTemplate7 = Object.Instantiate(buttonTemplate);
-			newPlateButtonTemplate7.transform.parent = buttonParent.transform;
-			newPlateButtonTemplate7.transform.localScale = buttonTemplate.transform.localScale;
-			newPlateButtonTemplate7.transform.localPosition = buttonBasePosition_R;
-			newPlateButtonTemplate7.Initialize(event_data.type, true, MasterData.UserDefaultData.SearchGilChain.ToString(), text2, MenuCommon.UserPoint.Gil >= MasterData.UserDefaultData.SearchGilChain && !MainMenuScript.IsTutorial, false, mogBonus2);
-			newPlateButtonTemplate7.gameObject.SetActive(true);
-			variableAnimList.AddRange(newPlateButtonTemplate7.getAnimSet());
+			newPlateButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateButtonTemplate.getAnimSet());
+			NewPlateButtonTemplate newPlateChainButtonTemplate = Object.Instantiate(buttonTemplate);
+			newPlateChainButtonTemplate.transform.parent = buttonParent.transform;
+			newPlateChainButtonTemplate.transform.localScale = buttonTemplate.transform.localScale;
+			newPlateChainButtonTemplate.transform.localPosition = buttonBasePosition_R;
+			newPlateChainButtonTemplate.Initialize(event_data.type, true, MasterData.UserDefaultData.SearchGilChain.ToString(), chainInfo, MenuCommon.UserPoint.Gil >= MasterData.UserDefaultData.SearchGilChain && !MainMenuScript.IsTutorial, false, chainMogBonus);
+			newPlateChainButtonTemplate.gameObject.SetActive(true);
+			variableAnimList.AddRange(newPlateChainButtonTemplate.getAnimSet());
 			break;
 		}
 		}
@@ -757,19 +757,19 @@ public class Menu_NewPlate : BodyMenuBase
 		}
 		// The display log is written only when something in it changed. The Gil page always writes
 		// it.
-		bool flag3 = false;
+		bool isLogChanged = false;
 		switch (event_data.type)
 		{
 		case PlateType.Mog:
 			if (!MenuCommon.PlateDisplayLog.MogList.Contains(event_data.setID))
 			{
 				MenuCommon.PlateDisplayLog.MogList.Add(event_data.setID);
-				flag3 = true;
+				isLogChanged = true;
 			}
 			if (!MenuCommon.PlateDisplayLog.CheckDailyMogList.Contains(event_data.setID))
 			{
 				MenuCommon.PlateDisplayLog.CheckDailyMogList.Add(event_data.setID);
-				flag3 = true;
+				isLogChanged = true;
 			}
 			// Viewing a Mog page clears its daily badge until the next daily reset.
 			plateEventList[dispPageNum].dailyNotification = false;
@@ -778,24 +778,24 @@ public class Menu_NewPlate : BodyMenuBase
 			if (!MenuCommon.PlateDisplayLog.AllGoldList.Contains(event_data.setID))
 			{
 				MenuCommon.PlateDisplayLog.AllGoldList.Add(event_data.setID);
-				flag3 = true;
+				isLogChanged = true;
 			}
 			break;
 		case PlateType.Chaos:
 			if (!MenuCommon.PlateDisplayLog.ChaosList.Contains(event_data.setID))
 			{
 				MenuCommon.PlateDisplayLog.ChaosList.Add(event_data.setID);
-				flag3 = true;
+				isLogChanged = true;
 			}
 			break;
 		case PlateType.Gil:
 			MenuCommon.PlateDisplayLog.CheckDailyGil = true;
 			plateEventList[dispPageNum].dailyNotification = false;
-			flag3 = true;
+			isLogChanged = true;
 			break;
 		}
 		plateEventList[dispPageNum].isNew = false;
-		if (flag3)
+		if (isLogChanged)
 		{
 			MenuCommon.SavePlateDispLog();
 		}
@@ -920,7 +920,7 @@ public class Menu_NewPlate : BodyMenuBase
 		int num = -1;
 		bool is_chaos = false;
 		bool is_allgold = false;
-		bool flag = false;
+		bool is_gil_chain = false;
 		selectType = type;
 		selectChain = is_chain;
 		switch (type)
@@ -993,8 +993,8 @@ public class Menu_NewPlate : BodyMenuBase
 			}
 			else
 			{
-				// flag is always false on this path.
-				gameObject.AddComponent<Plate_chain>().startFetch(this, num, dispEvent.setID, dispEvent.isExa, dispEvent.isEndless, flag, is_chaos, is_allgold, 0, 0);
+				// is_gil_chain is always false on this path.
+				gameObject.AddComponent<Plate_chain>().startFetch(this, num, dispEvent.setID, dispEvent.isExa, dispEvent.isEndless, is_gil_chain, is_chaos, is_allgold, 0, 0);
 			}
 		}
 	}
@@ -1045,7 +1045,7 @@ public class Menu_NewPlate : BodyMenuBase
 		int num = -1;
 		bool is_chaos = false;
 		bool is_allgold = false;
-		bool flag = false;
+		bool is_gil_chain = false;
 		switch (type)
 		{
 		case PlateType.Gil:
@@ -1064,11 +1064,11 @@ public class Menu_NewPlate : BodyMenuBase
 			}
 			else
 			{
-				// The Gil ten-draw sends 0 with flag set, which tells it apart from the other
+				// The Gil ten-draw sends 0 with is_gil_chain set, which tells it apart from the other
 				// chain draws that also send 0.
 				num = 0;
 				MenuCommon.PlateMode = 1;
-				flag = true;
+				is_gil_chain = true;
 			}
 			break;
 		case PlateType.Mog:
@@ -1125,7 +1125,7 @@ public class Menu_NewPlate : BodyMenuBase
 			}
 			else
 			{
-				gameObject.AddComponent<Plate_chain>().startFetch(this, num, dispEvent.setID, dispEvent.isExa, dispEvent.isEndless, flag, is_chaos, is_allgold, getMogPoint, getMogPointID);
+				gameObject.AddComponent<Plate_chain>().startFetch(this, num, dispEvent.setID, dispEvent.isExa, dispEvent.isEndless, is_gil_chain, is_chaos, is_allgold, getMogPoint, getMogPointID);
 			}
 		}
 	}
