@@ -493,12 +493,12 @@ public partial class ChocoboMap : ChocoboBase
 		{
 			this.dicMapObjectEffectBehindSsMng.Add(objName, ssAmEffectBehind);
 		}
-		GameObject obj2 = UnityEngine.Object.Instantiate<GameObject>(objAsset);
-		obj2.transform.parent = obj.GetComponent<ChocoboMapObj>().goMapObjBody.transform;
-		obj2.transform.localPosition = new Vector3(0f, 0f, 0f);
-		obj2.transform.localScale = new Vector3(1f, 1f, 1f);
-		obj2.name = objName + "_child";
-		NGUITools.SetLayer(obj2, 17);
+		GameObject objChild = UnityEngine.Object.Instantiate<GameObject>(objAsset);
+		objChild.transform.parent = obj.GetComponent<ChocoboMapObj>().goMapObjBody.transform;
+		objChild.transform.localPosition = new Vector3(0f, 0f, 0f);
+		objChild.transform.localScale = new Vector3(1f, 1f, 1f);
+		objChild.name = objName + "_child";
+		NGUITools.SetLayer(objChild, 17);
 		if (!this.dicGoMapObj.ContainsKey(objName))
 		{
 			this.dicGoMapObj.Add(objName, obj);
