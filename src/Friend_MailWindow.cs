@@ -21,23 +21,23 @@ public class Friend_MailWindow : UnityEngine.MonoBehaviour
 		this.Body.text = this.mailDat.body;
 		this.dateTime.text = this.mailDat.toStringRegDate();
 		this.fromName.text = "From：" + this.mailDat.from_name;
-		UILabel component = this.okBtn.transform.Find("ButtonText").GetComponent<UILabel>();
-		UIButtonMessage component2 = this.okBtn.GetComponent<UIButtonMessage>();
-		component.text = "OK";
-		component2.functionName = "clickOK";
-		UILabel component3 = this.dlBtn.transform.Find("ButtonText").GetComponent<UILabel>();
-		UIButtonMessage component4 = this.dlBtn.GetComponent<UIButtonMessage>();
+		UILabel okLabel = this.okBtn.transform.Find("ButtonText").GetComponent<UILabel>();
+		UIButtonMessage okMessage = this.okBtn.GetComponent<UIButtonMessage>();
+		okLabel.text = "OK";
+		okMessage.functionName = "clickOK";
+		UILabel dlLabel = this.dlBtn.transform.Find("ButtonText").GetComponent<UILabel>();
+		UIButtonMessage dlMessage = this.dlBtn.GetComponent<UIButtonMessage>();
 		// The second button offers the gift only when gift_num is positive and state is 2 or 3.
 		if (mail.gift_num > 0 && (mail.state == 3 || mail.state == 2))
 		{
-			component3.text = "受け取る";
-			component4.functionName = "clickGetItem";
+			dlLabel.text = "受け取る";
+			dlMessage.functionName = "clickGetItem";
 			this.giftIcon.SetActive(true);
 		}
 		else
 		{
-			component3.text = "削除";
-			component4.functionName = "clickDelete";
+			dlLabel.text = "削除";
+			dlMessage.functionName = "clickDelete";
 			this.giftIcon.SetActive(false);
 		}
 	}
