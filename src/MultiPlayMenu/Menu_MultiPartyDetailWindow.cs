@@ -80,8 +80,6 @@ namespace MultiPlayMenu
 			ulUserName.text = userName;
 			for (int i = 0; goCharaDataArray != null && i < goCharaDataArray.Length && i < memoriaSet.Count; ++i)
 			{
-				// setData hides an empty slot and shows none: a slot the last party left empty is shown again.
-				goCharaDataArray[i].SetActive(true);
 				goCharaDataArray[i].GetComponent<Mrnu_MultiCharaData>().setData(memoriaSet[i]);
 			}
 		}
