@@ -317,6 +317,8 @@ public partial class CharaMgr : MonoBehaviour {
 			Destroy( gobjAnimList[mSpAnimId] );
 		}
 		if(num == 0) return;
+		mAtkAnimId = -1;
+		mSpAnimId = -1;
 		
 		GameObject[] work = gobjAnimList;
 		int len = gobjAnimList.Length - num;

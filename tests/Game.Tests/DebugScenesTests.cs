@@ -169,6 +169,23 @@ public class DebugScenesTests
 		}
 	}
 
+	[Fact]
+	public void CharacterViewer_BackDropsTheAttackAnimationAndStartsAgain()
+	{
+		using (GameWorld world = new GameWorld())
+		{
+			List<string> errors = Watch();
+			Program.LoadFirstScene("DebugCC_Main");
+			// Back drops the started character's attack animation; its animations and a second back still work.
+			world.Host("frames 3", "click Chara", "click StartBtn", "frames 25", "click BackBtn", "frames 25", "click Chara02Joy", "click BackBtn", "frames 25");
+			CharaMgr player = GameObject.Find("CharacterController/CopyBase/PlayerChara/CharaPosition").GetComponent<CharaMgr>();
+			Assert.Single(player.gobjAnimList);
+			world.Host("click StartBtn", "frames 25", "click CharaAttack", "frames 30");
+			Assert.Equal(2, player.gobjAnimList.Length);
+			Assert.True(errors.Count == 0, string.Join("\n", errors));
+		}
+	}
+
 	// ---- 3. battle debug panel ----
 
 	// A quest from the host start (the quest tests' route): its QuestMain makes the panel beside
