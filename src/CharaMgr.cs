@@ -504,7 +504,7 @@ public partial class CharaMgr : MonoBehaviour {
 	/// </summary>
 	private GameObject GetActiveObject()
 	{
-		Script_SpriteStudio_Root ssRoot = gobjAnimList[ mBaseAnimOfs ].GetComponentInChildren<Script_SpriteStudio_Root>();
+		Script_SpriteStudio_Root ssRoot = gobjAnimList[ mBaseAnimOfs ].GetComponentInChildren<Script_SpriteStudio_Root>( true );
 		
 		int cnt = ssRoot.DataAnimation.CountGetAnimation();
 		
