@@ -350,7 +350,7 @@ public partial class CharaMgr : MonoBehaviour {
 		if(id == -1) return;
 		if( gobjAnimList.Length <= id ) return;
 		
-		Script_SpriteStudio_Root ssRoot = gobjAnimList[id].GetComponentInChildren<Script_SpriteStudio_Root>();
+		Script_SpriteStudio_Root ssRoot = gobjAnimList[id].GetComponentInChildren<Script_SpriteStudio_Root>( true );
 		
 		if( mat == null ) return;
 		if( ssRoot == null ) return;
