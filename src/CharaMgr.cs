@@ -57,6 +57,7 @@ public partial class CharaMgr : MonoBehaviour {
 		{
 			gobjAnimList[i].SetActive( false );
 		}
+		if( isActive ) GetActiveObject().SetActive( true );
 	}
 	
 	/// <summary>
