@@ -1840,9 +1840,7 @@ public class PlayerCharaController : MonoBehaviour
             }
         }
         
-        // Ten entries are read from abiData, so the list must hold at least ten abilities at this
-        // point.
-        for( int i1 = 0; i1 < activeNum; i1++ )
+        for( int i1 = 0; i1 < abiData.Count; i1++ )
         {
             //重複チェック
             int efNo = abiData[ i1 ].EffectGrp;
