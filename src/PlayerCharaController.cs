@@ -1879,6 +1879,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int num = 0; num < QuestResData.resumeQuest.slotSummonList.Length; num++ )
         {
             if( QuestResData.resumeQuest.slotSummonList[ num ] == -1 ) continue;
+            if( !MasterData.UnitAbilityData.ContainsKey( QuestResData.resumeQuest.slotSummonList[ num ]) ) continue;
             m_unit_ability data = MasterData.UnitAbilityData[ QuestResData.resumeQuest.slotSummonList[ num ] ];
             abiData.Add( data );
         }
@@ -1902,6 +1903,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int num = 0; num < QuestResData.resumeQuest.slotSummonList.Length; num++ )
         {
             if( QuestResData.resumeQuest.slotSummonList[ num ] == -1 ) continue;
+            if( !MasterData.UnitAbilityData.ContainsKey( QuestResData.resumeQuest.slotSummonList[ num ]) ) continue;
             m_unit_ability data = MasterData.UnitAbilityData[ QuestResData.resumeQuest.slotSummonList[ num ] ];
             abiData.Add( data );
         }
