@@ -2060,7 +2060,7 @@ public class PlayerCharaController : MonoBehaviour
                 
                 if( GameResData.questData.isMulti )
                 {
-                	int gobjId = gobjEntryList[actChara].GetComponent<PlayerChara>().GetId();
+                	int gobjId = gobjChara[actChara].GetComponent<PlayerChara>().GetId();
                 
 				    PffmpManager pffmp = PffmpManager.GetPffmpManager();
 	                pffmp.AddQueuePlayerB( gobjId, ePffmpAction.JsEffectAfter,
