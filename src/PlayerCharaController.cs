@@ -2250,7 +2250,7 @@ public class PlayerCharaController : MonoBehaviour
             //回数
             int actNum = obj.GetComponent<PlayerChara>().GetAttackNum();
             //グラビティ有無
-            bool isDestructive = gobjEntryList[ 0 ].GetComponent<PlayerChara>().IsDestructiveSwordAttack();
+            bool isDestructive = obj.GetComponent<PlayerChara>().IsDestructiveSwordAttack();
             
             for( int i = 0; i < actNum; i++ )
             {
