@@ -5650,7 +5650,7 @@ public class PlayerCharaController : MonoBehaviour
                 int startId   = 0;
                 
                 // Each job uses its own block of rows: 45 starts at 0, 43 at 5, 259 at 10 and 258
-                // at 15. The rows are read from startId + 1 onward.
+                // at 15. The rows startId + 1 to startId + 5 are read.
                 switch( jobId )
                 {
                     case 45:      startId = 0; break;
@@ -5665,7 +5665,7 @@ public class PlayerCharaController : MonoBehaviour
                 // result.
                 int randomNo = QuestResData.resumeBattle.premSkillRandomAll[ i ][ 0 ];
                 
-                for( int j = 0; j < MasterData.UnitPremiumProc.Count; j++ )
+                for( int j = 0; j < 5; j++ )
                 {
                     int dataId = j + 1 + startId;
 
