@@ -1840,9 +1840,7 @@ public class PlayerCharaController : MonoBehaviour
             }
         }
         
-        // Ten entries are read from abiData, so the list must hold at least ten abilities at this
-        // point.
-        for( int i1 = 0; i1 < activeNum; i1++ )
+        for( int i1 = 0; i1 < abiData.Count; i1++ )
         {
             //重複チェック
             int efNo = abiData[ i1 ].EffectGrp;
@@ -1881,6 +1879,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int num = 0; num < QuestResData.resumeQuest.slotSummonList.Length; num++ )
         {
             if( QuestResData.resumeQuest.slotSummonList[ num ] == -1 ) continue;
+            if( !MasterData.UnitAbilityData.ContainsKey( QuestResData.resumeQuest.slotSummonList[ num ]) ) continue;
             m_unit_ability data = MasterData.UnitAbilityData[ QuestResData.resumeQuest.slotSummonList[ num ] ];
             abiData.Add( data );
         }
@@ -1904,6 +1903,7 @@ public class PlayerCharaController : MonoBehaviour
         for( int num = 0; num < QuestResData.resumeQuest.slotSummonList.Length; num++ )
         {
             if( QuestResData.resumeQuest.slotSummonList[ num ] == -1 ) continue;
+            if( !MasterData.UnitAbilityData.ContainsKey( QuestResData.resumeQuest.slotSummonList[ num ]) ) continue;
             m_unit_ability data = MasterData.UnitAbilityData[ QuestResData.resumeQuest.slotSummonList[ num ] ];
             abiData.Add( data );
         }
@@ -2038,7 +2038,7 @@ public class PlayerCharaController : MonoBehaviour
                 
                 if( GameResData.questData.isMulti )
                 {
-                	int gobjId = gobjEntryList[actChara].GetComponent<PlayerChara>().GetId();
+                	int gobjId = gobjChara[actChara].GetComponent<PlayerChara>().GetId();
                 
 				    PffmpManager pffmp = PffmpManager.GetPffmpManager();
 	                pffmp.AddQueuePlayerB( gobjId, ePffmpAction.JsEffectAfter,
@@ -2060,7 +2060,7 @@ public class PlayerCharaController : MonoBehaviour
                 
                 if( GameResData.questData.isMulti )
                 {
-                	int gobjId = gobjEntryList[actChara].GetComponent<PlayerChara>().GetId();
+                	int gobjId = gobjChara[actChara].GetComponent<PlayerChara>().GetId();
                 
 				    PffmpManager pffmp = PffmpManager.GetPffmpManager();
 	                pffmp.AddQueuePlayerB( gobjId, ePffmpAction.JsEffectAfter,
@@ -2250,7 +2250,7 @@ public class PlayerCharaController : MonoBehaviour
             //回数
             int actNum = obj.GetComponent<PlayerChara>().GetAttackNum();
             //グラビティ有無
-            bool isDestructive = gobjEntryList[ 0 ].GetComponent<PlayerChara>().IsDestructiveSwordAttack();
+            bool isDestructive = obj.GetComponent<PlayerChara>().IsDestructiveSwordAttack();
             
             for( int i = 0; i < actNum; i++ )
             {
@@ -5650,7 +5650,7 @@ public class PlayerCharaController : MonoBehaviour
                 int startId   = 0;
                 
                 // Each job uses its own block of rows: 45 starts at 0, 43 at 5, 259 at 10 and 258
-                // at 15. The rows are read from startId + 1 onward.
+                // at 15. The rows startId + 1 to startId + 5 are read.
                 switch( jobId )
                 {
                     case 45:      startId = 0; break;
@@ -5665,7 +5665,7 @@ public class PlayerCharaController : MonoBehaviour
                 // result.
                 int randomNo = QuestResData.resumeBattle.premSkillRandomAll[ i ][ 0 ];
                 
-                for( int j = 0; j < MasterData.UnitPremiumProc.Count; j++ )
+                for( int j = 0; j < 5; j++ )
                 {
                     int dataId = j + 1 + startId;
 
