@@ -135,6 +135,8 @@ public class Party_setcharacter : API_ActionBase
         if (ret_data.ContainsKey("errorCode"))
         {
             MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[66], Vector2.zero, null, null, "はい", null, null, "いいえ", false, "プレミアムメモリアを返喚する");
+            MainMenuScript.closeMenuInputMask();
+            cleanup();
         }
         else
         {

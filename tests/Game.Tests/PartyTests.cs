@@ -363,6 +363,27 @@ public class PartyTests
 	}
 
 	[Fact]
+	public void Job_ARefusedJoinEndsItsChangeAndTheNextPickJoins()
+	{
+		Served(world =>
+		{
+			// c1 takes a weapon, then its join is refused: its window, the party as it was, the indicator gone.
+			world.Reply("party/set_character", Refusal);
+			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0");
+			Refused(world, "party/set_character");
+			u_user_party party = MenuCommon.UserUnit.getParty(0);
+			Assert.Equal("", party.chara[0]);
+			Assert.Null(GameObject.Find("UtilityIndicator"));
+			// Answered, the same pick joins.
+			world.Served();
+			Do(world, "click CatalogItem0");
+			world.FramesUntil(() => party.chara[0] == "c1");
+		});
+	}
+
+	[Fact]
 	public void Job_AlchemyFusionsSellAndExpand()
 	{
 		Served(world =>
