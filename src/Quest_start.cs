@@ -178,11 +178,11 @@ public class Quest_start:API_ActionBase
 				// The dialog's "はい" calls questAgain and "編成へ" calls returnToParty. dataUpdate
 				// waits until the player chooses.
 				beforeIsSpecial =(Convert.ToInt32(ret_data["is_special"]) == 1);
-				beforeIsGil = ret_data.ContainsKey("is_special");
 				beforeGroupID = Convert.ToInt32(ret_data["group_id"]);
 				beforeQuestLv = Convert.ToInt32(ret_data["quest_lv"]);
 
 				m_quest quest = Utility.getQuestStageData(beforeGroupID,beforeQuestLv);
+				beforeIsGil = (quest != null && quest.LimitedType == (int)MasterData.SpecialQuestLimitedType.Gil);
 
 				// If the local stage data has no match, the dialog is skipped and the quest starts
 				// at once.
@@ -481,8 +481,8 @@ public class Quest_start:API_ActionBase
 		MainMenuScript.dispMenuInputMask();
 		MainMenuScript.closeMenuWindow();
 
-		// is_special with the gil flag selects Gil. is_special alone selects Special. Anything
-		// else selects Normal.
+		// is_special with a gil quest (its master row) selects Gil. is_special alone selects
+		// Special. Anything else selects Normal.
 		if(beforeIsSpecial){
 			if(beforeIsGil){
 				MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Gil;

@@ -300,6 +300,8 @@ public class PartyTests
 		finally
 		{
 			foreach (KeyValuePair<System.Reflection.PropertyInfo, object> table in master) table.Key.SetValue(null, table.Value);
+			// So is the quest screen's tab (a static): a new start opens on the normal one.
+			MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
 		}
 	}
 
@@ -350,6 +352,27 @@ public class PartyTests
 	}
 
 	const string Confirm = "click mMenuWindowYesNo/YesButton/Button1";
+
+	[Fact]
+	public void Job_AReplayOfASpecialQuestIsInTheSpecialCategory()
+	{
+		Served(world =>
+		{
+			// c1 with a weapon leads the party. The start offers the co-op quest (special, no gil quest) again;
+			// its yes starts it as a special quest.
+			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
+			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
+			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0");
+			world.FramesUntil(() => MenuCommon.UserUnit.getParty(0).chara[0] == "c1");
+			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton", Confirm);
+			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
+			Assert.Equal(MenuCommon.QuestType.Special, MenuCommon.nowQuestCategorie);
+		}, world =>
+		{
+			string start = Path.Combine(world.Folder, "server", "quest", "start.json");
+			File.WriteAllText(start, File.ReadAllText(start).Replace("\"stamina\": 15,", "\"stamina\": 15, \"is_special\": 1, \"group_id\": 20, \"quest_lv\": 1,"));
+		});
+	}
 
 	static readonly Dictionary<string, object> Refusal = new Dictionary<string, object> { { "returnCode", 1 }, { "errorCode", 1 } };
 	static readonly Dictionary<string, object> Answered = new Dictionary<string, object> { { "returnCode", 1 } };
