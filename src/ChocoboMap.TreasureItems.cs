@@ -228,6 +228,8 @@ public partial class ChocoboMap : ChocoboBase
 			// If the bag limit is reached, the box closes and the item stays in it.
 			if(OnEventItemLimitCheck(dicMapItem[objID].kind, dicMapItem[objID].item_id) <= 0)
 			{
+				MapOperationEnable();
+				isItemGetAnim = false;
 				StartTreasurePut();
 				yield break;
 			}
