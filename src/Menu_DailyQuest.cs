@@ -54,9 +54,10 @@ public class Menu_DailyQuest : BodyMenuBase {
     {
         menuDailyQuestScriptObject = this.gameObject;
         dailyQuestMainWindow.SetActive(false);
-        // The reward slots of the scene: one per element, one per material of the reply (three).
+        // The reward slots of the scene: one per element, one per material of the reply (three) and
+        // one for the gem.
         if (rewardElementObject == null) rewardElementObject = sceneSlots(dailyQuestMainWindow, "RewardElement", 6);
-        if (rewardMaterialObject == null) rewardMaterialObject = sceneSlots(dailyQuestMainWindow, "RewardMaterial", 3);
+        if (rewardMaterialObject == null) rewardMaterialObject = sceneSlots(dailyQuestMainWindow, "RewardMaterial", 4);
     }
 
 	public override GameObject Initialize()
@@ -218,11 +219,12 @@ public class Menu_DailyQuest : BodyMenuBase {
         }
 
         cnt = 0;
-        // Only ids present in the master data count; others leave no gap.
+        // Only ids present in the master data count; others leave no gap. Slots past the reply's
+        // materials are only hidden.
         for (int i = 0; i < rewardMaterialObject.Count; i++)
         {
             rewardMaterialObject[i].SetActive(false);
-            if (MasterData.UnitMaterialData.ContainsKey(RewardMaterial[i]))
+            if (i < RewardMaterial.Count && MasterData.UnitMaterialData.ContainsKey(RewardMaterial[i]))
             {
                 m_unit_material material = MasterData.UnitMaterialData[RewardMaterial[i]];
                 GameObject obj = rewardMaterialObject[cnt];

@@ -450,6 +450,22 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void Job_DailyQuestWithThreeMaterialsAndAGemShowsThemAllAndItsButton()
+	{
+		// The served check with three materials of the master beside its gem.
+		mWorld.Served();
+		Dictionary<string, object> check = (Dictionary<string, object>)JsonFx.Json.JsonReader.Deserialize(File.ReadAllText(Path.Combine(mWorld.Folder, "server", "daily_quest", "check.json")));
+		((Dictionary<string, object>)check["reward"])["add_mat"] = new[] { 9301, 9302, 9303 };
+		Boot(new Dictionary<string, object> { { "daily_quest/check", check } });
+		Host("click FooterButton1", "click MapItem-3", "click dailyMissionBanner");
+		Assert.Equal("受注", Label("buttonLabelObject"));
+		Assert.Equal("High rosetta", Label("RewardMaterial2/Name"));
+		Assert.Equal("3ジェム", Label("RewardMaterial3/Name"));
+		Host("click buttonMessageObject");
+		Assert.Equal("進行中", Label("buttonLabelObject"));
+	}
+
+	[Fact]
 	public void Job_MissionsListAndAMissionsReward()
 	{
 		Boot();
