@@ -107,6 +107,10 @@ public class Menu_DailyQuest : BodyMenuBase {
     {
         MainMenuScript.hideQuestBG();
         State = Menu_DailyQuest.DailyQuestState.None;
+        // A blank reply carries no reward, so none is shown.
+        RewardGil = RewardEp = RewardGem = 0;
+        RewardElement = new List<int>(new int[6]);
+        RewardMaterial = new List<int>();
         updateDailyQuestWindow(string.Empty, string.Empty, false);
         MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, "受諾可能なクエストが在りませんでした。", Vector2.zero, this.gameObject, "pushRewardOK");
     }

@@ -466,6 +466,17 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void Job_DailyQuestNoneToTakeSaysSoAndGoesBackToTheQuests()
+	{
+		Boot(new Dictionary<string, object> { { "daily_quest/check", new Dictionary<string, object> { { "returnCode", 1 }, { "blank", 1 } } } });
+		Host("click FooterButton1", "click MapItem-3", "click dailyMissionBanner");
+		Assert.Equal("受諾可能なクエストが在りませんでした。", Label("mMenuWindowOK/TextFont"));
+		Assert.Null(GameObject.Find("buttonMessageObject"));
+		Host("click mMenuWindowOK/OKButton/Button1");
+		Assert.NotNull(GameObject.Find("MapItem-3"));
+	}
+
+	[Fact]
 	public void Job_MissionsListAndAMissionsReward()
 	{
 		Boot();
