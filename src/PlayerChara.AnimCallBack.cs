@@ -524,9 +524,6 @@ public partial class PlayerChara : MonoBehaviour
 
 				// ダメージ発生
 				if (!isPlayerChara) {
-					// Read before SetDamage so that, during a limit skill, a target this hit has
-					// just killed can be told apart and kept from filling the break gauge.
-					bool	isLiveTarget	= gobjTargetObject.GetComponentInChildren<Enemy>().IsLiveTarget();
 					int		attackDamage	= 0;
 					if (!isMysticDeath) {
 						attackDamage	= gobjTargetObject.GetComponentInChildren<Enemy>().SetDamage(baseDamage, mDamageParam[skillCnt].type, mIsSplitAttack);
@@ -544,6 +541,11 @@ public partial class PlayerChara : MonoBehaviour
 							mPictLightDamage	= 0;
 						}
 					}
+
+					// Read after the damage so that, during a limit skill, a target this hit has
+					// just killed (its death waits for the skill's end) is kept from filling the
+					// break gauge.
+					bool	isLiveTarget	= gobjTargetObject.GetComponentInChildren<Enemy>().IsSetDamageTarget();
 
 					// アビリティ状態チェック用のダメージ
 					if (mIsPlayPremiumSkill) {
