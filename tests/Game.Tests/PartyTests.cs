@@ -360,10 +360,7 @@ public class PartyTests
 		{
 			// c1 with a weapon leads the party. The start offers the co-op quest (special, no gil quest) again;
 			// its yes starts it as a special quest.
-			Do(world, "click FooterButton2", "click TopItem1", "click CatalogItem0", "click QuickMenuObject/StatusButton", "click Slot_0", "click CatalogItem0");
-			world.FramesUntil(() => MenuCommon.UserItem.PossData["w1"].OwnerId == "c1");
-			Do(world, "click mMenuBackButton", "click mMenuBackButton", "click TopItem0", "click Plate_0", "click CatalogItem0");
-			world.FramesUntil(() => MenuCommon.UserUnit.getParty(0).chara[0] == "c1");
+			QuestTests.SetLeader(world);
 			Do(world, "click FooterButton1", "click MapItem10", "click QuestItem2", "click mQuestNextButtonObject", "send GuestItem0 guestClick", "click QuestStartButton", Confirm);
 			world.FramesUntil(() => GameWorld.Scenes.Contains("Opening"));
 			Assert.Equal(MenuCommon.QuestType.Special, MenuCommon.nowQuestCategorie);
